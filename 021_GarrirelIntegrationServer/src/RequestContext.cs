@@ -1,0 +1,27 @@
+using Garrirel.Integration.Framework.Base;
+using Garrirel.Integration.Framework.Base.Messages;
+using Garrirel.Integration.Framework.Collections;
+using Garrirel.Integration.Framework.Exceptions;
+
+namespace Garrirel.Integration.Server
+{
+    /// <summary>
+    /// <para>Gets or sets the current request context.</para>
+    /// </summary>
+    public class RequestContext
+    {
+        #region Properties
+
+        /// <summary>
+        /// The message that is being processed.
+        /// </summary>
+        public static MessageBase Message;
+
+        /// <summary>
+        /// Gets or sets the authenticated user.
+        /// </summary>
+        public static UserTokenBase UserToken;
+
+        #endregion
+    }
+}

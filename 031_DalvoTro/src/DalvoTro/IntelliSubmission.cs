@@ -1,0 +1,10 @@
+namespace DalvoTro
+{
+	/// <summary>
+	/// A submission must validate itself before being sent.
+	/// </summary>
+	public abstract class IntelliSubmission
+	{
+		internal abstract void ValidateForSubmssion();
+	}
+}
