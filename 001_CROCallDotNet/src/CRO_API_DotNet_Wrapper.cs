@@ -700,4 +700,20 @@ namespace CROCallDotNet
     {
         public b1Data data { get; set; }
     }
+
+    /// <summary>
+    /// Address parts of a B1 reply. Only deserialised into b1RootObject; no caller reads them.
+    /// </summary>
+    public class b1AddressDto
+    {
+    }
+    public class b1RegisteredAddress
+    {
+    }
+    public class b1MailingAddress
+    {
+    }
+    public class b1CustomerUserDetail
+    {
+    }
 }

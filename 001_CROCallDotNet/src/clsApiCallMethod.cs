@@ -11,9 +11,6 @@ using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using System.IO;
 using System.Net.Http.Headers;
-using NORRIRIO.iAM.EntityFramework;
-using NORRIRIO.iAM.EntityFramework.Entities;
-using NORRIRIO.iAM.EntityFramework.Providers;
 using CROCallDotNet.VelroVo;
 
 namespace CROCallDotNet
@@ -387,7 +384,7 @@ namespace CROCallDotNet
 
                     if (objAddress != null)
                     {
-                        objCompany.RegisterAddress = new NORRIRIO.iAM.EntityFramework.Entities.Address();
+                        objCompany.RegisterAddress = new Address();
                         objCompany.RegisterAddress.AddrLine1 = objAddress.attributes.address1;
                         objCompany.RegisterAddress.AddrLine2 = objAddress.attributes.address2;
                         objCompany.RegisterAddress.AddrPostcode = objAddress.attributes.postalCode;
@@ -663,7 +660,7 @@ namespace CROCallDotNet
                             break;
                         case "DIRECTORS":
                             {
-                                List<NORRIRIO.iAM.EntityFramework.Entities.Director> objDirectors = objCompany.Directors;
+                                List<Director> objDirectors = objCompany.Directors;
                                 if (objDirectors != null && objDirectors.Count > 0)
                                 {
                                     foreach (var objDirector in objDirectors)
@@ -677,7 +674,7 @@ namespace CROCallDotNet
                                         // names Director1, Director2 and so on.
                                         indexval = indexval + 1;
 
-                                        System.Reflection.PropertyInfo[] properties1 = typeof(NORRIRIO.iAM.EntityFramework.Entities.Director).GetProperties();
+                                        System.Reflection.PropertyInfo[] properties1 = typeof(Director).GetProperties();
                                         foreach (System.Reflection.PropertyInfo property1 in properties1)
                                         {
 
@@ -753,7 +750,7 @@ namespace CROCallDotNet
                             }
                         case "SECRETARIES":
                             {
-                                List<NORRIRIO.iAM.EntityFramework.Entities.Secretary> objSecretaries = objCompany.Secretaries;
+                                List<Secretary> objSecretaries = objCompany.Secretaries;
                                 if (objSecretaries != null && objSecretaries.Count > 0)
                                 {
                                     int index = 0;
@@ -768,7 +765,7 @@ namespace CROCallDotNet
                                         // Secretary1, Secretary2 and so on.
                                         index = index + 1;
 
-                                        System.Reflection.PropertyInfo[] properties1 = typeof(NORRIRIO.iAM.EntityFramework.Entities.Secretary).GetProperties();
+                                        System.Reflection.PropertyInfo[] properties1 = typeof(Secretary).GetProperties();
                                         foreach (System.Reflection.PropertyInfo property1 in properties1)
                                         {
 
@@ -969,7 +966,7 @@ namespace CROCallDotNet
             SurfTimeCompanyList objSurfTimeCompanyList = null;
             string surfTimeCompanyList = string.Empty;
             List<SurfTimeCompanyList> listSurfTimeCompanyList = new List<SurfTimeCompanyList>();
-            List<ListOfCompany.Datum> objCompanyListDatum = null;
+            List<Datum> objCompanyListDatum = null;
             if (obj != null)
             {
                 objCompanyListDatum = obj.data;
@@ -1117,7 +1114,7 @@ namespace CROCallDotNet
                     if (objAddress != null)
                     {
                         // Get Director Address
-                        objSec.SecAddress = new NORRIRIO.iAM.EntityFramework.Entities.Address();
+                        objSec.SecAddress = new Address();
                         objSec.SecAddress.AddrLine1 = objAddress.attributes.address1;
                         objSec.SecAddress.AddrLine2 = objAddress.attributes.address2;
                         objSec.SecAddress.AddrPostcode = objAddress.attributes.postalCode;
@@ -1174,7 +1171,7 @@ namespace CROCallDotNet
                         if (objAddress != null)
                         {
                             // Get Director Address
-                            objDir.DirAddress = new NORRIRIO.iAM.EntityFramework.Entities.Address();
+                            objDir.DirAddress = new Address();
                             objDir.DirAddress.AddrLine1 = objAddress.attributes.address1;
                             objDir.DirAddress.AddrLine2 = objAddress.attributes.address2;
                             objDir.DirAddress.AddrPostcode = objAddress.attributes.postalCode;
@@ -1669,7 +1666,7 @@ namespace CROCallDotNet
 
             objB1 = JsonConvert.DeserializeObject<CROCallDotNet.VelroVo.B1>(jsonResult);
 
-            NORRIRIO.iAM.EntityFramework.Entities.Company objCompany = new NORRIRIO.iAM.EntityFramework.Entities.Company();
+            Company objCompany = new Company();
 
             // Each submission attribute is mapped only when its attribute type and group pair
             // match a case below; any other pair is ignored.
@@ -1728,7 +1725,7 @@ namespace CROCallDotNet
                     case 1007: // 1007 Forms_Accounts_AuditorDetails new add
                         if (intGroup == 1002)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.AuditorDetails objAuditorDetails = new NORRIRIO.iAM.EntityFramework.Entities.AuditorDetails();
+                            AuditorDetails objAuditorDetails = new AuditorDetails();
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2019).FirstOrDefault();
                             objAuditorDetails.AuditorName = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2018).FirstOrDefault();
@@ -1792,7 +1789,7 @@ namespace CROCallDotNet
                     case 1010: // 1010 Forms_Accounts_Secretaries new add
                         if (intGroup == 1004)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.Secretary objSecretary = new NORRIRIO.iAM.EntityFramework.Entities.Secretary();
+                            Secretary objSecretary = new Secretary();
                             // Organisation Type
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2028).FirstOrDefault();
                             objSecretary.Forename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
@@ -1867,7 +1864,7 @@ namespace CROCallDotNet
                     case 1011: // 1011 Forms_Accounts_JointSecretaries new add
                         if (intGroup == 1004)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.JointSecretary objJointSegretary = new JointSecretary();
+                            JointSecretary objJointSegretary = new JointSecretary();
                             // Is the joint secretary a body corporate?
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2056).FirstOrDefault();
                             objJointSegretary.JointSecretaryIsCompany = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
@@ -1901,7 +1898,7 @@ namespace CROCallDotNet
                     case 1012: //1012 Forms_Accounts_AssistantSecretaries new add
                         if (intGroup == 1004)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.AssistantSecretary objAssistantSegretary = new AssistantSecretary();
+                            AssistantSecretary objAssistantSegretary = new AssistantSecretary();
                             // Is the assistant secretary a body corporate?
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2063).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryIsCompany = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
@@ -1940,7 +1937,7 @@ namespace CROCallDotNet
                         if (intGroup == 1005)
                         {
 
-                            NORRIRIO.iAM.EntityFramework.Entities.Director objDirector = new Director();
+                            Director objDirector = new Director();
                             // Organisation Type
 
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2070).FirstOrDefault();
@@ -2044,7 +2041,7 @@ namespace CROCallDotNet
                     case 1014: //1014 Forms_Other_Directorships_Add new
                         if (intGroup == 1006)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.OtherDirectorship objOthDirc = new OtherDirectorship();
+                            OtherDirectorship objOthDirc = new OtherDirectorship();
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2082).FirstOrDefault();
                             objOthDirc.OtherDirectorName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2085).FirstOrDefault();
@@ -2094,7 +2091,7 @@ namespace CROCallDotNet
                     case 1018:// 1018 Forms_MembersDetails new
                         if (intGroup == 1009)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.MemberDetails objMembDetails = new MemberDetails();
+                            MemberDetails objMembDetails = new MemberDetails();
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2096).FirstOrDefault();
                             objMembDetails.Forename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2097).FirstOrDefault();
@@ -2114,7 +2111,7 @@ namespace CROCallDotNet
                     case 1019:// 1019 SharesHeld new
                         if (intGroup == 1009)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.SharesHeld objShHeld = new SharesHeld();
+                            SharesHeld objShHeld = new SharesHeld();
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2099).FirstOrDefault();
                             objShHeld.ShareHeldName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2101).FirstOrDefault();
@@ -2133,7 +2130,7 @@ namespace CROCallDotNet
                     case 1020:// 1020 ShareTransfer new
                         if (intGroup == 1009)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.ShareTransfer objShTransfer = new ShareTransfer();
+                            ShareTransfer objShTransfer = new ShareTransfer();
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2102).FirstOrDefault();
                             objShTransfer.TransferorName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2105).FirstOrDefault();
@@ -2163,7 +2160,7 @@ namespace CROCallDotNet
                     case 1021: // 1021 PoliticalDonationDetails new
                         if (intGroup == 1010)
                         {
-                            NORRIRIO.iAM.EntityFramework.Entities.PoliticalDonationDetails objPoDonationDetails = new PoliticalDonationDetails();
+                            PoliticalDonationDetails objPoDonationDetails = new PoliticalDonationDetails();
                             AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2012).FirstOrDefault();
                             objPoDonationDetails.PoliticalDonationName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2013).FirstOrDefault();
