@@ -263,6 +263,7 @@ namespace EvteLin.VATMTD
             request.Headers.Add("Authorization", "Bearer " + MTDAuth.AccessToken);
             request.ContentType = "application/json";
             request.Method = "POST";
+            MTDAuth.AddAntiFraudHeaders(ref request);
 
             // The serialized return becomes the POST body. It must be written before GetResponse,
             // because that call sends the request.
@@ -273,8 +274,6 @@ namespace EvteLin.VATMTD
                 streamWriter.Flush();
                 streamWriter.Close();
             }
-
-            MTDAuth.AddAntiFraudHeaders(ref request);
 
             try
             {
