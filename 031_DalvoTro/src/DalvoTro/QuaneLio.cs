@@ -49,8 +49,8 @@ namespace DalvoTro
 		/// The backup gateway is always passed to Connect alongside the primary one; whether it is
 		/// used is decided inside the proxy.
 		/// </summary>
-		private string m_sPrimaryGateway = "https://www.smsgateway.example";
-		private string m_sBackupGateway = "https://www.smsgateway-backup.example";
+		private string m_sPrimaryGateway = Environment.GetEnvironmentVariable("DALVOTRO_PRIMARY_GATEWAY") ?? "https://www.smsgateway.example";
+		private string m_sBackupGateway = Environment.GetEnvironmentVariable("DALVOTRO_BACKUP_GATEWAY") ?? "https://www.smsgateway-backup.example";
 		/// <summary>
 		/// Both keys default to empty strings and are sent as they stand on every request, so they
 		/// must be set before any call succeeds.

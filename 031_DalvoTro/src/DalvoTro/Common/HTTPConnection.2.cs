@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.Threading;
 using System.Net;
 using System.Text;
-using DalvoTro.Errors;
 
 namespace DalvoTro.Common
 {

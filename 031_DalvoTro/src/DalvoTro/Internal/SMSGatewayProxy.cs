@@ -215,7 +215,7 @@ namespace DalvoTro.Internal
 		/// Sent as multipart form data, so any message parts go as MIME parts, and the fields are
 		/// not escaped here. A null From is sent as an empty value.
 		/// </summary>
-		public void SendLanleroMessage(string sAccessKey, string sSecretKey, string sTo, LanleroMessage Message,
+		public void SendIntelliMessage(string sAccessKey, string sSecretKey, string sTo, IntelliMessage Message,
 										out ResultCodes ResultCode, out SendStatusCollection SendStatus)
 		{
 			ResultCode = ResultCodes.Unknown;
