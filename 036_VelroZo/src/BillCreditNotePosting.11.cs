@@ -6,7 +6,7 @@ using System;
 namespace VelroZo
 {
 
-    public class BillCreditNotePosting
+    public partial class BillCreditNotePosting
     {
 
         private int intTranID;

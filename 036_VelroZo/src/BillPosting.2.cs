@@ -1,5 +1,3 @@
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using DevExpress.XtraEditors;
 using System.Windows.Forms;
 
 namespace VelroZo

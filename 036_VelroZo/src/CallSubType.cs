@@ -1,5 +1,4 @@
 using System;
-using DevExpress.XtraEditors;
 using Microsoft.Win32;
 using System.Data;
 using System.Data.SqlTypes;

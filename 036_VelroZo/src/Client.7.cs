@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using DesktopLicensing;
 
 namespace VelroZo
 {

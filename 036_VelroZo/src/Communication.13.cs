@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 
 namespace VelroZo
 {

@@ -47,7 +47,7 @@ namespace VelroZo
                 // further down.
                 if (strIDType == "All Communications" || strIDType == "Communications History")
                 {
-                    lstCommTypes = SplitCommTypeList(strCommType.Trim());
+                    lstCommTypes = SplitCreditControlCommTypeList(strCommType.Trim());
                     string strCommTypeParams = "";
                     for (int k = 0; k < lstCommTypes.Count; k++)
                     {
@@ -1101,7 +1101,7 @@ namespace VelroZo
         /// 'O''Brien' ,Email" gives Call, O'Brien and Email. Empty input gives an empty list, and
         /// an empty unquoted item between two commas gives "".
         /// </summary>
-        private static List<string> SplitCommTypeList(string strList)
+        private static List<string> SplitCreditControlCommTypeList(string strList)
         {
             List<string> values = new List<string>();
             int i = 0;

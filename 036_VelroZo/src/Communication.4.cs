@@ -42,7 +42,7 @@ namespace VelroZo
                 // (@CommTypeItem0, @CommTypeItem1)".
                 if (strIDType == "All Communications")
                 {
-                    lstCommTypes = SplitCommTypeList(strCommType.Trim());
+                    lstCommTypes = SplitCommTypeLiteralList(strCommType.Trim());
                     string[] arrCommTypeNames = new string[lstCommTypes.Count];
                     for (int i = 0; i < lstCommTypes.Count; i++)
                         arrCommTypeNames[i] = "@CommTypeItem" + i.ToString();
@@ -913,7 +913,7 @@ namespace VelroZo
         /// O'Brien. Commas inside quotes stay part of the value, and an empty input yields one
         /// empty string.
         /// </summary>
-        private static List<string> SplitCommTypeList(string strList)
+        private static List<string> SplitCommTypeLiteralList(string strList)
         {
             List<string> values = new List<string>();
             StringBuilder current = new StringBuilder();

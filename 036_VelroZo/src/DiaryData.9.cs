@@ -1,14 +1,10 @@
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 
 namespace VelroZo
 {
-	public class DiaryData
+	public partial class DiaryData
 	{
-		public DiaryData()
-		{
-		}
 
 		//
 		// Holds the details of a single holiday.

@@ -5,31 +5,8 @@ using System.Data.SqlClient;
 
 namespace VelroZo
 {
-    public class FeesJournal
+    public partial class FeesJournal
     {
-        string strErrMsg;
-        int intUserID; string strFromPosting;
-        int intID; int intClientID;
-
-        public int ID { get; set; }
-        public int TranID { get; set; }
-        public int SuspenCostCentreID { get; set; }
-        public string UseCostCentre { get; set; }
-        public DateTime TranDate { get; set; }
-        public string TranType { get; set; }
-        public string TranSubType { get; set; }
-        public int ClientID { get; set; }
-        public int JobID { get; set; }
-        public double Debit { get; set; }
-        public double Credit { get; set; }
-        public double GrossAmount { get; set; }
-        public double AllocAmount { get; set; }
-        public int CostCentreID { get; set; }
-        public double DiscAmount { get; set; }
-        public string ErrorMsg { get; set; }
-        public SqlConnection Connection { get; set; }
-        public int UserID { get; set; }
-        public string DraftBilling { get; set; }
 
         /// <summary>
         /// Recomputes one journal's allocated and discount amounts from WIP, then spreads the

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data;
-using DevExpress.XtraEditors.Repository;
 
 namespace VelroZo
 {

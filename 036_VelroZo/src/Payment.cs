@@ -10,7 +10,7 @@ namespace VelroZo
     /// inside a transaction opened by BeginTransaction or in one that InsertData opens and closes
     /// itself.
     /// </summary>
-    public class Payment
+    public partial class Payment
     {
         private int intID;
         private int intWIPBatchID;

@@ -3,7 +3,6 @@ namespace VelroZo
     #region "Using"
 
     using System;
-    using DevExpress.XtraEditors;
     using System.Data;
     using System.Data.SqlClient;
     using System.Windows.Forms;

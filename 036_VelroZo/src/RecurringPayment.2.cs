@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 
 namespace VelroZo
 {

@@ -3,8 +3,6 @@ using System.Data;
 using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
-using RelateAPI;
 
 namespace VelroZo {
 	public partial class RecurringPayment {

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data.Odbc;
-using Security;
 
 
 namespace VelroZo

@@ -4,7 +4,6 @@ namespace VelroZo
 	using System.Windows.Forms;
 	using System.Data.SqlClient;
 	using System.Data;
-	using DesktopLicensing;
 
 	#region JobMandatoryRecord
 	public class JobMandatoryRecord
@@ -14,6 +13,150 @@ namespace VelroZo
 		private bool mandatory;
 
 		public JobMandatoryRecord(string field_name, string default_value, bool _mandatory)
+		{
+			field = field_name;
+			defaultValue = default_value;
+			mandatory = _mandatory;
+		}
+
+		public string Field
+		{
+			get
+			{
+				return field;
+			}
+		}
+
+		public string DefaultValue
+		{
+			get
+			{
+				return defaultValue;
+			}
+			set
+			{
+				defaultValue = value;
+			}
+		}
+
+		public bool Mandatory
+		{
+			get
+			{
+				return mandatory;
+			}
+			set
+			{
+				mandatory = value;
+			}
+		}
+	}
+	#endregion
+
+	#region ClientMandatoryRecord
+	public class ClientMandatoryRecord
+	{
+		private string field;
+		private string defaultValue;
+		private bool mandatory;
+
+		public ClientMandatoryRecord(string field_name, string default_value, bool _mandatory)
+		{
+			field = field_name;
+			defaultValue = default_value;
+			mandatory = _mandatory;
+		}
+
+		public string Field
+		{
+			get
+			{
+				return field;
+			}
+		}
+
+		public string DefaultValue
+		{
+			get
+			{
+				return defaultValue;
+			}
+			set
+			{
+				defaultValue = value;
+			}
+		}
+
+		public bool Mandatory
+		{
+			get
+			{
+				return mandatory;
+			}
+			set
+			{
+				mandatory = value;
+			}
+		}
+	}
+	#endregion
+
+	#region StaffMandatoryRecord
+	public class StaffMandatoryRecord
+	{
+		private string field;
+		private string defaultValue;
+		private bool mandatory;
+
+		public StaffMandatoryRecord(string field_name, string default_value, bool _mandatory)
+		{
+			field = field_name;
+			defaultValue = default_value;
+			mandatory = _mandatory;
+		}
+
+		public string Field
+		{
+			get
+			{
+				return field;
+			}
+		}
+
+		public string DefaultValue
+		{
+			get
+			{
+				return defaultValue;
+			}
+			set
+			{
+				defaultValue = value;
+			}
+		}
+
+		public bool Mandatory
+		{
+			get
+			{
+				return mandatory;
+			}
+			set
+			{
+				mandatory = value;
+			}
+		}
+	}
+	#endregion
+
+	#region SupplierMandatoryRecord
+	public class SupplierMandatoryRecord
+	{
+		private string field;
+		private string defaultValue;
+		private bool mandatory;
+
+		public SupplierMandatoryRecord(string field_name, string default_value, bool _mandatory)
 		{
 			field = field_name;
 			defaultValue = default_value;

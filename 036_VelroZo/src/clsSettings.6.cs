@@ -4,9 +4,6 @@ using System.Data.SqlClient;
 
 using System.Windows.Forms;
 
-
-using PracticeResource;
-
 namespace VelroZo
 {
     public partial class clsSettings

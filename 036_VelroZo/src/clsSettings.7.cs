@@ -9,39 +9,8 @@ namespace VelroZo
     /// This is a class that is used for access to the 
     /// MailMergeSettings and Settings database table
 	/// </summary>
-	public class clsSettings
+	public partial class clsSettings
 	{
-       public clsSettings() { }
-
-        private string strErrMsg;
-
-        private bool boolFolderStructure;
-        private bool boolUseClientName;
-        private bool boolClientNameFirst;
-        private bool boolUseJobName;
-        private bool boolJobNameFirst;
-        private string strFooterText;
-        private string strFooterTextHTML;
-        private string strUseGlobalFooter;
-
-        public SqlConnection Connection { get; set; }
-        public string ErrorMsg { get; set; }		
-		
-		public string Output { get; set; }
-		public int ClientPos { get; set; }
-		public int JobPos { get; set; }
-		public int OfficePos { get; set; }
-		public int DepartmentPos { get; set; }
-		public int YearPos { get; set; }
-		public bool FolderStructure { get; set; }
-		public bool UseClientName { get; set; }
-		public bool ClientNameFirst { get; set; }
-		public bool UseJobName { get; set; }
-		public bool JobNameFirst { get; set; }
-        public string UseGlobalFooter { get; set; }
-        public string FooterTextHTML { get; set; }
-        public string FooterText { get; set; }
-
 		/// <summary>
 		/// Replaces the whole MailMergeSettings table with one row built from the properties;
 		/// booleans are stored as the strings "Yes" or "No". Returns false and sets ErrorMsg if the
