@@ -1,5 +1,4 @@
 using System;
-using RAGlblFn;
 using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
