@@ -679,7 +679,7 @@ namespace drive
                             {
                                 if (register.IstUsernameErlaubt(username) == true && register.IstUsernameLaengeErlaubt(username) == false)
                                 {
-                                    Console.WriteLine("Der eingegebene Username ist zu lang(max. 30 Zeichen)");
+                                    Console.WriteLine("Der eingegebene Username ist zu lang(max. 12 Zeichen)");
                                 }
                                 else if (register.IstUsernameErlaubt(username) == false && register.IstUsernameLaengeErlaubt(username) == true)
                                 {
@@ -687,7 +687,7 @@ namespace drive
                                 }
                                 else if (register.IstUsernameErlaubt(username) == false && register.IstUsernameLaengeErlaubt(username) == false)
                                 {
-                                    Console.WriteLine("Der eingegebene Username ist zu lang(max. 30 Zeichen)");
+                                    Console.WriteLine("Der eingegebene Username ist zu lang(max. 12 Zeichen)");
                                     Console.WriteLine("und");
                                     Console.WriteLine("Der eingegebene Username enthält nicht erlaubte Zeichen");
                                 }
@@ -1064,14 +1064,17 @@ namespace drive
 
         static void db()
         {
-            var name = "<DB_USER>";
-            var pwd = "<DB_PASSWORD>";
+            // DRIVE_DB_HOST, DRIVE_DB_USER and DRIVE_DB_PASSWORD point the game at another server;
+            // unset, the values below stay.
+            var server = Environment.GetEnvironmentVariable("DRIVE_DB_HOST") ?? "db4free.net";
+            var name = Environment.GetEnvironmentVariable("DRIVE_DB_USER") ?? "<DB_USER>";
+            var pwd = Environment.GetEnvironmentVariable("DRIVE_DB_PASSWORD") ?? "<DB_PASSWORD>";
             var dbname = "gamelogin";
 
             // Creates the connection object once, however often this is called.
             if (_db == null)
             {
-                _db = new Datenbank("db4free.net", 3306, name, pwd, dbname);
+                _db = new Datenbank(server, 3306, name, pwd, dbname);
             }
         }
     }
