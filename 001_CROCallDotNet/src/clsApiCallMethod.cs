@@ -1735,9 +1735,9 @@ namespace CROCallDotNet
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2004).FirstOrDefault();
                             objAuditorDetails.AuditorExemptionType = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
 
-                            if (objCompany.Secretaries == null)
+                            if (objCompany.AuditorDetails == null)
                             {
-                                objCompany.Secretaries = new List<Secretary>();
+                                objCompany.AuditorDetails = new List<AuditorDetails>();
                             }
                             objCompany.AuditorDetails.Add(objAuditorDetails);
                         }

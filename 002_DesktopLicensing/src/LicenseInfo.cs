@@ -18,10 +18,11 @@ namespace DesktopLicensing
     {
         #region Properties
         // Service URLs
-        private string _developmentUrlEURO = "https://desktop-dev.example/ValidateLicenseKey";
-        private string _productionUrlEURO  = "https://desktop.example/ValidateLicenseKey";
-        private string _developmentUrlGBP  = "https://desktop-dev.example/ValidateLicenseKey";
-        private string _productionUrlGBP   = "https://desktop.example/ValidateLicenseKey";
+        // DESKTOPLICENSING_HOST / DESKTOPLICENSING_DEV_HOST, when set, replace the production / development host.
+        private string _developmentUrlEURO = (Environment.GetEnvironmentVariable("DESKTOPLICENSING_DEV_HOST") ?? "https://desktop-dev.example") + "/ValidateLicenseKey";
+        private string _productionUrlEURO  = (Environment.GetEnvironmentVariable("DESKTOPLICENSING_HOST") ?? "https://desktop.example") + "/ValidateLicenseKey";
+        private string _developmentUrlGBP  = (Environment.GetEnvironmentVariable("DESKTOPLICENSING_DEV_HOST") ?? "https://desktop-dev.example") + "/ValidateLicenseKey";
+        private string _productionUrlGBP   = (Environment.GetEnvironmentVariable("DESKTOPLICENSING_HOST") ?? "https://desktop.example") + "/ValidateLicenseKey";
 
         // Basic Authentication credentials
         private readonly string _username = "<API_USERNAME>";
