@@ -1283,9 +1283,7 @@ namespace VelroZo
                     strInboxDir = Convert.ToString(objReader["InboxDir"]);
 
                     EmailRecipientDeliveryReceipt = Convert.ToString(objReader["EmailRecipientDeliveryReceipt"]);
-                    // The ReadReceipt column is stored in ReadRecipt, spelled as the field name
-                    // stands.
-                    ReadRecipt = Convert.ToString(objReader["ReadReceipt"]);
+                    ReadReceipt = Convert.ToString(objReader["ReadReceipt"]);
                 }
 
                 // FetchEMailData is called while objReader is still open, even when no staff row
