@@ -1056,4 +1056,237 @@ namespace FenleLor
 	#endregion
 	}
 	#endregion
+	#region Event delegates
+
+	/// <summary>
+	/// Handlers for the engine's events. Sender is the WPDLLInt, except for OnQueryDrag, where
+	/// it is the Events object that received the notification.
+	/// </summary>
+	public delegate void wpEditorEvent(object Sender, int Editor);
+	public delegate void wpEditorParamEvent(object Sender, int Editor, int Param);
+	public delegate void wpLoadTextEvent(object Sender, int Editor, string filename);
+	public delegate void wpFieldGetTextEvent(object Sender, int Editor, string FieldName, IWPFieldContents Contents);
+	public delegate void wpTextObjEvent(object Sender, int Editor, string Name, IWPTextObj TextObj);
+	public delegate void wpReportStateEvent(object Sender, string Name, int State, IWPReportBand Band, ref bool Abort);
+	public delegate void wpButtonClickEvent(object Sender, int Editor, IWPDllButton Def);
+	public delegate void wpErrorEvent(object Sender, int Group, int Nr, string Msg);
+	public delegate void wpFieldLeaveEvent(object Sender, int Editor, string FieldName, IWPTextObj Field, ref bool Abort);
+	public delegate void wpTextObjectGetTextEvent(object Sender, int Editor, int CurrPage, IWPTextObj Obj);
+	public delegate void wpQueryDragEvent(object Sender, ref bool StartOk);
+	public delegate void wpBeforeOverwriteFileEvent(object Sender, int Editor, string filename, bool OnlySelection, ref bool Abort);
+	public delegate void wpClickCreateHeaderFooterEvent(object Sender, int Editor, int Kind, ref int Range);
+	public delegate void wpChangeViewModeEvent(object Sender, int Editor, int AutoZoom, int Zooming);
+	public delegate void wpTextObjectMouseEvent(object Sender, int Editor, int State, IWPTextObj TextObj, ref bool Ignore);
+	public delegate void wpInitializeParEvent(object Sender, int Editor, IWPParInterface Paragraph);
+	public delegate void wpLoadExtStringEvent(object Sender, int Editor, string LoadPath, string URL, object DataStream, ref bool Ok);
+	public delegate void wpLoadExtImageEvent(object Sender, int Editor, string LoadPath, string URL, IWPTextObj TextObj, ref bool Ok);
+	public delegate void wpBeforeSaveImageEvent(object Sender, int Editor, IWPTextWriter Writer, IWPTextObj TextObject, ref bool DontSave);
+	public delegate void wpCompleteWordEvent(object Sender, int Editor, ref byte LastChar);
+	public delegate void wpPaintWatermarkEvent(object Sender, int Editor, int Mode, Graphics WinDC, int X, int Y, int X1, int Y1, int Xres, int Yres);
+	public delegate void wpGetSpecialTextEvent(object Sender, int Editor, int PageNr, DataBlockKind Kind, ref int SelectedID);
+	public delegate void wpMeasurePageEvent(object Sender, int Editor, int PageNr, IWPMeasurePageParam Size);
+	public delegate void wpAfterSaveImageEvent(object Sender, int Editor, IWPTextObj TextObj);
+	public delegate void wpMouseDownWordEvent(object Sender, int Editor, int Button, int Shift, int X, int Y, IWPParInterface Paragraph, int PosInPar, int Count);
+	public delegate void wpShowHintEvent(object Sender, int X, int Y, string Hint, ref bool Ignore);
+	public delegate void wpChangingTextEvent(object Sender, int Editor, ref bool AllowChange);
+	public delegate void wpEnumParOrStyleEvent(object Sender, bool IsControlPar, int StartPos, int Count, IWPParInterface ParText, IWPAttrInterface ParAttr, int EventParam, ref bool Abort);
+	public delegate void wpEnumTextObjEvent(object Sender, TextObjTypes ObjType, string Name, string Command, IWPTextObj Obj, int EventParam, ref bool Abort);
+	public delegate void wpEnumDataBlocksEvent(object Sender, IWPDataBlock DataBlock, int EventParam);
+	public delegate void wpCreateNewCellEvent(object Sender, int ColNr, int RowNr, IWPParInterface CellText, IWPAttrInterface CellAttr, int EventParam, ref bool AbortAtRowEnd);
+	public delegate void wpUpdateGUIEvent(object Sender, int Editor, int UpdateFlags, int StateFlags, int PageNr, int PageCount, int LineNr);
+	public delegate void wpReadFormulaVarEvent(object Sender, string Name, IWPReportBand BandContext, int CountInGroup, out double Value);
+
+	#endregion
+
+	#region The WPDLLInt control
+
+	/// <summary>
+	/// The control that wraps the word-processor engine. The engine is the DLL that DLLWrap.DLLNAME
+	/// names (a {hkcu} registry value holding its path); it is loaded on the first call, and
+	/// each of the two editors gets its engine object, which the IWPMemo of that editor calls.
+	/// </summary>
+	[Designer(typeof(wptextdynamicDesigner))]
+	public class WPDLLInt : UserControl
+	{
+		/// <summary>
+		/// The editor (1 or 2) that raised the event being handled.
+		/// </summary>
+		public int EventEditor = 1;
+
+		/// <summary>
+		/// The editor (1 or 2) that was entered last.
+		/// </summary>
+		public int ActiveEditor = 1;
+
+		private IWPMemo[] Memos;
+		private IWPMemoInt[] EngineEditors = new IWPMemoInt[2];
+		private Type EngineType;
+		private Events EventSink;
+
+		public WPDLLInt()
+		{
+			Memos = new IWPMemo[] { new IWPMemo(this, 1), new IWPMemo(this, 2) };
+			EventSink = new Events(this);
+		}
+
+		#region Engine access
+
+		/// <summary>
+		/// Returns the engine object of an editor, loading the engine first if needed, or null when
+		/// the engine cannot be found.
+		/// </summary>
+		internal IWPMemoInt MemoInt(int Editor)
+		{
+			if (EngineEditors[Editor-1]==null)
+			{
+				if (EngineType==null)
+					EngineType = LoadEngine();
+				if (EngineType!=null)
+					EngineEditors[Editor-1] = (IWPMemoInt)Activator.CreateInstance(EngineType, new object[] { Editor, (IWPDLLIntEvents)EventSink });
+			}
+			return EngineEditors[Editor-1];
+		}
+
+		/// <summary>
+		/// Reads the engine's path (from the registry when DLLNAME starts with {hkcu}) and returns
+		/// the engine's editor class, the type in that DLL that implements IWPMemoInt.
+		/// </summary>
+		private static Type LoadEngine()
+		{
+			string strPath = DLLWrap.DLLNAME;
+			if (strPath.StartsWith("{hkcu}"))
+			{
+				string strKey = strPath.Substring(6);
+				int intPos = strKey.LastIndexOf('\\');
+				using (Microsoft.Win32.RegistryKey objKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(strKey.Substring(0, intPos)))
+					strPath = objKey==null ? null : objKey.GetValue(strKey.Substring(intPos+1)) as string;
+			}
+			if (string.IsNullOrEmpty(strPath) || !File.Exists(strPath))
+				return null;
+			foreach (Type objType in System.Reflection.Assembly.LoadFrom(strPath).GetExportedTypes())
+				if (typeof(IWPMemoInt).IsAssignableFrom(objType) && !objType.IsAbstract)
+					return objType;
+			return null;
+		}
+
+		/// <summary>
+		/// Called when an engine interface cannot be had.
+		/// </summary>
+		internal void _NotDefinedInterface(string Name)
+		{
+			throw new EWPCanntoGetInterface("The word-processor engine did not return the interface " + Name);
+		}
+
+		/// <summary>
+		/// Sends a command to the active editor.
+		/// </summary>
+		public int Command(int ComID, int Param, int Param2)
+		{
+			return Memos[ActiveEditor-1].TextCommand(ComID, Param, Param2);
+		}
+
+		/// <summary>
+		/// Hands back an interface taken from the engine. Only runtime callable wrappers hold a
+		/// reference to release; the memos stay with this control.
+		/// </summary>
+		public void ReleaseInt(object Int)
+		{
+			if (Int!=null && Marshal.IsComObject(Int))
+				Marshal.ReleaseComObject(Int);
+		}
+
+		#endregion
+
+		#region Editors and actions
+
+		/// <summary>
+		/// The first editor.
+		/// </summary>
+		[Browsable(false)]
+		public IWPMemo Memo
+		{
+			get { return Memos[0]; }
+		}
+
+		public int wpaGetID(string Name)
+		{
+			return Memo.wpaGetID(Name);
+		}
+
+		public bool wpaExec(int wpaID, string param)
+		{
+			return Memo.wpaExec(wpaID, param);
+		}
+
+		/// <summary>
+		/// The action flags of an editor (0 for the active one), one byte per action ID.
+		/// </summary>
+		public byte[] wpaGetFlags(int Editor)
+		{
+			string strFlags = Memos[(Editor==0 ? ActiveEditor : Editor)-1].wpaGetFlags();
+			byte[] arrFlags = new byte[strFlags.Length];
+			for (int i=0; i<strFlags.Length; i++)
+				arrFlags[i] = (byte) strFlags[i];
+			return arrFlags;
+		}
+
+		#endregion
+
+		#region Events raised for the editors
+
+		internal void _OnKeyPress(KeyPressEventArgs e) { OnKeyPress(e); }
+		internal void _OnKeyDown(KeyEventArgs e) { OnKeyDown(e); }
+		internal void _OnKeyUp(KeyEventArgs e) { OnKeyUp(e); }
+		internal void _OnEnter(EventArgs e) { OnEnter(e); }
+		internal void _OnLeave(EventArgs e) { OnLeave(e); }
+		internal void _OnTextChanged(EventArgs e) { OnTextChanged(e); }
+		internal void _OnMouseMove(MouseEventArgs e) { OnMouseMove(e); }
+		internal void _OnMouseDown(MouseEventArgs e) { OnMouseDown(e); }
+		internal void _OnMouseUp(MouseEventArgs e) { OnMouseUp(e); }
+		internal void _OnClick(EventArgs e) { OnClick(e); }
+		internal void _OnDoubleClick(EventArgs e) { OnDoubleClick(e); }
+
+		public wpLoadTextEvent eOnLoadText;
+		public wpFieldGetTextEvent eOnFieldGetText;
+		public wpTextObjEvent eOnHyperlink;
+		public wpReportStateEvent eOnReportState;
+		public wpButtonClickEvent eOnButtonClick;
+		public wpErrorEvent eOnError;
+		public wpTextObjEvent eOnFieldEnter;
+		public wpFieldLeaveEvent eOnFieldLeave;
+		public wpTextObjectGetTextEvent eOnTextObjectGetText;
+		public wpEditorEvent eOnChangePosition;
+		public wpEditorEvent eOnChangeSelection;
+		public wpEditorParamEvent eOnUndoChange;
+		public wpQueryDragEvent eOnQueryDrag;
+		public wpEditorParamEvent eOnNotify;
+		public wpEditorEvent eOnClear;
+		public wpBeforeOverwriteFileEvent eOnBeforeOverwriteFile;
+		public wpClickCreateHeaderFooterEvent eOnClickCreateHeaderFooter;
+		public wpChangeViewModeEvent eOnChangeViewMode;
+		public wpEditorParamEvent eOnClickPage;
+		public wpTextObjectMouseEvent eOnTextObjectMouse;
+		public wpInitializeParEvent eOnInitializePar;
+		public wpLoadExtStringEvent eOnLoadExtString;
+		public wpLoadExtImageEvent eOnLoadExtImage;
+		public wpBeforeSaveImageEvent eOnBeforeSaveImage;
+		public wpCompleteWordEvent eOnCompleteWord;
+		public wpPaintWatermarkEvent eOnPaintWatermark;
+		public wpGetSpecialTextEvent eOnGetSpecialText;
+		public wpMeasurePageEvent eOnMeasurePage;
+		public wpAfterSaveImageEvent eOnAfterSaveImage;
+		public wpMouseDownWordEvent eOnMouseDownWord;
+		public wpShowHintEvent eOnShowHint;
+		public wpChangingTextEvent eOnChangingText;
+		public wpEnumParOrStyleEvent eOnEnumParOrStyle;
+		public wpEnumTextObjEvent eOnEnumTextObj;
+		public wpEnumDataBlocksEvent eOnEnumDataBlocks;
+		public wpCreateNewCellEvent eOnCreateNewCell;
+		public wpUpdateGUIEvent eOnUpdateGUI;
+		public wpReadFormulaVarEvent eOnReadFormulaVar;
+
+		#endregion
+	}
+
+	#endregion
 }
