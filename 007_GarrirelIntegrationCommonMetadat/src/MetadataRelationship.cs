@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Xml.Serialization;
 
 using Garrirel.Integration.Common.Xps.DomainModel;
-using Garrirel.Integration.Functions;
 using LogFramework = Garrirel.Integration.Framework;
 
 namespace Garrirel.Integration.Common.Metadata

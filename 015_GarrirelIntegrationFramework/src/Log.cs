@@ -501,7 +501,27 @@ namespace Garrirel.Integration.Framework {
 		CreateObjectFromType,
 		Configuration,
 		Security,
-		Threading
+		Threading,
+		Information,
+		Trace,
+		Soft,
+		SoftInformationOnly,
+		Warning,
+		Error,
+		ErrorEvent,
+		MethodError,
+		ArgumentNull,
+		ArgumentError,
+		Exception,
+		ExceptionThrown,
+		ExceptionNoUi,
+		ExceptionFatal,
+		Critical,
+		ImmediateActionRequired,
+		LibraryExceptionMustFix,
+		Fatal,
+		FatalApplicationError,
+		FatalSystemError
 	}
 
 }

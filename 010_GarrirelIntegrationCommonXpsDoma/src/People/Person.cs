@@ -392,7 +392,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.People
 		{
 			get
 			{
-				return DomainEntityType.person;
+				return DomainEntityType.Person;
 			}
 		}
 

@@ -16,7 +16,6 @@ using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Localization;
 using Garrirel.Integration.Framework.Storage;
 
-using Garrirel.Integration.Client.Log;
 
 #endregion
 

@@ -216,7 +216,7 @@ namespace Garrirel.Integration.Framework.Base
 				// On failure the incoming message is returned with Failure, "Invoke" and the
 				// exception text, so callers must check Result rather than expect a different
 				// instance.
-				message.Result = Interfaces.MessageResult.Failure;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Invoke";
 				message.ResultDetails = ex.Message;
 				return message;
@@ -284,7 +284,7 @@ namespace Garrirel.Integration.Framework.Base
 			{
 				Log.Exception(this, "Ping", EventType.Error, "Could not ping service", ex, ProviderService.Location);
 
-				message.Result = Interfaces.MessageResult.Failure;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Invoke";
 				message.ResultDetails = ex.Message;
 				return message;

@@ -2,7 +2,6 @@
 
 using System;
 
-using Garrirel.Integration.Client.Log;
 using Garrirel.Integration.Framework.Interfaces;
 
 #endregion

@@ -1,6 +1,5 @@
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Framework.Config;
 using Garrirel.Integration.Framework.Interfaces;
 
 namespace Garrirel.Integration.Framework.Interfaces

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.Facades;
-using Garrirel.Integration.Framework.Interfaces.BusinessActions;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Base.Messages;
 using System.Collections;

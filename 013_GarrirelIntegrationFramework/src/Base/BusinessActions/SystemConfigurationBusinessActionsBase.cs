@@ -1,6 +1,5 @@
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.Facades;
-using Garrirel.Integration.Framework.Interfaces.BusinessActions;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Base.Messages;
 

@@ -7,11 +7,8 @@ using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Functions;
 using Garrirel.Integration.Framework.Interfaces;
-using Garrirel.Integration.Framework.Interfaces.BusinessActions;
-using Garrirel.Integration.Framework.Interfaces.Brokers;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Interfaces.Facades;
-using Garrirel.Integration.Framework.Messages;
 
 #endregion
 

@@ -3,7 +3,6 @@ using Garrirel.Integration.Client.ImportLog;
 using Garrirel.Integration.Common.Metadata;
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Framework.Config;
 
 namespace Garrirel.Integration.Framework.Interfaces.ServiceManagers
 {

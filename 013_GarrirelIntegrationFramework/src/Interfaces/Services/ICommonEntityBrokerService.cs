@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Framework.Config;
 
 namespace Garrirel.Integration.Framework.Interfaces.Services
 {
