@@ -53,13 +53,6 @@ CREATE TABLE [Address] (
     [CreatedOn] datetime NULL
 );
 
-CREATE TABLE [AddressLink] (
-    [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [AddrID] int NULL,
-    [Reftype] nvarchar(255) NULL,
-    [RefID] int NULL
-);
-
 CREATE TABLE [AlertData] (
     [AmountDue] float NULL,
     [Sent] nvarchar(255) NULL,
@@ -489,7 +482,9 @@ CREATE TABLE [ChargeoutRates] (
     [Mileage] nvarchar(255) NULL,
     [TransferRate] float NULL,
     [RefID] int NULL,
-    [RefType] nvarchar(255) NULL
+    [RefType] nvarchar(255) NULL,
+    [RateStartDate] datetime NULL,
+    [RateEndDate] datetime NULL
 );
 
 CREATE TABLE [City] (
@@ -1122,7 +1117,8 @@ CREATE TABLE [Communication] (
     [SnoozeStatus] nvarchar(255) NULL,
     [Outstanding] nvarchar(255) NULL,
     [HOUR] nvarchar(255) NULL,
-    [CallType] nvarchar(255) NULL
+    [CallType] nvarchar(255) NULL,
+    [DivNumber] int NULL
 );
 
 CREATE TABLE [CommunicationDtl] (
@@ -1165,7 +1161,7 @@ CREATE TABLE [Contact] (
 
 CREATE TABLE [ContactType] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [description] nvarchar(255) NULL
+    [Description] nvarchar(255) NULL
 );
 
 CREATE TABLE [CostCentre] (
@@ -1217,9 +1213,9 @@ CREATE TABLE [CurrencyRate] (
 
 CREATE TABLE [DBVersion] (
     [Version] nvarchar(255) NULL,
-    [UIVersion] nvarchar(255) NULL,
-    [ReportVersion] nvarchar(255) NULL,
-    [DLVersion] nvarchar(255) NULL,
+    [UIVersion] int NULL,
+    [ReportVersion] int NULL,
+    [DLVersion] int NULL,
     [Version2] nvarchar(255) NULL
 );
 
@@ -1680,7 +1676,11 @@ CREATE TABLE [Journal] (
     [PaySupplier] nvarchar(255) NULL,
     [ProcessFlag] nvarchar(255) NULL,
     [Frequency] nvarchar(255) NULL,
-    [STATUS] nvarchar(255) NULL
+    [STATUS] nvarchar(255) NULL,
+    [BaseAmount] float NULL,
+    [TemplateOfficeAddr] nvarchar(255) NULL,
+    [TemplateClientAddr] nvarchar(255) NULL,
+    [TemplateDateFormat] nvarchar(255) NULL
 );
 
 CREATE TABLE [MailCheckInfo] (
@@ -1820,13 +1820,12 @@ CREATE TABLE [NominalAnalysis] (
     [LastChangedOn] datetime NULL,
     [AccountNo] nvarchar(255) NULL,
     [BIC] nvarchar(255) NULL,
-    [VATFor] nvarchar(255) NULL,
-    [TranSubType] nvarchar(255) NULL
+    [VATFor] nvarchar(255) NULL
 );
 
 CREATE TABLE [NominalBudComp] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [nominalid] int NULL
+    [NominalID] int NULL
 );
 
 CREATE TABLE [NominalCCBreakdown] (
@@ -1851,7 +1850,7 @@ CREATE TABLE [Office] (
     [AddrID1] int NULL,
     [AddrID2] int NULL,
     [AddrID3] int NULL,
-    [NominalID] nvarchar(255) NULL,
+    [NominalID] int NULL,
     [Phone1] nvarchar(255) NULL,
     [Phone2] nvarchar(255) NULL,
     [Mobile1] nvarchar(255) NULL,
@@ -1942,12 +1941,12 @@ CREATE TABLE [Qualification] (
 
 CREATE TABLE [Quote] (
     [RefNo] nvarchar(255) NULL,
-    [jobid] int NULL
+    [JobID] int NULL
 );
 
 CREATE TABLE [QuoteStatus] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [description] nvarchar(255) NULL
+    [Description] nvarchar(255) NULL
 );
 
 CREATE TABLE [RAPAccountingYear] (
@@ -1986,9 +1985,9 @@ CREATE TABLE [RecurringJob] (
     [AddrID2] nvarchar(255) NULL,
     [AddrID3] nvarchar(255) NULL,
     [ClientID] int NULL,
-    [leadstaffid] int NULL,
-    [nominalid] int NULL,
-    [wipdiscid] int NULL
+    [LeadStaffID] int NULL,
+    [NominalID] int NULL,
+    [WIPDiscID] int NULL
 );
 
 CREATE TABLE [RecurringJournal] (
@@ -2113,7 +2112,7 @@ CREATE TABLE [SAPDataInfo] (
 
 CREATE TABLE [Service] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [description] nvarchar(255) NULL
+    [Description] nvarchar(255) NULL
 );
 
 CREATE TABLE [Settings] (
@@ -2294,8 +2293,8 @@ CREATE TABLE [Settings] (
     [FeesLimitExceeds] nvarchar(255) NULL,
     [WIPBudgetExceeds] nvarchar(255) NULL,
     [FeesBudgetExceeds] nvarchar(255) NULL,
-    [CostCentreID] nvarchar(255) NULL,
-    [SuspenseCCID] nvarchar(255) NULL,
+    [CostCentreID] int NULL,
+    [SuspenseCCID] int NULL,
     [IndExpPrefix] nvarchar(255) NULL,
     [StartIndExpNo] int NULL,
     [BuildLodgAmt] nvarchar(255) NULL,
@@ -3042,7 +3041,7 @@ CREATE TABLE [Supplier] (
     [CreatedOn] datetime NULL,
     [LastChangedBy] int NULL,
     [LastChangedOn] datetime NULL,
-    [name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL
 );
 
 CREATE TABLE [SupplierMandatory] (
@@ -3184,7 +3183,7 @@ CREATE TABLE [Task] (
     [ContactID] int NULL,
     [Location] nvarchar(255) NULL,
     [ContinuingTask] nvarchar(255) NULL,
-    [LastChangedBy] nvarchar(255) NULL,
+    [LastChangedBy] int NULL,
     [LastChangedOn] datetime NULL,
     [Status] nvarchar(255) NULL,
     [WipID] int NULL,
@@ -3216,7 +3215,7 @@ CREATE TABLE [Task] (
     [GDPRRelevant] nvarchar(255) NULL,
     [History] nvarchar(255) NULL,
     [CreatedOn] datetime NULL,
-    [CreatedBy] nvarchar(255) NULL,
+    [CreatedBy] int NULL,
     [StaID] int NULL,
     [IsRecurrence] nvarchar(255) NULL,
     [Type] int NULL,
@@ -3306,7 +3305,14 @@ CREATE TABLE [Token] (
     [CreatedBy] int NULL,
     [CreatedOn] datetime NULL,
     [LastChangedBy] int NULL,
-    [LastChangedOn] datetime NULL
+    [LastChangedOn] datetime NULL,
+    [LastWriteOffBatchID] int NULL,
+    [LastLinkedOutlayBatchID] int NULL,
+    [LastPaymentTranNo] int NULL,
+    [LastPurchaseInvTranNo] int NULL,
+    [LastWIPJournalBatchID] int NULL,
+    [LastBankTransferTranNo] int NULL,
+    [LastPurchaseJrnTranNo] int NULL
 );
 
 CREATE TABLE [TrainingRegister] (
@@ -3326,7 +3332,7 @@ CREATE TABLE [UserLock] (
     [LockItem] nvarchar(255) NULL,
     [UserName] nvarchar(255) NULL,
     [LockType] nvarchar(255) NULL,
-    [UserID] nvarchar(255) NULL
+    [UserID] int NULL
 );
 
 CREATE TABLE [VATOffice] (
@@ -3369,7 +3375,8 @@ CREATE TABLE [VATRate] (
     [CreatedOn] datetime NULL,
     [LastChangedBy] int NULL,
     [LastChangedOn] datetime NULL,
-    [VATCODE] nvarchar(255) NULL
+    [VATCODE] nvarchar(255) NULL,
+    [VATRATE] float NULL
 );
 
 CREATE TABLE [WIP] (
@@ -3494,10 +3501,10 @@ CREATE TABLE [WIPDiscount] (
 
 CREATE TABLE [Workflow] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [clientid] int NULL,
-    [partnerid] int NULL,
-    [managerid] int NULL,
-    [leadstaffid] int NULL
+    [ClientID] int NULL,
+    [PartnerID] int NULL,
+    [ManagerID] int NULL,
+    [LeadStaffID] int NULL
 );
 
 CREATE TABLE [WorkflowClientDeadlineSetup] (
@@ -3587,3 +3594,17 @@ CREATE TABLE [WorkScheduleDtl] (
     [LastChangedOn] datetime NULL
 );
 
+
+-- Rows the programs read when they start.
+INSERT INTO [MailCheckInfo] ([Cycle], [AttachmentStore], [Password], [AdminPassword], [TransferType], [OrganiseBy]) VALUES (15, N'', N'', N'', N'', N'');
+INSERT INTO [Settings] ([CurrencyID], [FeesLedgerCont], [VATCont], [AddrID1], [NominalOutlayCont], [WIPHours], [ProdWIPCont], [NonProdWIPCont], [BillRaisedCont], [WIPBilledCont], [WIPJournalCont], [TimeOffOTCont], [HolidayCont], [StudyLeaveCont], [ExamLeaveCont], [PHolidayCont], [UDLeave1Cont], [UDLeave2Cont], [UDLeave3Cont], [UDLeave4Cont], [UDLeave5Cont], [ProfitLossCont], [LossCont], [WriteOffCont], [OutlayCont], [AccruedCont], [FeesLedgerDisc], [DebtorsCont], [ProformaVATCont], [PurchLedgCont], [PurchDiscountCont], [NominalAcrulCont], [NominalPrePaylCont], [NominalBankCont], [RetProfCont], [NominalBadDebtsCont], [CClientNoChars], [COfficeNoChars], [CPartnerNoChars], [CDeptNoChars], [CManagerNoChars], [CClientPosition], [COfficePosition], [CPartnerPosition], [CDeptPosition], [CManagerPosition], [ClientSystemNoChars], [ClientAutoGenStartingNo], [JJobNoChars], [JOfficeNoChars], [JPartnerNoChars], [JClientNoChars], [JClientPosition], [JDeptNoChars], [JManagerNoChars], [JJobPosition], [JOfficePosition], [JPartnerPosition], [JDeptPosition], [JManagerPosition], [JobSystemNoChars], [SStaffSurNameNoChars], [SStaffForeNameNoChars], [SOfficeNoChars], [SPartnerNoChars], [SDeptNoChars], [SManagerNoChars], [SStaffSurNamePosition], [SStaffForeNamePosition], [SOfficePosition], [SPartnerPosition], [SDeptPosition], [SManagerPosition], [StaffSystemNoChars], [PSupplierNoChars], [SupplierSystemNoChars], [WIPMinutes], [WIPHours1], [WIPHours2], [WIPHours3], [WIPHours4], [WIPHours5], [WIPHours6], [WIPHours7], [POPPort], [IMAPPort], [SMTPPort], [CreatedBy], [LastChangedBy], [AgedDebtPrdNo], [AgedDebtType], [AgedCredPrdNo], [AgedCredType], [AgedWIPPrdNo], [AgedWIPType], [CostCentreID], [SuspenseCCID], [StartIndExpNo], [StartLodgementNo], [StartReceiptNo], [PrefixLodgementDigit], [PrefixReceiptDigit], [DecimalAutoInvRecBill], [ClientBankAcAssetCont], [ClientBankAcLiabilityCont], [CloseWIPPL], [CloseWIPBS], [MinPhoneNoLength], [CurrencyGainLoss], [ClientMMergeCodePos], [ClientMMergeNamePos], [ContactMMergeNamePos], [ProspectMMergeCodePos], [ProspectMMergeNamePos], [SupplierMMergeCodePos], [SupplierMMergeNamePos], [DirectExpenseCont], [InDirectExpenseCont], [NomForIntCharged], [VATForIntCharged], [InterestRate], [PostWhenIntOver], [MinCreditTerms], [SStandInvNo], [SProfInvNo], [SStandCrNo], [SProfCrNo], [DiaryStartTime], [DiaryEndTime], [LunchStartTime], [LunchEndTime], [BatchPeriod], [WIPTrType]) VALUES (0, 0, 0, 0, 0, 8, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 60, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, N'1900-01-01 09:00:00', N'1900-01-01 17:00:00', N'1900-01-01 13:00:00', N'1900-01-01 14:00:00', N'Week', N'Hours and Minutes');
+INSERT INTO [Token] ([LastBooksInNo], [LASTLODGEMENTNO], [LastClientID], [LastJobID], [LastSupplierID], [LastStaffID], [CreatedBy], [LastChangedBy], [LastWriteOffBatchID], [LastLinkedOutlayBatchID], [LastPaymentTranNo], [LastPurchaseInvTranNo], [LastWIPJournalBatchID], [LastBankTransferTranNo], [LastPurchaseJrnTranNo]) VALUES (0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO [DBVersion] ([Version], [Version2], [UIVersion], [ReportVersion], [DLVersion]) VALUES (N'1.000', N'1.000', 1, 1, 1);
+
+-- The staff member to log in as (ID 1), active, in access group 1 with the time-sheet rights
+-- that are refused when no row grants them.
+INSERT INTO [StaffStatus] ([Description]) VALUES (N'Active');
+INSERT INTO [AccessGroup] ([Description], [AccessLevel]) VALUES (N'Administrators', 0);
+INSERT INTO [Staff] ([Code], [Name], [StaffType], [StatusID], [AccessType], [AccessGrpID], [DefClientFolderID], [DefSupplierFolderID], [DeptID], [AttachmentStore]) VALUES (N'ADMIN', N'Administrator', N'Partner', 1, N'Group', 1, 0, 0, 0, N'');
+INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Time Manager', N'Yes', N'Yes');
+INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Review Time Sheets', N'Yes', N'Yes');
