@@ -18,12 +18,12 @@ static class CompanyRegistry
     {
         Companies = JsonNode.Parse(File.ReadAllText(registerFile)).AsArray().Select(n => n.AsObject()).ToList();
         var cro = app.MapGroup("/cro/api/v2");
-        cro.MapPost("/auth/login", Login);
+        cro.MapPost("/auth/login", (Delegate)Login);
         cro.MapGet("/companies/search", Search);
         cro.MapGet("/companies/{entityId}", Details);
         cro.MapGet("/submissions/prefill/b1/{entityId}", PrefillB1);
-        cro.MapPost("/submissions", Submit);
-        cro.MapPost("/documents", Upload);
+        cro.MapPost("/submissions", (Delegate)Submit);
+        cro.MapPost("/documents", (Delegate)Upload);
         cro.MapGet("/documents/{docId}", Download);
     }
 

@@ -17,7 +17,21 @@ static class SmsGateway
             string[] p = a.Split(':');
             Accounts[p[0]] = new Account { Secret = p[1], Credit = int.Parse(p[2]) };
         }
-        app.MapPost("/sms/api/https/sendmsg.aspx", async (HttpContext ctx) => Results.Text(Send(await ctx.Request.ReadFormAsync())));
+        app.MapPost("/sms/api/https/sendmsg.aspx", async Task<IResult> (HttpContext ctx) =>
+        {
+            // The client closes every MMS part with a delimiter and opens the next with another;
+            // the gateway reads the doubled delimiter as one.
+            if (ctx.Request.HasFormContentType && ctx.Request.ContentType.Contains("boundary="))
+            {
+                string delimiter = "--" + ctx.Request.ContentType.Split("boundary=")[1].Trim('"') + "\r\n";
+                using var ms = new MemoryStream();
+                await ctx.Request.Body.CopyToAsync(ms);
+                string body = System.Text.Encoding.Latin1.GetString(ms.ToArray()).Replace(delimiter + delimiter, delimiter);
+                ctx.Request.Body = new MemoryStream(System.Text.Encoding.Latin1.GetBytes(body));
+                ctx.Request.ContentLength = ctx.Request.Body.Length;
+            }
+            return Results.Text(Send(await ctx.Request.ReadFormAsync()));
+        });
         app.MapPost("/sms/api/https/getbalance.aspx", async (HttpContext ctx) =>
         {
             var form = await ctx.Request.ReadFormAsync();

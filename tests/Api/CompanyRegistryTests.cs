@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using CROCallDotNet;
+using CROCallDotNet.VelroVo;
+using Data = CROCallDotNet.VelroVo.Data;
+using Attributes = CROCallDotNet.VelroVo.Attributes;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.Api
+{
+    [Collection("Api")]
+    public class CompanyRegistryTests
+    {
+        readonly string api;
+        readonly string token;
+
+        public CompanyRegistryTests(ApiStandIn standIn)
+        {
+            api = standIn.Url + "/cro/api/v2";
+            token = clsApiCallMethod.GetAccessTokenFromUrl("key", "agent", "pwd", api + "/auth/login");
+        }
+
+        [Fact]
+        public void LoginGivesAJwtThatTheRegistryCacheKeepsPerUser()
+        {
+            Assert.Equal(3, token.Split('.').Length);
+            Assert.True(DateTime.Parse(clsApiCallMethod.GetTokenExpiry(token)) > DateTime.Now.AddMinutes(59));
+
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\Relate Software\\Company Scretary", false);
+            Registry.CurrentUser.CreateSubKey("Software\\Relate Software\\Company Scretary").Dispose();
+            string first = clsApiCallMethod.GetAccessTokenFromRegistry("key", "agent", "pwd", api + "/auth/login");
+            System.Threading.Thread.Sleep(1100);
+            Assert.Equal(first, clsApiCallMethod.GetAccessTokenFromRegistry("key", "agent", "pwd", api + "/auth/login"));
+            Assert.NotEqual(first, clsApiCallMethod.GetAccessTokenFromRegistry("key", "other", "pwd", api + "/auth/login"));
+        }
+
+        [Fact]
+        public void RefusedLoginAndMissingOrForeignTokensGiveTheErrorCodes()
+        {
+            Assert.Equal(3, (int)JObject.Parse(clsApiCallMethod.GetAccessTokenFromUrl("key", "agent", "", api + "/auth/login"))["errorCode"]);
+            Assert.Equal(2, (int)JObject.Parse(clsApiCallMethod.GetRelevantEntityID(api + "/companies/search?registeredNumber=", "", "654321"))["errorCode"]);
+            string forged = token.Substring(0, token.LastIndexOf('.') + 1) + "AAAA";
+            Assert.Equal(3, (int)JObject.Parse(clsApiCallMethod.GetRelevantEntityID(api + "/companies/search?registeredNumber=", forged, "654321"))["errorCode"]);
+        }
+
+        [Fact]
+        public void FindsACompanyByNumberAndByName()
+        {
+            Assert.Equal("E0100234", clsApiCallMethod.GetRelevantEntityID(api + "/companies/search?registeredNumber=", token, "654321"));
+            Assert.Equal("", clsApiCallMethod.GetRelevantEntityID(api + "/companies/search?registeredNumber=", token, "999"));
+
+            var list = JArray.Parse(clsApiCallMethod.GetListOfCompanyByName(api + "/companies/search?registeredName=CompanyName", token, "harbour"));
+            Assert.Equal(new[] { "654321", "712004" }, new[] { (string)list[0]["CompanyNumber"], (string)list[1]["CompanyNumber"] });
+            Assert.Equal("", clsApiCallMethod.GetListOfCompanyByName(api + "/companies/search?registeredName=CompanyName", token, "nomatch"));
+        }
+
+        [Fact]
+        public void CompanyDetailsMapOfficersAddressAndType()
+        {
+            var c = JObject.Parse(clsApiCallMethod.GetCompanyDetails(api + "/companies/id", "E0100234", token, true));
+            Assert.Equal("HARBOUR VIEW TRADING LIMITED", (string)c["CompanyName"]);
+            Assert.Equal("LTD", (string)c["CompanyTypeCode"]);
+            Assert.Equal("6920", (string)c["BusinessCode"]);
+            Assert.Equal("H91 X2C3", (string)c["RegisterAddress"]["AddrPostcode"]);
+            Assert.Equal("O'Brien", (string)c["Directors"][0]["Surname"]);
+            Assert.Equal("McDonald", (string)c["Secretaries"][0]["Surname"]);
+
+            var raw = JObject.Parse(clsApiCallMethod.GetCompanyDetails(api + "/companies/id", "E0100234", token));
+            Assert.Equal("E0100234", (string)raw["data"]["id"]);
+            Assert.Equal(3, (int)JObject.Parse(clsApiCallMethod.GetCompanyDetails(api + "/companies/id", "E404", token, true))["errorCode"]);
+        }
+
+        [Fact]
+        public void B1PrefillMapsEmailYearAuditorAndDirectors()
+        {
+            var c = JObject.Parse(clsApiCallMethod.GetPrepopulateB1submission(api + "/submissions/prefill/b1/", token, "E0100871", true));
+            Assert.Equal("hello@harbourlights.example", (string)c["RegisteredEmail"]);
+            Assert.Equal("2026-06-30", (string)c["FYEnd"]);
+            Assert.Equal("New Caledonia", (string)c["Directors"][0]["Nationality"]);
+
+            c = JObject.Parse(clsApiCallMethod.GetPrepopulateB1submission(api + "/submissions/prefill/b1/", token, "E0100234", true));
+            Assert.Equal("Corrib Audit Partners", (string)c["AuditorDetails"][0]["AuditorName"]);
+            Assert.Equal("Ireland", (string)c["Directors"][0]["Nationality"]);
+        }
+
+        static string Submission(string entityId, string email) => JsonConvert.SerializeObject(new B2
+        {
+            Data = new Data
+            {
+                Attributes = new Attributes
+                {
+                    RelatedEntityDetailDto = new RelatedEntityDetailDto { EntityId = entityId },
+                    SubmissionAttributes = new List<SubmissionAttribute> { new SubmissionAttribute {
+                        AttributeTypeDto = new AttributeTypeDto { AttributeTypeId = 1005 }, Group = new Group { AttributeGroupId = 1002 },
+                        AttributeValuesDtos = new List<AttributeValuesDto> { new AttributeValuesDto {
+                            AttributeValueType = new AttributeValueType { AttributeValueTypeId = 2142 }, Value = email } } } }
+                }
+            }
+        });
+
+        [Fact]
+        public void SubmissionChangesTheRegisterAndUnknownEntitiesAreRefused()
+        {
+            var reply = JObject.Parse(clsApiCallMethod.PostDataSubmission(token, api + "/submissions", Submission("E0100234", "new@harbourview.example")));
+            Assert.StartsWith("B1-", (string)reply["data"]["attributes"]["submissionReferenceNumber"]);
+            var c = JObject.Parse(clsApiCallMethod.GetCompanyDetails(api + "/companies/id", "E0100234", token, true));
+            Assert.Equal("new@harbourview.example", (string)c["RegisteredEmail"]);
+
+            var refused = JObject.Parse(clsApiCallMethod.PostDataSubmission(token, api + "/submissions", Submission("E404", "x@example")));
+            Assert.Equal("Unknown entity", (string)refused["errors"][0]["title"]);
+        }
+
+        [Fact]
+        public void UploadedFileDownloadsIntoAFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "cro-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "accounts.pdf");
+            File.WriteAllText(file, "%PDF-1.4 accounts");
+
+            var uploaded = JObject.Parse(clsApiCallMethod.PostUpload(token, file, api + "/documents"));
+            string docId = (string)uploaded["data"][0]["id"];
+            File.Delete(file);
+
+            Assert.Equal("", clsApiCallMethod.DoDownload(api + "/documents/", token, docId, folder));
+            Assert.Equal("%PDF-1.4 accounts", File.ReadAllText(file));
+            Assert.Contains("File not found", clsApiCallMethod.PostUpload(token, file + ".missing", api + "/documents"));
+        }
+    }
+}
