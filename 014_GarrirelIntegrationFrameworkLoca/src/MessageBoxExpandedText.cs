@@ -52,6 +52,24 @@ namespace Garrirel.Integration.Framework.Localization
 
         AccountsDataServiceNotInstalled,
 
-        TrackerServiceNotInstalled
+        TrackerServiceNotInstalled,
+
+        AccountsModuleNotInstalled,
+
+        AskForResetSynchronizationBehaviour,
+
+        FileNotFound,
+
+        IntegrationFailure,
+
+        KeyNotFound,
+
+        LogonNotSupported,
+
+        NoDataFound,
+
+        NotInstalled,
+
+        RecordNotFound
     }
 }

@@ -55,6 +55,28 @@ namespace Garrirel.Integration.Framework.Localization
 
         TrackerServiceNotInstalled,
 
-        AuthenticationFailed
+        AuthenticationFailed,
+
+        AccountsModuleNotInstalled,
+
+        AskForResetSynchronizationBehaviour,
+
+        FileNotFound,
+
+        IntegrationFailure,
+
+        KeyNotFound,
+
+        LogonNotSupported,
+
+        NoDataFound,
+
+        NotAuthenticated,
+
+        NotInstalled,
+
+        RecordNotFound,
+
+        ServiceNotInstalled
     }
 }

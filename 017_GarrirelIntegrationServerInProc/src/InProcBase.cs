@@ -81,7 +81,7 @@ public abstract class InProcBase: IService, IAuthenticate, IIntegrationService, 
             // so callers only need to check the returned flag.
             RequestContext.Message.Result = MessageResult.Unauthenticated;
             RequestContext.Message.ResultData = "Authentication";
-            RequestContext.Message.ResultDetails = Language.GetLocalizedMessageString(MessageBoxText.AuthenticateFailed);
+            RequestContext.Message.ResultDetails = Language.GetLocalizedMessageString(MessageBoxText.AuthenticationFailed);
             return false;
         }
 
