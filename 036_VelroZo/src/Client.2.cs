@@ -907,7 +907,7 @@ namespace VelroZo
                 objLock.UserID = UserID;
                 objLock.LockCode = "CL";
                 objLock.LockUNO = ID;
-                string strClientName = GetClientName(ID);
+                string strClientName = GetClientName() ? Name : "";
                 boolResult = objLock.Insertlock();
                 if (!boolResult)
                 {
