@@ -78,13 +78,7 @@ namespace Relate.Controls
 			gv.Appearance.HeaderPanel.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
 			gv.Appearance.HeaderPanel.Options.UseTextOptions = true;
 
-			for (int i = 0; i < gv.Columns.Count; i++)
-			{
-				if (gv.Columns[i].Caption != "")
-				{
-					gv.Columns[i].Caption = gv.Columns[i].Caption.ToUpper();
-				}
-			}
+			this.FormatHeaderText();
 		}
 
 		/// <summary>
@@ -134,6 +128,8 @@ namespace Relate.Controls
 				{
 				}
 			}
+
+			this.FormatHeaderText();
 
 			if (ResetGridSettingsChanged != null)
 				ResetGridSettingsChanged(this);
@@ -187,7 +183,14 @@ namespace Relate.Controls
 				}
 			}
 
-			//Format Header Text
+			this.FormatHeaderText();
+		}
+
+		/// <summary>
+		/// Column captions are shown in upper case.
+		/// </summary>
+		private void FormatHeaderText()
+		{
 			GridView gv = this.MainView as GridView;
 			if (gv == null) return;
 			for (int i = 0; i <= gv.Columns.Count - 1; i++)
