@@ -58,6 +58,13 @@ namespace SqlServerStandIn
             return t;
         }
 
+        /// <summary>The SQL Server type of a parameter's value.</summary>
+        public static string Of(object v) => v switch
+        {
+            int _ => "int", long _ => "bigint", short _ => "smallint", byte _ => "tinyint", bool _ => "bit", decimal _ => "decimal(38,10)",
+            double _ => "float", float _ => "real", DateTime _ => "datetime", Guid _ => "uniqueidentifier", byte[] _ => "varbinary(max)", _ => null,
+        };
+
         /// <summary>The type of an expression column, from the values it holds.</summary>
         public static SqlType Infer(IEnumerable<object> values)
         {
@@ -306,6 +313,7 @@ namespace SqlServerStandIn
             c.CreateFunction<object, object, object>("tsql_round", (v, n) => Null(v) ? null : v is long && Convert.ToInt64(n) >= 0 ? v : Math.Round(Convert.ToDouble(Number(v, "float")) / Math.Pow(10, -Convert.ToInt64(n)), MidpointRounding.AwayFromZero) * Math.Pow(10, -Convert.ToInt64(n)), true);
             c.CreateFunction<object, object>("tsql_space", n => Null(n) ? null : new string(' ', (int)Convert.ToInt64(n)), true);
             c.CreateFunction<object, object, object>("tsql_replicate", (v, n) => Null(v) || Null(n) ? null : string.Concat(Enumerable.Repeat(Text(v), (int)Convert.ToInt64(n))), true);
+            c.CreateFunction<object, object>("tsql_dt", v => v is string s && ToDate(s) is DateTime d ? FormatDate(d) : v, true);
             c.CreateFunction("tsql_newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
         }
 

@@ -246,12 +246,14 @@ namespace SqlServerStandIn
                 {
                     for (int c = 0; c < ncol; c++)
                     {
-                        string hint = stmt.Hints != null && c < stmt.Hints.Count ? stmt.Hints[c].Type : null;
+                        var h = stmt.Hints != null && c < stmt.Hints.Count ? stmt.Hints[c] : null;
+                        string hint = h?.Param != null && pars.TryGetValue(h.Param, out var pv) ? SqlType.Of(pv) : h?.Type;
                         string decl = raw.sqlite3_column_decltype(st, c).utf8_to_string();
                         res.Columns[c].Type = SqlType.Parse(hint) ?? SqlType.Parse(decl) ?? SqlType.Infer(res.Rows.Select(r => r[c]));
                     }
                 }
                 else if (stmt.Verb == "INSERT" || stmt.Verb == "UPDATE" || stmt.Verb == "DELETE") res.Count = raw.sqlite3_changes(conn.Handle);
+                foreach (var sql in stmt.After) RawExec(sql);
                 return res;
             }
             finally { raw.sqlite3_finalize(st); }

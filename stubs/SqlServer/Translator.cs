@@ -38,9 +38,10 @@ namespace SqlServerStandIn
         public List<Stmt> Then, Else;    // IF
         public bool Negate;
         public bool UsesSysDatabases;
+        public List<string> After = new List<string>();   // run after Sql, such as the triggers of a new table
     }
 
-    public class ColHint { public string Type; public string Name; }
+    public class ColHint { public string Type; public string Name; public string Param; }
 
     public static class Translator
     {
@@ -188,6 +189,7 @@ namespace SqlServerStandIn
                 if (x.Kind == TokKind.RP) { d--; continue; }
                 if (d > 0) continue;
                 if (x.Kind == TokKind.Semi) break;
+                if (insertOpen && x.Is("VALUES")) { insertOpen = false; continue; }
                 if (x.Kind != TokKind.Word || !Starters.Contains(x.Text)) continue;
                 var prev = t[j - 1];
                 string u = x.Up;
@@ -202,10 +204,8 @@ namespace SqlServerStandIn
                 if (u == "SET" && prev.Is("DEFAULT")) continue;
                 if ((u == "UPDATE" || u == "DELETE") && prev.Is("ON")) continue;
                 if (u == "END" && first == "CASE") continue;
-                if (insertOpen && x.Is("VALUES")) insertOpen = false;
                 break;
             }
-            if (first == "INSERT") { }
             return j;
         }
 
@@ -274,7 +274,7 @@ namespace SqlServerStandIn
                     st.Kind = StmtKind.Shrink; st.Args.Add(s[3]); return st;
                 case "CREATE":
                     if (Word(1, "DATABASE")) { st.Kind = StmtKind.CreateDatabase; st.Args.Add(s[2]); return st; }
-                    if (Word(1, "TABLE")) { st.Sql = CreateTable(s); return st; }
+                    if (Word(1, "TABLE")) { st.Sql = CreateTable(s, st.After); return st; }
                     break;
                 case "DROP":
                     if (Word(1, "DATABASE")) { st.Kind = StmtKind.DropDatabase; st.Args.Add(s[2]); return st; }
@@ -330,7 +330,7 @@ namespace SqlServerStandIn
                     it.Operand = true; i = j;
                     items.Add(it); continue;
                 }
-                if (x.Kind == TokKind.Word && i + 1 < t.Count && t[i + 1].Kind == TokKind.LP && !Keywords.Contains(x.Text))
+                if (x.Kind == TokKind.Word && i + 1 < t.Count && t[i + 1].Kind == TokKind.LP && (!Keywords.Contains(x.Text) || x.Is("LEFT") || x.Is("RIGHT")))
                 {
                     int close = Match(t, i + 1);
                     it.Toks.Add(Function(x, t.GetRange(i + 2, close - i - 2)));
@@ -529,6 +529,7 @@ namespace SqlServerStandIn
                         case "GETDATE": case "DATEADD": h.Type = "datetime"; break;
                     }
                 }
+                else if (expr.Count == 1 && f.Kind == TokKind.Param) h.Param = f.Text.ToLowerInvariant();
                 else if (expr.Count == 1 && f.Kind == TokKind.Str) h.Type = "varchar(" + Math.Max(1, f.Text.Length) + ")";
                 hints.Add(h);
             }
@@ -605,7 +606,7 @@ namespace SqlServerStandIn
         static readonly string[] TextTypes = { "varchar", "nvarchar", "char", "nchar", "text", "ntext", "sysname" };
 
         /// <summary>CREATE TABLE with SQL Server types kept as declared types, IDENTITY as AUTOINCREMENT, text columns NOCASE.</summary>
-        static string CreateTable(List<Tok> s)
+        static string CreateTable(List<Tok> s, List<string> after)
         {
             int lp = s.FindIndex(x => x.Kind == TokKind.LP);
             var name = s.GetRange(2, lp - 2).Where(x => x.Kind == TokKind.Word || x.Kind == TokKind.Quoted).Last();
@@ -614,6 +615,7 @@ namespace SqlServerStandIn
             var lines = new List<string>();
             string identity = null;
             var tableLevel = new List<List<Tok>>();
+            var dates = new List<string>();
             foreach (var def in defs)
             {
                 if (def.Count == 0) continue;
@@ -644,6 +646,7 @@ namespace SqlServerStandIn
                     else if (x.Is("CONSTRAINT")) k++;
                     else if (x.Is("COLLATE")) k++;
                 }
+                if (type.Contains("datetime")) dates.Add(col);
                 if (ident) { identity = def[0].Text; sb.Append("INTEGER PRIMARY KEY AUTOINCREMENT"); }
                 else
                 {
@@ -665,7 +668,16 @@ namespace SqlServerStandIn
                 string kind = def[p].Is("PRIMARY") && identity == null ? "PRIMARY KEY" : "UNIQUE";
                 lines.Add(kind + " (" + string.Join(", ", keyCols.Select(c => new Tok(TokKind.Quoted, c).ToString())) + ")");
             }
-            return "CREATE TABLE " + new Tok(TokKind.Quoted, name.Text) + " (" + string.Join(", ", lines) + ")";
+            // datetime values are kept as 'yyyy-MM-dd HH:mm:ss.fff' text, whatever form a literal gave them
+            string qn = new Tok(TokKind.Quoted, name.Text).ToString();
+            if (dates.Count > 0)
+            {
+                string set = string.Join(", ", dates.Select(d => d + " = tsql_dt(" + d + ")"));
+                string where = " WHERE rowid = NEW.rowid AND (" + string.Join(" OR ", dates.Select(d => d + " IS NOT tsql_dt(" + d + ")")) + "); END";
+                after.Add("CREATE TRIGGER " + new Tok(TokKind.Quoted, "__dt_ins_" + name.Text) + " AFTER INSERT ON " + qn + " BEGIN UPDATE " + qn + " SET " + set + where);
+                after.Add("CREATE TRIGGER " + new Tok(TokKind.Quoted, "__dt_upd_" + name.Text) + " AFTER UPDATE OF " + string.Join(", ", dates) + " ON " + qn + " BEGIN UPDATE " + qn + " SET " + set + where);
+            }
+            return "CREATE TABLE " + qn + " (" + string.Join(", ", lines) + ")";
         }
 
         #endregion
