@@ -1,0 +1,54 @@
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class JobStaffTests
+    {
+        readonly VelroZoDatabase db;
+        public JobStaffTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void JobIsInsertedFetchedAndUpdated()
+        {
+            var job = new Job { Connection = db.Connection(), ClientID = 1, Code = "AUD24", Name = "Audit 2024" };
+            Assert.True(job.InsertData(), job.ErrorMsg);
+
+            var read = new Job { Connection = db.Connection(), ID = job.ID };
+            Assert.True(read.FetchData(), read.ErrorMsg);
+            Assert.Equal("Audit 2024", read.Name.Trim());
+
+            read.Phone1 = "555";
+            Assert.True(read.UpdateData(), read.ErrorMsg);
+            Assert.Equal("555", db.Scalar("SELECT Phone1 FROM Job WHERE ID = " + job.ID).ToString().Trim());
+        }
+
+        [Fact]
+        public void JobWithoutCodeIsRefused()
+        {
+            var job = new Job { Connection = db.Connection(), Name = "No code" };
+            Assert.False(job.InsertData());
+            Assert.Contains("Job Code", job.ErrorMsg);
+        }
+
+        [Fact]
+        public void StaffIsInsertedFetchedAndUpdatedWithTheNewerColumns()
+        {
+            var staff = new Staff { Connection = db.Connection(), Code = "JS", Name = "Jane Smith", HolidayEntitlement = 21 };
+            int id = staff.InsertData();
+            Assert.True(id > 0, staff.ErrorMsg);
+
+            var read = new Staff { Connection = db.Connection(), ID = id };
+            Assert.True(read.FetchData(), read.ErrorMsg);
+            Assert.Equal("Jane Smith", read.Name.Trim());
+            Assert.Equal(21, read.HolidayEntitlement);
+
+            read.Phone1 = "777";
+            read.InboxDir = "/inbox";
+            Assert.True(read.UpdateData(), read.ErrorMsg);
+            Assert.Equal("777", db.Scalar("SELECT Phone1 FROM Staff WHERE ID = " + id).ToString().Trim());
+            Assert.Equal("/inbox", db.Scalar("SELECT InboxDir FROM Staff WHERE ID = " + id).ToString());
+        }
+    }
+}
