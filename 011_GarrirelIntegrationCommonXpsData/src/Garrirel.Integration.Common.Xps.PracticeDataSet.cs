@@ -4,10 +4,6 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
     /// <summary>
     ///Represents a strongly typed in-memory cache of data.
     ///</summary>
-    [global::System.Serializable()]
-    [global::System.ComponentModel.DesignerCategoryAttribute("code")]
-    [global::System.ComponentModel.ToolboxItem(true)]
-    [global::System.Diagnostics.DebuggerStepThrough()]
     public partial class PracticeDataSet : DataSet {
         /// <summary>
         /// Sets up the schema: dataset settings, then tables, then keys, then relations. Later
