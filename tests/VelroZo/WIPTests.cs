@@ -1,0 +1,31 @@
+using System;
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class WIPTests
+    {
+        readonly VelroZoDatabase db;
+        public WIPTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void WIPJournalIsInsertedFetchedAndUpdatedAndMovesTheClientWIPBalance()
+        {
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, WIPBalance) VALUES ('WIP1', 0) SELECT @@IDENTITY AS ID"));
+            var wip = new WIPJournal { Connection = db.Connection(), TranDate = DateTime.Today, PostDate = DateTime.Today, ClientID = client, NetAmount = 150, Narration = "Work" };
+            Assert.True(wip.InsertData(), wip.ErrorMsg);
+            Assert.Equal(150.0, Convert.ToDouble(db.Scalar("SELECT WIPBalance FROM Client WHERE ID = " + client)));
+
+            var read = new WIPJournal { Connection = db.Connection(), ID = wip.ID };
+            Assert.True(read.FetchData(), read.ErrorMsg);
+            Assert.Equal("Work", read.Narration.Trim());
+            Assert.Equal(150.0, read.NetAmount);
+
+            read.Narration = "More work";
+            Assert.True(read.UpdateData(), read.ErrorMsg);
+            Assert.Equal("More work", db.Scalar("SELECT Narration FROM WIP WHERE ID = " + wip.ID).ToString().Trim());
+        }
+    }
+}
