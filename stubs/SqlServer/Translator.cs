@@ -130,6 +130,17 @@ namespace SqlServerStandIn
             throw new SqlError(102, "Incorrect syntax near '('.");
         }
 
+        static int IndexTop(List<Tok> t, string word)
+        {
+            int d = 0;
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (t[i].Kind == TokKind.LP) d++; else if (t[i].Kind == TokKind.RP) d--;
+                else if (d == 0 && t[i].Is(word)) return i;
+            }
+            return int.MaxValue;
+        }
+
         static List<List<Tok>> SplitTop(List<Tok> t, Func<Tok, bool> sep)
         {
             var parts = new List<List<Tok>> { new List<Tok>() }; int d = 0;
@@ -181,7 +192,7 @@ namespace SqlServerStandIn
         {
             string first = t[i].Up;
             bool insertOpen = first == "INSERT", updateOpen = first == "UPDATE", createView = first == "CREATE";
-            int d = 0, j = i + 1;
+            int d = 0, j = i + 1, caseDepth = 0;
             for (; j < t.Count; j++)
             {
                 var x = t[j];
@@ -190,6 +201,8 @@ namespace SqlServerStandIn
                 if (d > 0) continue;
                 if (x.Kind == TokKind.Semi) break;
                 if (insertOpen && x.Is("VALUES")) { insertOpen = false; continue; }
+                if (x.Is("CASE")) { caseDepth++; continue; }
+                if (caseDepth > 0 && (x.Is("END") || x.Is("ELSE"))) { if (x.Is("END")) caseDepth--; continue; }
                 if (x.Kind != TokKind.Word || !Starters.Contains(x.Text)) continue;
                 var prev = t[j - 1];
                 string u = x.Up;
@@ -203,7 +216,6 @@ namespace SqlServerStandIn
                 if (u == "SET" && updateOpen) { updateOpen = false; continue; }
                 if (u == "SET" && prev.Is("DEFAULT")) continue;
                 if ((u == "UPDATE" || u == "DELETE") && prev.Is("ON")) continue;
-                if (u == "END" && first == "CASE") continue;
                 break;
             }
             return j;
@@ -290,7 +302,19 @@ namespace SqlServerStandIn
                 case "UPDATE":
                     st.Sql = Update(s); return st;
             }
-            if (v == "SELECT") st.Hints = Hints(s);
+            if (v == "SELECT")
+            {
+                st.Hints = Hints(s);
+                int into = IndexTop(s, "INTO");
+                if (into > 0 && into < IndexTop(s, "FROM"))
+                {
+                    // SELECT ... INTO t FROM ... makes the table t
+                    var table = s[into + 1];
+                    s = new List<Tok> { new Tok(TokKind.Word, "CREATE"), new Tok(TokKind.Word, "TABLE"), table, new Tok(TokKind.Word, "AS") }
+                        .Concat(s.Take(into)).Concat(s.Skip(into + 2)).ToList();
+                    st.Verb = "CREATE"; st.Hints = null;
+                }
+            }
             st.UsesSysDatabases = s.Any(x => x.Is("sysdatabases"));
             st.Sql = Join(Rewrite(s));
             return st;
@@ -368,7 +392,33 @@ namespace SqlServerStandIn
                 i++; items.Add(it);
             }
             Top(items);
+            Aliases(items);
             return Plus(items);
+        }
+
+        static readonly string[] SelectEnds = { "FROM", "WHERE", "INTO", "UNION", "ORDER", "GROUP", "HAVING", "EXCEPT", "INTERSECT" };
+
+        /// <summary>Select-list items written name = expression become expression AS name.</summary>
+        static void Aliases(List<Item> items)
+        {
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i].Single == null || !items[i].Single.Is("SELECT")) continue;
+                int start = i + 1;
+                while (start < items.Count)
+                {
+                    int end = start;
+                    while (end < items.Count && !(items[end].Single != null && (items[end].Single.Kind == TokKind.Comma || SelectEnds.Any(w => items[end].Single.Is(w))))) end++;
+                    if (end - start >= 3 && items[start].Single != null && (items[start].Single.Kind == TokKind.Word || items[start].Single.Kind == TokKind.Quoted) && items[start + 1].Single != null && items[start + 1].Single.IsOp("="))
+                    {
+                        var name = items[start]; items.RemoveRange(start, 2);
+                        var asItem = new Item(); asItem.Toks.Add(new Tok(TokKind.Word, "AS"));
+                        items.Insert(end - 2, asItem); items.Insert(end - 1, name);
+                    }
+                    if (end >= items.Count || items[end].Single.Kind != TokKind.Comma) break;
+                    start = end + 1;
+                }
+            }
         }
 
         /// <summary>SELECT [DISTINCT] TOP n ... becomes SELECT [DISTINCT] ... LIMIT n.</summary>

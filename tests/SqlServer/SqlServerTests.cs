@@ -152,7 +152,7 @@ namespace Tests.SqlServer
             using (SqlDataReader r = new SqlCommand(
                 "SELECT TOP 1 Code + ' - ' + Name, ID + 1, ISNULL(Rate, 0), CONVERT(varchar(10), [Date], 103), LEN(Name + '  '), " +
                 "SUBSTRING(Name, 2, 3), DATEDIFF(day, [Date], '2024-03-01'), YEAR([Date]), MONTH([Date]), CAST(Balance AS int), " +
-                "DATEPART(dd, [Date]), LEFT(Code, 3), UPPER(N'abc') FROM dbo.Client WHERE code = 'abc01' AND Name LIKE 'ABBOT%' ORDER BY ID DESC", c).ExecuteReader())
+                "DATEPART(dd, [Date]), LEFT(Code, 3), UPPER(N'abc'), DisplayText = CASE WHEN Code = '' THEN Name ELSE Name + ' [' + Code + ']' END FROM dbo.Client WHERE code = 'abc01' AND Name LIKE 'ABBOT%' ORDER BY ID DESC", c).ExecuteReader())
             {
                 Assert.True(r.Read());
                 Assert.Equal("ABC01 - Abbot Ltd", r.GetValue(0));
@@ -168,6 +168,8 @@ namespace Tests.SqlServer
                 Assert.Equal(15, r.GetValue(10));
                 Assert.Equal("ABC", r.GetValue(11));
                 Assert.Equal("ABC", r.GetValue(12));
+                Assert.Equal("DisplayText", r.GetName(13));
+                Assert.Equal("Abbot Ltd [ABC01]", r.GetValue(13));
                 Assert.False(r.Read());
             }
         }
@@ -188,6 +190,23 @@ namespace Tests.SqlServer
                 Assert.Equal("ABC01", dt.Rows[1]["Status"]);
                 Assert.Equal("Closed", dt.Rows[2]["Status"]);
                 Assert.Equal(75.0, dt.Rows[2]["Fee"]);
+                tx.Rollback();
+            }
+        }
+
+        [Fact]
+        public void ScratchTablesAreMadeFilledJoinedAndDropped()
+        {
+            using (SqlConnection c = server.Open())
+            {
+                SqlTransaction tx = c.BeginTransaction();
+                new SqlCommand("CREATE TABLE TempThree7 (WIPID int,ADJID int, DOCNO Varchar(20))", c, tx).ExecuteNonQuery();
+                new SqlCommand("INSERT INTO TempThree7 (WIPID, ADJID, DOCNO) VALUES (3, 0, 'INV9')", c, tx).ExecuteNonQuery();
+                Assert.Equal(1, new SqlCommand("Update Job set Status=TempThree7.DOCNO from Job,TempThree7 where Job.ID = TempThree7.WIPID  ", c, tx).ExecuteNonQuery());
+                new SqlCommand("select ID,ClientID,Status into Temp_Alloc7 from Job where ClientID>1 ", c, tx).ExecuteNonQuery();
+                Assert.Equal("INV9", new SqlCommand("SELECT Status FROM Temp_Alloc7 WHERE ID = 3", c, tx).ExecuteScalar());
+                new SqlCommand("DROP TABLE TempThree7 DROP TABLE Temp_Alloc7", c, tx).ExecuteNonQuery();
+                Assert.Throws<SqlException>(() => new SqlCommand("SELECT * FROM Temp_Alloc7", c, tx).ExecuteScalar());
                 tx.Rollback();
             }
         }
