@@ -150,32 +150,32 @@ namespace VelroZo
 			set { strDraftBilling = value; }
 		}
 		public SqlTransaction SQLTran { get; set; }
-		public string ConnStr { get; set; }
+		public string ConnStr { get; set; } = "";
 		public int AnalysisID { get; set; }
 		public double ConversionRate { get; set; }
 		public int CreatedBy { get; set; }
 		public DateTime CreatedOn { get; set; }
-		public string DocNo { get; set; }
-		public string FixedBill { get; set; }
+		public string DocNo { get; set; } = "";
+		public string FixedBill { get; set; } = "";
 		public double GrossAmount { get; set; }
-		public string IgnoreWIP { get; set; }
+		public string IgnoreWIP { get; set; } = "";
 		public bool IsJobSplitted { get; set; }
-		public string Narration { get; set; }
-		public string PeriodDesc { get; set; }
-		public string ProformaBill { get; set; }
-		public string RecoveryNarration { get; set; }
-		public string RefNo { get; set; }
+		public string Narration { get; set; } = "";
+		public string PeriodDesc { get; set; } = "";
+		public string ProformaBill { get; set; } = "";
+		public string RecoveryNarration { get; set; } = "";
+		public string RefNo { get; set; } = "";
 		public int SalesControlID { get; set; }
-		public string SplitNarration { get; set; }
+		public string SplitNarration { get; set; } = "";
 		public int SuspenCostCentreID { get; set; }
 		public int TemplateID { get; set; }
-		public string UseCostCentre { get; set; }
-		public string VATCode { get; set; }
+		public string UseCostCentre { get; set; } = "";
+		public string VATCode { get; set; } = "";
 		public int VATControlID { get; set; }
 		public int VATID { get; set; }
 		public double VATRate { get; set; }
 		public int VATRefID { get; set; }
-		public string YearFlag { get; set; }
+		public string YearFlag { get; set; } = "";
 		#endregion
 
 		// WIP keys (ID and type code) of the credit note, filled by the WIP fetches.

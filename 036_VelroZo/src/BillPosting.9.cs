@@ -167,30 +167,30 @@ namespace VelroZo
 			set { strErrMsg = value; }
 		}
 		public SqlConnection Connection { get; set; }
-		public string ConnStr { get; set; }
+		public string ConnStr { get; set; } = "";
 		public SqlTransaction SQLTran { get; set; }
 		public double ConversionRate { get; set; }
 		public int CreatedBy { get; set; }
 		public DateTime CreatedOn { get; set; }
-		public string CurrentStatus { get; set; }
+		public string CurrentStatus { get; set; } = "";
 		public int DefAnalysisID { get; set; }
 		public double DiscAmount { get; set; }
 		public double DiscPercent { get; set; }
-		public string DocNo { get; set; }
-		public string FixedBill { get; set; }
+		public string DocNo { get; set; } = "";
+		public string FixedBill { get; set; } = "";
 		public double GrossAmount { get; set; }
-		public string IgnoreWIP { get; set; }
+		public string IgnoreWIP { get; set; } = "";
 		public double NetAmount { get; set; }
-		public string PeriodDesc { get; set; }
+		public string PeriodDesc { get; set; } = "";
 		public int PeriodNo { get; set; }
-		public string RecoveryNarration { get; set; }
+		public string RecoveryNarration { get; set; } = "";
 		public int SalesControlID { get; set; }
-		public string SplitNarration { get; set; }
-		public string Status { get; set; }
-		public string TranType { get; set; }
+		public string SplitNarration { get; set; } = "";
+		public string Status { get; set; } = "";
+		public string TranType { get; set; } = "";
 		public int UserID { get; set; }
 		public double VATAmount { get; set; }
-		public string VATCode { get; set; }
+		public string VATCode { get; set; } = "";
 		public int VATControlID { get; set; }
 		public int VATID { get; set; }
 		public double VATRate { get; set; }

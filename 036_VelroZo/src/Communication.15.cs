@@ -581,7 +581,7 @@ namespace VelroZo
 			get { return strWeighting; }
 			set { strWeighting = value; }
 		}
-		public string EmailContactName { get; set; }
+		public string EmailContactName { get; set; } = "";
 		#endregion
 
 		#region Helpers

@@ -278,7 +278,7 @@ namespace VelroZo
 			get { return strChangeQuoteLetterDtls; }
 			set { strChangeQuoteLetterDtls = value; }
 		}
-		public string ConnStr { get; set; }
+		public string ConnStr { get; set; } = "";
 		#endregion
 	}
 }

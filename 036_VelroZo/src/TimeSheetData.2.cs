@@ -45,8 +45,8 @@ namespace VelroZo
 			set { strErrMsg = value; }
 		}
 		public SqlConnection Connection { get; set; }
-		public string TimeUnitType { get; set; }
-		public string Reviewed { get; set; }
+		public string TimeUnitType { get; set; } = "";
+		public string Reviewed { get; set; } = "";
 		public int ReviewedBy { get; set; }
 		public DateTime ReviewedOn { get; set; }
 		#endregion

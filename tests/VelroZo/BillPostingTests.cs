@@ -1,0 +1,51 @@
+using System;
+using System.Data.SqlClient;
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class BillPostingTests
+    {
+        readonly VelroZoDatabase db;
+        public BillPostingTests(VelroZoDatabase db) { this.db = db; }
+
+        bool Post(BillPosting bill, string mode)
+        {
+            bill.Connection.Open();
+            bill.SQLTran = bill.Connection.BeginTransaction();
+            bool posted = bill.InsertBill(mode, false);
+            if (posted) bill.SQLTran.Commit();
+            bill.Connection.Close();
+            return posted;
+        }
+
+        [Fact]
+        public void BillIsPostedFetchedAndEdited()
+        {
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code) VALUES ('BILL1') SELECT @@IDENTITY AS ID"));
+            var bill = new BillPosting
+            {
+                Connection = db.Connection(), TranID = 501, ClientID = client, TranDate = new DateTime(2024, 6, 3), DocNo = "INV1", REFNO = "R1",
+                Narration = "Fees", NetAmount = 100, VATAmount = 23, VATRate = 23, VATCode = "S", YearFlag = "C", ProformaBill = "No",
+                IgnoreWIP = "No", FixedBill = "No", CurrentStatus = ""
+            };
+            Assert.True(Post(bill, "Add"), bill.ErrorMsg);
+            Assert.Equal(123.0, Convert.ToDouble(db.Scalar("SELECT DEBIT FROM JOURNAL WHERE TRANID = 501 AND TRANSUBTYPE = 'Master Control'")));
+
+            // The bill leaves DISCAMOUNT to the column default, which database/schema.sql lacks.
+            db.Scalar("UPDATE JOURNAL SET DISCAMOUNT = 0 WHERE TRANID = 501");
+            var read = new BillPosting { Connection = db.Connection(), TranID = 501 };
+            Assert.True(read.FetchData(), read.ErrorMsg);
+            Assert.Equal("INV1", read.DocNo.Trim());
+            Assert.Equal("Fees", read.Narration.Trim());
+
+            bill.Connection = db.Connection();
+            bill.NetAmount = 200;
+            bill.VATAmount = 46;
+            Assert.True(Post(bill, "Edit"), bill.ErrorMsg);
+            Assert.Equal(246.0, Convert.ToDouble(db.Scalar("SELECT DEBIT FROM JOURNAL WHERE TRANID = 501 AND TRANSUBTYPE = 'Master Control' AND ID = (SELECT MIN(ID) FROM JOURNAL WHERE TRANID = 501)")));
+        }
+    }
+}
