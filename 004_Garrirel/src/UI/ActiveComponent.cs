@@ -7,7 +7,6 @@ using System.Windows.Forms;
 // Proprietary library
 using Janus.Windows.GridEX;
 using Garrirel.Integration.Common.AccountingData;
-using Garrirel.Integration.Client.Log;
 
 /// @cond NOCOMPILE
 

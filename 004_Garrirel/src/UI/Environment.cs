@@ -39,5 +39,21 @@ namespace Garrirel.UI
 			// A new brush is made on every read; the caller owns it and must dispose it.
 			get { return new SolidBrush(HighlightColor); }
 		}
+
+		/// <summary>
+		/// The line break of this system.
+		/// </summary>
+		public static string NewLine
+		{
+			get { return System.Environment.NewLine; }
+		}
+
+		/// <summary>
+		/// The operating system this runs on.
+		/// </summary>
+		public static OperatingSystem OSVersion
+		{
+			get { return System.Environment.OSVersion; }
+		}
 	}
 }
