@@ -147,6 +147,7 @@ namespace SqlServerStandIn
         {
             if (Null(a) || Null(b)) return null;
             if (a is string sa && b is string sb) return sa + sb;
+            if (a is string da && IsNumber(b) && LooksLikeStoredDate(da)) return DateAdd("day", b, da);   // datetime + days
             var x = Number(a, "int"); var y = Number(b, "int");
             if (x is long lx && y is long ly) return lx + ly;
             return Convert.ToDouble(x) + Convert.ToDouble(y);
@@ -314,6 +315,7 @@ namespace SqlServerStandIn
             c.CreateFunction<object, object>("tsql_space", n => Null(n) ? null : new string(' ', (int)Convert.ToInt64(n)), true);
             c.CreateFunction<object, object, object>("tsql_replicate", (v, n) => Null(v) || Null(n) ? null : string.Concat(Enumerable.Repeat(Text(v), (int)Convert.ToInt64(n))), true);
             c.CreateFunction<object, object>("tsql_dt", v => v is string s && ToDate(s) is DateTime d ? FormatDate(d) : v, true);
+            c.CreateFunction<object, object>("binary_checksum", v => Null(v) ? null : (object)(long)Text(v).Aggregate(0, (h, ch) => unchecked(h * 31 + ch)), true);
             c.CreateFunction("tsql_newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
         }
 

@@ -121,6 +121,8 @@ namespace SqlServerStandIn
             }
             catch (SqlError e) { results.Add(new Result { Error = e }); }
             catch (Exception e) { results.Add(new Result { Error = new SqlError(50000, e.Message) }); }
+            var failed = results.Find(r => r.Error != null);
+            if (failed != null) Console.Error.WriteLine("[" + Database + "] error " + failed.Error.Number + ": " + failed.Error.Message + "\n    in: " + batch.Trim());
             return results;
         }
 
@@ -190,6 +192,8 @@ namespace SqlServerStandIn
             int ext = raw.sqlite3_extended_errcode(conn.Handle);
             if (msg.StartsWith("no such table: ")) return new SqlError(208, "Invalid object name '" + msg.Substring(15) + "'.");
             if (msg.StartsWith("no such column: ")) return new SqlError(207, "Invalid column name '" + msg.Substring(16) + "'.");
+            int has = msg.IndexOf(" has no column named ");
+            if (msg.StartsWith("table ") && has > 0) return new SqlError(207, "Invalid column name '" + msg.Substring(has + 21) + "'.");
             if (msg.StartsWith("table ") && msg.EndsWith(" already exists")) return new SqlError(2714, "There is already an object named '" + msg.Substring(6, msg.Length - 21).Trim('"') + "' in the database.");
             if (ext == raw.SQLITE_CONSTRAINT_UNIQUE || ext == raw.SQLITE_CONSTRAINT_PRIMARYKEY) return new SqlError(2627, "Violation of PRIMARY KEY or UNIQUE KEY constraint. Cannot insert duplicate key. " + msg, 14);
             if (ext == raw.SQLITE_CONSTRAINT_NOTNULL) return new SqlError(515, "Cannot insert the value NULL into column. " + msg);

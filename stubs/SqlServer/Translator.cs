@@ -304,7 +304,7 @@ namespace SqlServerStandIn
             }
             if (v == "SELECT")
             {
-                st.Hints = Hints(s);
+                try { st.Hints = Hints(s); } catch (Exception) { st.Hints = null; }
                 int into = IndexTop(s, "INTO");
                 if (into > 0 && into < IndexTop(s, "FROM"))
                 {
