@@ -696,6 +696,13 @@ namespace DevExpress.XtraEditors
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public BorderStyles ButtonStyle { get; set; }
         public ImageLocation ImageLocation { get; set; }
+        ToolTip toolTip;
+        /// <summary>Text shown when the mouse rests on the button.</summary>
+        public string ToolTip
+        {
+            get { return toolTip == null ? "" : toolTip.GetToolTip(this); }
+            set { if (toolTip == null) toolTip = new ToolTip(); toolTip.SetToolTip(this, value); }
+        }
         public bool AllowFocus { get { return GetStyle(ControlStyles.Selectable); } set { SetStyle(ControlStyles.Selectable, value); TabStop = value; } }
         public object ImageList { get; set; }
     }

@@ -354,6 +354,7 @@ namespace DevExpress.XtraGrid.Columns
 
     public class GridColumnSortInfoCollection : Collection<GridColumnSortInfo>
     {
+        public void AddRange(GridColumnSortInfo[] infos) { foreach (GridColumnSortInfo i in infos) { Add(i); i.Column.SortOrder = i.SortOrder; } }
         public void ClearAndAddRange(GridColumnSortInfo[] infos) { Clear(); foreach (GridColumnSortInfo i in infos) { Add(i); i.Column.SortOrder = i.SortOrder; } }
         public void ClearAndAddRange(GridColumnSortInfo[] infos, int groupCount) { ClearAndAddRange(infos); }
     }

@@ -214,6 +214,15 @@ namespace DevExpress.XtraGrid.Views.Grid
         public void HideCustomization() { }
         public void ShowFilterEditor(GridColumn column) { }
         public bool IsGroupPanelVisible { get { return OptionsView.ShowGroupPanel; } }
+        /// <summary>The first row shown at the top of the grid.</summary>
+        public int TopRowIndex
+        {
+            get { return Grid == null ? 0 : Math.Max(0, Grid.FirstDisplayedScrollingRowIndex); }
+            set { if (Grid != null && IsValidRowHandle(value)) Grid.FirstDisplayedScrollingRowIndex = value; }
+        }
+        /// <summary>The text of the filters in force, empty when nothing is filtered.</summary>
+        public string FilterPanelText { get { return string.Join(" And ", Columns.Where(c => c.FilterInfo.FilterString != "").Select(c => c.FilterInfo.FilterString).Concat(ActiveFilterString != "" ? new[] { ActiveFilterString } : new string[0])); } }
+        public void RefreshEditor(bool updateEditorValue) { Grid?.RefreshEdit(); }
         /// <summary>Shows a small window where hidden columns can be ticked back on and shown ones off.</summary>
         public void ColumnsCustomization()
         {

@@ -45,6 +45,7 @@ namespace DevExpress.XtraEditors.Controls
     public enum CheckStyles { Standard, Radio, Style1, Style2, UserDefined }
     public enum PopupBorderStyles { Default, NoBorder, Simple, Flat, Style3D }
     public enum ShowDropDown { SingleClick, DoubleClick, Never }
+    public enum EditValueChangedFiringMode { Default, Buffered }
 
     /// <summary>A button at the side of a ButtonEdit; the editor turns it into a WinForms Button.</summary>
     public class EditorButton
@@ -62,6 +63,8 @@ namespace DevExpress.XtraEditors.Controls
             : this(kind, caption, width, enabled, visible, isLeft, imageAlignment, image, shortcut, toolTip, tag) { }
         public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, HorzAlignment imageAlignment, Image image, KeyShortcut shortcut, SerializableAppearanceObject appearance, string toolTip, object tag, object superTip, bool enableImageTransparency)
             : this(kind, caption, width, enabled, visible, isLeft, imageAlignment, image, shortcut, toolTip, tag) { }
+        public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, DevExpress.XtraEditors.ImageLocation imageLocation, Image image, KeyShortcut shortcut, SerializableAppearanceObject appearance, string toolTip, object tag, object superTip, bool enableImageTransparency)
+            : this(kind, caption, width, enabled, visible, isLeft, HorzAlignment.Center, image, shortcut, toolTip, tag) { }
         void Raise() { Changed?.Invoke(this, EventArgs.Empty); }
         public ButtonPredefines Kind { get { return kind; } set { kind = value; Raise(); } }
         public string Caption { get { return caption; } set { caption = value ?? ""; Raise(); } }
@@ -302,6 +305,10 @@ namespace DevExpress.XtraEditors.Repository
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public ExceptionMode ExceptionMode { get; set; }
+        public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
+        public DefaultBoolean AllowNullInput { get; set; } = DefaultBoolean.Default;
+        /// <summary>How many editors use these settings: the editor that made them, if any.</summary>
+        public int LinkCount { get { return changed == null ? 0 : 1; } }
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
         public event ConvertEditValueEventHandler ParseEditValue;
@@ -397,6 +404,8 @@ namespace DevExpress.XtraEditors.Repository
     {
         bool sorted; int dropDownRows = 7;
         public RepositoryItemComboBox() { Items.Changed += (s, e) => OnPropertiesChanged(); }
+        /// <summary>The settings themselves, for code that treats the item like its editor.</summary>
+        public RepositoryItemComboBox Properties { get { return this; } }
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
         public bool Sorted { get { return sorted; } set { Set(ref sorted, value); } }
         public int DropDownRows { get { return dropDownRows; } set { Set(ref dropDownRows, value); } }
@@ -499,9 +508,12 @@ namespace DevExpress.XtraEditors.Repository
         public bool ShowClear { get; set; } = true;
         public bool ShowToday { get; set; } = true;
         public object NullDate { get; set; }
+        public RepositoryItemTimeEdit CalendarTimeProperties { get; } = new RepositoryItemTimeEdit();
         public DevExpress.Utils.DefaultBoolean VistaDisplayMode { get; set; }
-        public bool VistaTimeProperties { get; set; }
+        public RepositoryItemTimeEdit VistaTimeProperties { get; } = new RepositoryItemTimeEdit();
     }
+
+    public class RepositoryItemTimeEdit : RepositoryItemButtonEdit { }
 
     public class RepositoryItemCalcEdit : RepositoryItemPopupBase
     {

@@ -295,6 +295,7 @@ namespace DevExpress.XtraTreeList
         public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
         public new BorderStyles BorderStyle { get; set; }
         public object DataSource { get; set; }
+        public DevExpress.XtraEditors.Repository.PersistentRepository ExternalRepository { get; set; }
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
         public object StateImageList { get; set; }
