@@ -1646,7 +1646,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnCompany);
                 this.columnEntity = new global::System.Data.DataColumn("Entity", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnEntity);
-                this.columnGuarantee = new global::System.Data.DataColumn("Guarantee", typeof(string), null, global::System.Data.MappingType.Element);
+                this.columnGuarantee = new global::System.Data.DataColumn("Guarantee", typeof(decimal), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnGuarantee);
                 this.columnDataSetID.AllowDBNull = false;
                 this.columnDataSetID.Namespace = "";
@@ -1774,10 +1774,10 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 }
             }
 
-            public string Guarantee {
+            public decimal Guarantee {
                 get {
                     try {
-                        return ((string)(this[this.tableCompanyGuarantor.GuaranteeColumn]));
+                        return ((decimal)(this[this.tableCompanyGuarantor.GuaranteeColumn]));
                     }
                     catch (global::System.InvalidCastException e) {
                         throw new global::System.Data.StrongTypingException("Cannot get value because it is DBNull.", e);

@@ -5,12 +5,12 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
 	/// <summary>
 	/// An entity of the practice domain: a row of the PracticeDataSet seen through its identity.
 	/// </summary>
-	public interface IDomainEntity
+	public interface IDomainEntity : IDataSetEntity
 	{
-		string EntityID { get; }
+		string EntityID { get; set; }
 
 		DomainEntityType DomainEntityType { get; }
 
-		DateTime DateModified { get; }
+		DateTime DateModified { get; set; }
 	}
 }

@@ -38,7 +38,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 {
                     return "Company_Guarantor";
                 }
-                else if (ParentEntity is FinancialInstitution)
+                else if (ParentEntity is FinancialInstitution.FinancialInstitution)
                 {
                     return "FinancialInstitution_Guarantor";
                 }

@@ -41,7 +41,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 {
                     return "Company_Officer";
                 }
-                else if (ParentEntity is FinancialInstitution)
+                else if (ParentEntity is FinancialInstitution.FinancialInstitution)
                 {
                     return "FinancialInstitution_Officer";
                 }

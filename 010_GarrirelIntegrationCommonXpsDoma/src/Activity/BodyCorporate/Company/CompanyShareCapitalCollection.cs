@@ -35,7 +35,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 {
                     return "Company_ShareCapital";
                 }
-                else if (ParentEntity is FinancialInstitution)
+                else if (ParentEntity is FinancialInstitution.FinancialInstitution)
                 {
                     return "FinancialInstitution_ShareCapital";
                 }

@@ -34,7 +34,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 {
                     return "Company_Member";
                 }
-                else if (ParentEntity is FinancialInstitution)
+                else if (ParentEntity is FinancialInstitution.FinancialInstitution)
                 {
                     return "FinancialInstitution_Member";
                 }

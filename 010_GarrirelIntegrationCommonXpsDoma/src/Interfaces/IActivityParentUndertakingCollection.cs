@@ -1,0 +1,23 @@
+namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
+{
+	using System;
+	using System.Collections;
+	using Garrirel.Integration.Common.Xps.DomainModel;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership;
+	using Garrirel.Integration.Common.Xps.DomainModel.Contacts;
+	using Garrirel.Integration.Common.Xps.DomainModel.People;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.SoleTrade;
+
+	/// <summary>
+	/// The members its callers use on ActivityParentUndertakingChildCollection.
+	/// </summary>
+	public interface IActivityParentUndertakingCollection : System.Collections.ICollection
+	{
+		ActivityParentUndertaking[] ToArray();
+
+		new void Add(IActivity activity);
+	}
+}

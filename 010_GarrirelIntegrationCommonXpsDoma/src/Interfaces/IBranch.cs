@@ -1,0 +1,25 @@
+namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
+{
+	using System;
+	using System.Collections;
+	using Garrirel.Integration.Common.Xps.DomainModel;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership;
+	using Garrirel.Integration.Common.Xps.DomainModel.Contacts;
+	using Garrirel.Integration.Common.Xps.DomainModel.People;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.SoleTrade;
+
+	/// <summary>
+	/// The members its callers use on the entities that share it.
+	/// </summary>
+	public interface IBranch : IPeriod
+	{
+		IActivity Activity { get; set; }
+
+		string BranchName { get; set; }
+
+		IPostalContact BranchAddress { get; set; }
+	}
+}

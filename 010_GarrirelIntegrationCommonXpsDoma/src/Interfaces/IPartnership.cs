@@ -1,0 +1,26 @@
+namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership
+{
+	using Garrirel.Integration.Common.Xps.DomainModel;
+	using System;
+	using System.Collections;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership;
+	using Garrirel.Integration.Common.Xps.DomainModel.Contacts;
+	using Garrirel.Integration.Common.Xps.DomainModel.People;
+	using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.SoleTrade;
+
+	/// <summary>
+	/// The members its callers use on Partnership.
+	/// </summary>
+	public interface IPartnership : IActivity, IClientEntity, IDataSetEntity, IContactableEntity, INonLegalEntity
+	{
+		IGeneralPartnerPartnershipCollection Partners { get; }
+
+		new IBankAccountCollection BankAccounts { get; }
+
+		new int NumberOfEmployees { get; set; }
+	}
+}
