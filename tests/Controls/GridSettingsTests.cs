@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Controls
 {
     /// <summary>A staff member's grid layout kept in the GridSettings table of the DRIVE database (SQL Server stand-in).</summary>
-    [Collection("RelateGridControl")]
+    [Collection("RelateControls")]
     public class GridSettingsTests
     {
         static string Drive()

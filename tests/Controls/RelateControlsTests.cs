@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.Controls
 {
     /// <summary>The Relate controls (035) and collections (027) on a form, as the NorbeLor screens hold them.</summary>
-    [Collection("RelateGridControl")]
+    [Collection("RelateControls")]
     public class RelateControlsTests
     {
         internal static DataTable Staff()
