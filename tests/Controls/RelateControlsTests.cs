@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -41,6 +42,7 @@ namespace Tests.Controls
             return grid;
         }
 
+        class ColumnMenu : RelateGridColumnMenu { public void ChooseColumns() { OnClickedColumnSettings(this, EventArgs.Empty); } }
         class Combo : RelateComboBox { public void LeaveNow() { OnLeave(EventArgs.Empty); } }
         class DateBox : RelateDateEdit { public void LeaveNow() { OnLeave(EventArgs.Empty); } }
 
@@ -98,6 +100,37 @@ namespace Tests.Controls
             Assert.Equal(220, view.Columns["Name"].Width);
             Assert.Equal(1, changing);
             Assert.Equal(1, changed);
+        }
+
+        [Fact]
+        public void ColumnChooserReordersTheGridAndReloadsItsData()
+        {
+            GridView view;
+            RelateGridControl grid = StaffGrid(out view);
+            int fills = 0;
+            grid.FillData += s => fills++;
+            var menu = new ColumnMenu();
+            menu.InitMenu(view.Columns["Code"], view, grid);
+            string[] available = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dlg = Application.OpenForms.OfType<RelateControls.frmGridColSettings>().FirstOrDefault(f => f.Visible);
+                if (dlg == null) return;
+                timer.Stop();
+                var availableList = (DevExpress.XtraEditors.ListBoxControl)dlg.Controls.Find("lstAvailableCols", true)[0];
+                var shownList = (DevExpress.XtraEditors.ListBoxControl)dlg.Controls.Find("lstActualColumns", true)[0];
+                available = availableList.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+                shownList.SelectedIndex = 1;
+                ((Button)dlg.Controls.Find("btnMoveUp", true)[0]).PerformClick();
+                ((Button)dlg.Controls.Find("btnOk", true)[0]).PerformClick();
+            };
+            timer.Start();
+            menu.ChooseColumns();
+
+            Assert.Equal(new[] { "ID" }, available);
+            Assert.Equal(new[] { "Name", "Code" }, view.VisibleColumns.Select(c => c.Caption).ToArray());
+            Assert.Equal(1, fills);
         }
 
         [Fact]
