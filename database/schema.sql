@@ -1387,8 +1387,8 @@ CREATE TABLE [GDPRSettings] (
 
 CREATE TABLE [GridSettings] (
     [StaffID] int NULL,
-    [SettingsInfo] ntext NULL,
-    [GridName] nvarchar(255) NULL
+    [GridName] nvarchar(255) NULL,
+    [SettingsInfo] ntext NULL
 );
 
 CREATE TABLE [Job] (
