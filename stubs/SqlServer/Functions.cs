@@ -311,12 +311,21 @@ namespace SqlServerStandIn
             c.CreateFunction<object, object>("tsql_isdate", v => !Null(v) && !IsNumber(v) && ToDate(v) != null ? 1L : 0L, true);
             c.CreateFunction<object, object>("tsql_ceiling", v => Null(v) ? null : v is long ? v : Math.Ceiling(Convert.ToDouble(Number(v, "float"))), true);
             c.CreateFunction<object, object>("tsql_floor", v => Null(v) ? null : v is long ? v : Math.Floor(Convert.ToDouble(Number(v, "float"))), true);
-            c.CreateFunction<object, object, object>("tsql_round", (v, n) => Null(v) ? null : v is long && Convert.ToInt64(n) >= 0 ? v : Math.Round(Convert.ToDouble(Number(v, "float")) / Math.Pow(10, -Convert.ToInt64(n)), MidpointRounding.AwayFromZero) * Math.Pow(10, -Convert.ToInt64(n)), true);
+            c.CreateFunction<object, object, object>("tsql_round", (v, n) => Null(v) || Null(n) ? null : Round(Number(v, "float"), (int)Convert.ToInt64(n)), true);
             c.CreateFunction<object, object>("tsql_space", n => Null(n) ? null : new string(' ', (int)Convert.ToInt64(n)), true);
             c.CreateFunction<object, object, object>("tsql_replicate", (v, n) => Null(v) || Null(n) ? null : string.Concat(Enumerable.Repeat(Text(v), (int)Convert.ToInt64(n))), true);
             c.CreateFunction<object, object>("tsql_dt", v => v is string s && ToDate(s) is DateTime d ? FormatDate(d) : v, true);
             c.CreateFunction<object, object>("binary_checksum", v => Null(v) ? null : (object)(long)Text(v).Aggregate(0, (h, ch) => unchecked(h * 31 + ch)), true);
             c.CreateFunction("tsql_newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
+        }
+
+        /// <summary>ROUND(x, n): half away from zero; n below zero rounds to tens, hundreds ...</summary>
+        static object Round(object v, int n)
+        {
+            if (v is long l) return n >= 0 ? l : (long)(Math.Round(l / Math.Pow(10, -n), MidpointRounding.AwayFromZero) * Math.Pow(10, -n));
+            double d = Convert.ToDouble(v);
+            if (n >= 0 && Math.Abs(d) < 7.9e27) return (double)Math.Round((decimal)d, Math.Min(n, 28), MidpointRounding.AwayFromZero);
+            return Math.Round(d / Math.Pow(10, -n), MidpointRounding.AwayFromZero) * Math.Pow(10, -n);
         }
 
         static string Substring(string s, long start, long len)

@@ -116,6 +116,7 @@ namespace SqlServerStandIn
             var results = new List<Result>();
             try
             {
+                if (Cache.Count > 20000) Cache.Clear();
                 var stmts = Cache.GetOrAdd(batch, Translator.Translate);
                 Run(stmts, pars ?? new Dictionary<string, object>(), results);
             }

@@ -152,7 +152,7 @@ namespace Tests.SqlServer
             using (SqlDataReader r = new SqlCommand(
                 "SELECT TOP 1 Code + ' - ' + Name, ID + 1, ISNULL(Rate, 0), CONVERT(varchar(10), [Date], 103), LEN(Name + '  '), " +
                 "SUBSTRING(Name, 2, 3), DATEDIFF(day, [Date], '2024-03-01'), YEAR([Date]), MONTH([Date]), CAST(Balance AS int), " +
-                "DATEPART(dd, [Date]), LEFT(Code, 3), UPPER(N'abc'), DisplayText = CASE WHEN Code = '' THEN Name ELSE Name + ' [' + Code + ']' END FROM dbo.Client WHERE code = 'abc01' AND Name LIKE 'ABBOT%' ORDER BY ID DESC", c).ExecuteReader())
+                "DATEPART(dd, [Date]), LEFT(Code, 3), UPPER(N'abc'), ROUND(2.675, 2), DisplayText = CASE WHEN Code = '' THEN Name ELSE Name + ' [' + Code + ']' END FROM dbo.Client WHERE code = 'abc01' AND Name LIKE 'ABBOT%' ORDER BY ID DESC", c).ExecuteReader())
             {
                 Assert.True(r.Read());
                 Assert.Equal("ABC01 - Abbot Ltd", r.GetValue(0));
@@ -168,8 +168,9 @@ namespace Tests.SqlServer
                 Assert.Equal(15, r.GetValue(10));
                 Assert.Equal("ABC", r.GetValue(11));
                 Assert.Equal("ABC", r.GetValue(12));
-                Assert.Equal("DisplayText", r.GetName(13));
-                Assert.Equal("Abbot Ltd [ABC01]", r.GetValue(13));
+                Assert.Equal(2.68, Convert.ToDouble(r.GetValue(13)));
+                Assert.Equal("DisplayText", r.GetName(14));
+                Assert.Equal("Abbot Ltd [ABC01]", r.GetValue(14));
                 Assert.False(r.Read());
             }
         }
