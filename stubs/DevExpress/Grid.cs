@@ -166,19 +166,12 @@ namespace DevExpress.XtraGrid
         }
         protected override bool ProcessDialogKey(Keys keyData)
         {
-            Keys k = keyData & Keys.KeyCode;
-            if ((k == Keys.Enter || k == Keys.Escape || k == Keys.Tab) && !IsCurrentCellInEditMode)
-            {
-                if (RaiseProcessGridKey(keyData)) return true;
-                if (k == Keys.Enter || k == Keys.Escape) return base.ProcessDialogKey(keyData & ~Keys.KeyCode | (k == Keys.Enter ? Keys.None : Keys.Escape)) || k == Keys.Enter;
-            }
+            if (!IsCurrentCellInEditMode && RaiseProcessGridKey(keyData)) return true;
             return base.ProcessDialogKey(keyData);
         }
         protected override bool ProcessDataGridViewKey(KeyEventArgs e)
         {
-            Keys k = e.KeyCode;
-            if (k != Keys.Enter && k != Keys.Escape && k != Keys.Tab && RaiseProcessGridKey(e.KeyData)) return true;
-            if (k == Keys.Enter) return false;
+            if (!IsCurrentCellInEditMode && RaiseProcessGridKey(e.KeyData)) return true;
             return base.ProcessDataGridViewKey(e);
         }
         public DevExpress.XtraGrid.Views.Grid.ViewInfo.GridHitInfo CalcHitInfo(Point pt) { return (MainView as GridView)?.CalcHitInfo(pt); }

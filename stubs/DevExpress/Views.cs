@@ -562,6 +562,8 @@ namespace DevExpress.XtraGrid.Views.Base
             if (c == null) return;
             if (c.DisplayFormat.FormatString != "" && e.Value != null && !(e.Value is DBNull))
             { e.Value = c.DisplayFormat.GetDisplayText(e.Value); e.FormattingApplied = true; }
+            else if (c.ColumnEdit != null && !(c.ColumnEdit is RepositoryItemCheckEdit) && e.Value != null && !(e.Value is DBNull))
+            { e.Value = c.ColumnEdit.GetDisplayText(e.Value); e.FormattingApplied = true; }
             if (CustomColumnDisplayText != null)
             {
                 CustomColumnDisplayTextEventArgs a = new CustomColumnDisplayTextEventArgs(c, GetRowCellValue(e.RowIndex, c), Convert.ToString(e.Value), e.RowIndex);
