@@ -3,13 +3,9 @@ namespace Garrirel.Integration.Common.Messages {
     using System.Xml.Serialization;
     using Garrirel.Integration.Common;
     using Garrirel.Integration.Common.Metadata;
-    using Garrirel.Integration.Common.Xps.DomainModel.Interfaces;
-    using Garrirel.Integration.Common.Xps.DomainModel.Implementation;
-    using Garrirel.Integration.Client.Log;
     using Garrirel.Integration.Framework;
     using Garrirel.Integration.Framework.Base.Messages;
     using Garrirel.Integration.Framework.Functions;
-    using Garrirel.Integration.Framework.Log;
 	using Garrirel.Integration.Common.AccountingData;
     using Garrirel.Integration.Common.AccountingData.Interfaces;
 

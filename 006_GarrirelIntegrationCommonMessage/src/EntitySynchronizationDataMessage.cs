@@ -178,12 +178,12 @@ namespace Garrirel.Integration.Common.Messages
         {
             get
             {
-                // Lazily defaults to Steps.SubjectEntity and stores it, so later reads see the
+                // Lazily defaults to Steps.Step1 and stores it, so later reads see the
                 // same stored value.
                 object status = Get("ClientProcessStatus");
                 if (status == null)
                 {
-                    status = Steps.SubjectEntity;
+                    status = Steps.Step1;
                     Set("ClientProcessStatus", status);
                 }
 
@@ -259,7 +259,7 @@ namespace Garrirel.Integration.Common.Messages
                         _ManageAdditionalEntity(item, this.MetadataBundle);
                     } else
                     {
-                        this.ChangeList.Add(item, item.LastModified, DataChangedState.New, UsageChangedState.New, SuccessState.Pending, null);
+                        this.ChangeList.Add(item, item.LastModified, DataChangedState.New, UsageChangedState.Added, SuccessState.Pending, null);
                     }
                 }
             }
@@ -274,8 +274,8 @@ namespace Garrirel.Integration.Common.Messages
                     if ((existing = dryrun.GetMetadataItem(item)) != null)
                     {
                         //matching item exists in both lists, we need to check dates and states
-                        DataChangedState dataState = DataChangedState.Unknown;
-                        UsageChangedState usageState = UsageChangedState.Unchanged;
+                        DataChangedState dataState = DataChangedState.Unchecked;
+                        UsageChangedState usageState = UsageChangedState.NoChange;
                         IMetadataItem correctItem;
                         //replace items with subject items, so if subject goes deeper we are using the latest metadata data values.
                         if (item.IsShared)
@@ -317,15 +317,15 @@ namespace Garrirel.Integration.Common.Messages
 
                         if (item.Relevance == existing.Relevance)
                         {  //XPS's relevance has not changed
-                            usageState = UsageChangedState.Unchanged;
+                            usageState = UsageChangedState.NoChange;
                         }
-                        else if (item.Relevance == Relevance.Live && existing.Relevance == Relevance.Idle)
+                        else if (item.Relevance == Relevance.Normal && existing.Relevance == Relevance.Low)
                         {  //XPS was marked as idle, but appeared in the output file (we match it now), so be explicit in our usage change state.
-                            usageState = UsageChangedState.Reunified;
+                            usageState = UsageChangedState.NowUsed;
                         }
                         else
                         {
-                            usageState = UsageChangedState.Changed;
+                            usageState = UsageChangedState.NoLongerUsed;
                         }
 
                         this.ChangeList.Add(item, existing.LastModified, dataState, usageState, SuccessState.Pending, null);
@@ -334,7 +334,7 @@ namespace Garrirel.Integration.Common.Messages
                     {
                         // An item present now but absent from the earlier metadata is recorded as
                         // Created with an Unknown data state.
-                        this.ChangeList.Add(item, item.LastModified, DataChangedState.Unknown, UsageChangedState.Created, SuccessState.Pending, null);
+                        this.ChangeList.Add(item, item.LastModified, DataChangedState.Unchecked, UsageChangedState.Added, SuccessState.Pending, null);
                         continue;
                     }
                 }
@@ -355,7 +355,7 @@ namespace Garrirel.Integration.Common.Messages
                         }
                         else
                         {
-                            this.ChangeList.Add(imported, imported.LastModified, DataChangedState.New, UsageChangedState.New, SuccessState.Pending, null);
+                            this.ChangeList.Add(imported, imported.LastModified, DataChangedState.New, UsageChangedState.Added, SuccessState.Pending, null);
                         }
                     }
                 }
@@ -376,7 +376,7 @@ namespace Garrirel.Integration.Common.Messages
                         //again this should never match anything, because it will never appear in the output data, and so never have conflicting changes that need resolving, but just to be safe...
                         foreach (ChangeListItem change in this.ChangeList.GetChanges(importingEntity.EntityType, importingEntity.EntityId))
                         {
-                            change.Resolution = EntityResolution.Skip;
+                            change.Resolution = EntityResolution.OK;
                             change.IsShared = false;
                         }
                     }
@@ -386,7 +386,7 @@ namespace Garrirel.Integration.Common.Messages
                         //so regardless of any other reliance changes/metadata match, we need to mark all changes as NewEntity
                         foreach (ChangeListItem change in this.ChangeList.GetChanges(importingEntity.EntityType, importingEntity.EntityId))
                         {
-                            change.Resolution = EntityResolution.NewEntity;
+                            change.Resolution = EntityResolution.Resolved;
                         }
                     }
                     else
@@ -394,9 +394,9 @@ namespace Garrirel.Integration.Common.Messages
                         //this will override the default logic we have for idle xps entities
                         foreach (ChangeListItem change in this.ChangeList.GetChanges(importingEntity.EntityType, importingEntity.EntityId))
                         {
-                            if (change.Relevance == Relevance.Idle)
+                            if (change.Relevance == Relevance.Low)
                             {
-                                change.Resolution = EntityResolution.Reused;
+                                change.Resolution = EntityResolution.Resolved;
                             }
                         }
                     }
@@ -412,7 +412,7 @@ namespace Garrirel.Integration.Common.Messages
         private void _ManageAdditionalEntity(IMetadataItem entity, IMetadataBundle bundle)
         {
             DataChangedState dataState = DataChangedState.New;
-            UsageChangedState usageState = UsageChangedState.New;
+            UsageChangedState usageState = UsageChangedState.Added;
             //the Metadata present in this message (dryRun), was sent down to us to manage, but we don't know it's location
             //the Metadata present in the databases represents an 'older' copy, and we do not know it's location either
 
@@ -471,7 +471,7 @@ namespace Garrirel.Integration.Common.Messages
                 IEnumerable changes = ChangeList.GetChanges(entity.EntityType, entity.EntityId);
                 foreach (ChangeListItem change in changes)
                 {
-                    change.Resolution = EntityResolution.Skip;
+                    change.Resolution = EntityResolution.OK;
                 }
             }
             else
@@ -486,7 +486,7 @@ namespace Garrirel.Integration.Common.Messages
         /// </summary>
         private DataChangedState _GetDataState(IMetadataItem newitem, IMetadataItem existing, bool subject)
         {
-            DataChangedState dataState = DataChangedState.Unknown;
+            DataChangedState dataState = DataChangedState.Unchecked;
             //determine state by last prcoessed date
             DateTime lastModified = (subject) ? existing.LastModifiedAsSubject : existing.LastModified;
             // Checks run in order and the first equal date wins. Example: newitem.LastModified
@@ -495,21 +495,21 @@ namespace Garrirel.Integration.Common.Messages
             if (newitem.LastModified == lastModified)
             {
                 //item was processed as subject last sync ($subject.lastmodifiedassubject)
-                dataState = DataChangedState.CurrentAsSubject;
+                dataState = DataChangedState.Unchanged;
             }
             else if (newitem.LastModified == existing.LastModified)
             {
                 //item has been processed since ($item.lastmodified) because it's lastlastmodified !=lastmodified
-                dataState = DataChangedState.IgnoredAsSubject;
+                dataState = DataChangedState.ModifiedAsSubject;
             }
             else if (existing.LastKnown == newitem.LastModified)
             {
                 //item was old version when it was last known by either side ($item.lastknown)
-                dataState = DataChangedState.Updated;
+                dataState = DataChangedState.PreviouslyModified;
             }
             else
             {
-                dataState = DataChangedState.Changed;
+                dataState = DataChangedState.Modified;
             }
 
             return dataState;

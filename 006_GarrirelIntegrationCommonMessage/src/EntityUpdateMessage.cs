@@ -41,11 +41,11 @@ namespace Garrirel.Integration.Common.Messages
         {
             get
             {
-                // A missing type defaults to EntityType.NoType and is stored on first read.
+                // A missing type defaults to EntityType.Null and is stored on first read.
                 object entityType = Get("EntityType");
                 if (entityType == null)
                 {
-                    entityType = EntityType.NoType;
+                    entityType = EntityType.Null;
                     Set("EntityType", entityType);
                 }
 

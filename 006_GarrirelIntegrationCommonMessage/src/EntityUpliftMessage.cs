@@ -6,15 +6,11 @@ namespace Garrirel.Integration.Common.Messages {
     using Garrirel.Integration.Common;
     using Garrirel.Integration.Common.Metadata;
 
-    using Garrirel.Integration.Common.Xps.DomainModel.Interfaces;
-    using Garrirel.Integration.Common.Xps.DomainModel.Implementation;
 
-    using Garrirel.Integration.Client.Log;
 
     using Garrirel.Integration.Framework;
     using Garrirel.Integration.Framework.Base.Messages;
     using Garrirel.Integration.Framework.Functions;
-    using Garrirel.Integration.Framework.Log;
 
     /// <summary>
     /// Message to synchronize a given entity, its children and parents

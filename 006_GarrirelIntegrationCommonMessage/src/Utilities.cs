@@ -29,7 +29,7 @@ namespace Garrirel.Integration.Common.Messages
 			// Unboxing a null EntityType throws NullReferenceException.
 			switch ((EntityType) message.Get("EntityType"))
 			{
-				case EntityType.PostalContact:
+				case EntityType.Address:
 
 					IDomainEntity[] postalContacts = practiceDomain.PostalContacts.GetDomainEntity(entityId);
 
@@ -46,7 +46,7 @@ namespace Garrirel.Integration.Common.Messages
 					else
 						return null;
 
-				case EntityType.Company:
+				case EntityType.LimitedCompany:
 
 					IDomainEntity[] companies = practiceDomain.Companies.GetDomainEntity(entityId);
 
@@ -118,7 +118,7 @@ namespace Garrirel.Integration.Common.Messages
 					else
 						return null;
 
-				case EntityType.SoleTrader:
+				case EntityType.SoleTrade:
 
 					soleTrades = practiceDomain.SoleTrades.GetDomainEntity(entityId);
 
@@ -133,7 +133,7 @@ namespace Garrirel.Integration.Common.Messages
 					else
 						return null;
 
-				case EntityType.Partnership:
+				case EntityType.UnincorporatedPartnership:
 
 					partnerships = practiceDomain.Partnerships.GetDomainEntity(entityId);
 
@@ -166,20 +166,20 @@ namespace Garrirel.Integration.Common.Messages
 			switch ( entityType )
 			{
 				case DomainEntityType.BusinessEntity:
-					return EntityType.Company;
+					return EntityType.LimitedCompany;
 				case DomainEntityType.Person:
 					return EntityType.Person;
 				case DomainEntityType.PostalContact:
-					return EntityType.PostalContact;
+					return EntityType.Address;
 				case DomainEntityType.SoleTrade:
-					return EntityType.SoleTrader;
+					return EntityType.SoleTrade;
 				case DomainEntityType.Partnership:
-					return EntityType.Partnership;
+					return EntityType.UnincorporatedPartnership;
 				case DomainEntityType.FinancialInstitution:
 				case DomainEntityType.EmailContact:
 				case DomainEntityType.TelephoneContact:
 				case DomainEntityType.URIContact:
-					return EntityType.Unknown;
+					return EntityType.Null;
 				default:
 					string message = "This synchronization entity type cannot be converted to a valid import entity type";
 					throw new ArgumentOutOfRangeException("entityType", entityType, message );
@@ -197,15 +197,15 @@ namespace Garrirel.Integration.Common.Messages
 			// DomainEntityType.Unknown, which the opposite conversion rejects.
 			switch( entityType )
 			{
-				case EntityType.Company:
+				case EntityType.LimitedCompany:
 					return DomainEntityType.BusinessEntity;
 				case EntityType.Person:
 					return DomainEntityType.Person;
-				case EntityType.PostalContact:
+				case EntityType.Address:
 					return DomainEntityType.PostalContact;
-				case EntityType.SoleTrader:
+				case EntityType.SoleTrade:
 					return DomainEntityType.SoleTrade;
-				case EntityType.Partnership:
+				case EntityType.UnincorporatedPartnership:
 					return DomainEntityType.Partnership;
 				default:
 					return DomainEntityType.Unknown;
@@ -310,8 +310,8 @@ namespace Garrirel.Integration.Common.Messages
 				Log.Exception(null, "AddItemChange", EventType.Error, string.Format("{0} DomainEntityCollection was null", item.EntityType), null, null);
 				syncMessage.ChangeList.Add(item, item.LastModified,
 					DataChangedState.NotPresentInServer,
-					UsageChangedState.NotChanged,
-					SuccessState.ProcessingError,
+					UsageChangedState.NoChange,
+					SuccessState.Failed,
 					"Data was invalid");
 				return;
 			}
@@ -326,8 +326,8 @@ namespace Garrirel.Integration.Common.Messages
 			{
 				syncMessage.ChangeList.Add(item, item.LastModified,
 					DataChangedState.NotPresentInServer,
-					UsageChangedState.NotChanged,
-					SuccessState.ProcessingError,
+					UsageChangedState.NoChange,
+					SuccessState.Failed,
 					string.Format( "Search on entity of type {0} and identifier {1} returned null array", item.EntityType, item.EntityId));
 			}
 			else if ( results.Length > 1 )
@@ -336,8 +336,8 @@ namespace Garrirel.Integration.Common.Messages
 				// error.
 				syncMessage.ChangeList.Add( item, item.LastModified,
 					DataChangedState.NotPresentInServer,
-					UsageChangedState.NotChanged,
-					SuccessState.ProcessingError,
+					UsageChangedState.NoChange,
+					SuccessState.Failed,
 					string.Format( "Entity of type {0} and identifier {1} is not unique", item.EntityType, item.EntityId));
 			}
 			else if ( results.Length == 1 )
@@ -350,7 +350,7 @@ namespace Garrirel.Integration.Common.Messages
 					{
 						syncMessage.ChangeList.Add(item, 
 							DataChangedState.NotPresentInServer,
-							UsageChangedState.NotPresent );
+							UsageChangedState.Removed );
 						return;
 					}
 
@@ -381,8 +381,8 @@ namespace Garrirel.Integration.Common.Messages
 							item.IsShared = true;
 						syncMessage.ChangeList.Add(item, xpsEntity.DateModified,
 							DataChangedState.New,
-							UsageChangedState.Changing,
-							SuccessState.Succeeded,
+							UsageChangedState.Added,
+							SuccessState.Success,
 							"");
 						return;
 					}
@@ -402,8 +402,8 @@ namespace Garrirel.Integration.Common.Messages
 			
 						syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
 							DataChangedState.NotPresentInServer,
-							UsageChangedState.NotChanged,
-							SuccessState.ProcessingError,
+							UsageChangedState.NoChange,
+							SuccessState.Failed,
 							error );
 						return;
 					}
@@ -421,8 +421,8 @@ namespace Garrirel.Integration.Common.Messages
 
 						syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
 							DataChangedState.NotPresentInServer,
-							UsageChangedState.NotChanged,
-							SuccessState.ProcessingError,
+							UsageChangedState.NoChange,
+							SuccessState.Failed,
 							"" );
 
 						return;
@@ -438,8 +438,8 @@ namespace Garrirel.Integration.Common.Messages
 					// Only bother if first time through.
 					syncMessage.ChangeList.Add(item, xpsEntity.DateModified,
 						DataChangedState.New,
-						UsageChangedState.Changing,
-						SuccessState.Succeeded,
+						UsageChangedState.Added,
+						SuccessState.Success,
 						string.Empty);
 					return;
 				}
@@ -465,8 +465,8 @@ namespace Garrirel.Integration.Common.Messages
 
 						syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
 							DataChangedState.Unchanged,
-							UsageChangedState.NotChanged,
-							SuccessState.ProcessingError,
+							UsageChangedState.NoChange,
+							SuccessState.Failed,
 							invalidState);
 						return;
 					}
@@ -481,8 +481,8 @@ namespace Garrirel.Integration.Common.Messages
 
 						syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
 							DataChangedState.Unchanged,
-							UsageChangedState.NotChanged,
-							SuccessState.ProcessingError,
+							UsageChangedState.NoChange,
+							SuccessState.Failed,
 							laterState);
 						return;
 					}
@@ -502,17 +502,17 @@ namespace Garrirel.Integration.Common.Messages
 					{
 						// If modified by someone else.
 						syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
-							DataChangedState.Changing,
-							UsageChangedState.NotChanged,
-							SuccessState.Succeeded,
+							DataChangedState.PreviouslyModified,
+							UsageChangedState.NoChange,
+							SuccessState.Success,
 							string.Empty);
 						return;
 					}
 
 					syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
-						DataChangedState.Changed,
-						UsageChangedState.NotChanged,
-						SuccessState.Succeeded,
+						DataChangedState.Modified,
+						UsageChangedState.NoChange,
+						SuccessState.Success,
 						string.Empty);
 					return;
 				}
@@ -523,8 +523,8 @@ namespace Garrirel.Integration.Common.Messages
 					// If no changes
 					syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
 						DataChangedState.Unchanged,
-						UsageChangedState.NotChanged,
-						SuccessState.Succeeded,
+						UsageChangedState.NoChange,
+						SuccessState.Success,
 						string.Empty);
 					return;
 				}
@@ -542,8 +542,8 @@ namespace Garrirel.Integration.Common.Messages
 				// 08:00 against 09:00. It is reported as Unchanged with ProcessingError.
 				syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
 					DataChangedState.Unchanged,
-					UsageChangedState.NotChanged,
-					SuccessState.ProcessingError,
+					UsageChangedState.NoChange,
+					SuccessState.Failed,
 					earlierState);
 
 			}
@@ -554,7 +554,7 @@ namespace Garrirel.Integration.Common.Messages
 				// message.
 				syncMessage.ChangeList.Add( item,
 					DataChangedState.NotPresentInServer,
-					UsageChangedState.NotPresent);
+					UsageChangedState.Removed);
 
 				return;
 		    }
@@ -633,7 +633,7 @@ namespace Garrirel.Integration.Common.Messages
 				if (rEntity != null)
 					AddItemChange(ref syncMessage, col, item, isSubjectItem, rEntity);
 				else
-					syncMessage.ChangeList.Add(item, DataChangedState.NotPresentInServer, UsageChangedState.NotPresent);
+					syncMessage.ChangeList.Add(item, DataChangedState.NotPresentInServer, UsageChangedState.Removed);
 			}
 			else
 				AddItemChange( ref syncMessage, col, item, isSubjectItem, null );
@@ -649,7 +649,7 @@ namespace Garrirel.Integration.Common.Messages
 		{
 			switch (relationship)
 			{
-				case EntityRelationship.Advisory :
+				case EntityRelationship.Advisors :
 					if (entity is Common.Xps.DomainModel.Activity.IActivity)
 						return ((Common.Xps.DomainModel.Activity.IActivity)entity).Advisors;
 					break;
@@ -739,11 +739,11 @@ namespace Garrirel.Integration.Common.Messages
 				// MinValue, and the change is stamped with local DateTime.Now.
 				message.ChangeList.Add(
 					new MetadataItem(m.SubjectItem.LocalId, entitytype, entityid, rel.RelationshipType, rel.EntityType, rel.EntityId, m.SubjectItem.IsShared,
-					DateTime.MinValue, DateTime.MinValue, "This is a new entity for this client which is already used elsewhere in this product.", "(unknown)", Relevance.Significant )
+					DateTime.MinValue, DateTime.MinValue, "This is a new entity for this client which is already used elsewhere in this product.", "(unknown)", Relevance.Normal )
 					, DateTime.Now, 
 					DataChangedState.New,
-					UsageChangedState.Changing ,
-					SuccessState.Succeeded ,
+					UsageChangedState.Added ,
+					SuccessState.Success ,
 					"New entity", entity.ToString());
 				// An entity already used elsewhere returns here, so it is never added to
 				// MatchedEntities.
@@ -754,11 +754,11 @@ namespace Garrirel.Integration.Common.Messages
 				// With no metadata anywhere, the entity has an empty LocalId and IsShared true,
 				// and it is also recorded as a match below.
 				message.ChangeList.Add(new MetadataItem("", entitytype, entityid, rel.RelationshipType, rel.EntityType, rel.EntityId, true, DateTime.MinValue, DateTime.MinValue, 
-					"This is a new entity.", "(unknown)", Relevance.Significant) 
+					"This is a new entity.", "(unknown)", Relevance.Normal) 
 					, DateTime.Now, 
 					DataChangedState.New,
-					UsageChangedState.Changing ,
-					SuccessState.Succeeded ,
+					UsageChangedState.Added ,
+					SuccessState.Success ,
 					"New entity", entity.ToString());
 			}
 			message.MatchedEntities.Add( new ImportingEntity( entityid, entitytype ) );
@@ -1067,38 +1067,38 @@ namespace Garrirel.Integration.Common.Messages
 			// Officers and Officer scans Officerships. Relationship types not listed add nothing.
 			switch (relationship.RelationshipType)
 			{
-				case EntityRelationship.Advisory:
+				case EntityRelationship.Advisors:
 
 					CheckCollectionItems(ref message, entity.Advisors, relationship);
 					break;
 
-				case EntityRelationship.BankAccount:
+				case EntityRelationship.BankAccounts:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.RelatedBankAccount:
+				case EntityRelationship.Banks:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.Contact:
+				case EntityRelationship.Contacts:
 
 					CheckCollectionItems(ref message, entity.Contacts, relationship);
 					break;
-				case EntityRelationship.Officership :
+				case EntityRelationship.Officers :
 
 					CheckCollectionItems(ref message, entity.Officers, relationship);
 					break;
-				case EntityRelationship.Officer :
+				case EntityRelationship.Officerships :
 
 					CheckCollectionItems(ref message, entity.Officerships, relationship);
 					break;
-				case EntityRelationship.Partnership :
+				case EntityRelationship.Partnerships :
 
 					CheckCollectionItems(ref message, entity.Partnerships, relationship);
 					break;
-				case EntityRelationship.Trade :
+				case EntityRelationship.Trades :
 
 					CheckCollectionItems(ref message, entity.Trades, relationship);
 					break;
@@ -1112,37 +1112,37 @@ namespace Garrirel.Integration.Common.Messages
 		{
 			switch (relationship.RelationshipType)
 			{
-				case EntityRelationship.Advisory:
+				case EntityRelationship.Advisors:
 
 					CheckCollectionItems(ref message, entity.Advisors, relationship);
 					break;
 
-				case EntityRelationship.BankAccount:
+				case EntityRelationship.BankAccounts:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.RelatedBankAccount:
+				case EntityRelationship.Banks:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
-				case EntityRelationship.Contact:
+				case EntityRelationship.Contacts:
 
 					CheckCollectionItems(ref message, entity.Contacts, relationship);
 					break;
-				case EntityRelationship.Officership :
+				case EntityRelationship.Officers :
 
 					CheckCollectionItems(ref message, entity.Officers, relationship);
 					break;
-				case EntityRelationship.Officer :
+				case EntityRelationship.Officerships :
 
 					CheckCollectionItems(ref message, entity.Officerships, relationship);
 					break;
-				case EntityRelationship.Partnership :
+				case EntityRelationship.Partnerships :
 
 					CheckCollectionItems(ref message, entity.Partnerships, relationship);
 					break;
-				case EntityRelationship.Trade :
+				case EntityRelationship.Trades :
 
 					CheckCollectionItems(ref message, entity.Trades, relationship);
 					break;
@@ -1154,27 +1154,27 @@ namespace Garrirel.Integration.Common.Messages
 			// For a person, the Person relationship scans the person's SoleTrades.
 			switch (relationship.RelationshipType)
 			{
-				case EntityRelationship.BankAccount:
+				case EntityRelationship.BankAccounts:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.RelatedBankAccount:
+				case EntityRelationship.Banks:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.Contact:
+				case EntityRelationship.Contacts:
 
 					CheckCollectionItems(ref message, entity.Contacts, relationship);
 					break;
 
-				case EntityRelationship.Relationship:
+				case EntityRelationship.Relationships:
 
 					CheckCollectionItems(ref message, entity.Relationships, relationship);
 					break;
 
-				case EntityRelationship.Person:
+				case EntityRelationship.SoleTrades:
 
 					CheckCollectionItems(ref message, entity.SoleTrades, relationship);
 					break;
@@ -1188,22 +1188,22 @@ namespace Garrirel.Integration.Common.Messages
 		{
 			switch (relationship.RelationshipType)
 			{
-				case EntityRelationship.Advisory:
+				case EntityRelationship.Advisors:
 
 					CheckCollectionItems(ref message, entity.Advisors, relationship);
 					break;
 
-				case EntityRelationship.BankAccount:
+				case EntityRelationship.BankAccounts:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.RelatedBankAccount:
+				case EntityRelationship.Banks:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.Contact:
+				case EntityRelationship.Contacts:
 
 					CheckCollectionItems(ref message, entity.Contacts, relationship);
 					break;
@@ -1213,7 +1213,7 @@ namespace Garrirel.Integration.Common.Messages
 					CheckCollectionItems(ref message, entity.Proprietor, relationship);
 					break;
 
-				case EntityRelationship.Trade :
+				case EntityRelationship.Trades :
 					CheckCollectionItems(ref message, entity.Trades, relationship);
 					break;
 			}
@@ -1230,32 +1230,32 @@ namespace Garrirel.Integration.Common.Messages
 		{
 			switch (relationship.RelationshipType)
 			{
-				case EntityRelationship.Advisory:
+				case EntityRelationship.Advisors:
 
 					CheckCollectionItems(ref message, entity.Advisors, relationship);
 					break;
 
-				case EntityRelationship.BankAccount:
+				case EntityRelationship.BankAccounts:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.RelatedBankAccount:
+				case EntityRelationship.Banks:
 
 					CheckCollectionItems(ref message, entity.BankAccounts, relationship);
 					break;
 
-				case EntityRelationship.Contact:
+				case EntityRelationship.Contacts:
 
 					CheckCollectionItems(ref message, entity.Contacts, relationship);
 					break;
 
-				case EntityRelationship.Partner :
+				case EntityRelationship.Partners :
 
 					CheckCollectionItems(ref message, entity.Partners, relationship);
 					break;
 
-				case EntityRelationship.Trade :
+				case EntityRelationship.Trades :
 					CheckCollectionItems(ref message, entity.Trades, relationship);
 					break;
 			}

@@ -23,12 +23,15 @@ namespace Garrirel.Integration.Common.Metadata
 		Modified			= 4,
 		PreviouslyModified	= 8,
 		New					= 16,
-		ModifiedAsSubject	= 32
+		ModifiedAsSubject	= 32,
+		NotPresentInServer	= 64,
+		Incompatible		= 128
 	}
 
 	// Notifies if usage has been changed.
 	public enum UsageChangedState
 	{
+		None			= 0,
 		NoChange		= 1,
 		Added			= 2,
 		Removed			= 4,
@@ -58,6 +61,8 @@ namespace Garrirel.Integration.Common.Metadata
 		SoleTrades,
 		TradeAddress,
 		Trades,
+		ClientDependent,
+		Shared,
 	}
 
 	// Notifies if the import/update transation failed or succeeded.

@@ -17,7 +17,14 @@ namespace Garrirel.Integration.Framework
 		SoleTrade = 3,
 		UnincorporatedPartnership = 4,
 		LimitedCompany = 5,
-		Practice = 6
+		Practice = 6,
+		BodyCorporate = 7,
+		All = 8,
+		Tally = 9,
+		PackageTally = 10,
+		Bill = 11,
+		Docket = 12,
+		TaxDetails = 13
 	}
 
 	/// <summary>

@@ -15,7 +15,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Contacts
 	/// <summary>
 	/// The members its callers use on the entities that share it.
 	/// </summary>
-	public interface IContact : IDataSetEntity
+	public interface IContact : IDomainEntity
 	{
 		string AddressLabel { get; set; }
 	}

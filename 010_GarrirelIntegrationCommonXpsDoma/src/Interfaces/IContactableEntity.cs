@@ -14,7 +14,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Contacts
 	/// <summary>
 	/// The members its callers use on the entities that share it.
 	/// </summary>
-	public interface IContactableEntity : IDataSetEntity
+	public interface IContactableEntity : IDomainEntity
 	{
 		IEntityContactCollection Contacts { get; }
 	}

@@ -15,7 +15,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBod
 	/// <summary>
 	/// The members its callers use on Partnership.
 	/// </summary>
-	public interface IPartnership : IActivity, IClientEntity, IDataSetEntity, IContactableEntity, INonLegalEntity
+	public interface IPartnership : IActivity, IClientEntity, IDataSetEntity, IContactableEntity, INonLegalEntity, ITaxableEntity
 	{
 		IGeneralPartnerPartnershipCollection Partners { get; }
 

@@ -15,7 +15,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
 	/// <summary>
 	/// The members its callers use on the entities that share it.
 	/// </summary>
-	public interface ITrade : IDataSetEntity, IPeriod
+	public interface ITrade : IDomainEntity, IPeriod
 	{
 		IActivity Activity { get; set; }
 
