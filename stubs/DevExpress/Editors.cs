@@ -184,6 +184,8 @@ namespace DevExpress.XtraEditors
         public void Undo() { maskBox.Undo(); }
         public bool CanUndo { get { return maskBox.CanUndo; } }
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); maskBox.Focus(); }
+        /// <summary>The editor leaves the tab order through its inner box.</summary>
+        protected override void OnTabStopChanged(EventArgs e) { base.OnTabStopChanged(e); if (maskBox != null) maskBox.TabStop = TabStop && Properties.AllowFocused; }
         protected override void OnCursorChanged(EventArgs e) { base.OnCursorChanged(e); maskBox.Cursor = Cursor; }
         protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); BackColor = Enabled ? maskBox.BackColor : SystemColors.Control; }
         protected override void OnPropertiesChanged()
@@ -195,7 +197,7 @@ namespace DevExpress.XtraEditors
             maskBox.MaxLength = p.MaxLength > 0 ? p.MaxLength : 32767;
             maskBox.PasswordChar = p.PasswordChar;
             maskBox.CharacterCasing = p.CharacterCasing;
-            maskBox.TabStop = p.AllowFocused;
+            maskBox.TabStop = TabStop && p.AllowFocused;
             if (p.Appearance.Options.UseFont && p.Appearance.Font != null) maskBox.Font = p.Appearance.Font;
             if (p.Appearance.Options.UseForeColor && !p.Appearance.ForeColor.IsEmpty) maskBox.ForeColor = p.Appearance.ForeColor;
             if (p.Appearance.Options.UseBackColor && !p.Appearance.BackColor.IsEmpty) { maskBox.BackColor = p.Appearance.BackColor; BackColor = p.Appearance.BackColor; }

@@ -134,6 +134,27 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void ReadOnlyTextEditIsSkippedByTab()
+        {
+            using (var form = new Form())
+            {
+                var first = new RelateTextEdit { TabIndex = 0 };
+                var locked = new RelateTextEdit { TabIndex = 1, ReadOnly = true };
+                var last = new RelateTextEdit { TabIndex = 2, Top = 40 };
+                form.Controls.AddRange(new Control[] { first, locked, last });
+                form.Show();
+                first.Focus();
+                form.SelectNextControl(form.ActiveControl, true, true, true, false);
+                Assert.True(last.ContainsFocus);
+                locked.ReadOnly = false;
+                first.Focus();
+                form.SelectNextControl(form.ActiveControl, true, true, true, false);
+                Assert.True(locked.ContainsFocus);
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void LookUpTextSelectsTheMatchingRowOrShowsUnmatchedTextWithoutARow()
         {
             var lookUp = new RelateLookUpCombo();
