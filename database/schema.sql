@@ -1127,9 +1127,7 @@ CREATE TABLE [Communication] (
     [SnoozeDateTime] datetime NULL,
     [SnoozeStatus] nvarchar(255) NULL,
     [CallType] nvarchar(255) NULL,
-    [DivNumber] int NULL,
-    [Outstanding] nvarchar(255) NULL,
-    [ReadFlag1] nvarchar(255) NULL
+    [DivNumber] int NULL
 );
 
 CREATE TABLE [CommunicationDtl] (
@@ -3471,8 +3469,7 @@ CREATE TABLE [WIP] (
     [HeaderPassed] nvarchar(255) NULL,
     [CostGrossAmount] float NULL,
     [CostVATAmount] float NULL,
-    [RecID] int NULL,
-    [yy] nvarchar(255) NULL
+    [RecID] int NULL
 );
 
 CREATE TABLE [WIPAllocation] (
