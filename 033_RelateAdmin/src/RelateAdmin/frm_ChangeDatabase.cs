@@ -394,12 +394,12 @@ namespace RelateAdmin
 			{
 				try
 				{
-					// Net dbnmpntw selects named pipes and dbmssocn selects TCP/IP. Any protocol
+					// Net dbnmpntw selects named pipes; without Net, TCP/IP is used. Any protocol
 					// text other than Named Pipes uses TCP/IP.
 					if (cmb_Protocol.Text=="Named Pipes")
 						strConnection="Server = " + strServer + "; Database = master; Trusted_Connection = True; Net = dbnmpntw;" ;
 					else
-						strConnection="Server = " + strServer + "; Database = master; Trusted_Connection = True; Net = dbmssocn;" ;
+						strConnection="Server = " + strServer + "; Database = master; Trusted_Connection = True;" ;
 					objConnection.ConnectionString=strConnection;
 					objConnection.Open();
 					objConnection.Close();
@@ -420,7 +420,7 @@ namespace RelateAdmin
 					else
 						strConnection="Server = " + strServer + "; Database = master; User ID = " + 
 							txt_Username.Text.Trim() + "; Password = " + txt_Password.Text.Trim() + 
-							"; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbmssocn;" ;
+							"; Trusted_Connection = False; PersistSecurityInfo = True;" ;
 					objConnection.ConnectionString=strConnection;
 					objConnection.Open();
 					objConnection.Close();
@@ -531,7 +531,7 @@ namespace RelateAdmin
 							"; Trusted_Connection = True; Net = dbnmpntw;" ;
 					else
 						strConnection="Server = " + txt_Server.Text.Trim() + "; Database = " + cmb_Database.Text.Trim() +
-							"; Trusted_Connection = True; Net = dbmssocn;" ;
+							"; Trusted_Connection = True;" ;
 					objConnection.ConnectionString=strConnection;
 					objConnection.Open();
 					objConnection.Close();
@@ -553,7 +553,7 @@ namespace RelateAdmin
 					else
 						strConnection="Server = " + txt_Server.Text.Trim() + "; Database = " + cmb_Database.Text.Trim() +
 							"; User ID = " + txt_Username.Text.Trim() + "; Password = " + txt_Password.Text.Trim() +
-							"; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbmssocn;" ;
+							"; Trusted_Connection = False; PersistSecurityInfo = True;" ;
 					objConnection.ConnectionString=strConnection;
 					objConnection.Open();
 					objConnection.Close();

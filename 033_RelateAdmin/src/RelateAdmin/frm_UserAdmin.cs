@@ -387,18 +387,18 @@ namespace RelateAdmin
 					if (strAuthenticationType == "Windows Authentication")
 					{
 						// "Named Pipes" selects dbnmpntw. Any other value, including empty,
-						// selects dbmssocn (TCP/IP).
+						// leaves Net out, which selects TCP/IP.
 						if (strNetworkProtocol == "Named Pipes")
 							strConnection = "Server = " + strServer + "; Database = " + strDatabase + "; Trusted_Connection = True; Net = dbnmpntw;";
 						else
-							strConnection = "Server = " + strServer + "; Database = " + strDatabase + "; Trusted_Connection = True; Net = dbmssocn;";
+							strConnection = "Server = " + strServer + "; Database = " + strDatabase + "; Trusted_Connection = True;";
 					}
 					else
 					{
 						if (strNetworkProtocol == "Named Pipes")
 							strConnection = "Server = " + strServer + "; Database = " + strDatabase + "; User ID = " + strUserName + "; Password = " + strPassword  + "; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbnmpntw;";
 						else
-							strConnection = "Server = " + strServer + "; Database = " + strDatabase + "; User ID = " + strUserName + "; Password = " + strPassword  + "; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbmssocn;";
+							strConnection = "Server = " + strServer + "; Database = " + strDatabase + "; User ID = " + strUserName + "; Password = " + strPassword  + "; Trusted_Connection = False; PersistSecurityInfo = True;";
 					}
 
 					// Opening and closing here only proves the server is reachable. Each business

@@ -476,20 +476,20 @@ namespace RelateAdmin
 				{
 					// Only the exact text "Windows Authentication" selects a trusted connection;
 					// any other value uses the SQL login. Any protocol other than "Named Pipes",
-					// including empty, uses TCP/IP (dbmssocn).
+					// including empty, uses TCP/IP (no Net keyword: Mono refuses it, TCP is the default).
 					if(strAuthenticationType == "Windows Authentication")
 					{
 						if(strNetworkProtocol == "Named Pipes") 
 							strConScb		= "Server = " + strServer + "; Database = " + strDatabase + "; Trusted_Connection = True; Net = dbnmpntw;";
 						else
-							strConScb		= "Server = " + strServer + "; Database = " + strDatabase + "; Trusted_Connection = True; Net = dbmssocn;";
+							strConScb		= "Server = " + strServer + "; Database = " + strDatabase + "; Trusted_Connection = True;";
 					}
 					else
 					{
 						if(strNetworkProtocol == "Named Pipes") 
 							strConScb		= "Server = " + strServer + "; Database = " + strDatabase + "; User ID = " + strDBUserName + "; Password = " + strDBPassword + "; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbnmpntw;";
 						else
-							strConScb		= "Server = " + strServer + "; Database = " + strDatabase + "; User ID = " + strDBUserName + "; Password = " + strDBPassword + "; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbmssocn;";					
+							strConScb		= "Server = " + strServer + "; Database = " + strDatabase + "; User ID = " + strDBUserName + "; Password = " + strDBPassword + "; Trusted_Connection = False; PersistSecurityInfo = True;";					
 					}
 
 					SqlConnection pconScb    = new SqlConnection(strConScb);

@@ -549,20 +549,20 @@ namespace SytaVo
 			{
 				// Anything other than exactly "Windows Authentication" uses SQL login with the
 				// stored user name and the decrypted password. Anything other than exactly "Named
-				// Pipes" uses TCP (dbmssocn).
+				// Pipes" uses TCP (no Net keyword).
 				if (strAuthenticationType == "Windows Authentication")
 				{
 					if (strNetworkProtocol == "Named Pipes")
 						strConnection = "Server = " + strServerName + "; Database = " + strDatabaseName + "; Trusted_Connection = True; Net = dbnmpntw;";
 					else
-						strConnection = "Server = " + strServerName + "; Database = " + strDatabaseName + "; Trusted_Connection = True; Net = dbmssocn;";
+						strConnection = "Server = " + strServerName + "; Database = " + strDatabaseName + "; Trusted_Connection = True;";
 				}
 				else
 				{
 					if (strNetworkProtocol == "Named Pipes")
 						strConnection = "Server = " + strServerName + "; Database = " + strDatabaseName + "; User ID = " + strUserName + "; Password = " + strPassword + "; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbnmpntw;";
 					else
-						strConnection = "Server = " + strServerName + "; Database = " + strDatabaseName + "; User ID = " + strUserName + "; Password = " + strPassword + "; Trusted_Connection = False; PersistSecurityInfo = True; Net = dbmssocn;";
+						strConnection = "Server = " + strServerName + "; Database = " + strDatabaseName + "; User ID = " + strUserName + "; Password = " + strPassword + "; Trusted_Connection = False; PersistSecurityInfo = True;";
 				}
 
 				// The connection is opened only to prove the settings work, then closed and handed
