@@ -721,9 +721,55 @@ namespace DevExpress.XtraEditors
         public void EndInit() { }
     }
 
+    /// <summary>The rows of a CheckedListBoxControl: each value added is held as a CheckedListBoxItem.</summary>
+    public class CheckedListBoxItemCollection : IEnumerable
+    {
+        readonly CheckedListBoxControl owner;
+        internal CheckedListBoxItemCollection(CheckedListBoxControl owner) { this.owner = owner; }
+        CheckedListBox.ObjectCollection Rows { get { return ((CheckedListBox)owner).Items; } }
+        public int Count { get { return Rows.Count; } }
+        public CheckedListBoxItem this[int index] { get { return (CheckedListBoxItem)Rows[index]; } }
+        CheckedListBoxItem Wrap(object value, CheckState state)
+        {
+            CheckedListBoxItem item = value as CheckedListBoxItem ?? new CheckedListBoxItem(value) { checkState = state };
+            item.owner = owner;
+            return item;
+        }
+        public int Add(object value) { return Add(value, CheckState.Unchecked); }
+        public int Add(object value, bool isChecked) { return Add(value, isChecked ? CheckState.Checked : CheckState.Unchecked); }
+        public int Add(object value, CheckState state)
+        {
+            CheckedListBoxItem item = Wrap(value, state);
+            return Rows.Add(item, item.CheckState);
+        }
+        public int Add(object value, string description) { return Add(new CheckedListBoxItem(value, description)); }
+        public void AddRange(object[] values) { foreach (object v in values) Add(v); }
+        public void Insert(int index, object value) { CheckedListBoxItem item = Wrap(value, CheckState.Unchecked); Rows.Insert(index, item); owner.SetItemCheckState(index, item.CheckState); }
+        /// <summary>The row of an item, or of the first item whose value or text equals the argument.</summary>
+        public int IndexOf(object value)
+        {
+            for (int i = 0; i < Rows.Count; i++)
+            {
+                CheckedListBoxItem item = this[i];
+                if (ReferenceEquals(item, value) || Equals(item.Value, value) || (value is string s && item.ToString() == s)) return i;
+            }
+            return -1;
+        }
+        public bool Contains(object value) { return IndexOf(value) >= 0; }
+        public void Remove(object value) { int i = IndexOf(value); if (i >= 0) RemoveAt(i); }
+        public void RemoveAt(int index) { this[index].owner = null; Rows.RemoveAt(index); }
+        public void Clear() { foreach (CheckedListBoxItem i in this) i.owner = null; Rows.Clear(); }
+        public void BeginUpdate() { owner.BeginUpdate(); }
+        public void EndUpdate() { owner.EndUpdate(); }
+        public IEnumerator GetEnumerator() { return Rows.GetEnumerator(); }
+    }
+
     public class CheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
-        public CheckedListBoxControl() { CheckOnClick = true; }
+        public CheckedListBoxControl() { CheckOnClick = true; Items = new CheckedListBoxItemCollection(this); }
+        public new CheckedListBoxItemCollection Items { get; }
+        public object GetItemValue(int index) { return Items[index].Value; }
+        public string GetItemText(int index) { return Items[index].ToString(); }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         /// <summary>Checks every item of the list.</summary>
@@ -732,13 +778,12 @@ namespace DevExpress.XtraEditors
         protected override void OnItemCheck(ItemCheckEventArgs ice)
         {
             base.OnItemCheck(ice);
-            if (Items[ice.Index] is CheckedListBoxItem item) item.CheckState = ice.NewValue;
+            Items[ice.Index].checkState = ice.NewValue;
         }
         public void BeginInit() { }
         public void EndInit()
         {
-            for (int i = 0; i < Items.Count; i++)
-                if (Items[i] is CheckedListBoxItem item) SetItemCheckState(i, item.CheckState);
+            for (int i = 0; i < Items.Count; i++) SetItemCheckState(i, Items[i].CheckState);
         }
     }
 

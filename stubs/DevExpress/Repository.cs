@@ -171,9 +171,21 @@ namespace DevExpress.XtraEditors.Controls
         public CheckedListBoxItem(object value, string description) { Value = value; Description = description; }
         public CheckedListBoxItem(object value, string description, CheckState checkState) { Value = value; Description = description; CheckState = checkState; }
         public CheckedListBoxItem(object value, string description, CheckState checkState, bool enabled) : this(value, description, checkState) { Enabled = enabled; }
+        internal CheckedListBox owner;
+        internal CheckState checkState;
         public object Value { get; set; }
         public string Description { get; set; }
-        public CheckState CheckState { get; set; }
+        /// <summary>The item's check; in a list, setting it checks or unchecks the list row.</summary>
+        public CheckState CheckState
+        {
+            get { return checkState; }
+            set
+            {
+                checkState = value;
+                int i = owner == null ? -1 : owner.Items.IndexOf(this);
+                if (i >= 0 && owner.GetItemCheckState(i) != value) owner.SetItemCheckState(i, value);
+            }
+        }
         public bool Enabled { get; set; } = true;
         public object Tag { get; set; }
         public override string ToString() { return Description ?? Convert.ToString(Value); }
