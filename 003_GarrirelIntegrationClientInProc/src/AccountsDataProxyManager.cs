@@ -42,7 +42,7 @@ namespace Garrirel.Integration.Client.InProc
 			if(message == null)
 			{
 				message = new AccountsDataMessage();
-				message.Result = MessageResult.Error;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 
@@ -69,7 +69,7 @@ namespace Garrirel.Integration.Client.InProc
 					EventType.ErrorEvent, "Service encountered an unexpected exception.",
 					ex, AssemblyName, _providerService, _userCredentials);
 				
-					message.Result = MessageResult.Error;
+					message.Result = MessageResult.Failure;
 					message.ResultData = "Invoke";
 					message.ResultDetails = ex.Message;
 				}
@@ -89,7 +89,7 @@ namespace Garrirel.Integration.Client.InProc
 			if(message == null)
 			{
 				message = new AccountsDataMessage();
-				message.Result = MessageResult.Error;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 
@@ -114,7 +114,7 @@ namespace Garrirel.Integration.Client.InProc
 					EventType.ErrorEvent, "Service encountered an unexpected exception.",
 					ex, AssemblyName, _providerService, _userCredentials);
 				
-					message.Result = MessageResult.Error;
+					message.Result = MessageResult.Failure;
 					message.ResultData = "Invoke";
 					message.ResultDetails = ex.Message;
 				}

@@ -5,7 +5,6 @@ using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Localization;
-using Garrirel.Integration.Framework.Log;
 
 namespace Garrirel.Integration.Client.InProc
 {
@@ -36,7 +35,7 @@ namespace Garrirel.Integration.Client.InProc
             if (message == null)
             {
                 message = new CommonEntityBrokerMessage();
-                message.Result = MessageResult.Failed;
+                message.Result = MessageResult.Failure;
                 message.ResultData = "Null";
                 message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
                 return (message);
@@ -71,7 +70,7 @@ namespace Garrirel.Integration.Client.InProc
                     // When the call throws, the assignment above has not completed, so message is
                     // still the caller's request. The failure is written onto that same object,
                     // with ResultData "Invoke" to tell it apart from the "Null" case.
-                    message.Result = MessageResult.Failed;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }
@@ -89,7 +88,7 @@ namespace Garrirel.Integration.Client.InProc
             if (message == null)
             {
                 message = new EntitySynchronizationMessage();
-                message.Result = MessageResult.Failed;
+                message.Result = MessageResult.Failure;
                 message.ResultData = "Null";
                 message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
                 return (message);
@@ -109,7 +108,7 @@ namespace Garrirel.Integration.Client.InProc
                 {
                     Log.Exception(this, "GetEntities", EventType.Error, "Service encountered an unexpected exception.", ex,
                                   this.AssemblyName, this._providerService, this._userCredentials);
-                    message.Result = MessageResult.Failed;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }
@@ -123,7 +122,7 @@ namespace Garrirel.Integration.Client.InProc
             if (message == null)
             {
                 message = new CommonEntityBrokerMessage();
-                message.Result = MessageResult.Failed;
+                message.Result = MessageResult.Failure;
                 message.ResultData = "Null";
                 message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
                 return (message);
@@ -143,7 +142,7 @@ namespace Garrirel.Integration.Client.InProc
                 {
                     Log.Exception(this, "GetEntityList", EventType.Error, "Service encountered an unexpected exception.",
                                   ex, this.AssemblyName, this._providerService, this._userCredentials);
-                    message.Result = MessageResult.Failed;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }
@@ -157,7 +156,7 @@ namespace Garrirel.Integration.Client.InProc
             if (message == null)
             {
                 message = new CommonEntityBrokerMessage();
-                message.Result = MessageResult.Failed;
+                message.Result = MessageResult.Failure;
                 message.ResultData = "Null";
                 message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
                 return (message);
@@ -177,7 +176,7 @@ namespace Garrirel.Integration.Client.InProc
                 {
                     Log.Exception(this, "Create", EventType.Error, "Service encountered an unexpected exception.", ex,
                                   this.AssemblyName, this._providerService, this._userCredentials);
-                    message.Result = MessageResult.Failed;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }
@@ -191,7 +190,7 @@ namespace Garrirel.Integration.Client.InProc
             if (message == null)
             {
                 message = new CommonEntityBrokerMessage();
-                message.Result = MessageResult.Failed;
+                message.Result = MessageResult.Failure;
                 message.ResultData = "Null";
                 message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
                 return (message);
@@ -211,7 +210,7 @@ namespace Garrirel.Integration.Client.InProc
                 {
                     Log.Exception(this, "Edit", EventType.Error, "Service encountered an unexpected exception.", ex,
                                   this.AssemblyName, this._providerService, this._userCredentials);
-                    message.Result = MessageResult.Failed;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }
@@ -228,7 +227,7 @@ namespace Garrirel.Integration.Client.InProc
             if (message == null)
             {
                 message = new EntityUpdateMessage();
-                message.Result = MessageResult.Failed;
+                message.Result = MessageResult.Failure;
                 message.ResultData = "Null";
                 message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
                 return (message);
@@ -248,7 +247,7 @@ namespace Garrirel.Integration.Client.InProc
                 {
                     Log.Exception(this, "Update", EventType.Error, "Service encountered an unexpected exception.", ex,
                                   this.AssemblyName, this._providerService, this._userCredentials);
-                    message.Result = MessageResult.Failed;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }
@@ -266,7 +265,7 @@ namespace Garrirel.Integration.Client.InProc
             if (message == null)
             {
                 message = new IntegrationMessage();
-                message.Result = MessageResult.Failed;
+                message.Result = MessageResult.Failure;
                 message.ResultData = "Null";
                 message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
                 return (message);
@@ -287,7 +286,7 @@ namespace Garrirel.Integration.Client.InProc
                     Log.Exception(this, "GetDocumentData", EventType.Error,
                                   "Service encountered an unexpected exception.", ex, this.AssemblyName,
                                   this._providerService, this._userCredentials);
-                    message.Result = MessageResult.Failed;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }

@@ -62,7 +62,7 @@ namespace Garrirel.Integration.Client.InProc
                                     EventType.ErrorEvent, "Service encountered an unexpected exception.",
                                     ex, AssemblyName, _providerService, _userCredentials);
 
-                    message.Result = MessageResult.Error;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }

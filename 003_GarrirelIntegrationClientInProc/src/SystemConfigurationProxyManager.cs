@@ -65,7 +65,7 @@ namespace Garrirel.Integration.Client.InProc
                     
                     // "Invoke" marks a failure raised during the service call, as opposed to
                     // "Null" for a missing request elsewhere.
-                    message.Result = MessageResult.Error;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }
@@ -102,7 +102,7 @@ namespace Garrirel.Integration.Client.InProc
                     				EventType.ErrorEvent, "Service encountered an unexpected exception.",
                     				ex, AssemblyName, _providerService, _userCredentials);
                     
-                    message.Result = MessageResult.Error;
+                    message.Result = MessageResult.Failure;
                     message.ResultData = "Invoke";
                     message.ResultDetails = ex.Message;
                 }

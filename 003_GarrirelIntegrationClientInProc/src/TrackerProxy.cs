@@ -4,10 +4,8 @@ using Garrirel.Integration.Common.Messages;
 using Garrirel.Integration.Framework;
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Framework.Constants;
 using Garrirel.Integration.Framework.Functions;
 using Garrirel.Integration.Framework.Interfaces.Services;
-using Garrirel.Integration.Framework.Log;
 
 namespace Garrirel.Integration.Client.InProc
 {

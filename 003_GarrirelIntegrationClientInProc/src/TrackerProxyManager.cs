@@ -43,7 +43,7 @@ namespace Garrirel.Integration.Client.InProc
 			if(message == null)
 			{
 				message = new TrackerMessage();
-				message.Result = MessageResult.Error;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 
@@ -72,7 +72,7 @@ namespace Garrirel.Integration.Client.InProc
 					EventType.ErrorEvent, "Service encountered an unexpected exception.",
 					ex, AssemblyName, _providerService, _userCredentials);
 				
-					message.Result = MessageResult.Error;
+					message.Result = MessageResult.Failure;
 					message.ResultData = "Invoke";
 					message.ResultDetails = ex.Message;
 				}
@@ -92,7 +92,7 @@ namespace Garrirel.Integration.Client.InProc
 			if(message == null)
 			{
 				message = new TrackerMessage();
-				message.Result = MessageResult.Error;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 
@@ -117,7 +117,7 @@ namespace Garrirel.Integration.Client.InProc
 					EventType.ErrorEvent, "Service encountered an unexpected exception.",
 					ex, AssemblyName, _providerService, _userCredentials);
 				
-					message.Result = MessageResult.Error;
+					message.Result = MessageResult.Failure;
 					message.ResultData = "Invoke";
 					message.ResultDetails = ex.Message;
 				}
@@ -137,7 +137,7 @@ namespace Garrirel.Integration.Client.InProc
 			if(message == null)
 			{
 				message = new TrackerMessage();
-				message.Result = MessageResult.Error;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 
@@ -162,7 +162,7 @@ namespace Garrirel.Integration.Client.InProc
 					EventType.ErrorEvent, "Service encountered an unexpected exception.",
 					ex, AssemblyName, _providerService, _userCredentials);
 				
-					message.Result = MessageResult.Error;
+					message.Result = MessageResult.Failure;
 					message.ResultData = "Invoke";
 					message.ResultDetails = ex.Message;
 				}
@@ -182,7 +182,7 @@ namespace Garrirel.Integration.Client.InProc
 			if(message == null)
 			{
 				message = new TrackerMessage();
-				message.Result = MessageResult.Error;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 
@@ -207,7 +207,7 @@ namespace Garrirel.Integration.Client.InProc
 					EventType.ErrorEvent, "Service encountered an unexpected exception.",
 					ex, AssemblyName, _providerService, _userCredentials);
 				
-					message.Result = MessageResult.Error;
+					message.Result = MessageResult.Failure;
 					message.ResultData = "Invoke";
 					message.ResultDetails = ex.Message;
 				}
@@ -226,7 +226,7 @@ namespace Garrirel.Integration.Client.InProc
 			if(message == null)
 			{
 				message = new TrackerMessage();
-				message.Result = MessageResult.Error;
+				message.Result = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 
@@ -251,7 +251,7 @@ namespace Garrirel.Integration.Client.InProc
 					EventType.ErrorEvent, "Service encountered an unexpected exception.",
 					ex, AssemblyName, _providerService, _userCredentials);
 				
-					message.Result = MessageResult.Error;
+					message.Result = MessageResult.Failure;
 					message.ResultData = "Invoke";
 					message.ResultDetails = ex.Message;
 				}

@@ -36,7 +36,15 @@ namespace Garrirel.Integration.Framework
 		InvalidParams,
 		AuthenticationFailure,
 		Failure,
-		Cancelled
+		Cancelled,
+		ServiceNotFound,
+		ServiceNotAvailable,
+		ServiceProcessingFailed,
+		NotFound,
+		NoData,
+		LocalOnly,
+		InternetOff,
+		None
 	}
 
 	/// <summary>

@@ -1,11 +1,7 @@
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Framework.Collections;
 using Garrirel.Integration.Framework.Interfaces.Facades;
-using Garrirel.Integration.Framework.Entity;
-using Garrirel.Integration.Common.Entity;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Base;
-using Garrirel.Integration.Framework.Attributes;
 
 using Garrirel.Integration.Common.Messages;
 

@@ -1,7 +1,5 @@
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Framework.Collections;
-using Garrirel.Integration.Framework.Exceptions;
 
 namespace Garrirel.Integration.Server
 {

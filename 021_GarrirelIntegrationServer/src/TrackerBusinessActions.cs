@@ -1,13 +1,8 @@
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Framework.Collections;
 using Garrirel.Integration.Framework.Interfaces.Facades;
-using Garrirel.Integration.Framework.Entity;
-using Garrirel.Integration.Common.Entity;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Common.Messages;
-using Garrirel.Integration.Common.Messages.Tracker;
 using Garrirel.Integration.Framework.Base;
-using Garrirel.Integration.Framework.Base.TrackerDatesAdapter;
 
 namespace Garrirel.Integration.Server
 {
