@@ -13,6 +13,90 @@ using Garrirel.Integration.Framework.Localization;
     /// </summary>
     public abstract class CommonEntityBrokerBase : InProcBase, ICommonEntityBrokerService, IDocumentDataService
     {
+        public CommonEntityBrokerMessageBase GetEntity(CommonEntityBrokerMessageBase message)
+        {
+            RequestContext.Message = message;
+            _provider = GetProviderInstance(message);
+            if (_provider != null)
+            {
+                if (Authenticated(_provider.AuthenticationProvider))
+                {
+                    CommonEntityBrokerBusinessActions actions = new CommonEntityBrokerBusinessActions((ICommonEntityBrokerFacade)_provider.BusinessFacade);
+                    message = actions.GetEntity(message);
+                }
+            }
+
+            message.ServerTimeStamp = System.DateTime.Now;
+            return message;
+        }
+
+        public CommonEntityBrokerMessageBase GetEntityList(CommonEntityBrokerMessageBase message)
+        {
+            RequestContext.Message = message;
+            _provider = GetProviderInstance(message);
+            if (_provider != null)
+            {
+                if (Authenticated(_provider.AuthenticationProvider))
+                {
+                    CommonEntityBrokerBusinessActions actions = new CommonEntityBrokerBusinessActions((ICommonEntityBrokerFacade)_provider.BusinessFacade);
+                    message = actions.GetEntityList(message);
+                }
+            }
+
+            message.ServerTimeStamp = System.DateTime.Now;
+            return message;
+        }
+
+        public CommonEntityBrokerMessageBase Create(CommonEntityBrokerMessageBase message)
+        {
+            RequestContext.Message = message;
+            _provider = GetProviderInstance(message);
+            if (_provider != null)
+            {
+                if (Authenticated(_provider.AuthenticationProvider))
+                {
+                    CommonEntityBrokerBusinessActions actions = new CommonEntityBrokerBusinessActions((ICommonEntityBrokerFacade)_provider.BusinessFacade);
+                    message = actions.Create(message);
+                }
+            }
+
+            message.ServerTimeStamp = System.DateTime.Now;
+            return message;
+        }
+
+        public CommonEntityBrokerMessageBase Edit(CommonEntityBrokerMessageBase message)
+        {
+            RequestContext.Message = message;
+            _provider = GetProviderInstance(message);
+            if (_provider != null)
+            {
+                if (Authenticated(_provider.AuthenticationProvider))
+                {
+                    CommonEntityBrokerBusinessActions actions = new CommonEntityBrokerBusinessActions((ICommonEntityBrokerFacade)_provider.BusinessFacade);
+                    message = actions.Edit(message);
+                }
+            }
+
+            message.ServerTimeStamp = System.DateTime.Now;
+            return message;
+        }
+
+        public EntityUpdateMessageBase Update(EntityUpdateMessageBase message)
+        {
+            RequestContext.Message = message;
+            _provider = GetProviderInstance(message);
+            if (_provider != null)
+            {
+                if (Authenticated(_provider.AuthenticationProvider))
+                {
+                    CommonEntityBrokerBusinessActions actions = new CommonEntityBrokerBusinessActions((ICommonEntityBrokerFacade)_provider.BusinessFacade);
+                    message = actions.Update(message);
+                }
+            }
+
+            message.ServerTimeStamp = System.DateTime.Now;
+            return message;
+        }
 public EntitySynchronizationMessageBase GetEntities(EntitySynchronizationMessageBase message)
 {
 RequestContext.Message = message;
@@ -52,7 +136,7 @@ message = documentDataBusinessActions.GetDocumentData(message);
 }
 else
 {
-message.Result = MessageResult.FailedServiceNotInstalled;
+message.Result = MessageResult.ServiceNotFound;
 message.ResultData = "ServiceNotInstalled";
 message.ResultDetails = Language.GetLocalizedMessageString("ServiceNotInstalled"); 
 }

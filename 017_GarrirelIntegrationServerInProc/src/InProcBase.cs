@@ -3,7 +3,6 @@ namespace Garrirel.Integration.Server.InProc
     using System;
 using Garrirel.Integration.Framework;
     using Garrirel.Integration.Framework.Base;
-    using Garrirel.Integration.Framework.Base.DataConsumption;
     using Garrirel.Integration.Framework.Base.Messages;
     using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.Facades;
@@ -77,9 +76,9 @@ public abstract class InProcBase: IService, IAuthenticate, IIntegrationService, 
                     }
                 }
             }
-            // Every failed login path reaches here and marks the current message Unauthenticated,
+            // Every failed login path reaches here and marks the current message AuthenticationFailure,
             // so callers only need to check the returned flag.
-            RequestContext.Message.Result = MessageResult.Unauthenticated;
+            RequestContext.Message.Result = MessageResult.AuthenticationFailure;
             RequestContext.Message.ResultData = "Authentication";
             RequestContext.Message.ResultDetails = Language.GetLocalizedMessageString(MessageBoxText.AuthenticationFailed);
             return false;
