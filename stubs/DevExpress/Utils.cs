@@ -198,23 +198,57 @@ namespace DevExpress.Utils
         public static readonly KeyShortcut Empty = new KeyShortcut();
     }
 
-    /// <summary>Image list holder streamed by designers.</summary>
-    [Serializable]
-    public class ImageCollectionStreamer : System.Runtime.Serialization.ISerializable
+    /// <summary>
+    /// The images of an ImageCollection as a designer stores them in a .resx: one picture holding the images side by
+    /// side, each as wide as the picture is high.
+    /// </summary>
+    [TypeConverter(typeof(ImageCollectionStreamerConverter))]
+    public class ImageCollectionStreamer
     {
-        public ImageCollectionStreamer(ImageCollection owner) { }
-        protected ImageCollectionStreamer(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
-        public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
+        public ImageCollectionStreamer(ImageCollection owner) { if (owner != null) Images.AddRange(owner.Images); }
+        internal ImageCollectionStreamer(byte[] data)
+        {
+            using (Bitmap strip = new Bitmap(new System.IO.MemoryStream(data)))
+            {
+                int size = Math.Max(1, strip.Height);
+                for (int x = 0; x + size <= strip.Width; x += size)
+                    Images.Add(strip.Clone(new Rectangle(x, 0, size, size), strip.PixelFormat));
+            }
+        }
+        internal List<Image> Images { get; } = new List<Image>();
+    }
+
+    public class ImageCollectionStreamerConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) { return sourceType == typeof(byte[]) || base.CanConvertFrom(context, sourceType); }
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            return value is byte[] data ? new ImageCollectionStreamer(data) : base.ConvertFrom(context, culture, value);
+        }
+    }
+
+    public class ImageCollectionImages : List<Image>
+    {
+        readonly Dictionary<int, string> keys = new Dictionary<int, string>();
+        public void SetKeyName(int index, string name) { keys[index] = name; }
+        public Image this[string key] { get { foreach (KeyValuePair<int, string> k in keys) if (k.Value == key && k.Key < Count) return this[k.Key]; return null; } }
+        public new Image this[int index] { get { return base[index]; } set { base[index] = value; } }
     }
 
     public class ImageCollection : Component, ISupportInitialize
     {
+        ImageCollectionStreamer stream;
         public ImageCollection() { }
         public ImageCollection(IContainer container) { container?.Add(this); }
-        public List<Image> Images { get; } = new List<Image>();
+        public ImageCollectionImages Images { get; } = new ImageCollectionImages();
         public Size ImageSize { get; set; } = new Size(16, 16);
         public Color TransparentColor { get; set; }
-        public ImageCollectionStreamer ImageStream { get; set; }
+        /// <summary>Setting the stored images replaces the collection's images.</summary>
+        public ImageCollectionStreamer ImageStream
+        {
+            get { return stream; }
+            set { stream = value; Images.Clear(); if (value != null) Images.AddRange(value.Images); }
+        }
         public void AddImage(Image image) { Images.Add(image); }
         public void BeginInit() { }
         public void EndInit() { }
