@@ -1,4 +1,8 @@
-// A namespace the UI files import and that holds nothing they use.
+// Namespaces the UI files import and that hold nothing they use.
 namespace Garrirel.UI.Framework.Layout
+{
+}
+
+namespace Garrirel.Integration.Common.Xps.DomainModel.Interfaces
 {
 }
