@@ -5,6 +5,7 @@ using System.IO;
 using System.Net.Sockets;
 using DevExpress.Data;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTreeList.Columns;
 using Relate.Controls;
 using Xunit;
 
@@ -26,6 +27,51 @@ namespace Tests.Controls
                 Process.Start(new ProcessStartInfo("bash", "stubs/SqlServer/start.sh " + port) { WorkingDirectory = dir, UseShellExecute = false }).WaitForExit(300000);
             }
             return "data source = 127.0.0.1," + port + "; initial catalog=DRIVE;persist security info=False;user id=sa;password=relate";
+        }
+
+        static void DeleteSettings()
+        {
+            using (var c = new SqlConnection(RelateGridControl.ConnStr))
+            using (var cmd = new SqlCommand("delete from GridSettings where StaffID=@StaffID", c))
+            {
+                c.Open();
+                cmd.Parameters.AddWithValue("@StaffID", RelateGridControl.LoginStaffID);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        static RelateTreeList FollowUpTree()
+        {
+            // No settings file: only the staff member's layout in the database is used.
+            var tree = new RelateTreeList { FileName = "" };
+            tree.Columns.AddRange(new[]
+            {
+                new TreeListColumn { Name = "col_Description", FieldName = "Description", Caption = "Description", VisibleIndex = 0 },
+                new TreeListColumn { Name = "col_Type", FieldName = "Type", Caption = "Type", VisibleIndex = 1 },
+            });
+            return tree;
+        }
+
+        [Fact]
+        public void TreeLayoutSavedForTheStaffComesBack()
+        {
+            RelateGridControl.ConnStr = Drive();
+            RelateGridControl.LoginStaffID = 900000 + new Random().Next(99999);
+            try
+            {
+                RelateTreeList tree = FollowUpTree();
+                tree.LoadGridSettings("FollowUp");
+                tree.Columns["Type"].VisibleIndex = 0;
+                tree.Columns["Description"].Width = 210;
+                tree.SaveGridSettings("FollowUp");
+
+                RelateTreeList again = FollowUpTree();
+                again.LoadGridSettings("FollowUp");
+                Assert.Equal(0, again.Columns["Type"].VisibleIndex);
+                Assert.Equal(210, again.Columns["Description"].Width);
+                Assert.Equal("DESCRIPTION", again.Columns["Description"].Caption);
+            }
+            finally { DeleteSettings(); }
         }
 
         [Fact]
@@ -65,16 +111,7 @@ namespace Tests.Controls
                     Assert.Equal(1, Convert.ToInt32(cmd.ExecuteScalar()));
                 }
             }
-            finally
-            {
-                using (var c = new SqlConnection(RelateGridControl.ConnStr))
-                using (var cmd = new SqlCommand("delete from GridSettings where StaffID=@StaffID", c))
-                {
-                    c.Open();
-                    cmd.Parameters.AddWithValue("@StaffID", RelateGridControl.LoginStaffID);
-                    cmd.ExecuteNonQuery();
-                }
-            }
+            finally { DeleteSettings(); }
         }
     }
 }
