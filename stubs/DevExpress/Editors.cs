@@ -6,6 +6,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -291,6 +292,7 @@ namespace DevExpress.XtraEditors
     public class ButtonEdit : TextEdit
     {
         readonly Panel buttonPanel = new Panel { Dock = DockStyle.Right, Width = 0 };
+        string shownButtons;
         public ButtonEdit()
         {
             Controls.Add(buttonPanel);
@@ -304,7 +306,11 @@ namespace DevExpress.XtraEditors
         {
             base.OnPropertiesChanged();
             if (buttonPanel == null) return;
-            buttonPanel.Controls.Clear();
+            // The buttons are made again only when what they show has changed.
+            string key = string.Join("|", Properties.Buttons.Select(b => b.Kind + ";" + b.DisplayText + ";" + b.Width + ";" + b.Enabled + ";" + b.Visible + ";" + (b.Image == null)));
+            if (key == shownButtons) return;
+            shownButtons = key;
+            foreach (Control old in buttonPanel.Controls.Cast<Control>().ToList()) old.Dispose();
             int width = 0;
             for (int i = Properties.Buttons.Count - 1; i >= 0; i--)
             {
