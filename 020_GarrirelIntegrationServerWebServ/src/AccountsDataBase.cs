@@ -4,7 +4,6 @@ using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.BusinessActions;
 using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Interfaces.Facades;
-using Garrirel.Integration.Server.Base;
 using Garrirel.Integration.Framework.Interfaces.Services;
 
 namespace Garrirel.Integration.Server.WebServices

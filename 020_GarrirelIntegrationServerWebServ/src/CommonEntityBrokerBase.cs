@@ -3,7 +3,6 @@ using Garrirel.Integration.Common.Messages;
 using Garrirel.Integration.Framework.Base.BusinessActions;
 using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Interfaces.Facades;
-using Garrirel.Integration.Server.BusinessActions;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Localization;
 
@@ -194,7 +193,7 @@ namespace Garrirel.Integration.Server.WebServices
 					{
 						// ResultData holds the fixed key, and ResultDetails holds the localized
 						// text for the same key.
-						message.Result = Framework.MessageResult.error;
+						message.Result = Framework.MessageResult.Failure;
 						message.ResultData = "ServiceNotInstalled";
 						message.ResultDetails = Language.GetLocalizedMessageString("ServiceNotInstalled");
 					}

@@ -1,7 +1,8 @@
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
-using Garrirel.Integration.Server.Base;
 using Garrirel.Integration.Framework.Interfaces.Services;
+using Garrirel.Integration.Framework.Interfaces.Facades;
+using Garrirel.Integration.Common.Messages;
 
 namespace Garrirel.Integration.Server.WebServices
 {
@@ -15,6 +16,27 @@ namespace Garrirel.Integration.Server.WebServices
 		#region Methods
 
 		#region Public Methods
+
+		[System.Xml.Serialization.XmlInclude(typeof(ProviderServicesMessage))]
+		[System.Web.Services.WebMethod]
+		public ProviderServicesMessageBase GetProviderServices(ProviderServicesMessageBase message)
+		{
+			RequestContext.Message = message;
+			using (Garrirel.Integration.Framework.Interfaces.IServiceProviderInstance providerInstance = GetProviderInstance(message))
+			{
+				if (providerInstance != null)
+				{
+					if (Authenticated(providerInstance.AuthenticationProvider))
+					{
+						ProviderServicesBusinessActions actions = new ProviderServicesBusinessActions((IProviderServicesFacade)providerInstance.BusinessFacade);
+						message = actions.GetProviderServices(message);
+					}
+				}
+
+				message.ServerTimeStamp = System.DateTime.Now;
+				return message;
+			}
+		}
 
 		#endregion
 

@@ -4,7 +4,6 @@ using Garrirel.Integration.Client.WebServices;
 
 using Garrirel.Integration.Common;
 using Garrirel.Integration.Common.Messages;
-using Garrirel.Integration.Common.Types;
 
 using Garrirel.Integration.Framework;
 using Garrirel.Integration.Framework.Base;
@@ -38,7 +37,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new AccountsDataMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -57,7 +56,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetAccountsData", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -74,7 +73,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new AccountsDataMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -93,7 +92,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetAccountingPeriods", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}

@@ -41,7 +41,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new CommonEntityBrokerMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -60,7 +60,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetEntity", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -78,7 +78,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if (message == null)
 			{
 				message = new EntitySynchronizationMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString("NullMessage");
 				return message;
@@ -97,7 +97,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetEntities", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -114,7 +114,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new CommonEntityBrokerMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -133,7 +133,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetEntityList", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -150,7 +150,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new CommonEntityBrokerMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -169,7 +169,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "Create", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -186,7 +186,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new CommonEntityBrokerMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -205,7 +205,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "Edit", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -222,7 +222,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new EntityUpdateMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -241,7 +241,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "Update", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -260,7 +260,7 @@ namespace Garrirel.Integration.Client.WebServices
 			if ( message == null )
 			{
 				message = new EntityUpdateMessage();
-				message.Result     = MessageResult.Error;
+				message.Result     = MessageResult.Failure;
 				message.ResultData = "Null";
 				message.ResultDetails = Language.GetLocalizedMessageString( "NullMessage" );
 				return message;
@@ -279,7 +279,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetDocumentData", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}

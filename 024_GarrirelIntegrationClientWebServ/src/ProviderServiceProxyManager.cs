@@ -46,7 +46,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetProviderServices", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}

@@ -51,7 +51,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "GetSystemConfigurationSettings", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}
@@ -83,7 +83,7 @@ namespace Garrirel.Integration.Client.WebServices
 				{
 					Log.Exception( this, "SetSystemConfigurationSettings", Framework.EventType.Fatal, "WebService encountered an unexpected exception.", ex, ServiceUri, _providerService, _userCredentials );
 
-					message.Result    		 = MessageResult.Error;
+					message.Result    		 = MessageResult.Failure;
 					message.ResultData       = "Invoke";
 					message.ResultDetails    = ex.Message;
 				}

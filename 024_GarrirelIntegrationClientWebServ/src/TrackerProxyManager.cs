@@ -4,13 +4,11 @@ using Microsoft.Web.Services2.Security;
 using Microsoft.Web.Services2.Security.Tokens;
 using Garrirel.Integration.Common;
 using Garrirel.Integration.Common.Messages;
-using Garrirel.Integration.Common.Security;
 using Garrirel.Integration.Framework;
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.Services;
-using Garrirel.Integration.Framework.Interfaces.Services.Security;
 using Language = Garrirel.Integration.Framework.Localization.Language;
 
 namespace Garrirel.Integration.Client.WebServices

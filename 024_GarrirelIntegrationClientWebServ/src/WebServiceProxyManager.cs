@@ -58,7 +58,7 @@ namespace Garrirel.Integration.Client.WebServices
 
 			switch ( Encryption )
 			{
-				case EncryptionOption.NoEncryption:
+				case EncryptionOption.None:
 
 					if ( !UserCredentials.IsGuest )
 					{
@@ -68,7 +68,7 @@ namespace Garrirel.Integration.Client.WebServices
 				
 					break;
 
-				case EncryptionOption.WSTrustTokenIssuer:
+				case EncryptionOption.RSAEncryption:
 
 					if ( _security == null ) _security = new TokenClient( SecurityUri );
 
