@@ -3631,6 +3631,6 @@ INSERT INTO [DBVersion] ([Version], [Version2], [UIVersion], [ReportVersion], [D
 -- that are refused when no row grants them.
 INSERT INTO [StaffStatus] ([Description]) VALUES (N'Active');
 INSERT INTO [AccessGroup] ([Description], [AccessLevel]) VALUES (N'Administrators', 0);
-INSERT INTO [Staff] ([Code], [Name], [StaffType], [StatusID], [AccessType], [AccessGrpID], [Sysadm], [DefClientFolderID], [DefSupplierFolderID], [DeptID], [AttachmentStore]) VALUES (N'ADMIN', N'Administrator', N'Partner', 1, N'Group', 1, N'Yes', 0, 0, 0, N'');
+INSERT INTO [Staff] ([Code], [Name], [StaffType], [StatusID], [AccessType], [AccessGrpID], [Sysadm], [CallTypeID], [DefClientFolderID], [DefSupplierFolderID], [DeptID], [AttachmentStore]) VALUES (N'ADMIN', N'Administrator', N'Partner', 1, N'Group', 1, N'Yes', 0, 0, 0, 0, N'');
 INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Time Manager', N'Yes', N'Yes');
 INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Review Time Sheets', N'Yes', N'Yes');
