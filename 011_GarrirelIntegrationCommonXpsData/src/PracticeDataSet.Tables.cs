@@ -718,8 +718,6 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 this.columnCompanyMember_Id.AutoIncrement = true;
                 this.columnCompanyMember_Id.AllowDBNull = false;
                 this.columnCompanyMember_Id.Unique = true;
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
-                                this.columnCompanyMember_Id}, false));
                 this.columnDataSetID.AllowDBNull = false;
                 this.columnDataSetID.Namespace = "";
             }
@@ -3539,8 +3537,6 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 this.columnPostalContact_Id.AutoIncrement = true;
                 this.columnPostalContact_Id.AllowDBNull = false;
                 this.columnPostalContact_Id.Unique = true;
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
-                                this.columnPostalContact_Id}, false));
                 this.columnDataSetID.AllowDBNull = false;
                 this.columnDataSetID.Namespace = "";
                 this.columnEntityID.Namespace = "";
@@ -8909,8 +8905,6 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 this.columnGeneralPartner_Id.AutoIncrement = true;
                 this.columnGeneralPartner_Id.AllowDBNull = false;
                 this.columnGeneralPartner_Id.Unique = true;
-                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
-                                this.columnGeneralPartner_Id}, false));
                 this.columnDataSetID.AllowDBNull = false;
                 this.columnDataSetID.Namespace = "";
             }

@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using Garrirel.Integration.Common;
+using Garrirel.Integration.Common.Messages;
+using Garrirel.Integration.Common.Xps.DataSets;
+using Garrirel.Integration.Common.Xps.DomainModel;
+using Garrirel.Integration.Common.Xps.DomainModel.Activity;
+using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company;
+using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.SoleTrade;
+using Garrirel.Integration.Common.Xps.DomainModel.Contacts;
+using Garrirel.Integration.Common.Xps.DomainModel.People;
+using Garrirel.Integration.Framework;
+using Garrirel.Integration.Framework.Base;
+using Garrirel.Integration.Framework.Base.Messages;
+using Garrirel.Integration.Framework.Functions;
+using Garrirel.Integration.Framework.Interfaces;
+using Garrirel.Integration.Framework.Interfaces.Facades;
+using Xunit;
+
+namespace Tests.Integration
+{
+    /// <summary>The practice domain over its DataSet, the configuration message and the in-process server bases.</summary>
+    public class DomainAndServerTests
+    {
+        [Fact]
+        public void TradeAndContactsFindTheirOwnersThroughTheSharedKeyColumns()
+        {
+            PracticeDomain domain = new PracticeDomain();
+            ICompany company = domain.CreateCompany();
+            ISoleTrade soleTrade = domain.CreateSoleTrade();
+            ITrade trade = domain.CreateTrade("Widgets");
+            ITrade shop = domain.CreateTrade("Shop");
+
+            // Trade.Activity holds a DataSetID that any of four activity tables may own.
+            trade.Activity = company;
+            shop.Activity = soleTrade;
+            Assert.IsType<Company>(trade.Activity);
+            Assert.Equal(((IDataSetEntity)company).DataSetID, ((IDataSetEntity)trade.Activity).DataSetID);
+            Assert.IsType<SoleTrade>(shop.Activity);
+            Assert.Equal(new[] { "Widgets" }, Array.ConvertAll(((ActivityTradeCollection)company.Trades).ToArray(), t => t.TradingName));
+
+            // A contact added to the domain's contacts lands in the collection of its kind.
+            IEmailContact email = new EmailContact(domain);
+            email.Address = "office@acme.example";
+            domain.Contacts.Add(email);
+            domain.Contacts.Add(new PostalContact(domain));
+            Assert.Equal(1, domain.EmailContacts.Count);
+            Assert.Equal(1, domain.PostalContacts.Count);
+            Assert.Equal(2, domain.Contacts.Count);
+            Assert.Throws<ArgumentException>(() => domain.Contacts.Add(trade));
+        }
+
+        [Fact]
+        public void PracticeDataSetWritesAndReadsBackItsRowsAndRelations()
+        {
+            PracticeDomain domain = new PracticeDomain();
+            IPerson person = domain.CreatePerson();
+            person.EntityID = "P-1";
+            person.GivenNames = "Ann";
+            IPostalContact address = domain.CreatePostalContact();
+            address.EntityID = "A-1";
+            address.Town = "Leeds";
+            ITrade trade = domain.CreateTrade("Bakery");
+            trade.EntityID = "T-1";
+            IGarrirelAccountingPeriod period = domain.CreateGarrirelAccountingPeriod();
+            period.Trade = trade;
+            period.StartDate = new DateTime(2024, 4, 6);
+
+            StringWriter xml = new StringWriter();
+            domain.DomainDataSet.WriteXml(xml, System.Data.XmlWriteMode.WriteSchema);
+            PracticeDataSet read = new PracticeDataSet();
+            read.ReadXml(new StringReader(xml.ToString()));
+            PracticeDomain readDomain = new PracticeDomain(read);
+
+            IDomainEntity[] people = readDomain.People.GetDomainEntity("P-1");
+            Assert.Single(people);
+            Assert.Equal("Ann", ((IPerson)people[0]).GivenNames);
+            Assert.Equal("Leeds", ((IPostalContact)readDomain.PostalContacts.GetDomainEntity("A-1")[0]).Town);
+            ITrade readTrade = (ITrade)readDomain.Trades.GetDomainEntity("T-1")[0];
+            IGarrirelAccountingPeriod readPeriod = Assert.Single(readTrade.AccountingPeriods);
+            Assert.Equal(new DateTime(2024, 4, 6), readPeriod.StartDate);
+            Assert.Equal("Bakery", readPeriod.Trade.TradingName);
+        }
+
+        [Fact]
+        public void ConfigurationTravelsThroughItsMessageAndBack()
+        {
+            SystemConfiguration configuration = new SystemConfiguration();
+            configuration.Isolated = true;
+            configuration.General.DisableIntegration = true;
+            configuration.Synchronization.Behaviour.DisableSynchronization = true;
+
+            SystemConfigurationMessage message = (SystemConfigurationMessage)Formatters.ToSystemConfigurationMessage(configuration);
+            string xml = Serialization.Serialize(message);
+            SystemConfigurationMessage sent = (SystemConfigurationMessage)Serialization.Deserialize(typeof(SystemConfigurationMessage), xml);
+
+            SystemConfiguration received = (SystemConfiguration)Formatters.ToSystemConfiguration(sent);
+            received.Isolated = true;
+            Assert.True(received.General.DisableIntegration);
+            Assert.True(received.Synchronization.Behaviour.DisableSynchronization);
+        }
+
+        private class Authentication : AuthenticationProviderBase
+        {
+            public bool AcceptGuest;
+            public override bool LoginAsGuest() { return AcceptGuest; }
+            public override void Logout() { }
+        }
+
+        private class Facade : ITrackerFacade
+        {
+            public int Calls;
+            public TrackerMessageBase GetTasks(TrackerMessageBase message) { Calls++; message.Result = MessageResult.Success; return message; }
+            public TrackerMessageBase GetTemplates(TrackerMessageBase message) { return message; }
+            public TrackerMessageBase CreateTask(TrackerMessageBase message) { return message; }
+            public TrackerMessageBase EditTask(TrackerMessageBase message) { return message; }
+            public TrackerMessageBase InsertTask(TrackerMessageBase message) { return message; }
+        }
+
+        private class Provider : IServiceProviderInstance
+        {
+            public Authentication Login = new Authentication();
+            public Facade Facade = new Facade();
+            public AuthenticationProviderBase AuthenticationProvider { get { return Login; } }
+            public IBusinessFacade BusinessFacade { get { return Facade; } }
+            public MessageBase Ping(MessageBase message) { return message; }
+            public void Dispose() { }
+        }
+
+        private class TrackerServer : Garrirel.Integration.Server.InProc.TrackerBase
+        {
+            public Provider Provider = new Provider();
+            public override IServiceProviderInstance GetProviderInstance(MessageBase message) { return Provider; }
+        }
+
+        [Fact]
+        public void InProcessServerServesOnlyAfterTheProviderLogsTheUserIn()
+        {
+            TrackerServer server = new TrackerServer();
+            server.SetCredentials(null);
+
+            TrackerMessageBase refused = server.GetTasks(new TrackerMessage());
+            Assert.Equal(MessageResult.AuthenticationFailure, refused.Result);
+            Assert.Equal("Authentication", refused.ResultData);
+            Assert.Equal(0, server.Provider.Facade.Calls);
+
+            server.Provider.Login.AcceptGuest = true;
+            TrackerMessageBase served = server.GetTasks(new TrackerMessage());
+            Assert.Equal(MessageResult.Success, served.Result);
+            Assert.Equal(1, server.Provider.Facade.Calls);
+            Assert.NotEqual(DateTime.MinValue, served.ServerTimeStamp);
+        }
+    }
+}
