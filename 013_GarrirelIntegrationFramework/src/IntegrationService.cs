@@ -47,6 +47,7 @@ namespace Garrirel.Integration.Framework
 		CommonEntityBroker = 2,
 		AccountsData = 3,
 		DocumentData = 4,
-		Tracker = 5
+		Tracker = 5,
+		RulesEngine = 6
 	}
 }
