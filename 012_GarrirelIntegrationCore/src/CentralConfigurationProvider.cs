@@ -10,7 +10,6 @@ using Garrirel.Integration.Client.UI;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Storage;
 using Garrirel.Integration.Common;
-using Garrirel.Integration.Framework.Functions.TypeConversions;
 using System.Xml.Serialization;
 
 namespace Garrirel.Integration.Core

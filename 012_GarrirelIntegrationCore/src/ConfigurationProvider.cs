@@ -1,4 +1,5 @@
 using Garrirel.Integration.Common;
+using Garrirel.Integration.Framework;
 using Garrirel.Integration.Common.Messages;
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;

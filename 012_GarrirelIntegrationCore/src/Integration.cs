@@ -1,6 +1,5 @@
 using System;
 using Garrirel.Integration.Common;
-using Garrirel.Integration.Common.Entity;
 using Garrirel.Integration.Common.Messages;
 using Garrirel.Integration.Framework;
 using Garrirel.Integration.Framework.Base;
@@ -8,7 +7,6 @@ using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.ServiceManagers;
 using Garrirel.Integration.Framework.Storage;
-using IEntity = Garrirel.Integration.Common.Entity.IEntity;
 using Garrirel.Integration.Core.ServiceManagers;
 using Garrirel.Integration.Framework.Localization;
 

@@ -6,7 +6,6 @@ using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.ServiceManagers;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Localization;
-using Garrirel.Integration.Client.Log.Handlers;
 using Garrirel.Integration.Client.UI;
 using Garrirel.Integration.Common.Messages;
 using Garrirel.Integration.Framework.Base.Messages;

@@ -11,7 +11,6 @@ using Garrirel.Integration.Common;
 using Garrirel.Integration.Common.Messages;
 using Garrirel.Integration.Common.Metadata;
 using Garrirel.Integration.Common.Xps.DomainModel;
-using Garrirel.Integration.Common.Xps.DomainModel.Interfaces;
 using Garrirel.Integration.Framework;
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
@@ -20,7 +19,6 @@ using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.ServiceManagers;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using Garrirel.Integration.Framework.Localization;
-using Garrirel.Integration.Common.Messages.Enumerated;
 
 namespace Garrirel.Integration.Core.ServiceManagers
 {

@@ -8,15 +8,10 @@ using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.ServiceManagers;
 using Garrirel.Integration.Framework.Interfaces.Services;
-using Garrirel.Integration.Framework.Functions.TypeConversions;
-using Garrirel.Integration.Client.Log.Handlers;
 using Garrirel.Integration.Client.WebServices;
 using Garrirel.Integration.Client.UI;
-using Garrirel.Integration.Client.InProc.Address;
-using Garrirel.Integration.Client.InProc.Services;
 using Garrirel.Integration.Common;
 using Garrirel.Integration.Common.Messages;
-using Garrirel.Integration.Framework.Base.Address;
 using Garrirel.Integration.Common.Metadata;
 using Garrirel.Integration.Framework.Storage;
 
