@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Garrirel.Integration.Client.InProc;
 using Garrirel.Integration.Common;
 using Garrirel.Integration.Common.Messages;
 using Garrirel.Integration.Common.Xps.DataSets;
@@ -100,55 +101,66 @@ namespace Tests.Integration
             Assert.True(received.Synchronization.Behaviour.DisableSynchronization);
         }
 
-        private class Authentication : AuthenticationProviderBase
-        {
-            public bool AcceptGuest;
-            public override bool LoginAsGuest() { return AcceptGuest; }
-            public override void Logout() { }
-        }
-
-        private class Facade : ITrackerFacade
-        {
-            public int Calls;
-            public TrackerMessageBase GetTasks(TrackerMessageBase message) { Calls++; message.Result = MessageResult.Success; return message; }
-            public TrackerMessageBase GetTemplates(TrackerMessageBase message) { return message; }
-            public TrackerMessageBase CreateTask(TrackerMessageBase message) { return message; }
-            public TrackerMessageBase EditTask(TrackerMessageBase message) { return message; }
-            public TrackerMessageBase InsertTask(TrackerMessageBase message) { return message; }
-        }
-
-        private class Provider : IServiceProviderInstance
-        {
-            public Authentication Login = new Authentication();
-            public Facade Facade = new Facade();
-            public AuthenticationProviderBase AuthenticationProvider { get { return Login; } }
-            public IBusinessFacade BusinessFacade { get { return Facade; } }
-            public MessageBase Ping(MessageBase message) { return message; }
-            public void Dispose() { }
-        }
-
-        private class TrackerServer : Garrirel.Integration.Server.InProc.TrackerBase
-        {
-            public Provider Provider = new Provider();
-            public override IServiceProviderInstance GetProviderInstance(MessageBase message) { return Provider; }
-        }
-
         [Fact]
-        public void InProcessServerServesOnlyAfterTheProviderLogsTheUserIn()
+        public void InProcessProviderNamedByTypeAndAssemblyServesOnlyAfterItLogsTheUserIn()
         {
-            TrackerServer server = new TrackerServer();
-            server.SetCredentials(null);
+            // The client loads the provider by the "type, assembly" name configuration gives it.
+            TrackerServer.Provider = new Provider();
+            using (TrackerProxy proxy = new TrackerProxy(typeof(TrackerServer).FullName + ", " + typeof(TrackerServer).Assembly.GetName().Name))
+            {
+                TrackerMessageBase refused = proxy.GetTasks(new TrackerMessage());
+                Assert.Equal(MessageResult.AuthenticationFailure, refused.Result);
+                Assert.Equal("Authentication", refused.ResultData);
+                Assert.Equal(0, TrackerServer.Provider.Facade.Calls);
 
-            TrackerMessageBase refused = server.GetTasks(new TrackerMessage());
-            Assert.Equal(MessageResult.AuthenticationFailure, refused.Result);
-            Assert.Equal("Authentication", refused.ResultData);
-            Assert.Equal(0, server.Provider.Facade.Calls);
+                TrackerServer.Provider.Login.AcceptGuest = true;
+                TrackerMessageBase served = proxy.GetTasks(new TrackerMessage());
+                Assert.Equal(MessageResult.Success, served.Result);
+                Assert.Equal(1, TrackerServer.Provider.Facade.Calls);
+                Assert.NotEqual(DateTime.MinValue, served.ServerTimeStamp);
+            }
 
-            server.Provider.Login.AcceptGuest = true;
-            TrackerMessageBase served = server.GetTasks(new TrackerMessage());
-            Assert.Equal(MessageResult.Success, served.Result);
-            Assert.Equal(1, server.Provider.Facade.Calls);
-            Assert.NotEqual(DateTime.MinValue, served.ServerTimeStamp);
+            // A provider that cannot be loaded fails the message instead of throwing.
+            using (TrackerProxy missing = new TrackerProxy(Path.Combine(Path.GetTempPath(), "no-such-provider.dll")))
+            {
+                TrackerMessageBase failed = missing.GetTasks(new TrackerMessage());
+                Assert.Equal(MessageResult.Failure, failed.Result);
+                Assert.Equal("Invoke", failed.ResultData);
+            }
         }
+    }
+
+    /// <summary>A provider's in-process tracker service, as a provider assembly supplies one.</summary>
+    public class TrackerServer : Garrirel.Integration.Server.InProc.TrackerBase
+    {
+        public static Provider Provider;
+        public override IServiceProviderInstance GetProviderInstance(MessageBase message) { return Provider; }
+    }
+
+    public class Authentication : AuthenticationProviderBase
+    {
+        public bool AcceptGuest;
+        public override bool LoginAsGuest() { return AcceptGuest; }
+        public override void Logout() { }
+    }
+
+    public class Facade : ITrackerFacade
+    {
+        public int Calls;
+        public TrackerMessageBase GetTasks(TrackerMessageBase message) { Calls++; message.Result = MessageResult.Success; return message; }
+        public TrackerMessageBase GetTemplates(TrackerMessageBase message) { return message; }
+        public TrackerMessageBase CreateTask(TrackerMessageBase message) { return message; }
+        public TrackerMessageBase EditTask(TrackerMessageBase message) { return message; }
+        public TrackerMessageBase InsertTask(TrackerMessageBase message) { return message; }
+    }
+
+    public class Provider : IServiceProviderInstance
+    {
+        public Authentication Login = new Authentication();
+        public Facade Facade = new Facade();
+        public AuthenticationProviderBase AuthenticationProvider { get { return Login; } }
+        public IBusinessFacade BusinessFacade { get { return Facade; } }
+        public MessageBase Ping(MessageBase message) { return message; }
+        public void Dispose() { }
     }
 }
