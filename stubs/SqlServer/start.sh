@@ -13,7 +13,7 @@ mkdir -p "$DATA" "$OUT"
 
 listening() { (exec 3<>"/dev/tcp/127.0.0.1/$PORT") 2>/dev/null; }
 
-[ -f "$OUT/SqlServer.dll" ] || dotnet build "$HERE/SqlServer.csproj" -c Release -o "$OUT" -nologo -v q
+dotnet build "$HERE/SqlServer.csproj" -c Release -o "$OUT" -nologo -v q
 if ! listening; then
   nohup dotnet "$OUT/SqlServer.dll" "$PORT" "$DATA" > "$HERE/bin/server-$PORT.log" 2>&1 < /dev/null &
   echo $! > "$HERE/bin/server-$PORT.pid"
