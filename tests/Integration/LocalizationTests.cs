@@ -1,3 +1,4 @@
+using System.Drawing;
 using Garrirel.Integration.Framework.Localization;
 using Xunit;
 
@@ -21,6 +22,20 @@ namespace Tests.Integration
             Assert.Equal(string.Empty, Language.GetLocalizedMessageString("No.Such.Key"));
             Assert.Null(Language.GetLocalizedString("No.Such.Key"));
             Assert.Equal(string.Empty, Language.GetLocalizedString(string.Empty));
+        }
+
+        [Fact]
+        public void ImagesAndIconsTheFormsNameAreFoundInTheAssembly()
+        {
+            Assert.NotNull(Resources.GetImage("ProviderLoaded"));
+            Assert.Equal(16, Resources.GetIcon("Integration").Width);
+            // An image that is not there falls back to the backup name, then to null.
+            Assert.Equal(16, Resources.GetImage("No Such Provider 16", "Blank 16").Width);
+            Assert.Null(Resources.GetImage("No Such Image"));
+
+            // A disabled image is greyed towards white.
+            Bitmap disabled = (Bitmap)Resources.GetDisabledImage(Resources.GetImage("Assembly"), true);
+            Assert.Equal(189, disabled.GetPixel(15, 15).R);
         }
     }
 }
