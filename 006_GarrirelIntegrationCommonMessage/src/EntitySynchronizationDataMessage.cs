@@ -333,7 +333,7 @@ namespace Garrirel.Integration.Common.Messages
                     else
                     {
                         // An item present now but absent from the earlier metadata is recorded as
-                        // Created with an Unknown data state.
+                        // Added with an Unchecked data state.
                         this.ChangeList.Add(item, item.LastModified, DataChangedState.Unchecked, UsageChangedState.Added, SuccessState.Pending, null);
                         continue;
                     }
@@ -362,8 +362,8 @@ namespace Garrirel.Integration.Common.Messages
             }
 
             // Resolutions below override those set while building the list. Unmanageable entities
-            // become Skip and not shared, ones with no local match become NewEntity, and ones with
-            // local matches change only their Idle entries to Reused.
+            // become OK and not shared, ones with no local match become Resolved, and ones with
+            // local matches change only their Low relevance entries to Resolved.
             if (this.MatchedEntities.ImportingEntities.Length > 0)
             {
                 IFindMatchingEntitiesEventArgs findMatchingEntitiesEventArgs = new FindMatchingEntitiesEventArgs(this.MatchedEntities);
@@ -462,7 +462,7 @@ namespace Garrirel.Integration.Common.Messages
             }
 
             // When local metadata was found, the change is recorded with a computed data state and
-            // then set to Skip. Otherwise it stays New/New.
+            // then set to OK. Otherwise it stays New/Added.
             if (relatedEntitySubjectItem != null && existingMetadata != null)
             {
                 dataState = _GetDataState(relatedEntitySubjectItem, existingMetadata.SubjectItem, (relatedEntitySubjectItem == MetadataBundle.SubjectItem));

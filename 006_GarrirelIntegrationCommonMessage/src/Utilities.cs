@@ -161,7 +161,7 @@ namespace Garrirel.Integration.Common.Messages
 		/// <returns></returns>
 		public static EntityType ConvertEntityType( DomainEntityType entityType )
 		{
-			// Contact types and FinancialInstitution map to Unknown. Other types, such as Trade or
+			// Contact types and FinancialInstitution map to Null. Other types, such as Trade or
 			// Unknown, throw ArgumentOutOfRangeException.
 			switch ( entityType )
 			{
@@ -193,7 +193,7 @@ namespace Garrirel.Integration.Common.Messages
 		/// <returns></returns>
 		public static DomainEntityType ConvertEntityType( EntityType entityType )
 		{
-			// Never throws. BodyCorporate, Unknown and any other type map to
+			// Never throws. BodyCorporate, Null and any other type map to
 			// DomainEntityType.Unknown, which the opposite conversion rejects.
 			switch( entityType )
 			{
@@ -305,7 +305,7 @@ namespace Garrirel.Integration.Common.Messages
 			if (collection == null)
 			{
 				// With no collection to search, the item is reported as missing with
-				// ProcessingError. It is stamped with its own LastModified, because there is no
+				// Failed. It is stamped with its own LastModified, because there is no
 				// server date.
 				Log.Exception(null, "AddItemChange", EventType.Error, string.Format("{0} DomainEntityCollection was null", item.EntityType), null, null);
 				syncMessage.ChangeList.Add(item, item.LastModified,
@@ -446,7 +446,7 @@ namespace Garrirel.Integration.Common.Messages
 
 				// These checks run only once a last-known date exists. LastKnown must lie between
 				// LastModified and the server's DateModified, or the item is reported Unchanged
-				// with ProcessingError. For example, LastKnown 10:00 with LastModified 10:05
+				// with Failed. For example, LastKnown 10:00 with LastModified 10:05
 				// fails, and so does LastKnown 10:00 with DateModified 09:30. Non-shared items get
 				// here only with a real LastModified, because a MinValue one was already reported
 				// as New.
@@ -495,9 +495,9 @@ namespace Garrirel.Integration.Common.Messages
 				if ( xpsEntity.DateModified > dataLastModified ) 
 				{
 					// The server copy is newer than the last modification. With no LastKnown, or
-					// with the server date equal to LastKnown, the state is Changing; otherwise it
-					// is Changed. For example, with LastModified 09:00 and LastKnown 10:00, a
-					// DateModified of 10:00 gives Changing and 11:00 gives Changed.
+					// with the server date equal to LastKnown, the state is PreviouslyModified; otherwise it
+					// is Modified. For example, with LastModified 09:00 and LastKnown 10:00, a
+					// DateModified of 10:00 gives PreviouslyModified and 11:00 gives Modified.
 					if ( dataLastKnown == DateTime.MinValue || xpsEntity.DateModified == dataLastKnown )
 					{
 						// If modified by someone else.
@@ -539,7 +539,7 @@ namespace Garrirel.Integration.Common.Messages
 					, dataLastModified );
 
 				// Only a server DateModified earlier than dataLastModified gets here, for example
-				// 08:00 against 09:00. It is reported as Unchanged with ProcessingError.
+				// 08:00 against 09:00. It is reported as Unchanged with Failed.
 				syncMessage.ChangeList.Add( item, xpsEntity.DateModified,
 					DataChangedState.Unchanged,
 					UsageChangedState.NoChange,
