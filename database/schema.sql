@@ -1176,7 +1176,8 @@ CREATE TABLE [ContactType] (
 CREATE TABLE [CostCentre] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [Code] nvarchar(255) NULL,
-    [Description] nvarchar(255) NULL
+    [Description] nvarchar(255) NULL,
+    [VATnumber] varchar(255) NULL
 );
 
 CREATE TABLE [Country] (
@@ -1787,9 +1788,7 @@ CREATE TABLE [Name] (
     [CreatedBy] int NULL,
     [CreatedOn] datetime NULL,
     [LastChangedBy] int NULL,
-    [LastChangedOn] datetime NULL,
-    [Email1] nvarchar(255) NULL,
-    [Email2] nvarchar(255) NULL
+    [LastChangedOn] datetime NULL
 );
 
 CREATE TABLE [NameSuffix] (
@@ -3220,6 +3219,7 @@ CREATE TABLE [Task] (
     [Unit] float NULL,
     [RateID] int NULL,
     [RateAmount] float NULL,
+    [WIPRefID] int NULL,
     [AllDay] nvarchar(255) NULL,
     [HalfDay] nvarchar(255) NULL,
     [OffSite] nvarchar(255) NULL,
