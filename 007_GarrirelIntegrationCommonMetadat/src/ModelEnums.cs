@@ -8,7 +8,11 @@ namespace Garrirel.Integration.Common.Metadata
 	{
 		Normal = 2,
 		Low    = 1,
-		None   = 0
+		None   = 0,
+		/// <summary>
+		/// The name 004 gives the highest relevance.
+		/// </summary>
+		High   = Normal
 	}
 
 	// Notifies if data has been changed.
@@ -84,7 +88,11 @@ namespace Garrirel.Integration.Common.Metadata
 		/// </summary>
 		OK,
 		Resolve,
-		Resolved
+		Resolved,
+		/// <summary>
+		/// The name 004's resolve list sets and checks Resolve by.
+		/// </summary>
+		Unresolved = Resolve
 	}
 
 }

@@ -48,6 +48,15 @@ namespace Garrirel.Integration.Framework
 		AccountsData = 3,
 		DocumentData = 4,
 		Tracker = 5,
-		RulesEngine = 6
+		RulesEngine = 6,
+		/// <summary>
+		/// The names 012 and 004 give the services above.
+		/// </summary>
+		Accounts = AccountsData,
+		EntityBroker = CommonEntityBroker,
+		CommonEntity = CommonEntityBroker,
+		Exchange = CommonEntityBroker,
+		Provider = ProviderServices,
+		Configuration = SystemConfiguration
 	}
 }

@@ -17,7 +17,12 @@ namespace Garrirel.Integration.Framework
 		/// them.
 		/// </summary>
 		EditEntity = 10,
-		CreateEntity
+		CreateEntity,
+		/// <summary>
+		/// The names 012 asks the capabilities by.
+		/// </summary>
+		Edit = EditEntity,
+		Create = CreateEntity
 	}
 
 	/// <summary>
@@ -44,7 +49,14 @@ namespace Garrirel.Integration.Framework
 		NoData,
 		LocalOnly,
 		InternetOff,
-		None
+		None,
+		/// <summary>
+		/// The names 012 sets and checks the same results by.
+		/// </summary>
+		Ok = Success,
+		Retry = TryAgain,
+		Unauthorized = AuthenticationFailure,
+		Cancel = Cancelled
 	}
 
 	/// <summary>
@@ -68,7 +80,11 @@ namespace Garrirel.Integration.Framework
         InProc,
         SoapTcp,
         Remoting,
-        MessageQueue
+        MessageQueue,
+        /// <summary>
+        /// The name 012 switches on for InProc.
+        /// </summary>
+        InProcess = InProc
     }
 
     /// <summary>
@@ -89,7 +105,8 @@ namespace Garrirel.Integration.Framework
 		/// <summary>
 		/// Starts at 1, so zero does not mean EntityModified.
 		/// </summary>
-		EntityModified = 1
+		EntityModified = 1,
+		Manual = 2
 	}
 
 	public enum ThreadState
@@ -125,6 +142,10 @@ namespace Garrirel.Integration.Framework
 		Prompt,
 		Accept,
 		Reject,
+		/// <summary>
+		/// What 012 answers when no behaviour is configured: the changes are taken without a prompt.
+		/// </summary>
+		Automatic = Accept,
 	}
 
 	public enum MessageSignatureOption

@@ -24,7 +24,11 @@ namespace Garrirel.Integration.Framework
 		PackageTally = 10,
 		Bill = 11,
 		Docket = 12,
-		TaxDetails = 13
+		TaxDetails = 13,
+		/// <summary>
+		/// The name 012 gives an entity type that cannot be imported.
+		/// </summary>
+		None = Null
 	}
 
 	/// <summary>
