@@ -29,7 +29,8 @@ namespace Garrirel.Integration.Common.Metadata
 		New					= 16,
 		ModifiedAsSubject	= 32,
 		NotPresentInServer	= 64,
-		Incompatible		= 128
+		Incompatible		= 128,
+		Resolve				= 256
 	}
 
 	// Notifies if usage has been changed.
