@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.Data;
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class CommunicationTests
+    {
+        readonly VelroZoDatabase db;
+        public CommunicationTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void CommunicationIsFetchedAndUpdatedWithItsClientName()
+        {
+            int name = Convert.ToInt32(db.Scalar("INSERT INTO Name (Name) VALUES ('Acme') SELECT @@IDENTITY AS ID"));
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, NameID) VALUES ('COM1', " + name + ") SELECT @@IDENTITY AS ID"));
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO Communication (CommType, Direction, Subject, StaffID, ClientID, StartDate) VALUES ('E-Mail', 'In', 'Accounts', 1, "
+                + client + ", '2024-06-03 09:30') SELECT @@IDENTITY AS ID"));
+
+            var comm = new Communication { Connection = db.Connection(), ID = id };
+            Assert.True(comm.FetchData(), comm.ErrorMsg);
+            Assert.Equal("Accounts", comm.Subject);
+            Assert.Equal(client, comm.ClientID);
+            Assert.Equal("Acme [COM1]", comm.ClientNameWithCode);
+            Assert.Equal("09:30", comm.StartTime);
+
+            comm.Subject = "Accounts 2024";
+            comm.Body = "Please find the accounts attached.";
+            Assert.True(comm.UpdateData(), comm.ErrorMsg);
+            Assert.Equal("Accounts 2024", db.Scalar("SELECT Subject FROM Communication WHERE ID = " + id).ToString().Trim());
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT AssignToID FROM Communication WHERE ID = " + id)));
+        }
+    
+        [Fact]
+        public void GridHidesTheCommunicationTypesTheLogonUsersGroupMayNotSee()
+        {
+            int group = Convert.ToInt32(db.Scalar("INSERT INTO AccessGroup (Description) VALUES ('No mail') SELECT @@IDENTITY AS ID"));
+            int user = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name, AccessType, AccessGrpID) VALUES ('NM', 'No Mail', 'Group', " + group + ") SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO AccessRight (AccessGroupID, AccessType, SectionName, OptionName, FunctionName, Ticked) VALUES (" + group
+                + ", 'Group', 'Data Selection', 'CommunicationData', 'No E-Mail', 'Yes')");
+            foreach (string type in new[] { "E-Mail", "Phone" })
+                db.Scalar("INSERT INTO Communication (CommType, Subject, StaffID, StartDate) VALUES ('" + type + "', 'Grid " + type + "', 1, '2024-06-03')");
+
+            var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { "Subject" } };
+            DataTable grid = comm.FetchGridData("All Communications", 0, user, false, false, false, "");
+            Assert.True(grid != null, comm.ErrorMsg);
+            var subjects = new System.Collections.Generic.List<string>();
+            foreach (DataRow row in grid.Rows) subjects.Add(row["Subject"].ToString().Trim());
+            Assert.Contains("Grid Phone", subjects);
+            Assert.DoesNotContain("Grid E-Mail", subjects);
+        }
+    }
+}
