@@ -254,12 +254,56 @@ namespace SqlServerStandIn
                         var h = stmt.Hints != null && c < stmt.Hints.Count ? stmt.Hints[c] : null;
                         string hint = h?.Param != null && pars.TryGetValue(h.Param, out var pv) ? SqlType.Of(pv) : h?.Type;
                         string decl = raw.sqlite3_column_decltype(st, c).utf8_to_string();
-                        res.Columns[c].Type = SqlType.Parse(hint) ?? SqlType.Parse(decl) ?? SqlType.Infer(res.Rows.Select(r => r[c]));
+                        res.Columns[c].Type = SqlType.Parse(hint) ?? (h?.Wrapped == true || decl == null ? null : SqlType.Parse(decl))
+                            ?? (h?.Cols != null ? ColumnsType(stmt.Tables, h, res.Rows.Select(r => r[c])) : null)
+                            ?? SqlType.Parse(decl) ?? SqlType.Infer(res.Rows.Select(r => r[c]));
                     }
                 }
                 else if (stmt.Verb == "INSERT" || stmt.Verb == "UPDATE" || stmt.Verb == "DELETE") res.Count = raw.sqlite3_changes(conn.Handle);
                 foreach (var sql in stmt.After) RawExec(sql);
                 return res;
+            }
+            finally { raw.sqlite3_finalize(st); }
+        }
+
+        /// <summary>
+        /// The type of an expression over columns, as SQL Server gives it: the column's own type when all are
+        /// alike (decimal widened to 38 digits under SUM and the like), else float, decimal, money, bigint, int
+        /// in that order of precedence; null when a column is not found or the values don't fit the type.
+        /// </summary>
+        SqlType ColumnsType(Dictionary<string, string> tables, ColHint h, IEnumerable<object> values)
+        {
+            if (tables == null) return null;
+            var types = new List<SqlType>();
+            foreach (var col in h.Cols)
+            {
+                var candidates = col[0] == null ? tables.Values.Distinct() : tables.TryGetValue(col[0], out var t) ? new[] { t } : new string[0];
+                var type = candidates.Select(tb => SqlType.Parse(ColumnDecl(tb, col[1]))).FirstOrDefault(x => x != null);
+                if (type == null) return null;
+                types.Add(type);
+            }
+            var f = types[0];
+            SqlType r;
+            bool Has(params SqlKind[] k) => types.Any(x => k.Contains(x.Kind));
+            if (types.All(x => x.Kind == f.Kind && x.Length == f.Length && x.Precision == f.Precision && x.Scale == f.Scale))
+                r = new SqlType { Kind = f.Kind, Length = f.Length, Precision = f.Kind == SqlKind.Decimal && h.Wrapped ? (byte)38 : f.Precision, Scale = f.Scale };
+            else if (!types.All(x => x.Kind <= SqlKind.Real)) return null;
+            else if (Has(SqlKind.Float, SqlKind.Real)) r = SqlType.Parse("float");
+            else if (Has(SqlKind.Decimal)) r = new SqlType { Kind = SqlKind.Decimal, Precision = 38, Scale = types.Max(x => x.Kind == SqlKind.Decimal ? x.Scale : x.Kind == SqlKind.Money || x.Kind == SqlKind.SmallMoney ? (byte)4 : (byte)0) };
+            else if (Has(SqlKind.Money, SqlKind.SmallMoney)) r = SqlType.Parse("money");
+            else r = SqlType.Parse(Has(SqlKind.BigInt) ? "bigint" : "int");
+            if (r.Kind <= SqlKind.Real && !values.All(v => v == null || v is long || v is double)) return null;
+            if ((r.Kind == SqlKind.DateTime || r.Kind == SqlKind.SmallDateTime) && !values.All(v => v == null || Functions.ToDate(v) != null)) return null;
+            return r;
+        }
+
+        string ColumnDecl(string table, string column)
+        {
+            var st = Prepare("SELECT type FROM pragma_table_info(?1) WHERE name = ?2 COLLATE NOCASE");
+            try
+            {
+                raw.sqlite3_bind_text(st, 1, table); raw.sqlite3_bind_text(st, 2, column);
+                return raw.sqlite3_step(st) == raw.SQLITE_ROW ? raw.sqlite3_column_text(st, 0).utf8_to_string() : null;
             }
             finally { raw.sqlite3_finalize(st); }
         }

@@ -34,6 +34,7 @@ namespace SqlServerStandIn
         public string Sql;
         public string Verb;              // SELECT, INSERT, UPDATE, DELETE ... of the T-SQL
         public List<ColHint> Hints;      // per select-list item, when known
+        public Dictionary<string, string> Tables;   // alias or name -> table, of every FROM and JOIN
         public List<Tok> Args = new List<Tok>();
         public List<Stmt> Then, Else;    // IF
         public bool Negate;
@@ -41,7 +42,8 @@ namespace SqlServerStandIn
         public List<string> After = new List<string>();   // run after Sql, such as the triggers of a new table
     }
 
-    public class ColHint { public string Type; public string Name; public string Param; }
+    /// <summary>What is known of a select-list item: its type, its name, the parameter it is, or the columns its type follows.</summary>
+    public class ColHint { public string Type; public string Name; public string Param; public List<string[]> Cols; public bool Wrapped; }
 
     public static class Translator
     {
@@ -304,7 +306,7 @@ namespace SqlServerStandIn
             }
             if (v == "SELECT")
             {
-                try { st.Hints = Hints(s); } catch (Exception) { st.Hints = null; }
+                try { st.Hints = Hints(s); st.Tables = Tables(s); } catch (Exception) { st.Hints = null; }
                 int into = IndexTop(s, "INTO");
                 if (into > 0 && into < IndexTop(s, "FROM"))
                 {
@@ -541,8 +543,8 @@ namespace SqlServerStandIn
 
         #region Select list types
 
-        /// <summary>SQL Server types and names of the select-list items that are not plain columns.</summary>
-        static List<ColHint> Hints(List<Tok> s)
+        /// <summary>The select-list items of one SELECT, each split into its expression and whether it was aliased.</summary>
+        static List<(List<Tok> Expr, bool Aliased)> Items(List<Tok> s)
         {
             int i = 1;
             if (i < s.Count && (s[i].Is("DISTINCT") || s[i].Is("ALL"))) i++;
@@ -553,17 +555,59 @@ namespace SqlServerStandIn
                 if (s[end].Kind == TokKind.LP) d++; else if (s[end].Kind == TokKind.RP) d--;
                 else if (d == 0 && (s[end].Is("FROM") || s[end].Is("UNION") || s[end].Is("INTO") || s[end].Is("WHERE") || s[end].Is("ORDER") || s[end].Is("GROUP"))) break;
             }
-            var hints = new List<ColHint>();
+            var items = new List<(List<Tok>, bool)>();
             foreach (var item in SplitTop(s.GetRange(i, end - i), x => x.Kind == TokKind.Comma))
             {
-                if (item.Count == 0) return null;
-                if (item.Last().IsOp("*")) return null;
+                if (item.Count == 0 || item.Last().IsOp("*")) return null;
                 var expr = item; bool aliased = false;
                 int n = item.Count;
                 if (n >= 3 && item[n - 2].Is("AS")) { expr = item.GetRange(0, n - 2); aliased = true; }
                 else if (n >= 3 && (item[1].IsOp("=")) && (item[0].Kind == TokKind.Word || item[0].Kind == TokKind.Quoted)) { expr = item.GetRange(2, n - 2); aliased = true; }
                 else if (n >= 2 && (item[n - 1].Kind == TokKind.Word || item[n - 1].Kind == TokKind.Quoted || item[n - 1].Kind == TokKind.Str) && (item[n - 2].Kind == TokKind.RP || item[n - 2].Kind == TokKind.Word || item[n - 2].Kind == TokKind.Quoted || item[n - 2].Kind == TokKind.Num || item[n - 2].Kind == TokKind.Str || item[n - 2].Kind == TokKind.Sys) && !item[n - 1].Is("END"))
                 { expr = item.GetRange(0, n - 1); aliased = true; }
+                items.Add((expr, aliased));
+            }
+            return items;
+        }
+
+        static readonly HashSet<string> TypeKeeping = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "SUM", "MIN", "MAX", "AVG", "ISNULL", "COALESCE", "ABS", "ROUND" };
+
+        /// <summary>
+        /// The columns whose types give the type of an expression made only of columns, numbers, + and -,
+        /// brackets and SUM/MIN/MAX/AVG/ISNULL/COALESCE/ABS/ROUND (as SQL Server types SUM(money) money,
+        /// MAX(datetime) datetime, ISNULL(decimal, 0) decimal); null for any other expression.
+        /// </summary>
+        static List<string[]> TypeColumns(List<Tok> e, out bool wrapped)
+        {
+            var cols = new List<string[]>(); wrapped = false;
+            for (int k = 0; k < e.Count; k++)
+            {
+                var x = e[k];
+                if (x.Kind == TokKind.Word && k + 1 < e.Count && e[k + 1].Kind == TokKind.LP)
+                {
+                    if (!TypeKeeping.Contains(x.Text)) return null;
+                    wrapped = true; continue;
+                }
+                if ((x.Kind == TokKind.Word && !x.Is("NULL")) || x.Kind == TokKind.Quoted)
+                {
+                    if (Keywords.Contains(x.Text)) return null;
+                    if (k + 2 < e.Count && e[k + 1].Kind == TokKind.Dot) { cols.Add(new[] { x.Text, e[k + 2].Text }); k += 2; continue; }
+                    cols.Add(new[] { null, x.Text }); continue;
+                }
+                if (x.Is("NULL") || x.Kind == TokKind.Num || x.Kind == TokKind.LP || x.Kind == TokKind.RP || x.Kind == TokKind.Comma || x.IsOp("+") || x.IsOp("-")) continue;
+                return null;
+            }
+            return cols.Count > 0 ? cols : null;
+        }
+
+        /// <summary>SQL Server types and names of the select-list items that are not plain columns.</summary>
+        static List<ColHint> Hints(List<Tok> s)
+        {
+            var items = Items(s);
+            if (items == null) return null;
+            var hints = new List<ColHint>();
+            foreach (var (expr, aliased) in items)
+            {
                 bool plain = expr.All(x => x.Kind == TokKind.Word || x.Kind == TokKind.Quoted || x.Kind == TokKind.Dot) && !expr.Any(x => x.Is("NULL"));
                 var h = new ColHint();
                 if (!plain && !aliased) h.Name = "";
@@ -581,9 +625,49 @@ namespace SqlServerStandIn
                 }
                 else if (expr.Count == 1 && f.Kind == TokKind.Param) h.Param = f.Text.ToLowerInvariant();
                 else if (expr.Count == 1 && f.Kind == TokKind.Str) h.Type = "varchar(" + Math.Max(1, f.Text.Length) + ")";
+                if (h.Type == null && h.Param == null) h.Cols = TypeColumns(expr, out h.Wrapped);
                 hints.Add(h);
             }
+            // the later arms of a UNION: their columns type the items that the first arm leaves open (0 AS Credit ... UNION ... SUM(Amount))
+            var arms = SplitTop(s, x => x.Is("UNION"));
+            foreach (var arm in arms.Skip(1))
+            {
+                var a = arm.SkipWhile(x => x.Is("ALL")).ToList();
+                var more = a.Count > 0 && a[0].Is("SELECT") ? Items(a) : null;
+                if (more == null || more.Count != hints.Count) continue;
+                for (int k = 0; k < hints.Count; k++)
+                {
+                    if (hints[k].Type != null || hints[k].Param != null) continue;
+                    var cols = TypeColumns(more[k].Expr, out bool w);
+                    if (cols == null) continue;
+                    hints[k].Cols = (hints[k].Cols ?? new List<string[]>()).Concat(cols).ToList();
+                    hints[k].Wrapped = true;
+                }
+            }
             return hints;
+        }
+
+        /// <summary>The tables of a statement's FROM and JOIN clauses, under their aliases and their own names.</summary>
+        static Dictionary<string, string> Tables(List<Tok> s)
+        {
+            var map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            for (int k = 0; k < s.Count; k++)
+            {
+                if (!(s[k].Is("FROM") || s[k].Is("JOIN"))) continue;
+                int j = k + 1;
+                while (j < s.Count && (s[j].Kind == TokKind.Word || s[j].Kind == TokKind.Quoted) && !Keywords.Contains(s[j].Text))
+                {
+                    string table = s[j].Text; j++;
+                    while (j + 1 < s.Count && s[j].Kind == TokKind.Dot) { table = s[j + 1].Text; j += 2; }
+                    if (j < s.Count && s[j].Kind == TokKind.LP) break;
+                    map[table] = table;
+                    if (j < s.Count && s[j].Is("AS")) j++;
+                    if (j < s.Count && (s[j].Kind == TokKind.Word || s[j].Kind == TokKind.Quoted) && !Keywords.Contains(s[j].Text)) { map[s[j].Text] = table; j++; }
+                    if (s[k].Is("JOIN") || j >= s.Count || s[j].Kind != TokKind.Comma) break;
+                    j++;
+                }
+            }
+            return map;
         }
 
         #endregion

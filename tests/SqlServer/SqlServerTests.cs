@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Tests.SqlServer
@@ -72,6 +73,26 @@ namespace Tests.SqlServer
             Assert.Equal(typeof(decimal), dt.Columns["LastID"].DataType);
             Assert.Equal(10.5m, dt.Rows[0]["Balance"]);
             Assert.Equal(false, dt.Rows[0]["Closed"]);
+        }
+
+        [Fact]
+        public void AggregatesAndUnionArmsTakeTheTypesOfTheirColumns()
+        {
+            var dt = new DataTable();
+            using (SqlConnection c = server.Open())
+                new SqlDataAdapter("SELECT SUM(C.Balance) AS Total, ISNULL(SUM(Rate), 0) Rates, MAX(C.[Date]) AS Latest, SUM(Rate + Balance) AS Mixed, SUM(J.Fee) AS Fees " +
+                                   "FROM Client C INNER JOIN Job J ON J.ClientID = C.ID UNION SELECT 0, 0, NULL, 0, 0", c).Fill(dt);
+            Assert.Equal(typeof(decimal), dt.Columns["Total"].DataType);
+            Assert.Equal(typeof(decimal), dt.Columns["Rates"].DataType);
+            Assert.Equal(typeof(DateTime), dt.Columns["Latest"].DataType);
+            Assert.Equal(typeof(decimal), dt.Columns["Mixed"].DataType);
+            Assert.Equal(typeof(double), dt.Columns["Fees"].DataType);
+            Assert.Contains(dt.Rows.Cast<DataRow>(), r => (decimal)r["Total"] == 21.0m && (decimal)r["Rates"] == 4.5m && (DateTime)r["Latest"] == new DateTime(2024, 2, 15));
+            dt = new DataTable();
+            using (SqlConnection c = server.Open())
+                new SqlDataAdapter("SELECT 0 AS Debit, SUM(Balance) AS Credit FROM Client UNION ALL SELECT SUM(Rate), 0 FROM Client", c).Fill(dt);
+            Assert.Equal(typeof(decimal), dt.Columns["Debit"].DataType);
+            Assert.Equal(typeof(decimal), dt.Columns["Credit"].DataType);
         }
 
         [Fact]
