@@ -23,7 +23,7 @@ namespace VelroZo
 		{
 			get
 			{
-				return field;
+				return this.field;
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace VelroZo
 		{
 			get
 			{
-				return field;
+				return this.field;
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace VelroZo
 		{
 			get
 			{
-				return field;
+				return this.field;
 			}
 		}
 
@@ -167,7 +167,7 @@ namespace VelroZo
 		{
 			get
 			{
-				return field;
+				return this.field;
 			}
 		}
 

@@ -70,16 +70,17 @@ namespace VelroZo
 		}
 
 		// The first value of the query with @ID bound to intID; "" when there is none or the
-		// query fails (ErrorMsg then holds the error). The connection is left open.
+		// query fails (ErrorMsg then holds the error). It runs on a connection of its own, since
+		// the callers read the mandatory rows on Connection meanwhile.
 		private object GetScalar(string strSQL, int intID)
 		{
-			SqlCommand cmd = new SqlCommand(strSQL, Connection);
+			SqlConnection conn = new SqlConnection(Connection.ConnectionString);
+			SqlCommand cmd = new SqlCommand(strSQL, conn);
 			cmd.Parameters.Add(new SqlParameter("@ID", SqlDbType.Int));
 			cmd.Parameters["@ID"].Value = intID;
 			try
 			{
-				if (Connection.State == ConnectionState.Closed)
-					Connection.Open();
+				conn.Open();
 				object objValue = cmd.ExecuteScalar();
 				return (objValue == null || objValue == DBNull.Value) ? "" : objValue;
 			}
@@ -91,6 +92,7 @@ namespace VelroZo
 			finally
 			{
 				cmd.Dispose();
+				conn.Close();
 			}
 		}
 	}
