@@ -3,6 +3,7 @@ using System.IO;
 using Garrirel.Integration.Client.InProc;
 using Garrirel.Integration.Common;
 using Garrirel.Integration.Common.Messages;
+using Garrirel.Integration.Common.Metadata;
 using Garrirel.Integration.Common.Xps.DataSets;
 using Garrirel.Integration.Common.Xps.DomainModel;
 using Garrirel.Integration.Common.Xps.DomainModel.Activity;
@@ -99,6 +100,46 @@ namespace Tests.Integration
             received.Isolated = true;
             Assert.True(received.General.DisableIntegration);
             Assert.True(received.Synchronization.Behaviour.DisableSynchronization);
+        }
+
+        private static ChangeList SynchronizeSubject(DateTime serverModified)
+        {
+            PracticeDomain domain = new PracticeDomain();
+            IPerson person = domain.CreatePerson();
+            person.EntityID = "P-1";
+            person.DateModified = serverModified;
+            ICompany company = domain.CreateCompany();
+            company.EntityID = "C-1";
+
+            EntitySynchronizationDataMessage message = new EntitySynchronizationDataMessage();
+            ((EntitySynchronizationMessage)message).SubjectEntity.XpsDataSet = domain.DomainDataSet;
+            MetadataBundle bundle = new MetadataBundle();
+            bundle.SubjectEntity = new Metadata();
+            // Last processed as subject at 09:00, last known on the server side at 10:00.
+            bundle.SubjectEntity.SubjectItem = new MetadataItem("L1", DomainEntityType.Person, "P-1", EntityRelationship.None, DomainEntityType.BusinessEntity, "C-1", false,
+                new DateTime(2024, 1, 1, 9, 0, 0), new DateTime(2024, 1, 1, 10, 0, 0), "usage", "Ann", Relevance.Normal, new DateTime(2024, 1, 1, 9, 0, 0));
+            message.MetadataBundle = bundle;
+
+            Utilities.BuildChangeList(message);
+            return (ChangeList)message.ChangeList;
+        }
+
+        [Fact]
+        public void ServerChangesOfTheSubjectAreNewOnlyPastWhatWasLastKnown()
+        {
+            ChangeList changed = SynchronizeSubject(new DateTime(2024, 1, 1, 11, 0, 0));
+            Assert.Equal(DataChangedState.Modified, ((IChangeListItem)changed[0]).DataChange);
+            Assert.True(changed.HasNewChanges);
+
+            // A server copy already known before is a change still to apply, not a new one.
+            ChangeList known = SynchronizeSubject(new DateTime(2024, 1, 1, 10, 0, 0));
+            Assert.Equal(DataChangedState.PreviouslyModified, ((IChangeListItem)known[0]).DataChange);
+            Assert.True(known.HasChanges);
+            Assert.False(known.HasNewChanges);
+
+            ChangeList same = SynchronizeSubject(new DateTime(2024, 1, 1, 9, 0, 0));
+            Assert.Equal(DataChangedState.Unchanged, ((IChangeListItem)same[0]).DataChange);
+            Assert.False(same.HasChanges);
         }
 
         [Fact]

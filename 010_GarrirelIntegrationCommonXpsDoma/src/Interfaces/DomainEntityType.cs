@@ -11,24 +11,16 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
 		Unknown,
 		Person,
 		Company,
-		CompanyEntity,
-		CompanyHouse,
-		BusinessEntity,
 		Partnership,
 		SoleTrade,
-		SoleTrader,
 		Trade,
 		Trust,
-		Activity,
 		FinancialInstitution,
-		BankBranch,
 		Bankaccount,
 		PostalContact,
 		EmailContact,
 		TelephoneContact,
-		TelephoneNumberContact,
 		URIContact,
-		Address,
 		Phone,
 		Communications,
 		Adjustment,
@@ -42,6 +34,17 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
 		PackageTallySheet,
 		SalesBill,
 		DeliveryDocket,
-		RemittanceTaxDetails
+		RemittanceTaxDetails,
+		// The same kinds under the names other parts give them: the company the domain returns
+		// as CompanyEntity is looked up as BusinessEntity and keyed as CompanyHouse, a financial
+		// institution returns Activity and is looked up as FinancialInstitution, and so on.
+		CompanyEntity = Company,
+		CompanyHouse = Company,
+		BusinessEntity = Company,
+		SoleTrader = SoleTrade,
+		TelephoneNumberContact = TelephoneContact,
+		Activity = FinancialInstitution,
+		BankBranch = FinancialInstitution,
+		Address = PostalContact
 	}
 }
