@@ -702,5 +702,85 @@ namespace VelroZo
 		}
 		#endregion
 
+
+		#region Methods the dialogs call
+		/// <summary>
+		/// The ID of the staff member with that name, or 0 when there is none.
+		/// </summary>
+		public int GetStaffID(string strName)
+		{
+			object objID = ExecuteScalar("SELECT ID FROM Staff WHERE Name = @Name", "@Name", strName);
+			return (objID == null || objID == DBNull.Value) ? 0 : Convert.ToInt32(objID);
+		}
+
+		/// <summary>
+		/// The link type of the mail-merge recipients of the communication (the LinkType of its
+		/// CommunicationDtl rows), or "" when it was not sent by mail merge.
+		/// </summary>
+		public string GetMailMargeType(int intCommID)
+		{
+			object objType = ExecuteScalar("SELECT LinkType FROM CommunicationDtl WHERE CommID = @ID", "@ID", intCommID);
+			return (objType == null || objType == DBNull.Value) ? "" : objType.ToString().Trim();
+		}
+
+		/// <summary>
+		/// The job of the communication's mail-merge row for the client intLinkID (any row when
+		/// intLinkID is 0), or 0 when there is none.
+		/// </summary>
+		public int GetMailMargeJobID(int intCommID, int intLinkID)
+		{
+			object objJobID = ExecuteScalar("SELECT JobID FROM CommunicationDtl WHERE CommID = @ID" + (intLinkID > 0 ? " AND LinkID = @LinkID" : ""),
+				"@ID", intCommID, "@LinkID", intLinkID);
+			return (objJobID == null || objJobID == DBNull.Value) ? 0 : Convert.ToInt32(objJobID);
+		}
+
+		/// <summary>
+		/// Sets the read flag of this communication (intID) for the staff member: ReadFlag when it
+		/// is theirs, AssignToReadFlag when it is assigned to them.
+		/// </summary>
+		public bool MakeRead(string strFlag, int intReaderID)
+		{
+			try
+			{
+				ExecuteScalar("UPDATE Communication SET ReadFlag = @Flag WHERE ID = @ID AND StaffID = @StaffID", "@Flag", strFlag, "@ID", intID, "@StaffID", intReaderID);
+				ExecuteScalar("UPDATE Communication SET AssignToReadFlag = @Flag WHERE ID = @ID AND AssignToID = @StaffID", "@Flag", strFlag, "@ID", intID, "@StaffID", intReaderID);
+				return true;
+			}
+			catch (SqlException e)
+			{
+				strErrMsg = e.Message;
+				strErrType = "System";
+				return false;
+			}
+		}
+
+		// Runs one statement with the name/value pairs as parameters on the connection and
+		// returns its first value; the connection is opened if needed and left as it was.
+		private object ExecuteScalar(string strStatement, params object[] arrParameters)
+		{
+			bool boolOpened = objConnection.State != ConnectionState.Open;
+			if (boolOpened)
+				objConnection.Open();
+			SqlCommand objCmd = new SqlCommand(strStatement, objConnection);
+			for (int i = 0; i + 1 < arrParameters.Length; i += 2)
+				if (strStatement.Contains(arrParameters[i].ToString()))
+				{
+					if (arrParameters[i + 1] is int)
+						AddIntParameter(objCmd, arrParameters[i].ToString(), (int)arrParameters[i + 1]);
+					else
+						AddCharParameter(objCmd, arrParameters[i].ToString(), arrParameters[i + 1].ToString());
+				}
+			try
+			{
+				return objCmd.ExecuteScalar();
+			}
+			finally
+			{
+				objCmd.Dispose();
+				if (boolOpened)
+					objConnection.Close();
+			}
+		}
+		#endregion
 	}
 }

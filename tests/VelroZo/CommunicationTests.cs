@@ -32,6 +32,11 @@ namespace Tests.VelroZo
             Assert.True(comm.UpdateData(), comm.ErrorMsg);
             Assert.Equal("Accounts 2024", db.Scalar("SELECT Subject FROM Communication WHERE ID = " + id).ToString().Trim());
             Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT AssignToID FROM Communication WHERE ID = " + id)));
+
+            Assert.True(comm.MakeRead("Y", 1), comm.ErrorMsg);
+            Assert.Equal("Y", db.Scalar("SELECT ReadFlag FROM Communication WHERE ID = " + id).ToString().Trim());
+            Assert.Equal("Y", db.Scalar("SELECT AssignToReadFlag FROM Communication WHERE ID = " + id).ToString().Trim());
+            Assert.Equal(1, comm.GetStaffID("Administrator"));
         }
     
         [Fact]
