@@ -193,6 +193,7 @@ namespace SqlServerStandIn
             int ext = raw.sqlite3_extended_errcode(conn.Handle);
             if (msg.StartsWith("no such table: ")) return new SqlError(208, "Invalid object name '" + msg.Substring(15) + "'.");
             if (msg.StartsWith("no such column: ")) return new SqlError(207, "Invalid column name '" + msg.Substring(16) + "'.");
+            if (msg.StartsWith("ambiguous column name: ")) return new SqlError(209, "Ambiguous column name '" + msg.Substring(23) + "'.");
             int has = msg.IndexOf(" has no column named ");
             if (msg.StartsWith("table ") && has > 0) return new SqlError(207, "Invalid column name '" + msg.Substring(has + 21) + "'.");
             if (msg.StartsWith("table ") && msg.EndsWith(" already exists")) return new SqlError(2714, "There is already an object named '" + msg.Substring(6, msg.Length - 21).Trim('"') + "' in the database.");

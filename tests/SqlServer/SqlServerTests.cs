@@ -139,6 +139,7 @@ namespace Tests.SqlServer
             using (SqlConnection c = server.Open())
             {
                 Assert.Equal(208, Assert.Throws<SqlException>(() => new SqlCommand("SELECT * FROM NoSuchTable", c).ExecuteReader()).Number);
+                Assert.Equal(209, Assert.Throws<SqlException>(() => new SqlCommand("SELECT ID FROM Client C INNER JOIN Job J ON J.ClientID = C.ID", c).ExecuteReader()).Number);
                 Assert.Equal(515, Assert.Throws<SqlException>(() => new SqlCommand("INSERT INTO Job (Fee) VALUES (1)", c).ExecuteNonQuery()).Number);
                 Assert.Equal(2627, Assert.Throws<SqlException>(() => new SqlCommand("INSERT INTO Client (ID, Code) VALUES (1, 'DUP')", c).ExecuteNonQuery()).Number);
                 Assert.Throws<SqlException>(() => new SqlCommand("SELEC 1", c).ExecuteNonQuery());
