@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using VelroZo;
+using NorbeLor;
 
 namespace WelreTor
 {

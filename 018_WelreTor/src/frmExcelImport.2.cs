@@ -6,10 +6,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
 using ExcelDataReader;
-using RelateErrorLog;
-using RelateAlert;
 using NorbeLor;
-using Outlook = VelroZo.Common;
 
 using VelroZo;
 namespace WelreTor
@@ -587,7 +584,7 @@ namespace WelreTor
                     RelateVariables.DatabaseName = RelateFunctions.GetDatabaseName();
                     RelateVariables.AuthenticationType = RelateFunctions.GetDatabaseAuthenticationType();
                     RelateVariables.DatabaseUserName = RelateFunctions.GetDatabaseUserName();
-                    RelateVariables.DatabasePassword = NorbeLor.EncryptionHelper.Decrypt(RelateFunctions.GetDatabasePassword());
+                    RelateVariables.DatabasePassword = RelateAdmin.EncryptionHelper.Decrypt(RelateFunctions.GetDatabasePassword());
                     RelateVariables.NetworkProtocol = RelateFunctions.GetNetworkProtocol();
                 }
                 else

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using VelroZo;
+using NorbeLor;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data;

@@ -1,6 +1,7 @@
 #region Using
 
 using VelroZo;
+using NorbeLor;
 using System;
 using System.Collections;
 using System.ComponentModel;

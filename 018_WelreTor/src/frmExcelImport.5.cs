@@ -4,6 +4,7 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Text;
 using VelroZo;
+using NorbeLor;
 using System.Linq;
 using ExcelDataReader;
 namespace WelreTor

@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using VelroZo;
+using NorbeLor;
 using DataTable = System.Data.DataTable;
 using Size = System.Drawing.Size;
 using ExcelDataReader;

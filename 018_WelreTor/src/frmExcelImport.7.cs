@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using ExcelDataReader;
 using VelroZo;
+using NorbeLor;
 
 namespace WelreTor
 {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Data.OleDb;
 using ExcelDataReader;
 using VelroZo;
+using NorbeLor;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
 

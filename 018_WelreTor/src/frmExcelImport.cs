@@ -5,6 +5,7 @@ using System.Data.OleDb;
 using System.Security.Cryptography;
 using System.Drawing.Drawing2D;
 using VelroZo;
+using NorbeLor;
 using ExcelDataReader;
 using System.IO.Compression;
 
@@ -65,10 +66,10 @@ namespace WelreTor
         private System.Windows.Forms.Label lbl_Progress;
         private System.Windows.Forms.RadioButton rbtn_ClientWithoutjob;
         /// <summary>
-        /// The connection object is created with the form and holds no connection string yet; it
-        /// must be set from the chosen server and login details before opening.
+        /// Not used by the import, which reads the workbook through ExcelDataReader and writes over
+        /// SqlClient; it stays unset because Mono's OleDbConnection cannot be constructed.
         /// </summary>
-        OleDbConnection oleDbConnection1 = new OleDbConnection();
+        OleDbConnection oleDbConnection1;
         string strLogData = "";
         string strOthernotinformationLogData = "";
         private System.Windows.Forms.CheckBox chk_AccountStatus;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ExcelDataReader;
 using VelroZo;
+using NorbeLor;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 
@@ -73,7 +74,7 @@ namespace WelreTor
                     Nominal = 0;
                     // These start as empty strings, so any column that is missing, DBNull or
                     // unreadable is treated below as blank rather than null.
-                    string strclientcode = "", strAccName = "", strJobType = "", strJobCode = "", strJobdesc = "", strRenewal_Date = "", strStartDate = "", strDefaultBillingcode = "", strDefaultVatrate = "", strDefaultVatcode = "", strstrPartner = "", strstrManager = "", Department = "", Leadstaff = "", strOffice = "", costCentre = "", strOriginalCode = "", strSREffDate = "";
+                    string strError = "", strclientcode = "", strAccName = "", strJobType = "", strJobCode = "", strJobdesc = "", strRenewal_Date = "", strStartDate = "", strDefaultBillingcode = "", strDefaultVatrate = "", strDefaultVatcode = "", strstrPartner = "", strstrManager = "", Department = "", Leadstaff = "", strOffice = "", costCentre = "", strOriginalCode = "", strSREffDate = "";
                     //Client code ###################################################
                     {
                         // Every cell read has its own empty catch. A column missing from the sheet
@@ -340,7 +341,7 @@ namespace WelreTor
                         double feesAmt = SetDoubleValue(stringfees);
 
                         //Check data for validation
-                        string strError = "";
+                        strError = "";
                         // From here on, problems are appended to strError as " field," plus a
                         // newline. The row is rejected only in the sense that its text is logged
                         // on the validation pass.

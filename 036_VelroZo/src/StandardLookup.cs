@@ -12,7 +12,7 @@ namespace VelroZo
 	/// A one-column lookup table (BusinessType, EntityType, ClientSource, Country, Department ...):
 	/// TableName names the table and FieldName its text column (Description unless set).
 	/// </summary>
-	public class StandardLookup
+	public partial class StandardLookup
 	{
 		#region ( DECALARATIONS )
 
@@ -21,6 +21,7 @@ namespace VelroZo
 		private string strItem;
 		private string strCategoryType;
 		private int intUserID;
+		private int intID;
 
 		private SqlConnection sqlConn;
 		private SqlCommand objSQlComm;
@@ -115,9 +116,74 @@ namespace VelroZo
 			}
 		}
 
+		/// <summary>
+		/// The ID of the client's job whose FieldName equals Item, or 0 when there is none.
+		/// </summary>
+		public int GetJobID(int intClientID)
+		{
+			object objID = Scalar( "SELECT ID FROM Job WHERE ClientID = @ClientID AND " + FieldName + " = @Item", intClientID );
+			return ( objID == null || objID == DBNull.Value ) ? 0 : Convert.ToInt32( objID );
+		}
+
+		/// <summary>
+		/// The text in FieldName of the row with this ID, or "" when there is none.
+		/// </summary>
+		public string GetString()
+		{
+			object objValue = Scalar( "SELECT " + FieldName + " FROM " + TableName + " WHERE ID = @ID", 0 );
+			return ( objValue == null || objValue == DBNull.Value ) ? "" : objValue.ToString();
+		}
+
+		/// <summary>
+		/// The number in FieldName of the row with this ID, or 0.
+		/// </summary>
+		public double GetDouble()
+		{
+			object objValue = Scalar( "SELECT " + FieldName + " FROM " + TableName + " WHERE ID = @ID", 0 );
+			return ( objValue == null || objValue == DBNull.Value ) ? 0 : Convert.ToDouble( objValue );
+		}
+
+		/// <summary>
+		/// How many other rows (ID other than intID) of strTable hold strFieldValue in strFieldName.
+		/// </summary>
+		public int FetchSelectedData(string strTable, string strFieldName, string strFieldValue, int intID)
+		{
+			Item = strFieldValue;
+			ID = intID;
+			return Convert.ToInt32( Scalar( "SELECT COUNT(*) FROM " + strTable + " WHERE " + strFieldName + " = @Item AND ID <> @ID", 0 ) );
+		}
+
+		private object Scalar(string strSQL, int intClientID)
+		{
+			try
+			{
+				if ( sqlConn.State == ConnectionState.Closed )
+				{
+					sqlConn.Open();
+				}
+				objSQlComm = new SqlCommand( strSQL, sqlConn );
+				objSQlComm.Parameters.Add ( new SqlParameter ("@Item", SqlDbType.VarChar) ).Value = Item;
+				objSQlComm.Parameters.Add ( new SqlParameter ("@ID", SqlDbType.Int) ).Value = ID;
+				objSQlComm.Parameters.Add ( new SqlParameter ("@ClientID", SqlDbType.Int) ).Value = intClientID;
+				return objSQlComm.ExecuteScalar();
+			}
+			finally
+			{
+				objSQlComm.Dispose();
+				sqlConn.Close();
+			}
+		}
+
 		#endregion
 
 		#region ( PROPERTIES )
+
+		public int ID
+		{
+			get{ return intID; }
+			set{ intID = value; }
+		}
+
 
 		public string TableName
 		{
