@@ -62,7 +62,7 @@ namespace Tests.IntegrationUI
             Language.Initialize();
         }
 
-        [Fact(Skip = "LogonForm reads its title format from the localized form string LogonForm.Title, which 014's Default.Forms.resx does not hold yet")]
+        [Fact]
         public void LogonFormReturnsTheTypedApplicationCredentials()
         {
             WhenShown<Form>(form =>
@@ -78,7 +78,7 @@ namespace Tests.IntegrationUI
             Assert.False(token.IntegratedWindowsUser);
         }
 
-        [Fact(Skip = "LogonForm reads its title format from the localized form string LogonForm.Title, which 014's Default.Forms.resx does not hold yet")]
+        [Fact]
         public void LogonFormWithTheMachineEntryLocksTheFieldsAndCancelGivesNoToken()
         {
             bool usernameLocked = false;
