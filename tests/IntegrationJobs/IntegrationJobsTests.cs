@@ -1,0 +1,204 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Garrirel.Integration.Client;
+using Garrirel.Integration.Client.ImportLog;
+using Garrirel.Integration.Common.AccountingData;
+using Garrirel.Integration.Common.Messages;
+using Garrirel.Integration.Common.Metadata;
+using Garrirel.Integration.Common.TrackerData;
+using Garrirel.Integration.Common.Xps.DataSets;
+using Garrirel.Integration.Common.Xps.DomainModel;
+using Garrirel.Integration.Common.Xps.DomainModel.People;
+using Garrirel.Integration.Core;
+using Garrirel.Integration.Framework;
+using Garrirel.Integration.Framework.Base.Messages;
+using Garrirel.Integration.Framework.Interfaces;
+using Garrirel.Integration.Framework.Storage;
+using IntegrationProvider;
+using Xunit;
+
+namespace Tests.IntegrationJobs
+{
+	/// <summary>
+	/// The integration as its caller runs it: initialised with a user-context provider over the
+	/// configuration the stand-in provider (stubs/IntegrationProvider) answers, each job through
+	/// 012's service managers and 003's in-process proxies.
+	/// </summary>
+	public class IntegrationFixture : IDisposable
+	{
+		public IntegrationFixture()
+		{
+			string root = Path.Combine(Path.GetTempPath(), "IntegrationJobs-" + Guid.NewGuid().ToString("N"));
+			StorageLocations.UserApplicationData = Path.Combine(root, @"User\Garrirel\Integration\");
+			StorageLocations.CommonApplicationData = Path.Combine(root, @"Common\Garrirel\Integration\");
+			using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+				central.SetCentralServices(Store.CentralServices());
+			Store.Templates.Add(new TrackerDataTemplate("VAT") { Name = "VAT return", Note = "Quarterly" });
+			Garrirel.Integration.Core.Integration.Initialize(new NullUserContextProvider());
+		}
+
+		public void Dispose()
+		{
+			Garrirel.Integration.Core.Integration.Instance.Dispose();
+		}
+	}
+
+	public class IntegrationJobsTests : IClassFixture<IntegrationFixture>
+	{
+		private static Garrirel.Integration.Core.Integration Integration { get { return Garrirel.Integration.Core.Integration.Instance; } }
+
+		/// <summary>A person created through the entity broker; its id.</summary>
+		private static string CreatePerson(string fullName)
+		{
+			PracticeDomain domain = new PracticeDomain();
+			domain.CreatePerson(fullName);
+			// The company the person is known in (the remote context of the synchronisation's metadata).
+			domain.CreateCompany().EntityID = "C-1";
+			CommonEntityBrokerMessage message = new CommonEntityBrokerMessage { EntityType = EntityType.Person, XpsDataSet = domain.DomainDataSet };
+			Assert.Equal(MessageResult.Success, ((MessageBase)Integration.EntityServiceManager.Create(message)).Result);
+			return message.EntityId;
+		}
+
+		private static IPerson Person(DataSet data, string entityId)
+		{
+			return (IPerson)Assert.Single(new PracticeDomain((PracticeDataSet)data).People.GetDomainEntity(entityId));
+		}
+
+		[Fact]
+		public void InitializeTakesTheProvidersFromTheCentralServicesAndDisposeClosesTheManagers()
+		{
+			Assert.EndsWith("TrackerService, IntegrationProvider", IntegrationManager.Instance.GetDefaultProvider(IntegrationService.Tracker).Location);
+			Integration.Dispose();
+			Assert.Throws<ApplicationException>(() => Integration.TrackerServiceManager);
+
+			Garrirel.Integration.Core.Integration.Initialize(new NullUserContextProvider());
+			Assert.NotNull(Integration.TrackerServiceManager);
+		}
+
+		[Fact]
+		public void EntitiesAreCreatedFetchedListedAndEdited()
+		{
+			string id = CreatePerson("Ann Smith");
+			Assert.True(Integration.EntityServiceManager.CanCreate(new CommonEntityBrokerMessage()));
+			Assert.True(Integration.EntityServiceManager.CanEdit(new CommonEntityBrokerMessage()));
+
+			CommonEntityBrokerMessage got = new CommonEntityBrokerMessage(id, EntityType.Person, RelatedEntities.All, null);
+			Integration.EntityServiceManager.GetEntity(got);
+			Assert.Equal("Ann Smith", Person(got.XpsDataSet, id).FullName);
+
+			CommonEntityBrokerMessage list = new CommonEntityBrokerMessage(new EntityType[] { EntityType.Person });
+			Integration.EntityServiceManager.GetEntityList(list);
+			Assert.Contains(list.EntityList.Tables["Person"].Select(), row => (string)row["EntityId"] == id && (string)row["Name"] == "Ann Smith");
+
+			Person(got.XpsDataSet, id).FullName = "Ann Jones";
+			CommonEntityBrokerMessage edit = new CommonEntityBrokerMessage(id, EntityType.Person, RelatedEntities.All, null) { XpsDataSet = got.XpsDataSet };
+			Integration.EntityServiceManager.Edit(edit);
+			CommonEntityBrokerMessage again = new CommonEntityBrokerMessage(id, EntityType.Person, RelatedEntities.All, null);
+			Integration.EntityServiceManager.GetEntity(again);
+			Assert.Equal("Ann Jones", Person(again.XpsDataSet, id).FullName);
+
+			CommonEntityBrokerMessage missing = new CommonEntityBrokerMessage("no-such-id", EntityType.Person, RelatedEntities.All, null);
+			Assert.Equal(MessageResult.Failure, ((MessageBase)Integration.EntityServiceManager.GetEntity(missing)).Result);
+		}
+
+		/// <summary>A synchronisation message for the entity, last known to the caller at the given time.</summary>
+		private static EntitySynchronizationMessage SynchronizationOf(string id, DateTime lastKnown)
+		{
+			EntitySynchronizationMessage message = new EntitySynchronizationMessage();
+			MetadataBundle bundle = new MetadataBundle();
+			bundle.ServiceProvider = Store.InstanceIdentifier;
+			bundle.SubjectEntity = new Metadata();
+			bundle.SubjectEntity.ServiceProvider = Store.InstanceIdentifier;
+			bundle.SubjectEntity.SubjectItem = new MetadataItem("L-1", DomainEntityType.Person, id, EntityRelationship.None, DomainEntityType.BusinessEntity, "C-1", false, lastKnown, lastKnown, "usage", "Ann", Relevance.Normal, lastKnown);
+			message.MetadataBundle = bundle;
+			return message;
+		}
+
+		[Fact]
+		public void SynchronizeListsTheProvidersChangesSinceTheyWereLastKnown()
+		{
+			string id = CreatePerson("Ann Smith");
+
+			IEntitySynchronizationData changed = Integration.EntityServiceManager.Synchronize(SynchronizationOf(id, DateTime.Now.AddDays(-1)));
+			Assert.Equal(MessageResult.Success, changed.Result);
+			Assert.Equal(DataChangedState.Modified, changed.ChangeList[DomainEntityType.Person, id].DataChange);
+
+			IEntitySynchronizationData same = Integration.EntityServiceManager.Synchronize(SynchronizationOf(id, DateTime.Now.AddDays(1)));
+			Assert.Equal(DataChangedState.Unchanged, same.ChangeList[DomainEntityType.Person, id].DataChange);
+		}
+
+		[Fact]
+		public void UpdateMapsTheCallersEntityToOneProviderId()
+		{
+			PracticeDomain domain = new PracticeDomain();
+			IPerson person = domain.CreatePerson("Bob Local");
+			person.EntityID = "LOCAL-7";
+			EntityUpdateMessage update = new EntityUpdateMessage { EntityId = "LOCAL-7", EntityType = EntityType.Person, XpsDataSet = domain.DomainDataSet };
+			Assert.Equal(MessageResult.Success, ((MessageBase)Integration.EntityServiceManager.Update(update)).Result);
+			EntityIDMapItem mapped = Assert.Single(update.EntityIDMap.Cast<EntityIDMapItem>());
+			Assert.Equal("LOCAL-7", mapped.LocalID);
+
+			EntityUpdateMessage again = new EntityUpdateMessage { EntityId = "LOCAL-7", EntityType = EntityType.Person, XpsDataSet = domain.DomainDataSet };
+			Integration.EntityServiceManager.Update(again);
+			Assert.Equal(mapped.EntityId, Assert.Single(again.EntityIDMap.Cast<EntityIDMapItem>()).EntityId);
+		}
+
+		[Fact(Skip = "012's IntegrationManager.CreateProxyManager has no case for IntegrationService.DocumentData, so no document data provider gets a proxy manager")]
+		public void DocumentDataComesFromEachDocumentDataProvider()
+		{
+			Store.DocumentData.Rows.Add("DOC-1", "Unit 1", "Leeds", "1 Park Row", "LS1 5AB");
+			MessageBase message = new IntegrationMessage();
+			message.Set("EntityId", "DOC-1");
+			message = Integration.EntityServiceManager.GetDocumentData(message);
+			DataRow row = Assert.Single(((DataSet)message.Get("DocumentData")).Tables["DocumentData"].Select());
+			Assert.Equal("Leeds", row["TaxDistrictName"]);
+		}
+
+		[Fact]
+		public void TasksAreCreatedFromTemplatesInsertedInOrderAndEdited()
+		{
+			TrackerMessage templates = new TrackerMessage();
+			Integration.TrackerServiceManager.GetTemplates(templates);
+			Assert.NotNull(templates.TrackerData.Templates.GetTemplateByID("VAT"));
+
+			TrackerMessage first = new TrackerMessage { EntityId = "TASKS-1", TemplateID = "VAT", TaxYear = 2025 };
+			Integration.TrackerServiceManager.CreateTask(first);
+			TrackerMessage last = new TrackerMessage { EntityId = "TASKS-1", TemplateID = "VAT", TaxYear = 2025 };
+			Integration.TrackerServiceManager.CreateTask(last);
+			TrackerMessage inserted = new TrackerMessage { EntityId = "TASKS-1", TemplateID = "VAT", TaxYear = 2025, InsertAfterTaskID = first.TaskID };
+			Integration.TrackerServiceManager.InsertTask(inserted);
+
+			TrackerMessage edit = new TrackerMessage { EntityId = "TASKS-1", TaskID = inserted.TaskID };
+			edit.TrackerData.Tasks.Add(new TrackerDataTask(inserted.TaskID) { Name = "VAT return Q2", DueDate = new DateTime(2025, 8, 7) });
+			Integration.TrackerServiceManager.EditTask(edit);
+
+			TrackerMessage tasks = new TrackerMessage { EntityId = "TASKS-1", TaxYear = 2025 };
+			Integration.TrackerServiceManager.GetTasks(tasks);
+			Assert.Equal(new[] { first.TaskID, inserted.TaskID, last.TaskID }, tasks.TrackerData.Tasks.Cast<TrackerDataTask>().Select(t => t.TaskID));
+			Assert.Equal("VAT return", tasks.TrackerData.Tasks[0].Name);
+			Assert.Equal("VAT return Q2", tasks.TrackerData.Tasks[1].Name);
+
+			TrackerMessage noTemplate = new TrackerMessage { EntityId = "TASKS-1", TemplateID = "NONE" };
+			Assert.Equal(MessageResult.Failure, ((MessageBase)Integration.TrackerServiceManager.CreateTask(noTemplate)).Result);
+		}
+
+		[Fact]
+		public void AccountsDataGivesThePeriodsAndThePeriodWithItsPriorOnes()
+		{
+			AccountsData accounts = new AccountsData();
+			for (int year = 2021; year <= 2024; year++)
+				accounts.Periods.Add(new AccountsDataPeriod(new DateTime(year, 4, 6), new DateTime(year + 1, 4, 5)));
+			Store.AccountsData["ACC-1"] = accounts;
+
+			AccountsDataMessage periods = new AccountsDataMessage { EntityId = "ACC-1" };
+			Integration.AccountsServiceManager.GetAccountingPeriods(periods);
+			Assert.Equal(4, periods.AccountsData.Periods.Count);
+
+			AccountsDataMessage data = new AccountsDataMessage { EntityId = "ACC-1", Period = new AccountsDataPeriod(new DateTime(2023, 4, 6), new DateTime(2024, 4, 5)), PriorPeriods = 1 };
+			Integration.AccountsServiceManager.GetAccountsData(data);
+			Assert.Equal(new[] { 2022, 2023 }, data.AccountsData.Periods.Cast<AccountsDataPeriod>().Select(p => p.StartDate.Year));
+		}
+	}
+}
