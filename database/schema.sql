@@ -637,7 +637,11 @@ CREATE TABLE [Client] (
     [CreatedBy] int NULL,
     [IncorporationDate] datetime NULL,
     [AddrID] int NULL,
-    [Name] nvarchar(255) NULL
+    [Name] nvarchar(255) NULL,
+    [AMLChecked] int NULL,
+    [AMLDate] datetime NULL,
+    [AMLUpToDt] datetime NULL,
+    [AMLDocumentation] nvarchar(255) NULL
 );
 
 CREATE TABLE [ClientBank] (
@@ -1374,6 +1378,15 @@ CREATE TABLE [ExpenseSetup] (
     [LastChangedOn] datetime NULL
 );
 
+CREATE TABLE [FolderInfo] (
+    [FolderID] int NOT NULL PRIMARY KEY,
+    [FolderDesc] nvarchar(255) NULL,
+    [ParentFolderID] int NULL,
+    [FolderType] nvarchar(255) NULL,
+    [ClientID] int NULL,
+    [DeptID] int NULL
+);
+
 CREATE TABLE [FundType] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [Description] nvarchar(255) NULL
@@ -1967,7 +1980,10 @@ CREATE TABLE [Quote] (
     [CreatedBy] int NULL,
     [CreatedOn] datetime NULL,
     [LastChangedBy] int NULL,
-    [LastChangedOn] datetime NULL
+    [LastChangedOn] datetime NULL,
+    [ReminderShown] nvarchar(255) NULL,
+    [SnoozeStatus] nvarchar(255) NULL,
+    [SnoozeDateTime] datetime NULL
 );
 
 CREATE TABLE [QuoteStatus] (
