@@ -3,35 +3,6 @@ using System.Windows.Forms;
 
 namespace NorbeLor
 {
-    /// <summary>
-    /// Lets callers pass the current foreground window as a dialog owner without holding a
-    /// reference to a form.
-    /// </summary>
-    public class ForegroundWindow : System.Windows.Forms.IWin32Window
-    {
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        static extern IntPtr GetForegroundWindow();
-
-        private ForegroundWindow()
-        { }
-
-        // Singleton implementation.
-        private static ForegroundWindow _window = new ForegroundWindow();
-        public static System.Windows.Forms.IWin32Window Instance
-        {
-            get { return _window; }
-        }
-
-        /// <summary>
-        /// The handle is read on every access, so an owner passed this instance gets whatever
-        /// window is in front when the dialog opens, not when the instance was created.
-        /// </summary>
-        IntPtr System.Windows.Forms.IWin32Window.Handle 
-        {
-            get { return GetForegroundWindow(); }
-        }
-    }
-
 	public class RelateMessage
 	{
 

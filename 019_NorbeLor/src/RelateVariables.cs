@@ -170,6 +170,18 @@ namespace NorbeLor
 		private static bool boolUseExternalViewer = false;
 
 		/// <summary>
+		/// The signed-in staff member's ID and the defaults the start loads for them from the
+		/// Staff table (folders, department, attachment store) and from MailCheckInfo
+		/// (OrganiseBy).
+		/// </summary>
+		private static int intStaffID = 0;
+		private static int intDefClientFolderID = 0;
+		private static int intDefSupplierFolderID = 0;
+		private static int intDeptID = 0;
+		private static string strOrganiseBy = "";
+		private static string strAttachmentStore = "";
+
+		/// <summary>
 		/// The billing options are strings, not bools, and default to "No". Comparisons elsewhere
 		/// must match the stored text exactly, because nothing here normalises case or restricts
 		/// the value to a fixed set.
@@ -1492,6 +1504,72 @@ namespace NorbeLor
 			get
 			{
 				return boolIsPTAXDB;
+			}
+		}
+		public static int StaffID
+		{
+			set
+			{
+				intStaffID = value;
+			}
+			get
+			{
+				return intStaffID;
+			}
+		}
+		public static int DefClientFolderID
+		{
+			set
+			{
+				intDefClientFolderID = value;
+			}
+			get
+			{
+				return intDefClientFolderID;
+			}
+		}
+		public static int DefSupplierFolderID
+		{
+			set
+			{
+				intDefSupplierFolderID = value;
+			}
+			get
+			{
+				return intDefSupplierFolderID;
+			}
+		}
+		public static int DeptID
+		{
+			set
+			{
+				intDeptID = value;
+			}
+			get
+			{
+				return intDeptID;
+			}
+		}
+		public static string OrganiseBy
+		{
+			set
+			{
+				strOrganiseBy = value;
+			}
+			get
+			{
+				return strOrganiseBy;
+			}
+		}
+		public static string AttachmentStore
+		{
+			set
+			{
+				strAttachmentStore = value;
+			}
+			get
+			{
+				return strAttachmentStore;
 			}
 		}
 		#endregion

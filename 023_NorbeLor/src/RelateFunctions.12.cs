@@ -6,7 +6,6 @@ using Microsoft.Win32;
 using System.Data.SqlClient;
 using System.Globalization;
 using NorbeLor;
-using RelateGeneral;
 
 namespace NorbeLor
 {

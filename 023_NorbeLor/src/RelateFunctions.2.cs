@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 
 using NorbeLor;
 using VelroZo;
-using RelateDataCollection;
 
 namespace NorbeLor
 {

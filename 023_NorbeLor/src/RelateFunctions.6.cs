@@ -7,9 +7,6 @@ using System.Windows.Forms;
 
 using Relate;
 using Relate.Controls;
-using Relate.Reader;
-using Relate.DataObjects;
-using Relate.Collections;
 
 
 namespace NorbeLor

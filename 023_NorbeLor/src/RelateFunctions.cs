@@ -16,7 +16,6 @@ using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraGrid.Columns;
 using System.Data.SqlClient;
 using System.Runtime.InteropServices;
-using Parse;
 using DevExpress.XtraScheduler;
 
 namespace NorbeLor

@@ -5,9 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Data;
 using Quiksoft.EasyMail.Parse;
-using RelateVariables;
-using RelateMessage;
-using RelateFunctions;
 using VelroZo;
 using RelateControls;
 
@@ -32,7 +29,7 @@ namespace NorbeLor
                     // For Architects registrations, Job sits on the first row above Client. Client
                     // becomes read-only and the index choice is locked, so the client follows from
                     // the job.
-                    if (RelateVariables.RelateVariables.RegistrationType.Trim() == "Architects")
+                    if (RelateVariables.RegistrationType.Trim() == "Architects")
                     {
                         this.lbl_Client.Visible = true;
                         this.cmb_Client.Visible = true;
@@ -50,7 +47,7 @@ namespace NorbeLor
                         this.cmb_Contact.Text = objCommData.Contact;
                         this.lbl_Job.Location = new System.Drawing.Point(10, 143);
                         this.cmb_Job.Location = new System.Drawing.Point(85, 139);
-                        RelateFunctions.RelateFunctions.PopulateDescLookUpCombo(this.cmb_Job, "Job", "Code", "Name");
+                        RelateFunctions.PopulateDescLookUpCombo(this.cmb_Job, "Job", "Code", "Name");
                         // Job text changes drive the rest of this layout through
                         // cmb_Job_TextChanged.
                         this.cmb_Job.TextChanged += new EventHandler(cmb_Job_TextChanged);
@@ -108,7 +105,7 @@ namespace NorbeLor
                     // DisplayText adds the code in brackets only when it is not empty. For
                     // example, name "North" with code "N1" shows "North [N1]", while an empty code
                     // shows just "North".
-                    RelateFunctions.RelateFunctions.PopulateLookUpCombo(this.cmb_Supplier, "Select N.Name as Name,S.Code as Code, DisplayText = CASE WHEN S.Code = '' THEN N.Name ELSE N.Name + ' [' + S.Code +']' END From Supplier S, Name N Where S.NameId = N.ID  Order By N.Name, S.Code");
+                    RelateFunctions.PopulateLookUpCombo(this.cmb_Supplier, "Select N.Name as Name,S.Code as Code, DisplayText = CASE WHEN S.Code = '' THEN N.Name ELSE N.Name + ' [' + S.Code +']' END From Supplier S, Name N Where S.NameId = N.ID  Order By N.Name, S.Code");
                 }
                 if (rdg_Indexon.SelectedIndex == 1)
                 {
@@ -131,14 +128,14 @@ namespace NorbeLor
                         this.cmb_Contact.Text = objCommData.Contact;
                     // The list holds only Client rows whose ClientType is 'Contact'. The prospect
                     // branches use the same query with 'Prospect'.
-                    RelateFunctions.RelateFunctions.PopulateLookUpCombo(this.cmb_ContactProspect, "Select N.Name as Name From Client C, Name N Where C.NameId = N.ID And C.ClientType='Contact' Order By N.Name");
+                    RelateFunctions.PopulateLookUpCombo(this.cmb_ContactProspect, "Select N.Name as Name From Client C, Name N Where C.NameId = N.ID And C.ClientType='Contact' Order By N.Name");
                 }
                 if (rdg_Indexon.SelectedIndex == 2)
                 {
                     strIndexOn = "Prospect";
                     // PostProspectWIP decides whether a prospect can carry a job. With "Yes", a
                     // Job row is inserted and Sub-Contact moves down to the third row.
-                    if (RelateVariables.RelateSettings.PostProspectWIP != "Yes")
+                    if (RelateSettings.PostProspectWIP != "Yes")
                     {
                         this.lbl_Contacts.Visible = true;
                         lbl_Contacts.Text = "Prospect";
@@ -155,9 +152,9 @@ namespace NorbeLor
                         this.cmb_Contact.Location = new System.Drawing.Point(85, 162);
                         if (this.cmb_ContactProspect.Text.Trim().Length > 0)
                             this.cmb_Contact.Text = objCommData.Contact;
-                        RelateFunctions.RelateFunctions.PopulateLookUpCombo(this.cmb_ContactProspect, "Select N.Name as Name From Client C, Name N Where C.NameId = N.ID And C.ClientType='Prospect' Order By N.Name");
+                        RelateFunctions.PopulateLookUpCombo(this.cmb_ContactProspect, "Select N.Name as Name From Client C, Name N Where C.NameId = N.ID And C.ClientType='Prospect' Order By N.Name");
                     }
-                    if (RelateVariables.RelateSettings.PostProspectWIP == "Yes")
+                    if (RelateSettings.PostProspectWIP == "Yes")
                     {
                         this.lbl_Contacts.Visible = true;
                         lbl_Contacts.Text = "Prospect";
@@ -180,7 +177,7 @@ namespace NorbeLor
                         this.cmb_Contact.Location = new System.Drawing.Point(85, 185);
                         if (this.cmb_ContactProspect.Text.Trim().Length > 0)
                             this.cmb_Contact.Text = objCommData.Contact;
-                        RelateFunctions.RelateFunctions.PopulateLookUpCombo(this.cmb_ContactProspect, "Select N.Name as Name From Client C, Name N Where C.NameId = N.ID And C.ClientType='Prospect' Order By N.Name");
+                        RelateFunctions.PopulateLookUpCombo(this.cmb_ContactProspect, "Select N.Name as Name From Client C, Name N Where C.NameId = N.ID And C.ClientType='Prospect' Order By N.Name");
                     }
 
                 }
@@ -188,7 +185,7 @@ namespace NorbeLor
                 // the final layout.
                 ResizeForm();
             // The folder tree is only built and selected when communication folders are enabled.
-            if (RelateVariables.RelateSettings.UseCommFolders == "Yes")
+            if (RelateSettings.UseCommFolders == "Yes")
             {
                 string strFolderID;
                 TreeNode[] nd;
@@ -197,7 +194,7 @@ namespace NorbeLor
                 // suppliers use the supplier tree.
                 if (rdg_Indexon.SelectedIndex == 0 || rdg_Indexon.SelectedIndex == 1 || rdg_Indexon.SelectedIndex == 2)
                 {
-                     if (RelateVariables.RelateSettings.UseCommFolders == "Yes" )
+                     if (RelateSettings.UseCommFolders == "Yes" )
                      {
                          strFolderID = PopulateTreeView("Client");
                          // "0" means no folder is stored on the communication, so the default
@@ -207,7 +204,7 @@ namespace NorbeLor
                          {
                              try
                              { 
-                                 strFolderID = Convert.ToString(RelateVariables.RelateVariables.DefClientFolderID);
+                                 strFolderID = Convert.ToString(RelateVariables.DefClientFolderID);
                              }
                              catch
                              {
@@ -247,7 +244,7 @@ namespace NorbeLor
                 }
                 if (rdg_Indexon.SelectedIndex == 3)
                 {
-                     if (RelateVariables.RelateSettings.UseCommFolders == "Yes")
+                     if (RelateSettings.UseCommFolders == "Yes")
                      {
                          // Same steps as the client branch, using the supplier tree and the
                          // default supplier folder.
@@ -256,7 +253,7 @@ namespace NorbeLor
                          {
                              try
                              {
-                                 strFolderID = Convert.ToString(RelateVariables.RelateVariables.DefSupplierFolderID);
+                                 strFolderID = Convert.ToString(RelateVariables.DefSupplierFolderID);
                              }
                              catch
                              {
@@ -299,7 +296,7 @@ namespace NorbeLor
         string PopulateTreeView(string strRefType)
         {
             FolderInfo objData = new FolderInfo();
-            objData.ConnStr = RelateVariables.RelateVariables.ConnectionString;
+            objData.ConnStr = RelateVariables.ConnectionString;
             if (strRefType == "Client")
             {
                 dtClientStructure = new DataTable();
@@ -308,7 +305,7 @@ namespace NorbeLor
                 if (chk_ShowAllFolders.Checked)
                     dtClientStructure = objData.FetchClientFolderInfo(objCommData.ClientID, "Client", 0);
                 else
-                    dtClientStructure = objData.FetchClientFolderInfo(objCommData.ClientID, "Client", RelateVariables.RelateVariables.DeptID);
+                    dtClientStructure = objData.FetchClientFolderInfo(objCommData.ClientID, "Client", RelateVariables.DeptID);
 
                 CreateDefaultFolderTree(tvw_Generic, dtClientStructure);
                 // Without a client (ClientID 0) there are no client folders to index into, so the
@@ -324,7 +321,7 @@ namespace NorbeLor
                 if (chk_ShowAllFolders.Checked)
                     dtSupplierStructure = objData.FetchClientFolderInfo(objCommData.SupplierID, "Supplier", 0);
                 else
-                    dtSupplierStructure = objData.FetchClientFolderInfo(objCommData.SupplierID, "Supplier", RelateVariables.RelateVariables.DeptID);
+                    dtSupplierStructure = objData.FetchClientFolderInfo(objCommData.SupplierID, "Supplier", RelateVariables.DeptID);
 
                 CreateDefaultFolderTree(tvw_Generic, dtSupplierStructure);
                 // The supplier branch also hides the footer when no supplier is set. The client
@@ -502,11 +499,11 @@ namespace NorbeLor
         private void ChangeClientJobLocation()
         {
             //Change Client & Job Location on the Form if the Registration Lies in the Category of Architects only
-            if (RelateVariables.RelateVariables.RegistrationType.Trim() == "Architects")
+            if (RelateVariables.RegistrationType.Trim() == "Architects")
             {
                 this.lbl_Job.Location = new System.Drawing.Point(10, 143);
                 this.cmb_Job.Location = new System.Drawing.Point(85, 139);
-                RelateFunctions.RelateFunctions.PopulateDescLookUpCombo(this.cmb_Job, "Job", "Code", "Name");
+                RelateFunctions.PopulateDescLookUpCombo(this.cmb_Job, "Job", "Code", "Name");
                 this.cmb_Job.TextChanged += new EventHandler(cmb_Job_TextChanged);
                 this.lbl_Client.Location = new System.Drawing.Point(10, 165);
                 this.cmb_Client.Location = new System.Drawing.Point(85, 162);
@@ -628,7 +625,7 @@ namespace NorbeLor
             {
                 // Any parse or save failure is shown to the user, and the paths gathered so far
                 // are still returned.
-                RelateMessage.RelateMessage.MsgInformation("Could not create E-Mail Message" + "\n" + "\n" + ex.Message);
+                RelateMessage.MsgInformation("Could not create E-Mail Message" + "\n" + "\n" + ex.Message);
             }
             return attachstr;
         }
@@ -640,7 +637,7 @@ namespace NorbeLor
         /// </summary>
         public static string GetTempDirectory(int intCommunicationID)
         {
-            string strTempAtt = RelateFunctions.RelateFunctions.GetTempDirectory();
+            string strTempAtt = RelateFunctions.GetTempDirectory();
             if (intCommunicationID > 0)
                 strTempAtt = strTempAtt + "TempAttachments\\" + intCommunicationID.ToString();
             else
@@ -656,7 +653,7 @@ namespace NorbeLor
             }
             catch (Exception ex)
             {
-                RelateMessage.RelateMessage.ShowException("Create Temporary Directory", ex.ToString());
+                RelateMessage.ShowException("Create Temporary Directory", ex.ToString());
             }
             return strTempAtt;
         }
@@ -886,7 +883,7 @@ namespace NorbeLor
         /// </summary>
         public static string GetTempDirectory()
         {
-            string strTempAtt = RelateFunctions.RelateFunctions.GetTempDirectory();
+            string strTempAtt = RelateFunctions.GetTempDirectory();
             strTempAtt += "TempAttachments";
             if (Directory.Exists(strTempAtt))
                 return strTempAtt;
@@ -897,7 +894,7 @@ namespace NorbeLor
             }
             catch (Exception ex)
             {
-                RelateMessage.RelateMessage.ShowException("Create Temporary Directory", ex.ToString());
+                RelateMessage.ShowException("Create Temporary Directory", ex.ToString());
             }
             return strTempAtt;
         }

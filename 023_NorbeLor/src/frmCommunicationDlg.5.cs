@@ -7,7 +7,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using RelateControls;
 using VelroZo;
-using RelateCollection;
+using Relate.Collection;
 using Quiksoft.EasyMail.SMTP;
 using Quiksoft.EasyMail.Parse;
 

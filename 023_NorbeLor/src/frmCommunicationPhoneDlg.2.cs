@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Net.Mail;
 using System.Text;
 using System.Windows.Forms;
-using NorbeLor.Properties;
 
 namespace NorbeLor
 {

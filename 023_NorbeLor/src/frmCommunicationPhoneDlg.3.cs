@@ -7,11 +7,9 @@ using Microsoft.Win32;
 using System.Data;
 using DevExpress.XtraEditors;
 using MstHtmlEditor;
-using SSL.Net;
 using System.Data.SqlClient;
 using Relate;
 using Relate.Collection;
-using Relate.DataObject;
 
 namespace NorbeLor
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using Relate;
-using Relate.DataObjects.InDPMain;
 
 namespace NorbeLor
 {

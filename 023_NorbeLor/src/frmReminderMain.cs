@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 using System.ComponentModel;
-using RelateCollection;
+using Relate.Collection;
 using VelroZo;
 using RelateControls;
 

@@ -7,7 +7,7 @@ using System.Data.SqlClient;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
 using RelateControls;
-using RelateCollection;
+using Relate.Collection;
 using VelroZo;
 using MstHtmlEditor;
 using System.Runtime.ExceptionServices;

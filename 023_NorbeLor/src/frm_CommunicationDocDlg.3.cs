@@ -9,13 +9,9 @@ using DevExpress.XtraEditors;
 using Relate;
 using Relate.Controls;
 using Relate.Collection;
-using Relate.Cleaner;
-using NorbeLor.Resources;
-using NorbeLor.AccessCode;
 
 namespace NorbeLor
 {
-	using Relate.DocManager;
 
 	public partial class frm_CommunicationDocDlg : frm_Master
     {

@@ -375,7 +375,7 @@ namespace NorbeLor
                     string[] strAttachmentNameCollection = null;
                     string strAttachmentFullName = "";
                     string strAttachmentFilePath = "";
-                    strAttachmentFilePath = this.GetOrganisedAttachmentStore(objCommData.StartDate, this.strAttachmentStore);
+                    strAttachmentFilePath = GetOrganisedAttachmentStore(objCommData.StartDate, this.strAttachmentStore);
                     // The saved message is named from the direction and the unique ID, for example
                     // "In" and 42 give "InMSG_42.rml" inside the dated store folder. The unique ID
                     // in the name must match the one used when the message was written.

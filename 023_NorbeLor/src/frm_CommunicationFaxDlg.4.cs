@@ -11,7 +11,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 using DevExpress.XtraScheduler.UI;
 using DevExpress.XtraTreeList.Localization;
-using RelateCollection;
+using Relate.Collection;
 using VelroZo;
 using RelateControls;
 using MstHtmlEditor;

@@ -9,7 +9,7 @@ namespace NorbeLor
     /// <summary>
     /// The Communication Dialog box is used for Registering Communications.
     /// </summary>
-    public partial class frm_CommunicationNoteDlg : Relate.Collection.frm_Master
+    public partial class frm_CommunicationNoteDlg : frm_Master
     {
         /// <summary>
         /// populate Tree  for client folder

@@ -11,7 +11,6 @@ namespace NorbeLor
     using Relate.Collection;
     using VelroZo;
     using DevExpress.Utils;
-    using Relate.Common;
     using Microsoft.Win32;
     using DevExpress.XtraEditors.Controls;
 

@@ -13,7 +13,7 @@ namespace NorbeLor
 	/// <summary>
 	/// Asks whether an attachment should be opened or saved to disk.
 	/// </summary>
-	public class frm_OpenAttachmentDlg : Relate.frm_Master
+	public class frm_OpenAttachmentDlg : frm_Master
 	{
 
 		//========================= DEFINITIONS ==============================

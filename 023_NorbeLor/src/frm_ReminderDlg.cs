@@ -13,7 +13,7 @@ namespace NorbeLor
 	/// <summary>
 	/// Pop-up for one due diary task; closing it saves the snooze or stop choice.
 	/// </summary>
-	public class frm_ReminderDlg : Relate.Controls.frm_Master 
+	public class frm_ReminderDlg : frm_Master 
 	{
 		private string strConnectionString;
 		private System.Windows.Forms.Label label1;

@@ -5,15 +5,14 @@ using System.ComponentModel;
 using System.Data;
 using RelateControls;
 using VelroZo;
-using RelateCollection;
+using Relate.Collection;
 using System.Net.Mail;
-using NorbeLor.Properties;
 using System.Text;
 using DevExpress.XtraBars;
 
 namespace NorbeLor
 {
-    public partial class frm_SMSDlg : Common.frm_Master
+    public partial class frm_SMSDlg : frm_Master
     {
         #region Generic Methods
         // to populate the folder tree view

@@ -13,15 +13,12 @@ using DevExpress.XtraPrinting;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using System.Windows.Media;
 using DevExpress.XtraGrid.Views.Layout;
 using System.Net.Mail;
-using Parse;
 using System.Text;
 
 #endregion
 
-using RelateERP;
 
 
 namespace NorbeLor

@@ -13,7 +13,6 @@ using VelroZo;
 using Relate.Collection;
 using Relate.Controls;
 using Microsoft.Win32;
-using Parse;
 
 namespace NorbeLor
 {
@@ -239,8 +238,8 @@ namespace NorbeLor
             // password are added only when a username is given.
             if (RelateSettings.SMSProvider == "Provider-1")
             {
-                objSMS.Username = RelateSettings.SMSSubscriberID;
-                objSMS.Password = RelateSettings.SMSSubscriberPwd;
+                objSMS.AccessKey = RelateSettings.SMSSubscriberID;
+                objSMS.SecretKey = RelateSettings.SMSSubscriberPwd;
 
                 if (RelateSettings.SMSUseProxy == "Yes")
                 {
