@@ -2,6 +2,10 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Garrirel.Integration.Client.UI;
+using Tests.IntegrationUI;
 using Garrirel.Integration.Client;
 using Garrirel.Integration.Client.ImportLog;
 using Garrirel.Integration.Common.AccountingData;
@@ -26,8 +30,17 @@ namespace Tests.IntegrationJobs
 	/// configuration the stand-in provider (stubs/IntegrationProvider) answers, each job through
 	/// 012's service managers and 003's in-process proxies.
 	/// </summary>
-	public class IntegrationFixture : IDisposable
+	public class IntegrationFixture
 	{
+		/// <summary>The caller's user, as the program that uses the integration names it.</summary>
+		public class Caller : UserContextProvider
+		{
+			public Caller()
+			{
+				CurrentUserContext = new UserContext("jsmith");
+			}
+		}
+
 		public IntegrationFixture()
 		{
 			string root = Path.Combine(Path.GetTempPath(), "IntegrationJobs-" + Guid.NewGuid().ToString("N"));
@@ -36,15 +49,11 @@ namespace Tests.IntegrationJobs
 			using (CentralConfigurationProvider central = new CentralConfigurationProvider())
 				central.SetCentralServices(Store.CentralServices());
 			Store.Templates.Add(new TrackerDataTemplate("VAT") { Name = "VAT return", Note = "Quarterly" });
-			Garrirel.Integration.Core.Integration.Initialize(new NullUserContextProvider());
-		}
-
-		public void Dispose()
-		{
-			Garrirel.Integration.Core.Integration.Instance.Dispose();
+			Garrirel.Integration.Core.Integration.Initialize(new IntegrationFixture.Caller());
 		}
 	}
 
+	[Collection("IntegrationUI")]
 	public class IntegrationJobsTests : IClassFixture<IntegrationFixture>
 	{
 		private static Garrirel.Integration.Core.Integration Integration { get { return Garrirel.Integration.Core.Integration.Instance; } }
@@ -66,15 +75,16 @@ namespace Tests.IntegrationJobs
 			return (IPerson)Assert.Single(new PracticeDomain((PracticeDataSet)data).People.GetDomainEntity(entityId));
 		}
 
+		/// <summary>
+		/// Initialize runs in the fixture. Dispose is left to IntegrationUI's IntegrationCoreTests, in
+		/// the same collection: 012 keeps its service managers and window states for the life of the
+		/// process, so nothing opens them again after Dispose.
+		/// </summary>
 		[Fact]
-		public void InitializeTakesTheProvidersFromTheCentralServicesAndDisposeClosesTheManagers()
+		public void InitializeTakesTheProvidersFromTheCentralServices()
 		{
 			Assert.EndsWith("TrackerService, IntegrationProvider", IntegrationManager.Instance.GetDefaultProvider(IntegrationService.Tracker).Location);
-			Integration.Dispose();
-			Assert.Throws<ApplicationException>(() => Integration.TrackerServiceManager);
-
-			Garrirel.Integration.Core.Integration.Initialize(new NullUserContextProvider());
-			Assert.NotNull(Integration.TrackerServiceManager);
+			Assert.Equal(Store.ApplicationName, IntegrationManager.Instance.GetDefaultProvider(IntegrationService.CommonEntityBroker).TargetApplicationDomain);
 		}
 
 		[Fact]
@@ -199,6 +209,109 @@ namespace Tests.IntegrationJobs
 			AccountsDataMessage data = new AccountsDataMessage { EntityId = "ACC-1", Period = new AccountsDataPeriod(new DateTime(2023, 4, 6), new DateTime(2024, 4, 5)), PriorPeriods = 1 };
 			Integration.AccountsServiceManager.GetAccountsData(data);
 			Assert.Equal(new[] { 2022, 2023 }, data.AccountsData.Periods.Cast<AccountsDataPeriod>().Select(p => p.StartDate.Year));
+		}
+		private static T Find<T>(Control form, string name) where T : Control
+		{
+			return (T)form.Controls.Find(name, true)[0];
+		}
+
+		[Fact]
+		public void BeginSynchronizeQueuesTheProvidersAnswer()
+		{
+			string id = CreatePerson("Dan Async");
+			ManualResetEvent added = new ManualResetEvent(false);
+			string key = null;
+			RepositoryUpdated handler = (sender, e) => { key = e.Key; added.Set(); };
+			Integration.EntityServiceManager.SynchronizationQueue.MessageAdded += handler;
+			try
+			{
+				Integration.EntityServiceManager.BeginSynchronize(SynchronizationOf(id, DateTime.Now.AddDays(-1)));
+				Assert.True(added.WaitOne(30000));
+			}
+			finally
+			{
+				Integration.EntityServiceManager.SynchronizationQueue.MessageAdded -= handler;
+			}
+			IEntitySynchronizationData answer = Integration.EntityServiceManager.SynchronizationQueue.Get(key);
+			Assert.Equal(MessageResult.Success, answer.Result);
+			Assert.Equal(DataChangedState.Modified, answer.ChangeList[DomainEntityType.Person, id].DataChange);
+		}
+
+		[Fact]
+		public void SelectReturnsTheEntityPickedFromTheBrokersList()
+		{
+			string id = CreatePerson("Cat Select");
+			IntegrationUITests.WhenShown<SelectEntity>(form =>
+			{
+				foreach (DataGridViewRow row in Find<DataGridView>(form, "entitiesGrid").Rows)
+					row.Selected = (string)row.Cells["EntityId"].Value == id;
+				Find<Button>(form, "okButton").PerformClick();
+			});
+			IEntityData picked = Integration.EntityServiceManager.Select(new CommonEntityBrokerMessage(new EntityType[] { EntityType.Person }));
+			Assert.Equal(id, picked.EntityId);
+			Assert.Equal(EntityType.Person, picked.EntityType);
+		}
+
+		[Fact]
+		public void SynchronizationPromptOffersToApplyTheProvidersChanges()
+		{
+			string id = CreatePerson("Eve Prompt");
+			IEntitySynchronizationData changed = Integration.EntityServiceManager.Synchronize(SynchronizationOf(id, DateTime.Now.AddDays(-1)));
+			IntegrationUITests.WhenShown<ChangesAvailable>(form =>
+			{
+				Button apply = Find<Button>(form, "ApplyButton");
+				if (apply.Visible)
+					apply.PerformClick();
+				else
+					form.Close();
+			});
+			Assert.Equal(DialogResult.Yes, Integration.EntityServiceManager.ShowSynchronizationPrompt(ref changed));
+		}
+
+		[Fact]
+		public void UpliftSendsEachEntityTheCallerFillsAndReportsItsNewId()
+		{
+			EntityUpliftMessage uplift = new EntityUpliftMessage();
+			uplift.EntityTransferList = new DataTable("Entities");
+			uplift.EntityTransferList.Columns.Add("EntityId", typeof(string));
+			uplift.EntityTransferList.Rows.Add("LOCAL-UP");
+			uplift.EntityDataRequired += (sender, e) =>
+			{
+				PracticeDomain domain = new PracticeDomain();
+				domain.CreatePerson("Fay Uplift").EntityID = e.EntityTransferData.EntityId;
+				e.EntityTransferData.EntityType = EntityType.Person;
+				e.EntityTransferData.XpsDataSet = domain.DomainDataSet;
+			};
+			EntityIDMapItem mapped = null;
+			uplift.EntityMapped += (sender, e) => mapped = (EntityIDMapItem)e.EntityTransferData.EntityIDMap[0];
+			IntegrationUITests.WhenShown<EntityUpliftWizard>(form =>
+			{
+				Gui.Wizard.Wizard wizard = Find<Gui.Wizard.Wizard>(form, "wizard");
+				wizard.Next();
+				wizard.Next();
+				wizard.Next();
+			});
+			Assert.Equal(MessageResult.Success, Integration.EntityServiceManager.Uplift(uplift).Result);
+			Assert.Equal("LOCAL-UP", mapped.LocalID);
+			CommonEntityBrokerMessage got = new CommonEntityBrokerMessage(mapped.EntityId, EntityType.Person, RelatedEntities.All, null);
+			Integration.EntityServiceManager.GetEntity(got);
+			Assert.Equal("Fay Uplift", Person(got.XpsDataSet, mapped.EntityId).FullName);
+		}
+
+		[Fact]
+		public void SelectAccountingPeriodSetsThePeriodPickedFromTheProvidersPeriods()
+		{
+			AccountsData accounts = new AccountsData();
+			accounts.Periods.Add(new AccountsDataPeriod(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31)));
+			Store.AccountsData["ACC-SELECT"] = accounts;
+			IntegrationUITests.WhenShown<SelectAccountingPeriod>(form =>
+			{
+				Find<ListBox>(form, "periodsList").SelectedIndex = 0;
+				Find<Button>(form, "okButton").PerformClick();
+			});
+			AccountsDataMessage message = new AccountsDataMessage { EntityId = "ACC-SELECT" };
+			Assert.NotNull(Integration.AccountsServiceManager.Select(message));
+			Assert.Equal(new DateTime(2024, 12, 31), message.Period.EndDate);
 		}
 	}
 }
