@@ -313,5 +313,36 @@ namespace Tests.IntegrationJobs
 			Assert.NotNull(Integration.AccountsServiceManager.Select(message));
 			Assert.Equal(new DateTime(2024, 12, 31), message.Period.EndDate);
 		}
+		[Fact]
+		public void ChangeListShowsTheSynchronisationsChanges()
+		{
+			string id = CreatePerson("Gus Changes");
+			IEntitySynchronizationData changed = Integration.EntityServiceManager.Synchronize(SynchronizationOf(id, DateTime.Now.AddDays(-1)));
+			int rows = 0;
+			IntegrationUITests.WhenShown<ChangesDetails>(form =>
+			{
+				rows = Find<DataGridView>(form, "changesGrid").Rows.Count;
+				Find<Button>(form, "okButton").PerformClick();
+			});
+			Assert.Equal(DialogResult.OK, Integration.EntityServiceManager.ShowChangeList(ref changed));
+			Assert.Equal(changed.ChangeList.Count, rows);
+		}
+
+		[Fact]
+		public void ImportExceptionReportListsTheLogsExceptions()
+		{
+			PracticeDomain domain = new PracticeDomain();
+			IPerson person = domain.CreatePerson("Hal Import");
+			ImportExceptionLog log = new ImportExceptionLog("Stand-in provider", "jsmith", "Import of Hal Import", person);
+			log.AddException(Problem.TooLong, Severity.Warning, person, "FullName", "Name cut to 30 characters");
+			int rows = 0;
+			IntegrationUITests.WhenShown<ImportExceptionViewer>(form =>
+			{
+				rows = Find<DataGridView>(form, "exceptionsGrid").Rows.Count;
+				Find<Button>(form, "closeButton").PerformClick();
+			});
+			Integration.EntityServiceManager.ShowImportExceptionReport(log);
+			Assert.Equal(1, rows);
+		}
 	}
 }
