@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data.SqlClient;
+using NorbeLor;
 using VelroZo;
 
 namespace RelateTAPI
