@@ -399,6 +399,15 @@ namespace WelreTor
             object objID = ExecuteScalar(strSQL, objParameters);
             return (objID == null || objID == DBNull.Value) ? 0 : Convert.ToInt32(objID);
         }
+
+        /// <summary>
+        /// Whether the text holds an apostrophe, which codes may not contain. The import's checks
+        /// call it beside RelateFunctions.IsSpaceExist; NorbeLor's RelateFunctions has no copy of it.
+        /// </summary>
+        private static bool IsApostropheExist(string strText)
+        {
+            return strText.IndexOf('\'') >= 0;
+        }
         #endregion
 
         #region Lookups

@@ -1223,7 +1223,7 @@ namespace WelreTor
                                 // not checked for apostrophes or duplicates until the space is
                                 // removed.
                                 if (RelateFunctions.IsSpaceExist(strCode)) strLog = strLog + " You cannot put spaces in supplier code" + "," + "\n";
-                                else if (RelateFunctions.IsApostropheExist(strCode)) strLog = strLog + " You cannot put apostrophe  in supplier Code" + "," + "\n";
+                                else if (IsApostropheExist(strCode)) strLog = strLog + " You cannot put apostrophe  in supplier Code" + "," + "\n";
                                 else
                                 {
                                     // This scans the whole sheet, not just the current row. It

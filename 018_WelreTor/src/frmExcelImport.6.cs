@@ -1277,7 +1277,7 @@ namespace WelreTor
                                         strMessage = strMessage + " You cannot put spaces in Prospect Code" + "," + '\n';
                                 }
 
-                                if (RelateFunctions.IsApostropheExist(strClientcode) == true)
+                                if (IsApostropheExist(strClientcode) == true)
                                 {
                                     if (strClientType == "Client")
                                         strMessage = strMessage + " You cannot put apostrophe  in Client Code" + "," + '\n';

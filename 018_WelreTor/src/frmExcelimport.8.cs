@@ -382,7 +382,7 @@ namespace WelreTor
                             // message.
                             if (RelateFunctions.IsSpaceExist(strClientCode))
                                 strError = strError + " You cannot put spaces in client Code," + '\n';
-                            if (RelateFunctions.IsApostropheExist(strClientCode))
+                            if (IsApostropheExist(strClientCode))
                                 strError = strError + " You cannot put spaces in client Code," + '\n';
 
                             // GetID returns 0 or less when no client has this code. The row still
@@ -819,7 +819,7 @@ namespace WelreTor
                                 // to job.Code.
                                 if (RelateFunctions.IsSpaceExist(strJobCode))
                                     strError = strError + " You cannot put spaces in job Code," + '\n';
-                                else if (RelateFunctions.IsApostropheExist(strJobCode))
+                                else if (IsApostropheExist(strJobCode))
                                     strError = strError + " You cannot put spaces in job Code," + '\n';
                                 else
                                 {
@@ -1230,7 +1230,7 @@ namespace WelreTor
                             {
                                 if (RelateFunctions.IsSpaceExist(strJobCode))
                                     strError = strError + " You cannot put spaces in job Code," + '\n';
-                                else if (RelateFunctions.IsApostropheExist(strJobCode))
+                                else if (IsApostropheExist(strJobCode))
                                     strError = strError + " You cannot put spaces in job Code," + '\n';
                                 else
                                 {
