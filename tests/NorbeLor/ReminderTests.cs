@@ -1,0 +1,79 @@
+using System;
+using System.Data;
+using global::NorbeLor;
+using Xunit;
+
+namespace Tests.NorbeLor
+{
+    /// <summary>
+    /// The start and the reminder jobs: frmReminderMain's set-up against the database, due task
+    /// and quote reminders, snoozing and stopping them.
+    /// </summary>
+    [Collection("NorbeLor")]
+    public class ReminderTests
+    {
+        readonly NorbeLorDatabase db;
+
+        public ReminderTests(NorbeLorDatabase db) { this.db = db; }
+
+        [Fact]
+        public void StartSignsInTheAdministratorAndLoadsTheSettings()
+        {
+            Assert.Equal("ADMIN", RelateVariables.LogonUser.StaffCode);
+            Assert.Equal(db.StaffID, RelateVariables.StaffID);
+            using (var frmMain = new frmReminderMain())
+            {
+                Assert.Equal(db.ConnectionString, RelateVariables.ConnectionString);
+                Assert.Equal(ConnectionState.Open, RelateVariables.Conn.State);
+            }
+        }
+
+        [Fact]
+        public void DueTaskReminderIsFetchedSnoozedAndStopped()
+        {
+            db.Scalar("INSERT INTO Task (TaskDesc, StaffID, TaskRemind, RemindTime, StartDateTime, EndDateTime, TaskType) VALUES ('Call the bank', "
+                + db.StaffID + ", 'Yes', '2020-01-01 09:00', '2020-01-01 09:00', '2020-01-01 10:00', 'Task')");
+            int intTaskID = Convert.ToInt32(db.Scalar("SELECT MAX(ID) FROM Task"));
+            var objReminder = new global::VelroZo.ReminderData { Connection = db.Connection() };
+
+            DataRow[] drDue = objReminder.FetchReminder(db.StaffID, DateTime.Now).Select("ID = " + intTaskID);
+            Assert.Single(drDue);
+            Assert.Equal("Call the bank", drDue[0]["TaskDesc"]);
+
+            objReminder.UpdateSnoozeDateTimeStatus(intTaskID, "2 hours", false);
+            DateTime dtSnooze = Convert.ToDateTime(db.Scalar("SELECT SnoozeDateTime FROM Task WHERE ID = " + intTaskID));
+            Assert.InRange(dtSnooze, DateTime.Now.AddMinutes(115), DateTime.Now.AddMinutes(125));
+
+            objReminder.UpdateSnoozeDateTimeStatus(intTaskID, "", true);
+            Assert.Empty(objReminder.FetchReminder(db.StaffID, DateTime.Now).Select("ID = " + intTaskID));
+        }
+
+        [Fact]
+        public void SnoozeIntervalsCountFromNow()
+        {
+            Assert.InRange(global::VelroZo.ReminderData.GetSnoozeDateTime("1 week"), DateTime.Now.AddDays(7).AddMinutes(-1), DateTime.Now.AddDays(7).AddMinutes(1));
+            Assert.InRange(global::VelroZo.ReminderData.GetSnoozeDateTime("15 minutes"), DateTime.Now.AddMinutes(14), DateTime.Now.AddMinutes(16));
+            Assert.InRange(global::VelroZo.ReminderData.GetSnoozeDateTime("3 days"), DateTime.Now.AddDays(3).AddMinutes(-1), DateTime.Now.AddDays(3).AddMinutes(1));
+        }
+
+        [Fact]
+        public void OpenQuoteIsRemindedUntilItsReminderIsStopped()
+        {
+            var objQuote = new global::VelroZo.Quotes { Connection = db.Connection(), RefNo = "Q-1", Description = "Year-end accounts", Amount = 1200, CreatedBy = db.StaffID, LastChangedBy = db.StaffID, QuoteDate = DateTime.Today };
+            int intQuoteID = objQuote.InsertData();
+            Assert.True(intQuoteID > 0);
+
+            var objQuotes = new global::VelroZo.Quotes { Connection = db.Connection() };
+            DataRow[] drDue = objQuotes.FetchRemainderData(db.StaffID).Select("ID = " + intQuoteID);
+            Assert.Single(drDue);
+            Assert.Equal("Q-1", drDue[0]["REFNO"]);
+
+            new global::VelroZo.ReminderData { Connection = db.Connection() }.UpdateSnoozeDateTimeStatusForQuotes(intQuoteID, "", true);
+            Assert.Empty(objQuotes.FetchRemainderData(db.StaffID).Select("ID = " + intQuoteID));
+
+            objQuote.Accepted = "Yes";
+            Assert.Equal(1, objQuote.UpdateData());
+            Assert.Equal("Yes", db.Scalar("SELECT Accepted FROM Quote WHERE ID = " + intQuoteID));
+        }
+    }
+}
