@@ -14,6 +14,7 @@ using Xunit;
 namespace Tests.IntegrationUI
 {
     /// <summary>The integration's own dialogs and controls (004), run on screen under Xvfb.</summary>
+    [Collection("IntegrationUI")]
     public class IntegrationUITests
     {
         /// <summary>Runs the action on the first shown form of type T once the dialog opened by the caller is up.</summary>

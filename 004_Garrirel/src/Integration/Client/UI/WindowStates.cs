@@ -136,6 +136,11 @@ namespace Garrirel.Integration.Client.UI
 			// Disposes the shared store too, so this must be the last write of the session.
 			UserSettingsSerializer.Dispose();
 
+			// Integration.Dispose disposes the current instance; the next form after a new Initialize gets a fresh one.
+			if (_current == this)
+			{
+				_current = null;
+			}
 		}
 		#endregion
 
