@@ -74,6 +74,7 @@ namespace Garrirel.Integration.Core
 								return GetProxyManager(providerService);
 						
 							case IntegrationService.CommonEntity:
+							case IntegrationService.DocumentData:
 								Client.WebServices.CommonEntityBrokerProxyManager CommonEntityBrokerProxyManager = new Garrirel.Integration.Client.WebServices.CommonEntityBrokerProxyManager(providerService);
 								CommonEntityBrokerProxyManager.UserContextProvider = _userContextProvider;
 								_proxyManagerCache.Add(CommonEntityBrokerProxyManager);
@@ -111,6 +112,7 @@ namespace Garrirel.Integration.Core
 							// In process, RulesEngine shares the CommonEntity broker manager; over
 							// web services it has no case and gets null.
 							case IntegrationService.RulesEngine:
+							case IntegrationService.DocumentData:
 								Client.InProc.CommonEntityBrokerProxyManager CommonEntityBrokerProxyManager = new Garrirel.Integration.Client.InProc.CommonEntityBrokerProxyManager(providerService);
 								CommonEntityBrokerProxyManager.UserContextProvider = _userContextProvider;
 								_proxyManagerCache.Add(CommonEntityBrokerProxyManager);
