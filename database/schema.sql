@@ -3485,7 +3485,20 @@ CREATE TABLE [WIP] (
     [HeaderPassed] nvarchar(255) NULL,
     [CostGrossAmount] float NULL,
     [CostVATAmount] float NULL,
-    [RecID] int NULL
+    [RecID] int NULL,
+    [AccUnits] float NULL,
+    [BatchDate] datetime NULL,
+    [RateID] int NULL,
+    [CostRate] float NULL,
+    [CostAmount] float NULL,
+    [SurchargePercent] float NULL,
+    [SurchargeAmount] float NULL,
+    [Cap] float NULL,
+    [StartTime] datetime NULL,
+    [FinishTime] datetime NULL,
+    [Chargeable] float NULL,
+    [NonChargeable] float NULL,
+    [OverTime] float NULL
 );
 
 CREATE TABLE [WIPAllocation] (

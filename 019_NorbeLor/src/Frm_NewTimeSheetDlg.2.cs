@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using RelateCollection;
+using Relate.Collection;
 using VelroZo;
 using System.Globalization;
 using DevExpress.XtraGrid;

@@ -15,6 +15,16 @@ namespace NorbeLor
 {
     public partial class RelateFunctions
     {
+        /// <summary>
+        /// Timesheet alert state (TSM): the staff member's TSAlert, TSFreq and TSTolerance settings as GetTSMSettings read
+        /// them, the alert interval in timer ticks (minutes) and the ticks counted since the last check.
+        /// </summary>
+        public static int intMinutes = 0;
+        public static int intTSMCount = 0;
+        public static string strStaffAlert = "";
+        public static string strStaffTSFreq = "";
+        public static string strStaffTSTolerance = "";
+
         public static DateTime GetWeekBatchStartEndOld(bool boolStart, int intBatchNo, int intYear)
         {
             DateTime dtStartOfTheWeekYear = new DateTime(intYear, 1, 1);

@@ -4,11 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 
-using RelateObjects;
 
-using RelateData;
 
-using RelateFunctions;
 
 namespace NorbeLor
 {

@@ -10,11 +10,10 @@ using DevExpress.XtraGrid.Views;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Relate;
-using RelateData;
 
 namespace NorbeLor
 {
-    public partial class frm_NewTimeSheetDlg : Relate.frm_Master
+    public partial class frm_NewTimeSheetDlg : frm_Master
     {
         // Enter name value scroll combo box.
 

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Relate.Controls;
-using RelateCollection;
+using Relate.Collection;
 
 namespace NorbeLor
 {

@@ -5,7 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using VelroZo;
-using RelateCollection;
+using Relate.Collection;
 using RelateControls;
 using DevExpress.LookAndFeel;
 using DevExpress.XtraEditors;

@@ -7,23 +7,6 @@ namespace NorbeLor
 {
 	public partial class frm_SingleLineTimeSheetEditDlg : NorbeLor.frm_Master
 	{
-		#region CONTROLS
-
-		private Relate.Controls.RelateButton btn_Cancel;
-		public	Relate.Controls.RelateFloatEdit	txt_UnitsSun;
-		public	Relate.Controls.RelateFloatEdit	txt_UnitsSat;
-		public	Relate.Controls.RelateFloatEdit	txt_UnitsFri;
-		public	Relate.Controls.RelateFloatEdit	txt_UnitsThu;
-		public	Relate.Controls.RelateFloatEdit	txt_UnitsWed;
-		public	Relate.Controls.RelateFloatEdit	txt_UnitsTue;
-		public	Relate.Controls.RelateFloatEdit	txt_UnitsMon;
-		#endregion
-		private Relate.Controls.RelateLabel lbl_Cost;
-		private Relate.Controls.RelateLabel lbl_WIP;
-		public	Relate.Controls.RelateLookUpCombo	cmb_Cost;
-		public	Relate.Controls.RelateLookUpCombo	cmb_Job;
-		public	Relate.Controls.RelateLookUpCombo	cmb_Client;
-		public bool ReadOnly;
 
 		#region JOB
 		private void cmb_Job_TextChanged(object sender, System.EventArgs e)

@@ -8,7 +8,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Base;
 using System.Data.SqlClient;
 using RelateControls;
-using RelateCollection;
+using Relate.Collection;
 using VelroZo;
 
 namespace NorbeLor
