@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using Relate;
 using VelroZo;

@@ -312,8 +312,8 @@ namespace NorbeLor
                 col_Client.VisibleIndex = 2;
                 gridView1.FocusedColumn = col_Job;
                 col_Client.ColumnEdit = txt_grdName;
-                col_Job.AbsoluteIndex = 1;
-                col_Client.AbsoluteIndex = 3;
+                SetAbsoluteIndex(col_Job, 1);
+                SetAbsoluteIndex(col_Client, 3);
 			}
 			else
 			{
@@ -323,8 +323,8 @@ namespace NorbeLor
                 col_Job.VisibleIndex = 2;
                 gridView1.FocusedColumn = col_Client;
                 col_Client.ColumnEdit = txt_grdClient;
-                col_Job.AbsoluteIndex = 3;
-                col_Client.AbsoluteIndex = 1;
+                SetAbsoluteIndex(col_Job, 3);
+                SetAbsoluteIndex(col_Client, 1);
 			}
 
 						
