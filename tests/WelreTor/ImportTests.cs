@@ -145,6 +145,7 @@ namespace Tests.WelreTor
                 {
                     timer.Stop();
                     File.Delete(path);
+                    File.Delete(Path.ChangeExtension(path, ".log.txt"));
                 }
             }
         }
