@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="Garrirel.Integration.Server.WebServices.Host.AccountsDataService, Garrirel.Integration.Server.WebServices.Host" %>

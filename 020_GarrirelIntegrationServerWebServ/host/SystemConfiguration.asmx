@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="Garrirel.Integration.Server.WebServices.Host.SystemConfigurationService, Garrirel.Integration.Server.WebServices.Host" %>
