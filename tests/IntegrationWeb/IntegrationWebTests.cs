@@ -34,7 +34,7 @@ namespace Tests.IntegrationWeb
 			return Path.Combine(directory.FullName, "020_GarrirelIntegrationServerWebServ", "host");
 		}
 
-		[Fact(Skip = "Mono's XmlSerializer needs [XmlType(Namespace=\"http://www.garrirel.example/Integration/\")] on 013's CommonEntityBrokerMessageBase to send a CommonEntityBrokerMessage as one")]
+		[Fact]
 		public void AnEntityIsCreatedAndFetchedThroughTheWebService()
 		{
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);

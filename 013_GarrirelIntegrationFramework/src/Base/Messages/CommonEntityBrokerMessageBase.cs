@@ -10,6 +10,7 @@ namespace Garrirel.Integration.Framework.Base.Messages
 	/// <summary>
 	/// This is the base common entity broker message class.
 	/// </summary>
+	[XmlType(Namespace="http://www.garrirel.example/Integration/")]
 	public abstract class CommonEntityBrokerMessageBase : MessageBase
 	{
 		#region PROPERTIES
