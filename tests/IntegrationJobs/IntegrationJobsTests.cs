@@ -155,7 +155,7 @@ namespace Tests.IntegrationJobs
 			Assert.Equal(mapped.EntityId, Assert.Single(again.EntityIDMap.Cast<EntityIDMapItem>()).EntityId);
 		}
 
-		[Fact(Skip = "012's IntegrationManager.CreateProxyManager has no case for IntegrationService.DocumentData, so no document data provider gets a proxy manager")]
+		[Fact]
 		public void DocumentDataComesFromEachDocumentDataProvider()
 		{
 			Store.DocumentData.Rows.Add("DOC-1", "Unit 1", "Leeds", "1 Park Row", "LS1 5AB");
