@@ -579,8 +579,11 @@ namespace NorbeLor
         public static void LockWindow(IntPtr hWnd)
         {
             // Stops redrawing of hWnd until UnLockWindow. Windows allows one locked window at a
-            // time, so a second lock while one is held does not succeed.
-            LockWindowUpdate(hWnd);
+            // time, so a second lock while one is held does not succeed. Where user32 has no
+            // LockWindowUpdate (under Mono) the window is simply not locked.
+            try { LockWindowUpdate(hWnd); }
+            catch (EntryPointNotFoundException) { }
+            catch (DllNotFoundException) { }
         }
         ///<summary>
         /// Unlock Window    
@@ -588,7 +591,9 @@ namespace NorbeLor
         public static void UnLockWindow()
         {
             // IntPtr.Zero releases whichever window is currently locked.
-            LockWindowUpdate(IntPtr.Zero);
+            try { LockWindowUpdate(IntPtr.Zero); }
+            catch (EntryPointNotFoundException) { }
+            catch (DllNotFoundException) { }
         }
 
         /// <summary>

@@ -453,13 +453,9 @@ namespace NorbeLor
             this.Resize += this.frmCommunicationDlg_Resize;
             this.btn_SaveClose.ItemClick += this.btn_SaveClose_ItemClick;
             this.btn_ShowHide.Click += this.btn_ShowHide_Click;
-            this.chk_ExpandAllFolders.CheckStateChanged += this.chk_ExpandAllFolders_CheckStateChanged;
-            this.chk_ShowAllFolders.CheckStateChanged += this.chk_ShowAllFolders_CheckStateChanged;
-            this.cmb_Client.TextChanged += this.cmb_Client_TextChanged;
             this.cmb_CommStatus.SelectedIndexChanged += this.cmb_CommStatus_SelectedIndexChanged;
             this.cmb_EndDate.EditValueChanged += this.cmb_EndDate_EditValueChanged;
             this.cmb_EndTime.SelectedIndexChanged += this.cmb_EndTime_SelectedIndexChanged;
-            this.cmb_Job.TextChanged += this.cmb_Job_TextChanged;
             this.lvw_Attachments.SelectedIndexChanged += this.lvw_Attachments_SelectedIndexChanged;
             this.rdg_Indexon.SelectedIndexChanged += this.rdg_Indexon_SelectedIndexChanged;
             this.barManager1.EndInit();

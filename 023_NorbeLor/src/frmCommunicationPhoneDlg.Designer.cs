@@ -519,11 +519,8 @@ namespace NorbeLor
             this.Load += this.frmCommunicationPhoneDlg_Load;
             this.btn_SaveClose.ItemClick += this.btn_SaveClose_ItemClick;
             this.btn_ShowHide.Click += this.btn_ShowHide_Click;
-            this.chk_ExpandAllFolders.CheckStateChanged += this.chk_ExpandAllFolders_CheckStateChanged;
-            this.cmb_Client.TextChanged += this.cmb_Client_TextChanged;
             this.cmb_CommStatus.SelectedIndexChanged += this.cmb_CommStatus_SelectedIndexChanged;
             this.cmb_EndDate.EditValueChanged += this.cmb_EndDate_EditValueChanged;
-            this.cmb_Job.TextChanged += this.cmb_Job_TextChanged;
             this.rdg_Indexon.SelectedIndexChanged += this.rdg_Indexon_SelectedIndexChanged;
             this.barManager2.EndInit();
             this.ResumeLayout(false);

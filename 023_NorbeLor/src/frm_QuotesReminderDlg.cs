@@ -450,8 +450,11 @@ namespace NorbeLor
 			sf.GetParameters(this);
 
 			// Flags 0 play the sound synchronously, so the dialog waits until the sound has
-			// finished. The file is looked for next to the executable.
-			if(boolsound) PlaySound(Application.StartupPath +@"\RelateReminder.wav",0,0);
+			// finished. The file is looked for next to the executable. Without winmm (under Mono)
+			// the dialog shows without the sound.
+			try { if(boolsound) PlaySound(Application.StartupPath +@"\RelateReminder.wav",0,0); }
+			catch (DllNotFoundException) { }
+			catch (EntryPointNotFoundException) { }
 		}
 
 

@@ -339,9 +339,15 @@ namespace NorbeLor
 			Save.GetParameters(this);
 			
 			// With flags 0 the call plays the sound synchronously, so Load waits until the sound
-			// ends. The file is looked for in the startup folder.
+			// ends. The file is looked for in the startup folder. Without winmm (under Mono) the
+			// dialog shows without the sound.
+			try
+			{
 			if (boolsound == true)
 			PlaySound(System.Windows.Forms.Application.StartupPath + @"\RelateReminder.wav", 0, 0);
+			}
+			catch (DllNotFoundException) { }
+			catch (EntryPointNotFoundException) { }
 		}
 
 		private void chk_Alert_CheckedChanged(object sender, System.EventArgs e)

@@ -413,9 +413,6 @@ namespace NorbeLor
             this.Load += this.frm_SMSDlg_Load;
             this.btn_SaveClose.ItemClick += this.btn_SaveClose_ItemClick;
             this.btn_ShowHide.Click += this.btn_ShowHide_Click;
-            this.chk_ExpandAllFolders.CheckStateChanged += this.chk_ExpandAllFolders_CheckStateChanged;
-            this.chk_ShowAllFolders.CheckStateChanged += this.chk_ShowAllFolders_CheckStateChanged;
-            this.cmb_Client.TextChanged += this.cmb_Client_TextChanged;
             this.cmb_CommStatus.SelectedIndexChanged += this.cmb_CommStatus_SelectedIndexChanged;
             this.cmb_EndDate.EditValueChanged += this.cmb_EndDate_EditValueChanged;
             this.cmb_EndDate.TextChanged += this.cmb_EndDate_TextChanged;
