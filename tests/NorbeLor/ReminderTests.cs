@@ -49,6 +49,26 @@ namespace Tests.NorbeLor
         }
 
         [Fact]
+        public void ReminderDialogSnoozesOnClose()
+        {
+            db.Scalar("INSERT INTO Task (TaskDesc, StaffID, TaskRemind, RemindTime, StartDateTime, EndDateTime, TaskType) VALUES ('File the return', "
+                + db.StaffID + ", 'Yes', '2020-01-01 09:00', '2020-01-01 09:00', '2020-01-01 10:00', 'Task')");
+            int intTaskID = Convert.ToInt32(db.Scalar("SELECT MAX(ID) FROM Task"));
+            var objSettings = new global::VelroZo.clsSettings { Connection = db.Connection() };
+            objSettings.FetchData();
+
+            using (var frmDlg = new frm_ReminderDlg(DateTime.Now, DateTime.Now, DateTime.Now.AddHours(1), "File the return", intTaskID, "", "", true, "Task", db.StaffID, intTaskID, db.ConnectionString, objSettings, false))
+            {
+                frmDlg.Show();
+                var cmbSnooze = (Relate.Controls.RelateComboBox)typeof(frm_ReminderDlg).GetField("cmb_SnoozeDateTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
+                cmbSnooze.Text = "1 day";
+                frmDlg.Close();
+            }
+            DateTime dtSnooze = Convert.ToDateTime(db.Scalar("SELECT SnoozeDateTime FROM Task WHERE ID = " + intTaskID));
+            Assert.InRange(dtSnooze, DateTime.Now.AddHours(23), DateTime.Now.AddHours(25));
+        }
+
+        [Fact]
         public void SnoozeIntervalsCountFromNow()
         {
             Assert.InRange(global::VelroZo.ReminderData.GetSnoozeDateTime("1 week"), DateTime.Now.AddDays(7).AddMinutes(-1), DateTime.Now.AddDays(7).AddMinutes(1));
