@@ -49,7 +49,7 @@ namespace Tests.NorbeLor
         }
 
         [Fact]
-        public void ReminderDialogSnoozesOnClose()
+        public void ReminderDialogShowsTheTaskAndSnoozesOnClose()
         {
             db.Scalar("INSERT INTO Task (TaskDesc, StaffID, TaskRemind, RemindTime, StartDateTime, EndDateTime, TaskType) VALUES ('File the return', "
                 + db.StaffID + ", 'Yes', '2020-01-01 09:00', '2020-01-01 09:00', '2020-01-01 10:00', 'Task')");
@@ -57,6 +57,11 @@ namespace Tests.NorbeLor
             var objSettings = new global::VelroZo.clsSettings { Connection = db.Connection() };
             objSettings.FetchData();
 
+            using (var frmTask = new frm_TaskDlg(intTaskID, db.ConnectionString, objSettings))
+            {
+                frmTask.Show();
+                frmTask.Close();
+            }
             using (var frmDlg = new frm_ReminderDlg(DateTime.Now, DateTime.Now, DateTime.Now.AddHours(1), "File the return", intTaskID, "", "", true, "Task", db.StaffID, intTaskID, db.ConnectionString, objSettings, false))
             {
                 frmDlg.Show();
