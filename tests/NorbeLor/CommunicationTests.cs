@@ -76,5 +76,28 @@ namespace Tests.NorbeLor
                 frmDlg.Close();
             }
         }
+
+        [Fact]
+        public void ScannedDocumentShowsItsImageAndSavesItsStatus()
+        {
+            db.Scalar("INSERT INTO CommStatus (Description) VALUES ('Completed')");
+            string strImage = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scan" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".png");
+            using (var objBitmap = new System.Drawing.Bitmap(40, 30)) objBitmap.Save(strImage, System.Drawing.Imaging.ImageFormat.Png);
+            int intCommID = AddCommunication("Scanned-Doc");
+            db.Scalar("UPDATE Communication SET Attachments = '" + strImage + "', Completed = 'No' WHERE ID = " + intCommID);
+
+            using (var frmDlg = new frm_Index(db.StaffID, intCommID.ToString(), "Edit", intCommID))
+            {
+                frmDlg.Show();
+                var pixIndex = (PegasusImaging.WinForms.ImagXpress8.ImageXView)typeof(frm_Index).GetField("pix_Index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
+                Assert.Equal(1, pixIndex.Image.PageCount);
+                var cmbStatus = (Relate.Controls.RelateComboBox)typeof(frm_Index).GetField("cmb_CommStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
+                cmbStatus.Properties.Items.Add("Completed");
+                cmbStatus.SelectedIndex = cmbStatus.Properties.Items.IndexOf("Completed");
+                var btnSave = (DevExpress.XtraBars.BarItem)typeof(frm_Index).GetField("btn_SaveClose", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
+                btnSave.PerformClick();
+            }
+            Assert.Equal("Yes", db.Scalar("SELECT Completed FROM Communication WHERE ID = " + intCommID));
+        }
     }
 }
