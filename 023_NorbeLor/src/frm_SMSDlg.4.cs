@@ -23,6 +23,40 @@ namespace NorbeLor
 		}
 		#endregion
 
+		#region Send
+		/// <summary>
+		/// Sends the message to the To number through the SMS gateway, from the callback number,
+		/// and marks a stored message as sent. A refused send is shown and leaves the dialog open.
+		/// </summary>
+		private void tbn_Send_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+		{
+			try
+			{
+				objSMS.SendMsg(txt_To.Text.Trim(), red_Message.Text, txt_CallbackNo.Text.Trim());
+			}
+			catch (Exception ex)
+			{
+				RelateMessage.ShowException("Send SMS", ex.Message);
+				return;
+			}
+			objCommData.Status = "Sent";
+			if (intUniqueID > 0)
+			{
+				SqlConnection conn = new SqlConnection(RelateVariables.ConnectionString);
+				conn.Open();
+				SqlCommand cmd = new SqlCommand("update Communication set Status = @Status where ID = @ID", conn);
+				cmd.Parameters.Add(new SqlParameter("@Status", System.Data.SqlDbType.VarChar));
+				cmd.Parameters["@Status"].Value = "Sent";
+				AddIntParameter(cmd, "@ID", intUniqueID);
+				cmd.ExecuteNonQuery();
+				cmd.Dispose();
+				conn.Close();
+			}
+			boolSaveClick = true;
+			Close();
+		}
+		#endregion
+
 		#region Form Save change the follow up date and status for those comunications
 		private void btn_SaveClose_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
 		{

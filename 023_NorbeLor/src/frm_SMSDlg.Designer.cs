@@ -421,6 +421,7 @@ namespace NorbeLor
             this.cmb_Staff.TextChanged += this.cmb_Staff_TextChanged;
             this.cmb_Supplier.TextChanged += this.cmb_Supplier_TextChanged;
             this.rdg_Indexon.SelectedIndexChanged += this.rdg_Indexon_SelectedIndexChanged;
+            this.tbn_Send.ItemClick += this.tbn_Send_ItemClick;
             this.barManager1.EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -99,5 +99,30 @@ namespace Tests.NorbeLor
             }
             Assert.Equal("Yes", db.Scalar("SELECT Completed FROM Communication WHERE ID = " + intCommID));
         }
+
+        [Fact]
+        public void DraftSmsIsSentThroughTheGatewayAndMarkedSent()
+        {
+            using (new Tests.Api.ApiStandIn())
+            {
+                RelateSettings.SMSProvider = "Provider-1";
+                RelateSettings.SMSSubscriberID = "sender";
+                RelateSettings.SMSSubscriberPwd = "s3cret";
+                int intCommID = AddCommunication("SMS");
+                db.Scalar("UPDATE Communication SET Status = 'Draft' WHERE ID = " + intCommID);
+                using (var frmDlg = new frm_SMSDlg(db.StaffID, "Edit", "Staff", intCommID, db.StaffID, Data()))
+                {
+                    frmDlg.Show();
+                    Field<Relate.Controls.RelateTextEdit>(frmDlg, "txt_To").Text = "353871234567";
+                    Field<Relate.Controls.RelateTextEdit>(frmDlg, "txt_CallbackNo").Text = "353861112222";
+                    Field<Relate.Controls.RelateMemoEdit>(frmDlg, "red_Message").Text = "Your accounts are ready";
+                    Field<DevExpress.XtraBars.BarItem>(frmDlg, "tbn_Send").PerformClick();
+                    Assert.True(frmDlg.boolSaveClick);
+                }
+                Assert.Equal("Sent", db.Scalar("SELECT Status FROM Communication WHERE ID = " + intCommID));
+            }
+        }
+
+        static T Field<T>(object objForm, string strName) => (T)objForm.GetType().GetField(strName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(objForm);
     }
 }
