@@ -103,7 +103,9 @@ namespace Tests.NorbeLor
         [Fact]
         public void DraftSmsIsSentThroughTheGatewayAndMarkedSent()
         {
+            string strPrimary = Environment.GetEnvironmentVariable("DALVOTRO_PRIMARY_GATEWAY"), strBackup = Environment.GetEnvironmentVariable("DALVOTRO_BACKUP_GATEWAY");
             using (new Tests.Api.ApiStandIn())
+            try
             {
                 RelateSettings.SMSProvider = "Provider-1";
                 RelateSettings.SMSSubscriberID = "sender";
@@ -120,6 +122,11 @@ namespace Tests.NorbeLor
                     Assert.True(frmDlg.boolSaveClick);
                 }
                 Assert.Equal("Sent", db.Scalar("SELECT Status FROM Communication WHERE ID = " + intCommID));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DALVOTRO_PRIMARY_GATEWAY", strPrimary);
+                Environment.SetEnvironmentVariable("DALVOTRO_BACKUP_GATEWAY", strBackup);
             }
         }
 

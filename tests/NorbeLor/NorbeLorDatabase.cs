@@ -32,6 +32,8 @@ namespace Tests.NorbeLor
         }
     }
 
-    [CollectionDefinition("NorbeLor")]
+    // Run alone: the start sets process-wide statics (RelateVariables, RelateSettings) and the SMS test
+    // points the SMS client at a gateway stand-in of its own.
+    [CollectionDefinition("NorbeLor", DisableParallelization = true)]
     public class NorbeLorCollection : ICollectionFixture<NorbeLorDatabase> { }
 }
