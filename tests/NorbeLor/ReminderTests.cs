@@ -100,5 +100,27 @@ namespace Tests.NorbeLor
             Assert.Equal(1, objQuote.UpdateData());
             Assert.Equal("Yes", db.Scalar("SELECT Accepted FROM Quote WHERE ID = " + intQuoteID));
         }
+
+        [Fact]
+        public void QuoteReminderShowsTheQuoteAndSnoozesOnClose()
+        {
+            var objQuote = new global::VelroZo.Quotes { Connection = db.Connection(), RefNo = "Q-2", Description = "Payroll", Amount = 300, CreatedBy = db.StaffID, LastChangedBy = db.StaffID, QuoteDate = DateTime.Today };
+            int intQuoteID = objQuote.InsertData();
+            DateTime dtNone = Convert.ToDateTime(null);
+            using (var frmDlg = new frm_QuotesReminderDlg(db.ConnectionString, intQuoteID, 0, "No", "No", "", "Payroll", "", 300, 0, DateTime.Today, dtNone, dtNone, "Q-2", 0, 0, db.StaffID, dtNone, 0))
+            {
+                frmDlg.Show();
+                using (var frmQuote = new frm_QuotesDlg(intQuoteID, 0, "No", "No", "", "Payroll", "", 300, 0, DateTime.Today, dtNone, dtNone, "Q-2", 0, 0, db.StaffID, dtNone, 0))
+                {
+                    frmQuote.Show();
+                    frmQuote.Close();
+                }
+                var cmbSnooze = (Relate.Controls.RelateComboBox)typeof(frm_QuotesReminderDlg).GetField("cmb_SnoozeDateTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
+                cmbSnooze.Text = "4 hours";
+                frmDlg.Close();
+            }
+            DateTime dtSnooze = Convert.ToDateTime(db.Scalar("SELECT SnoozeDateTime FROM Quote WHERE ID = " + intQuoteID));
+            Assert.InRange(dtSnooze, DateTime.Now.AddHours(3.9), DateTime.Now.AddHours(4.1));
+        }
     }
 }
