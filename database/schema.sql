@@ -524,6 +524,7 @@ CREATE TABLE [City] (
 );
 
 CREATE TABLE [Client] (
+    [RAPCode] nvarchar(255) NULL,
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [NameID] int NULL,
     [Code] nvarchar(255) NULL,
@@ -1160,6 +1161,7 @@ CREATE TABLE [Communication] (
 );
 
 CREATE TABLE [CommunicationDtl] (
+    [JobID] int NULL,
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [CommID] int NULL,
     [LinkID] int NULL,
@@ -1387,6 +1389,7 @@ CREATE TABLE [EMailGroup] (
 );
 
 CREATE TABLE [EntityType] (
+    [CopyOfID] int NULL,
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [Description] nvarchar(255) NULL
 );
@@ -2183,6 +2186,8 @@ CREATE TABLE [Service] (
 );
 
 CREATE TABLE [Settings] (
+    [ArchiveDocPath] nvarchar(255) NULL,
+    [DataMiningPath] nvarchar(255) NULL,
     [CurrencyID] int NULL,
     [UseCostCentre] nvarchar(255) NULL,
     [FeesLedgerCont] int NULL,
