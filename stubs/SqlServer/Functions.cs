@@ -19,6 +19,7 @@ namespace SqlServerStandIn
         public static SqlType Parse(string decl)
         {
             if (string.IsNullOrEmpty(decl)) return null;
+            if (decl.StartsWith("real ", StringComparison.OrdinalIgnoreCase)) decl = decl.Substring(5);   // a decimal column as CREATE TABLE declares it
             string d = decl.ToLowerInvariant().Replace(" ", "");
             int p = d.IndexOf('(');
             string name = p < 0 ? d : d.Substring(0, p);

@@ -737,6 +737,7 @@ namespace SqlServerStandIn
 
         #region CREATE TABLE
 
+        static readonly string[] Decimals = { "decimal", "numeric", "money", "smallmoney" };
         static readonly string[] TextTypes = { "varchar", "nvarchar", "char", "nchar", "text", "ntext", "sysname" };
 
         /// <summary>CREATE TABLE with SQL Server types kept as declared types, IDENTITY as AUTOINCREMENT, text columns NOCASE.</summary>
@@ -784,7 +785,8 @@ namespace SqlServerStandIn
                 if (ident) { identity = def[0].Text; sb.Append("INTEGER PRIMARY KEY AUTOINCREMENT"); }
                 else
                 {
-                    sb.Append(type);
+                    // decimal and money keep REAL affinity (declared as "real decimal(18,2)"), so that 5.00 / 2 is 2.5 as in SQL Server
+                    sb.Append(Decimals.Contains(def[1].Text.ToLowerInvariant()) ? "real " + type : type);
                     if (TextTypes.Contains(def[1].Text.ToLowerInvariant())) sb.Append(" COLLATE NOCASE");
                     if (notNull) sb.Append(" NOT NULL");
                     if (dflt != null) sb.Append(" DEFAULT " + dflt);

@@ -93,6 +93,7 @@ namespace Tests.SqlServer
                 new SqlDataAdapter("SELECT 0 AS Debit, SUM(Balance) AS Credit FROM Client UNION ALL SELECT SUM(Rate), 0 FROM Client", c).Fill(dt);
             Assert.Equal(typeof(decimal), dt.Columns["Debit"].DataType);
             Assert.Equal(typeof(decimal), dt.Columns["Credit"].DataType);
+            Assert.Equal(0.5, Convert.ToDouble(server.Scalar("SELECT Rate / 4 FROM Client WHERE Code = 'XYZ02'")));
         }
 
         [Fact]
