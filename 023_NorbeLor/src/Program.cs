@@ -56,7 +56,11 @@ namespace NorbeLor
 
             frmReminderMain.strConnectionString = strConnection;
             frmReminderMain.intDRIVEStaffID = intStaffID;
-            Application.Run(new frmReminderMain());
+            // The reminder form is never shown (SetVisibleCore), and Mono runs no timer for a main
+            // form that never shows: the form gets its handle and the thread's message loop runs.
+            frmReminderMain frmMain = new frmReminderMain();
+            IntPtr hMain = frmMain.Handle;
+            Application.Run();
         }
 
         /// <summary>
