@@ -60,6 +60,7 @@ namespace Tests.NorbeLor
             int intCommID = AddCommunication("E-Mail");
             db.Scalar("UPDATE Communication SET Attachments = 'report.txt', HasAttachment = 'Y' WHERE ID = " + intCommID);
             // The stored message, under the path the dialog builds: <store>\<year>\<direction>MSG_<id>.rml
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(strStore, "2020"));
             System.IO.File.WriteAllText(strStore + @"\2020\OutMSG_" + intCommID + ".rml",
                 "From: a@example.com\r\nTo: b@example.com\r\nSubject: Year end\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"XX\"\r\n\r\n"
                 + "--XX\r\nContent-Type: text/plain\r\n\r\nBody\r\n"
