@@ -603,6 +603,7 @@ namespace NorbeLor
             // The attachment path stored on the record replaces the path passed to the
             // constructor.
             strFilePath = objCommunication.Attachments;
+            intClientID = objCommunication.ClientID;
 
             cmb_DateIn.Date = objCommunication.StartDate;
             cmb_Year.Text = objCommunication.IndexYear.ToString();

@@ -51,7 +51,7 @@ namespace Tests.NorbeLor
             db.Scalar("INSERT INTO Name (Name) VALUES ('Smith Ltd')");
             db.Scalar("INSERT INTO Client (NameID, Code, ClientType) VALUES (" + db.Scalar("SELECT MAX(ID) FROM Name") + ", 'SM01', 'Client')");
             int intClientID = Convert.ToInt32(db.Scalar("SELECT MAX(ID) FROM Client"));
-            db.Scalar("INSERT INTO FolderInfo (FolderID, FolderDesc, ParentFolderID, FolderType, ClientID, DeptID) VALUES (71, 'Bank', 0, 'Client', 0, 0)");
+            db.Scalar("INSERT INTO FolderInfo (FolderID, FolderDesc, ParentFolderID, FolderType, ClientID, DeptID) VALUES (71, 'Bank', 0, 'Client', " + intClientID + ", 0)");
             string strImage = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "bank" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".png");
             using (var objBitmap = new System.Drawing.Bitmap(40, 30)) objBitmap.Save(strImage, System.Drawing.Imaging.ImageFormat.Png);
             int intCommID = AddCommunication("Scanned-Doc", "ClientID = " + intClientID + ", FolderID = 71, Attachments = '" + strImage + "'");
