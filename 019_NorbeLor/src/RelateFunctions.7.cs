@@ -699,11 +699,12 @@ namespace NorbeLor
 
                             // If a window titled "Timesheets" is already open, it is brought
                             // forward and restored instead of showing a second one.
-                            IntPtr ptr = FindWindow(null, "Timesheets");
+                            IntPtr ptr = IntPtr.Zero;
                             int WndTimesheet = 0;
+                            // Where the system has no user32 FindWindow (Mono), no open window is found and a new one is shown.
                             try
                             {
-
+                                ptr = FindWindow(null, "Timesheets");
                                 WndTimesheet = ptr.ToInt32();
                             }
                             catch { }
@@ -876,11 +877,12 @@ namespace NorbeLor
                          new frm_NewTimeSheetDlg("Add", intBatchID, intStaffID, intYear, "C");
                     }
 
-                    IntPtr ptr = FindWindow(null, "Timesheets");
+                    IntPtr ptr = IntPtr.Zero;
                     int WndTimesheet = 0;
+                    // Where the system has no user32 FindWindow (Mono), no open window is found and a new one is shown.
                     try
                     {
-
+                        ptr = FindWindow(null, "Timesheets");
                         WndTimesheet = ptr.ToInt32();
                     }
                     catch { }

@@ -44,24 +44,14 @@ namespace NorbeLor
 		}
 
 		/// <summary>
-		/// Time can be entered only from the staff member's take-on date up to the leaving date; a date outside them is
-		/// refused with a message.
+		/// A day's time belongs to the batch it is entered in: a date outside the batch's start and end is refused with a
+		/// message (a week's day column can fall outside a daily or part-week batch).
 		/// </summary>
 		private bool IsValidDateRange(DateTime dtDate)
 		{
-			dtTakeOnDate = RelateFunctions.GetDateTimeFieldValue("Staff", "TakeOnDate", "Where ID = " + intStaffID);
-			dtLeavingDate = RelateFunctions.GetDateTimeFieldValue("Staff", "LeavingDate", "Where ID = " + intStaffID);
-			if (!RelateFunctions.IsBlankDate(dtTakeOnDate) && dtDate.Date < dtTakeOnDate.Date)
-			{
-				RelateMessage.MsgInformation("Time cannot be entered before the take on date (" + dtTakeOnDate.ToString("d") + ") of this staff");
-				return false;
-			}
-			if (!RelateFunctions.IsBlankDate(dtLeavingDate) && dtDate.Date > dtLeavingDate.Date)
-			{
-				RelateMessage.MsgInformation("Time cannot be entered after the leaving date (" + dtLeavingDate.ToString("d") + ") of this staff");
-				return false;
-			}
-			return true;
+			if (dtDate.Date >= dtBatchStartDate.Date && dtDate.Date <= dtBatchEndDate.Date) return true;
+			RelateMessage.MsgInformation("The date " + dtDate.ToString("d") + " is not within this batch (" + dtBatchStartDate.ToString("d") + " - " + dtBatchEndDate.ToString("d") + ")");
+			return false;
 		}
 
 		/// <summary>
@@ -229,7 +219,8 @@ namespace NorbeLor
 
 		/// <summary>
 		/// Makes the entries a save writes (TimeValues): one for each day of a row that holds units, or one for a row's
-		/// Units on its date. A row without a client (and job, when time is posted by job) or WIP code is refused.
+		/// Units on its date. A row without a WIP code (or job, when time is posted by job), or with a day outside the
+		/// batch, is refused.
 		/// </summary>
 		private bool PopulateDataObject()
 		{
@@ -248,21 +239,15 @@ namespace NorbeLor
 				bool boolByJob = RelateVariables.RegistrationType == "Architects" || PostTimeByJob == "Yes";
 				string strClient = GetCellValue(intRow, col_Client);
 				string strJob = GetCellValue(intRow, col_Job);
-				string strWIP = GetCellValue(intRow, col_WIPDr);
 				int intClientID = strClient == "" ? 0 : RelateFunctions.GetID("Client", "Code", strClient);
-				if ((boolByJob ? strJob : strClient) == "" || (!boolByJob && intClientID <= 0))
+				int intWIPID = RelateFunctions.GetID("WIPAnalysis", "Code", GetCellValue(intRow, col_WIPDr));
+				// Time without a client is the staff member's own (non-chargeable) time; it still needs its WIP code, and
+				// time posted by job its job.
+				if (intWIPID <= 0 || (boolByJob && strJob == ""))
 				{
-					RelateMessage.MsgInformation(boolByJob ? "Enter the Job" : "Enter the Client");
+					RelateMessage.MsgEnter(intWIPID <= 0 ? "WIP Analysis Code" : "Job Code");
 					gridView1.FocusedRowHandle = intRow;
-					gridView1.FocusedColumn = boolByJob ? col_Job : col_Client;
-					return false;
-				}
-				int intWIPID = RelateFunctions.GetID("WIPAnalysis", "Code", strWIP);
-				if (intWIPID <= 0)
-				{
-					RelateMessage.MsgInformation("Enter the WIP Code");
-					gridView1.FocusedRowHandle = intRow;
-					gridView1.FocusedColumn = col_WIPDr;
+					gridView1.FocusedColumn = intWIPID <= 0 ? col_WIPDr : col_Job;
 					return false;
 				}
 				foreach (GridColumn gcDay in boolMulti ? new GridColumn[] { col_Mon, col_Tue, col_Wed, col_Thu, col_Fri, col_Sat, col_Sun } : new GridColumn[] { null })

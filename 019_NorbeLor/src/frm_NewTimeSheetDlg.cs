@@ -294,12 +294,11 @@ namespace NorbeLor
         private void frm_NewTimeSheetDlg_Load(object sender, System.EventArgs e)
         {
             // This calls the non-public GridView.RefreshVisibleColumnsList through reflection
-            // before the columns are reordered below. If a DevExpress version lacks that method,
-            // mi is null and Invoke throws.
+            // before the columns are reordered below, where the grid library has that method.
             System.Reflection.MethodInfo mi = typeof(GridView).GetMethod("RefreshVisibleColumnsList",
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic |
                 System.Reflection.BindingFlags.InvokeMethod);
-            mi.Invoke(gridView1, null);
+            if (mi != null) mi.Invoke(gridView1, null);
             
 			// Architects, and setups that post time by job, put Job first and use the plain name
 			// editor for the client column. Otherwise Client comes first and uses the client

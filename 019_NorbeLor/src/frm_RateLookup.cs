@@ -7,9 +7,10 @@ using Relate.Controls;
 namespace NorbeLor
 {
 	/// <summary>
-	/// The charge-out rates (1 to 9) of a staff member in force on a date: from the staff member's own ChargeoutRates row,
-	/// else from the row of the staff member's grade. The chosen rate number, its charge amount and its cost amount are
-	/// handed back; PouplateRateCombo fills a rate combo whose item index is the rate number.
+	/// The charge-out rates (1 to 9) of a staff member in force on a date, from the staff member's own row or, with
+	/// UseGradeRate, the grade's (the set that applies on the date, as TimeSheetData charges them). The chosen rate
+	/// number, its charge amount and its cost amount are handed back; PouplateRateCombo fills a rate combo whose item
+	/// index is the rate number.
 	/// </summary>
 	public class frm_RateLookup : frm_Master
 	{
@@ -44,34 +45,26 @@ namespace NorbeLor
 			dtRates.Columns.Add("RateAmount", typeof(double));
 			dtRates.Columns.Add("CostAmount", typeof(double));
 
-			string strSQL = "SELECT * FROM ChargeoutRates WHERE RefType = @RefType AND RefID = @RefID " +
-				"AND (RateStartDate <= @DT OR RateStartDate IS NULL) AND (RateEndDate >= @DT OR RateEndDate IS NULL)";
-			DataTable dt = frm_StandNarrBrw.FillLookup(strSQL, new SqlParameter[] { new SqlParameter("@RefType", "Staff"), new SqlParameter("@RefID", intStaffID), new SqlParameter("@DT", dtDate) });
-			if (dt.Rows.Count == 0)
-			{
-				int intGradeID = RelateFunctions.GetIntFieldValue("Staff", "GradeID", "Where ID = " + intStaffID);
-				dt = frm_StandNarrBrw.FillLookup(strSQL, new SqlParameter[] { new SqlParameter("@RefType", "Grade"), new SqlParameter("@RefID", intGradeID), new SqlParameter("@DT", dtDate) });
-			}
+			VelroZo.TimeSheetData objRates = new VelroZo.TimeSheetData();
+			objRates.Connection = RelateVariables.Conn;
+			objRates.StaffID = intStaffID;
+			objRates.TranDate = dtDate;
+			objRates.SetRateSource();
+			int intRefID = objRates.RateSource == "Grade" ? objRates.GradeID : intStaffID;
+			DataTable dt = frm_StandNarrBrw.FillLookup("SELECT * FROM " + (objRates.RateSource == "Grade" ? "StaffGrade" : "Staff") + " WHERE ID = @ID",
+				new SqlParameter[] { new SqlParameter("@ID", intRefID) });
+			bool boolNewSet = dt.Rows.Count > 0 && dt.Rows[0]["RateDate"] != DBNull.Value && dtDate >= Convert.ToDateTime(dt.Rows[0]["RateDate"]);
 			for (int intRate = 1; intRate <= 9; intRate++)
 			{
+				objRates.RateID = intRate;
 				DataRow row = dtRates.NewRow();
 				row["Rate"] = intRate.ToString();
-				row["Description"] = RateValue(dt, "Desc" + intRate, "");
-				row["RateAmount"] = Convert.ToDouble(RateValue(dt, "ChargeRate" + intRate, "0"));
-				row["CostAmount"] = Convert.ToDouble(RateValue(dt, "CostRate" + intRate, "0"));
+				row["Description"] = dt.Rows.Count == 0 ? "" : dt.Rows[0]["Desc" + (boolNewSet ? "2" : "1") + intRate].ToString();
+				row["RateAmount"] = objRates.GetRateAmout(false);
+				row["CostAmount"] = objRates.GetCostRate();
 				dtRates.Rows.Add(row);
 			}
 			grd_Lookup.DataSource = dtRates;
-		}
-
-		/// <summary>
-		/// A column of the rates row, strDefault when there is no row, no such column or no value.
-		/// </summary>
-		private static string RateValue(DataTable dt, string strColumn, string strDefault)
-		{
-			if (dt.Rows.Count == 0 || !dt.Columns.Contains(strColumn) || dt.Rows[0][strColumn] == DBNull.Value) return strDefault;
-			string strValue = dt.Rows[0][strColumn].ToString().Trim();
-			return strValue == "" ? strDefault : strValue;
 		}
 
 		/// <summary>

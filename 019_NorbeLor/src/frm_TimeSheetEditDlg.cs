@@ -190,24 +190,6 @@ namespace NorbeLor
 			e.Handled = true;
 		}
 
-		/// <summary>
-		/// The date must lie in the batch, and the entry needs a WIP code.
-		/// </summary>
-		private void btn_OK_Click(object sender, EventArgs e)
-		{
-			if (cmb_Date.Date.Date < dtBatchStart.Date || cmb_Date.Date.Date > dtBatchEnd.Date)
-			{
-				RelateMessage.MsgInformation("The date must be within the batch (" + dtBatchStart.ToString("d") + " - " + dtBatchEnd.ToString("d") + ")");
-				return;
-			}
-			if (cmb_WIP.Text.Trim() == "")
-			{
-				RelateMessage.MsgInformation("Enter the WIP Code");
-				return;
-			}
-			DialogResult = DialogResult.OK;
-		}
-
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && (components != null))
@@ -260,6 +242,7 @@ namespace NorbeLor
 			red_Narration.Location = new System.Drawing.Point(110, 360);
 			red_Narration.Size = new System.Drawing.Size(260, 56);
 			btn_OK.Text = "OK";
+			btn_OK.DialogResult = DialogResult.OK;
 			btn_OK.Location = new System.Drawing.Point(214, 426);
 			btn_Cancel.Text = "Cancel";
 			btn_Cancel.DialogResult = DialogResult.Cancel;
@@ -272,7 +255,6 @@ namespace NorbeLor
 			cmb_Rate.SelectedIndexChanged += new EventHandler(cmb_Rate_SelectedIndexChanged);
 			lbl_Rate.Click += new EventHandler(lbl_Rate_Click);
 			lbl_Narration.Click += new EventHandler(lbl_Narration_Click);
-			btn_OK.Click += new EventHandler(btn_OK_Click);
 			AcceptButton = btn_OK;
 			CancelButton = btn_Cancel;
 			ClientSize = new System.Drawing.Size(384, 460);

@@ -68,6 +68,7 @@ namespace NorbeLor
             RelateSettings.Connection = objConnection;
             RelateSettings.SetProperty();
             GetVariable();
+            RelateFunctions.GetTSMSettings();
             VelroZo.DocSettings objDocSetting = new VelroZo.DocSettings();
             objDocSetting.Connection = RelateVariables.Conn;
             if (RelateVariables.Conn.State == ConnectionState.Closed)
@@ -155,6 +156,7 @@ namespace NorbeLor
                 {
                     PlayReminderForQuotes();
                 }
+            RelateFunctions.doTSAlert(true);
             Cursor.Current = Cursors.Default;
         }
 

@@ -53,30 +53,32 @@ namespace VelroZo
 		#endregion
 
 		#region Helpers
-		private SqlCommand NewCommand(string strSQL, params object[] arrNameValue)
+		/// <summary>
+		/// Runs one command on a connection of its own (the shared one may still hold an open reader).
+		/// </summary>
+		private T Run<T>(string strSQL, object[] arrNameValue, Func<SqlCommand, T> fnRun)
 		{
-			if (this.Connection.State == ConnectionState.Closed) this.Connection.Open();
-			SqlCommand comm = new SqlCommand(strSQL, this.Connection);
-			for (int i = 0; i < arrNameValue.Length; i += 2)
-				comm.Parameters.AddWithValue((string)arrNameValue[i], arrNameValue[i + 1] ?? DBNull.Value);
-			return comm;
+			using (SqlConnection sqlConn = new SqlConnection(this.Connection.ConnectionString))
+			using (SqlCommand comm = new SqlCommand(strSQL, sqlConn))
+			{
+				for (int i = 0; i < arrNameValue.Length; i += 2)
+					comm.Parameters.AddWithValue((string)arrNameValue[i], arrNameValue[i + 1] ?? DBNull.Value);
+				sqlConn.Open();
+				return fnRun(comm);
+			}
 		}
 
 		private object Scalar(string strSQL, params object[] arrNameValue)
 		{
-			using (SqlCommand comm = NewCommand(strSQL, arrNameValue))
-			{
-				object obj = comm.ExecuteScalar();
-				return obj == DBNull.Value ? null : obj;
-			}
+			object obj = Run(strSQL, arrNameValue, comm => comm.ExecuteScalar());
+			return obj == DBNull.Value ? null : obj;
 		}
 
 		private bool Execute(string strSQL, params object[] arrNameValue)
 		{
 			try
 			{
-				using (SqlCommand comm = NewCommand(strSQL, arrNameValue)) comm.ExecuteNonQuery();
-				return true;
+				return Run(strSQL, arrNameValue, comm => comm.ExecuteNonQuery() >= 0);
 			}
 			catch (SqlException SQLexc)
 			{
@@ -88,7 +90,7 @@ namespace VelroZo
 		private DataTable Fill(string strSQL, params object[] arrNameValue)
 		{
 			DataTable dt = new DataTable();
-			using (SqlCommand comm = NewCommand(strSQL, arrNameValue)) new SqlDataAdapter(comm).Fill(dt);
+			Run(strSQL, arrNameValue, comm => new SqlDataAdapter(comm).Fill(dt));
 			return dt;
 		}
 
@@ -299,17 +301,18 @@ namespace VelroZo
 		}
 
 		/// <summary>
-		/// The ChargeoutRates row of the staff member or grade in force on the entry's date (today when it has none);
-		/// with boolPreviousRate, the one that ended before it.
+		/// Rate RateID's charge ("Rate") or cost ("Cost") amount on the Staff or StaffGrade row intRefID. The row holds two
+		/// sets: set 1 (Rate11 to Rate19) and set 2 (Rate21 to Rate29), which applies from its RateDate; an entry dated on
+		/// or after RateDate is charged at set 2 unless boolPreviousRate asks for the set before it.
 		/// </summary>
-		private DataTable GetRatesRow(string strRefType, int intRefID, bool boolPreviousRate)
+		private double GetRateColumn(string strRefType, int intRefID, string strKind, bool boolPreviousRate)
 		{
+			string strTable = strRefType == "Grade" ? "StaffGrade" : "Staff";
+			DataTable dt = Fill("SELECT * FROM " + strTable + " WHERE ID = @ID", "@ID", intRefID);
+			if (dt.Rows.Count == 0 || RateID < 1 || RateID > 9) return 0;
 			DateTime dtDate = TranDate == DateTime.MinValue ? DateTime.Today : TranDate;
-			if (boolPreviousRate)
-				return Fill("SELECT TOP 1 * FROM ChargeoutRates WHERE RefType = @RefType AND RefID = @RefID AND RateEndDate < @DT ORDER BY RateEndDate DESC",
-					"@RefType", strRefType, "@RefID", intRefID, "@DT", dtDate);
-			return Fill("SELECT * FROM ChargeoutRates WHERE RefType = @RefType AND RefID = @RefID AND (RateStartDate <= @DT OR RateStartDate IS NULL) " +
-				"AND (RateEndDate >= @DT OR RateEndDate IS NULL)", "@RefType", strRefType, "@RefID", intRefID, "@DT", dtDate);
+			bool boolNewSet = dt.Rows[0]["RateDate"] != DBNull.Value && dtDate >= Convert.ToDateTime(dt.Rows[0]["RateDate"]) && !boolPreviousRate;
+			return RateColumn(dt, strKind + (boolNewSet ? "2" : "1") + RateID);
 		}
 
 		private double RateColumn(DataTable dt, string strColumn)
@@ -324,7 +327,7 @@ namespace VelroZo
 		/// </summary>
 		public double GetStaffOrGradeRateAmout(string strRefType, int intRefID, bool boolPreviousRate)
 		{
-			return RateColumn(GetRatesRow(strRefType, intRefID, boolPreviousRate), "ChargeRate" + RateID);
+			return GetRateColumn(strRefType, intRefID, "Rate", boolPreviousRate);
 		}
 
 		/// <summary>
@@ -332,7 +335,7 @@ namespace VelroZo
 		/// </summary>
 		public double GetStaffOrGradeCostRate(string strRefType, int intRefID)
 		{
-			return RateColumn(GetRatesRow(strRefType, intRefID, false), "CostRate" + RateID);
+			return GetRateColumn(strRefType, intRefID, "Cost", false);
 		}
 
 		/// <summary>
@@ -386,13 +389,11 @@ namespace VelroZo
 
 		/// <summary>
 		/// The staff member's accountable units for each day (AccUnits1 Monday to AccUnits7 Sunday) and for the week
-		/// (dblDefault); boolEntry is true when the staff row was found.
+		/// (dblDefault); boolEntry is true when the staff member has no daily units of his own, so the practice's apply.
 		/// </summary>
 		public void GetStaffDailyAccountableunits(int mStaffID, ref bool boolEntry, ref double dblMon, ref double dblTue, ref double dblWed, ref double dblThu, ref double dblFri, ref double dblSat, ref double dblSun, ref double dblDefault)
 		{
 			DataTable dt = Fill("SELECT AccUnits, AccUnits1, AccUnits2, AccUnits3, AccUnits4, AccUnits5, AccUnits6, AccUnits7 FROM Staff WHERE ID = @ID", "@ID", mStaffID);
-			boolEntry = dt.Rows.Count > 0;
-			if (!boolEntry) return;
 			dblDefault = RateColumn(dt, "AccUnits");
 			dblMon = RateColumn(dt, "AccUnits1");
 			dblTue = RateColumn(dt, "AccUnits2");
@@ -401,6 +402,7 @@ namespace VelroZo
 			dblFri = RateColumn(dt, "AccUnits5");
 			dblSat = RateColumn(dt, "AccUnits6");
 			dblSun = RateColumn(dt, "AccUnits7");
+			boolEntry = dblMon + dblTue + dblWed + dblThu + dblFri + dblSat + dblSun == 0;
 		}
 
 		/// <summary>

@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+using global::NorbeLor;
+using Tests.NorbeLor;
+using Xunit;
+
+namespace Tests.Timesheets
+{
+    /// <summary>
+    /// The timesheet jobs through frm_NewTimeSheetDlg as a user runs them: time typed into the grid for a client and
+    /// job, a rate from frm_RateLookup and a narrative from frm_StandNarrBrw, saved as WIP rows; the grid's refusals;
+    /// an entry edited in the full edit dialog; the batch totals; the alert that opens the timesheet.
+    /// </summary>
+    [Collection("NorbeLor")]
+    public class TimesheetTests
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly NorbeLorDatabase db;
+        // What the dialogs said; lookups answer with their first row, edit dialogs through OnEdit, message boxes are closed.
+        readonly List<string> messages = new List<string>();
+        Action<Form> OnEdit = f => { };
+
+        public TimesheetTests(NorbeLorDatabase db)
+        {
+            this.db = db;
+            if (Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM Client WHERE Code = 'TSC1'")) == 0)
+            {
+                int year = DateTime.Today.Year;
+                db.Scalar("INSERT INTO PeriodsDate (PeriodDesc, PeriodNo, YearFlag, PracticeYearStart, PracticeYearEnd, PeriodFromDate, PeriodToDate) VALUES ('Year', 1, 'C', '" + year + "-01-01', '" + year + "-12-31', '" + year + "-01-01', '" + year + "-12-31')");
+                db.Scalar("INSERT INTO Name (Name) VALUES ('Timesheet Client Ltd')");
+                db.Scalar("INSERT INTO Client (Code, NameID, ClientType) SELECT 'TSC1', MAX(ID), 'Client' FROM Name");
+                db.Scalar("INSERT INTO Job (Code, Name, ClientID) SELECT 'J1', 'Year end', ID FROM Client WHERE Code = 'TSC1'");
+                db.Scalar("INSERT INTO WIPAnalysis (Code, Description, Type, Chargeable, Productive) VALUES ('T01', 'Accounts work', 'Time', 'Chargeable', 'Yes')");
+                db.Scalar("INSERT INTO WIPAnalysis (Code, Description, Type, Chargeable, Productive) VALUES ('N01', 'Training', 'Time', 'Non-Chargeable', 'No')");
+                db.Scalar("UPDATE Staff SET Rate11 = 80, Cost11 = 30, Desc11 = 'Standard', Rate12 = 0, Rate13 = 0, Rate14 = 0, Rate15 = 0, Rate16 = 0, Rate17 = 0, Rate18 = 0, Rate19 = 0 WHERE ID = " + db.StaffID);
+                db.Scalar("INSERT INTO StandardNarrative (Narrative) VALUES ('Prepared the year end accounts')");
+            }
+            db.Scalar("DELETE FROM WIP WHERE TranType = 'Time'");
+            db.Scalar("DELETE FROM UserLock");
+            RelateSettings.Connection = RelateVariables.Conn;
+            RelateSettings.SetProperty();
+        }
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Private).GetValue(o);
+        static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Private).Invoke(o, args);
+
+        /// <summary>Runs the job with a timer that answers the dialogs it opens.</summary>
+        void WithDialogs(Action job)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    var grid = f.Controls.OfType<DataGridView>().FirstOrDefault();
+                    if (grid != null && grid.Rows.Count > 0)
+                    {
+                        messages.Add(f.Name);
+                        grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                        f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick));
+                    }
+                    else if (f is frm_TimeSheetEditDlg || f is frmTimeMessage)
+                    {
+                        messages.Add(f is frmTimeMessage ? ((frmTimeMessage)f).label1.Text : f.Name);
+                        OnEdit(f);
+                        f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick));
+                    }
+                    else
+                    {
+                        messages.Add(f.GetType().GetField("msgbox_text", Private)?.GetValue(f) as string ?? f.Text);
+                        f.Close();
+                    }
+                }
+            };
+            timer.Start();
+            try { job(); }
+            finally { timer.Stop(); timer.Dispose(); }
+        }
+
+        /// <summary>The timesheet of the signed-in staff member for the current week's batch, as the alert opens it.</summary>
+        frm_NewTimeSheetDlg OpenTimesheet(string strMode)
+        {
+            var frm = new frm_NewTimeSheetDlg(strMode, RelateFunctions.GetBatchID(DateTime.Today, "Week"), db.StaffID, DateTime.Today.Year, "C");
+            frm.Show();
+            Application.DoEvents();
+            Field<GridView>(frm, "gridView1").FocusedRowHandle = 0;
+            return frm;
+        }
+
+        /// <summary>Moves to a cell of the first row and types into its editor, as the keyboard does.</summary>
+        static void Type(frm_NewTimeSheetDlg frm, string strColumn, string strText)
+        {
+            var gv = Field<GridView>(frm, "gridView1");
+            gv.FocusedColumn = Field<GridColumn>(frm, strColumn);
+            Application.DoEvents();
+            gv.ShowEditor();
+            Field<DevExpress.XtraGrid.GridControl>(frm, "grd_TimeSheet").EditingControl.Text = strText;
+            Application.DoEvents();
+        }
+
+        /// <summary>Saves the batch as the Save button does (header check, then the entries) and, as closing a saved
+        /// timesheet does, writes its totals.</summary>
+        static bool Save(frm_NewTimeSheetDlg frm)
+        {
+            Field<GridView>(frm, "gridView1").FocusedColumn = Field<GridColumn>(frm, "col_Narration");
+            Application.DoEvents();
+            bool boolSaved = (bool)Call(frm, "ValidHeaderFields") && (bool)Call(frm, "SaveData");
+            if (boolSaved) Call(frm, "UpdatePassed");
+            Application.DoEvents();
+            return boolSaved;
+        }
+
+        void EnterMondayForClientAndJob(frm_NewTimeSheetDlg frm)
+        {
+            Type(frm, "col_Client", "TSC1");
+            Type(frm, "col_Job", "J1");
+            Type(frm, "col_WIPDr", "T01");
+            Field<GridView>(frm, "gridView1").FocusedColumn = Field<GridColumn>(frm, "col_Rate");
+            Call(frm, "OpenRateLookup");
+            Type(frm, "col_Mon", "2.30");
+            Call(frm, "OpenNarration");
+        }
+
+        [Fact]
+        public void TimeEnteredByDayWithRateAndNarrativeIsPostedAsWipRows()
+        {
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    DateTime dtMonday = Convert.ToDateTime(Field<Control>(frm, "lbl_WeekStart").Text);
+                    EnterMondayForClientAndJob(frm);
+                    var gv = Field<GridView>(frm, "gridView1");
+                    Assert.Equal("80", Convert.ToString(gv.GetRowCellValue(0, Field<GridColumn>(frm, "col_RateAmount"))));
+                    Assert.Equal("Prepared the year end accounts", gv.GetRowCellValue(0, Field<GridColumn>(frm, "col_Narration")));
+                    Assert.True(Save(frm));
+
+                    var row = db.Scalar("SELECT CONVERT(varchar(10), TranDate, 120) + '|' + CAST(Units AS varchar(10)) + '|' + CAST(Rate AS varchar(10)) + '|' + CAST(GrossAmount AS varchar(10)) + '|' + Narration + '|' + CAST(StaffID AS varchar(10)) FROM WIP W INNER JOIN Job J ON W.JobID = J.ID AND J.Code = 'J1' WHERE TranType = 'Time'");
+                    // 2.30 is two and a half hours at 80.
+                    Assert.Equal(dtMonday.ToString("yyyy-MM-dd") + "|2.3|80|200|Prepared the year end accounts|" + db.StaffID, row);
+                    // The batch's totals: all of it chargeable.
+                    Assert.Equal("2.3|2.3|0", db.Scalar("SELECT CAST(BatchTotal AS varchar(10)) + '|' + CAST(Chargeable AS varchar(10)) + '|' + CAST(NonChargeable AS varchar(10)) FROM WIP WHERE TranType = 'Time'"));
+                }
+            });
+            Assert.Contains("frm_RateLookup", messages);
+            Assert.Contains("frm_StandNarrBrw", messages);
+        }
+
+        [Fact]
+        public void ChargeableTimeWithoutAClientIsRefused()
+        {
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    Type(frm, "col_WIPDr", "T01");
+                    Type(frm, "col_Mon", "1.00");
+                    Save(frm);
+                }
+            });
+            Assert.Contains("WIP Analysis code must be of type \"Non-Chargeable Time\"", messages);
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM WIP WHERE TranType = 'Time'")));
+        }
+
+        [Fact]
+        public void EntryEditedInTheFullEditDialogIsWrittenBack()
+        {
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    EnterMondayForClientAndJob(frm);
+                    Save(frm);
+                }
+                OnEdit = f => ((frm_TimeSheetEditDlg)f).txt_Units.dblValue = 4;
+                using (var frm = OpenTimesheet("Edit"))
+                    Call(frm, "EditTimeSheetData");
+            });
+            Assert.Contains("frm_TimeSheetEditDlg", messages);
+            Assert.Equal(4.0, Convert.ToDouble(db.Scalar("SELECT Units FROM WIP WHERE TranType = 'Time'")));
+        }
+
+        [Fact]
+        public void AlertFromTheStartOpensTheTimesheetOfAWeekThatIsBehind()
+        {
+            // Monitored from last week's Monday, with 7.30 hours a day due and nothing entered.
+            DateTime dtLastMonday = DateTime.Today.AddDays(-((int)DateTime.Today.DayOfWeek + 6) % 7 - 7);
+            db.Scalar("UPDATE Staff SET TSAlert = 'Yes', TSFreq = '30 Minutes', TSTolerance = '15 Minutes', TakeOnDate = '2000-01-01', TSMonitoringStartDate = '"
+                + dtLastMonday.ToString("yyyy-MM-dd") + "', AccUnits = 37.30, AccUnits1 = 7.30, AccUnits2 = 7.30, AccUnits3 = 7.30, AccUnits4 = 7.30, AccUnits5 = 7.30 WHERE ID = " + db.StaffID);
+            int intLastWeek = RelateFunctions.GetBatchID(dtLastMonday, "Week");
+            // The alert reads its times back as day/month/year text, as on the UK desktops the program runs on.
+            var ciTest = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+            WithDialogs(() =>
+            {
+                using (var frmMain = new frmReminderMain())
+                {
+                    RelateFunctions.intTSMCount = 0;
+                    // The check runs once the minutes of TSFreq have ticked by.
+                    for (int intMinute = 0; intMinute < 30; intMinute++)
+                        Call(frmMain, "RemTimer_Tick", null, EventArgs.Empty);
+                    Application.DoEvents();
+                }
+            });
+            System.Threading.Thread.CurrentThread.CurrentCulture = ciTest;
+            var frmTimesheet = Application.OpenForms.OfType<frm_NewTimeSheetDlg>().Single();
+            try
+            {
+                Assert.Contains("Your Timesheet (Week " + intLastWeek + ") is not upto date. Please update now.", messages);
+                Assert.Equal(intLastWeek, Field<int>(frmTimesheet, "intBatchID"));
+                Assert.Equal("Add", Field<string>(frmTimesheet, "strAddEditMode"));
+            }
+            finally { frmTimesheet.Dispose(); }
+        }
+
+        [Fact]
+        public void BatchTotalsSplitChargeableFromOwnTime()
+        {
+            int intClientID = RelateFunctions.GetID("Client", "Code", "TSC1");
+            string insert = "INSERT INTO WIP (TranType, TranDate, Units, BatchID, YrPrefix, StaffID, ClientID, WIPDrID) SELECT 'Time', '" + DateTime.Today.ToString("yyyy-MM-dd") + "', ";
+            db.Scalar(insert + "3, 7, 2024, " + db.StaffID + ", " + intClientID + ", ID FROM WIPAnalysis WHERE Code = 'T01'");
+            db.Scalar(insert + "1.5, 7, 2024, " + db.StaffID + ", 0, ID FROM WIPAnalysis WHERE Code = 'N01'");
+            var objTotal = new global::VelroZo.TimeSheetData { Connection = db.Connection() };
+
+            var tot = objTotal.GetTotal(db.StaffID, 7, 2024);
+            Assert.Equal(new[] { 3.0, 1.5, 4.5 }, tot.Rows[0].ItemArray.Select(Convert.ToDouble));
+
+            objTotal.Chargeable = 3; objTotal.NonChargeable = 1.5; objTotal.Total = 4.5; objTotal.OverTime = -2.5;
+            Assert.True(objTotal.UpdatePassed(db.StaffID, 7, 2024));
+            Assert.Equal("4.5|3|1.5|-2.5", db.Scalar("SELECT DISTINCT CAST(BatchTotal AS varchar(10)) + '|' + CAST(Chargeable AS varchar(10)) + '|' + CAST(NonChargeable AS varchar(10)) + '|' + CAST(OverTime AS varchar(10)) FROM WIP WHERE BatchID = 7"));
+        }
+    }
+}
