@@ -68,7 +68,7 @@ namespace NorbeLor
             {
                 intStaffID = RelateFunctions.GetCodeDescID("Staff", "Code", "Name", cmb_Staff.Text.Trim());
 
-                if (RelateVariables.RegistrationType == RelateConstants.RegistrationType.Architects && intStaffID == RelateVariables.Staff_ID)
+                if (RelateVariables.RegistrationType == RelateConstants.RegistrationType.Architects && intStaffID == RelateVariables.StaffID)
                     StartFinishTime = RelateFunctions.GetString("Staff", "StartFinishTime", intStaffID);
 
                 if (StartFinishTime == "Yes")

@@ -296,38 +296,4 @@ namespace NorbeLor
 			return true;
 		}
 	}
-
-	/// <summary>
-	/// Grid members the timesheet calls that the DevExpress stand-in does not hold: the view's open cell editor, a
-	/// column's read-only state, the focused view's ShowEditor, and the logon user's name.
-	/// </summary>
-	internal static class TimeSheetGridMembers
-	{
-		extension(DevExpress.XtraGrid.Views.Grid.GridView view)
-		{
-			/// <summary>The cell editor open in the grid, null when no cell is being edited.</summary>
-			public TextBoxBase ActiveEditor => view.GridControl?.EditingControl as TextBoxBase;
-		}
-
-		extension(RelateVariables)
-		{
-			/// <summary>The logged-on staff member's ID.</summary>
-			public static int Staff_ID => RelateVariables.StaffID;
-		}
-
-		extension(CurrentUser user)
-		{
-			public string StaffName => RelateFunctions.GetString("Staff", "Name", user.StaffID);
-		}
-
-		extension(GridColumn column)
-		{
-			public bool ReadOnly => column.OptionsColumn.ReadOnly || !column.OptionsColumn.AllowEdit;
-		}
-
-		extension(DevExpress.XtraGrid.Views.Base.BaseView view)
-		{
-			public void ShowEditor() { (view as DevExpress.XtraGrid.Views.Base.ColumnView)?.ShowEditor(); }
-		}
-	}
 }

@@ -88,7 +88,8 @@ namespace NorbeLor
             RelateFunctions.intDRIVEStaffID = intStaffID;
             RelateVariables.LogonUser = new VelroZo.CurrentUser(intStaffID,
                 RelateFunctions.GetString("Staff", "Code", intStaffID).Trim(),
-                RelateFunctions.GetString("Staff", "StaffType", intStaffID).Trim());
+                RelateFunctions.GetString("Staff", "StaffType", intStaffID).Trim(),
+                RelateFunctions.GetString("Staff", "Name", intStaffID).Trim());
         }
     }
 }

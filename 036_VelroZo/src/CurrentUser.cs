@@ -9,9 +9,11 @@ namespace VelroZo
         private int intStaffID;
         private string strStaffCode;
         private string strStaffType;
+        private string strStaffName;
 
-        public CurrentUser(int intStaffID, string strStaffCode, string strStaffType)
+        public CurrentUser(int intStaffID, string strStaffCode, string strStaffType, string strStaffName)
         {
+            this.strStaffName = strStaffName;
             this.intStaffID = intStaffID;
             this.strStaffCode = strStaffCode;
             this.strStaffType = strStaffType;
@@ -31,6 +33,14 @@ namespace VelroZo
             get
             {
                 return strStaffCode;
+            }
+        }
+
+        public string StaffName
+        {
+            get
+            {
+                return strStaffName;
             }
         }
 

@@ -273,6 +273,7 @@ namespace DevExpress.XtraGrid.Columns
         public string Caption { get { return caption; } set { caption = value ?? ""; Changed(); } }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
+        public bool ReadOnly { get { return OptionsColumn.ReadOnly || !OptionsColumn.AllowEdit; } }
         public int Width { get { return width; } set { width = value; Changed(); } }
         public int MinWidth { get; set; } = 20;
         public int MaxWidth { get; set; }

@@ -173,6 +173,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             foreach (AppearanceObject a in Appearance.All) a.Changed += (s, e) => ApplyToGrid();
         }
         public GridView(GridControl grid) : this() { GridControl = grid; }
+        /// <summary>The cell editor open in the grid, null when no cell is being edited.</summary>
+        public TextBoxBase ActiveEditor { get { return GridControl?.EditingControl as TextBoxBase; } }
         public GridOptionsView OptionsView { get; } = new GridOptionsView();
         public new GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
         public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();

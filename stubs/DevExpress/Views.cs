@@ -198,6 +198,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool IsFocusedView { get { return gridControl != null && gridControl.ContainsFocus; } }
         public bool IsLoading { get { return lockUpdate > 0; } }
         public OptionsLayoutGrid OptionsLayout { get; } = new OptionsLayoutGrid();
+        public virtual void ShowEditor() { }
         public BorderStyles BorderStyle { get; set; }
         public event EventHandler Layout;
         public event EventHandler DoubleClick;
@@ -413,7 +414,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public void MoveNext() { FocusedRowHandle = FocusedRowHandle + 1; }
         public void MovePrev() { FocusedRowHandle = FocusedRowHandle - 1; }
         public void MoveBy(int delta) { FocusedRowHandle = FocusedRowHandle + delta; }
-        public void ShowEditor() { Grid?.BeginEdit(true); }
+        public override void ShowEditor() { Grid?.BeginEdit(true); }
         public void CloseEditor() { Grid?.EndEdit(); }
         public void HideEditor() { Grid?.CancelEdit(); }
         public bool PostEditor() { return Grid == null || Grid.EndEdit(); }
