@@ -25,6 +25,44 @@ namespace NorbeLor
         public static string strStaffTSFreq = "";
         public static string strStaffTSTolerance = "";
 
+        public static DateTime GetWeekBatchStartEnd(bool boolStart, int intBatchNo, int intYear)
+        {
+            DateTime dtStartOfTheWeekYear = new DateTime(intYear, 1, 1);
+            if (dtStartOfTheWeekYear.DayOfWeek == DayOfWeek.Monday)
+            {
+                DateTime dtPreviousMonday = dtStartOfTheWeekYear;
+                if (!boolStart)
+                {
+                    DateTime dtQQQ = dtPreviousMonday.AddDays(intBatchNo * 7 - 1);
+                    return dtQQQ;
+                }
+                else
+                {
+                    DateTime dtQQQ = dtPreviousMonday.AddDays((intBatchNo - 1) * 7);
+                    return dtQQQ;
+                }
+            }
+            else
+            {
+                int intDaysDifference = 4 - (int) dtStartOfTheWeekYear.DayOfWeek;
+                DateTime dtFirstThursday = dtStartOfTheWeekYear.AddDays(intDaysDifference);
+                System.Globalization.Calendar objCalendar = System.Globalization.CultureInfo.CurrentCulture.Calendar;
+                int intWeekNoFirstWeek = objCalendar.GetWeekOfYear(dtFirstThursday, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
+
+                int intCorrectBatchNo = intBatchNo;
+                if (!(intWeekNoFirstWeek > 1))
+                {
+                    intCorrectBatchNo -= 1;
+                } 
+                DateTime CorrectDate = dtFirstThursday.AddDays(intCorrectBatchNo * 7);
+                if (boolStart)
+                    return CorrectDate.AddDays(-3);
+                else
+                    return CorrectDate.AddDays(3);
+
+            }
+        }
+
         public static DateTime GetWeekBatchStartEndOld(bool boolStart, int intBatchNo, int intYear)
         {
             DateTime dtStartOfTheWeekYear = new DateTime(intYear, 1, 1);

@@ -143,17 +143,6 @@ namespace NorbeLor
 		}
 
 		/// <summary>
-		/// Moves a column to a place among the grid's columns (its AbsoluteIndex), which the day and lookup columns are
-		/// found by.
-		/// </summary>
-		private void SetAbsoluteIndex(GridColumn gcCol, int intIndex)
-		{
-			if (gcCol.AbsoluteIndex == intIndex) return;
-			gridView1.Columns.Remove(gcCol);
-			gridView1.Columns.Insert(intIndex, gcCol);
-		}
-
-		/// <summary>
 		/// Opens the grid for entry once a staff member and batch are chosen, unless the time sheet is only viewed.
 		/// </summary>
 		private void AllowEditing()

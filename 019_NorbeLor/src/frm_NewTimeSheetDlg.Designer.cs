@@ -160,7 +160,7 @@ namespace NorbeLor
             strDefActivityCode = "", strDefWIPID = "", strDefNonChWIPID = "", strDefCostCentreID = "", strYearFlag = "C", strOldClient = "",
             strColumn = "", strTablePrefix = "", rowHint = "";
         private bool boolControlChanged, boolProcessKey, boolViewMode, boolNextRow, boolValidated, boolReadonly, boolValidating, boolStartWatch,
-            boolStart, boolRowValidated, boolMove, boolStartValidating, boolLookup, SaveMode, boolProspect, boolEdit, boolChangeUnit, boolCanClose,
+            boolStart = true, boolRowValidated, boolMove, boolStartValidating, boolLookup, SaveMode, boolProspect, boolEdit, boolChangeUnit, boolCanClose,
             IsRowSave, boolWIPLimit, boolLastYear, boolInvalidGridVal, boolDeletePressed, boolBlankWIP, boolAllowPostingZeroRate, OpenfromClient,
             boolClick;
         #endregion

@@ -294,11 +294,12 @@ namespace NorbeLor
         private void frm_NewTimeSheetDlg_Load(object sender, System.EventArgs e)
         {
             // This calls the non-public GridView.RefreshVisibleColumnsList through reflection
-            // before the columns are reordered below, where the grid library has that method.
+            // before the columns are reordered below. If a DevExpress version lacks that method,
+            // mi is null and Invoke throws.
             System.Reflection.MethodInfo mi = typeof(GridView).GetMethod("RefreshVisibleColumnsList",
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic |
                 System.Reflection.BindingFlags.InvokeMethod);
-            if (mi != null) mi.Invoke(gridView1, null);
+            mi.Invoke(gridView1, null);
             
 			// Architects, and setups that post time by job, put Job first and use the plain name
 			// editor for the client column. Otherwise Client comes first and uses the client
@@ -311,8 +312,8 @@ namespace NorbeLor
                 col_Client.VisibleIndex = 2;
                 gridView1.FocusedColumn = col_Job;
                 col_Client.ColumnEdit = txt_grdName;
-                SetAbsoluteIndex(col_Job, 1);
-                SetAbsoluteIndex(col_Client, 3);
+                col_Job.AbsoluteIndex = 1;
+                col_Client.AbsoluteIndex = 3;
 			}
 			else
 			{
@@ -322,8 +323,8 @@ namespace NorbeLor
                 col_Job.VisibleIndex = 2;
                 gridView1.FocusedColumn = col_Client;
                 col_Client.ColumnEdit = txt_grdClient;
-                SetAbsoluteIndex(col_Job, 3);
-                SetAbsoluteIndex(col_Client, 1);
+                col_Job.AbsoluteIndex = 3;
+                col_Client.AbsoluteIndex = 1;
 			}
 
 						

@@ -139,41 +139,6 @@ namespace NorbeLor
 
             return dtWeekStart;
         }
-		public static DateTime GetWeekBatchStartEnd(bool boolStart,int intBatchNo, int intYear)
-        {
-            DateTime dtYearStart = new DateTime(intYear, 1, 1);
-            DateTime dtWeekStart;
-            
-            int intYearlyBatchNo = 0;
-
-            if (dtYearStart.DayOfWeek == DayOfWeek.Monday)
-            {
-                dtWeekStart = dtYearStart;
-                
-                if (!boolStart)
-                    return dtWeekStart.AddDays((intBatchNo * 7) - 1);
-                else
-                    return dtWeekStart.AddDays(((intBatchNo - 1) * 7));
-            }
-            else
-            {
-                if (dtYearStart.DayOfWeek < DayOfWeek.Monday)
-                {
-                    dtWeekStart = dtYearStart.AddDays(Math.Abs((int)dtYearStart.DayOfWeek - 1));
-                }
-                else
-                {
-                    dtWeekStart = dtYearStart.AddDays(Math.Abs(8 - (int)dtYearStart.DayOfWeek));
-                }
-
-                intYearlyBatchNo++;
-
-                if (boolStart)
-                    return dtWeekStart.AddDays((intBatchNo - intYearlyBatchNo) * 7);
-                else
-                    return dtWeekStart.AddDays((((intBatchNo - intYearlyBatchNo) + 1) * 7)-1);
-            }
-        }
         public static void LoadWeekComboItems(int intBatchSlab, DateTime dtStartDate, DateTime dtEndDate, ComboBoxEdit cmb_Batch)
         {
             DateTime dtFirstYearWeekStart;

@@ -277,7 +277,7 @@ namespace DevExpress.XtraGrid.Columns
         public int Width { get { return width; } set { width = value; Changed(); } }
         public int MinWidth { get; set; } = 20;
         public int MaxWidth { get; set; }
-        public int AbsoluteIndex { get { return collection == null ? -1 : collection.IndexOf(this); } }
+        public int AbsoluteIndex { get { return collection == null ? -1 : collection.IndexOf(this); } set { collection?.Move(this, value); } }
         public int ColumnHandle { get { return AbsoluteIndex; } }
         public Type ColumnType { get; internal set; } = typeof(object);
         public UnboundColumnType UnboundType { get; set; }
@@ -392,6 +392,8 @@ namespace DevExpress.XtraGrid.Columns
             View?.ApplyToGrid();
         }
         internal void SetVisibleIndex(GridColumn col, int index) { Renumber(col, index); View?.ApplyToGrid(); }
+        /// <summary>Puts col at index among all the columns, keeping its place among the visible ones.</summary>
+        internal void Move(GridColumn col, int index) { Items.Remove(col); Items.Insert(Math.Max(0, Math.Min(index, Items.Count)), col); View?.ApplyToGrid(); }
         /// <summary>Puts col at index among the visible columns (or hides it) and numbers the rest 0, 1, 2…</summary>
         void Renumber(GridColumn col, int index)
         {

@@ -255,6 +255,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             PopupMenuShowing?.Invoke(this, e);
             return e.Allow;
         }
+        /// <summary>Shows the columns again in VisibleIndex order; forms call it through reflection.</summary>
+        void RefreshVisibleColumnsList() { ApplyToGrid(); }
         /// <summary>Makes the DataGridView show this view: one DataGridView column per GridColumn, in VisibleIndex order.</summary>
         internal override void ApplyToGrid()
         {

@@ -186,6 +186,43 @@ namespace Tests.Timesheets
         }
 
         [Fact]
+        public void SavedWeekOpensInEditModeOnItsOwnDates()
+        {
+            DateTime dtMonday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            string strUnits = null;
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    Assert.Equal(dtMonday.ToLongDateString(), Field<Control>(frm, "lbl_WeekStart").Text);
+                    EnterMondayForClientAndJob(frm);
+                    Assert.True(Save(frm));
+                }
+                using (var frm = OpenTimesheet("Edit"))
+                {
+                    Assert.Equal(dtMonday.ToLongDateString(), Field<Control>(frm, "lbl_WeekStart").Text);
+                    strUnits = Convert.ToString(Field<GridView>(frm, "gridView1").GetRowCellValue(0, Field<GridColumn>(frm, "col_Mon")));
+                }
+            });
+            Assert.Equal("", string.Join("|", messages.Where(m => !m.StartsWith("frm_"))));
+            Assert.Equal("2.3", strUnits);
+        }
+
+        [Fact]
+        public void WeekNumbersAndWeekDatesAgreeWhateverDayTheYearStartsOn()
+        {
+            // 1 January 2024 is a Monday, 2019 a Tuesday, 2025 a Wednesday, 2026 a Thursday, 2027 a Friday, 2022 a
+            // Saturday, 2023 a Sunday.
+            foreach (int intYear in new[] { 2024, 2019, 2025, 2026, 2027, 2022, 2023 })
+            {
+                DateTime dtMonday = new DateTime(intYear, 6, 1).AddDays(-(((int)new DateTime(intYear, 6, 1).DayOfWeek + 6) % 7));
+                int intWeek = RelateFunctions.GetBatchID(dtMonday, "Week");
+                Assert.Equal(dtMonday, RelateFunctions.GetWeekBatchStartEnd(true, intWeek, intYear));
+                Assert.Equal(dtMonday.AddDays(6), RelateFunctions.GetWeekBatchStartEnd(false, intWeek, intYear));
+            }
+        }
+
+        [Fact]
         public void AlertFromTheStartOpensTheTimesheetOfAWeekThatIsBehind()
         {
             // Monitored from last week's Monday, with 7.30 hours a day due and nothing entered.
