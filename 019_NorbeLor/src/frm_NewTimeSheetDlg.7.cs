@@ -123,6 +123,12 @@ namespace NorbeLor
                         int intID;
                         intID = obj.ID;
                         gridView1.SetRowCellValue(obj.RowIndex, col_ID, intID);
+                        // A row entered by day is a week line: ID -1, its records' IDs listed in MultyID.
+                        if (BoolMultyUnits(obj.RowIndex))
+                        {
+                            gridView1.SetRowCellValue(obj.RowIndex, col_ID, -1);
+                            gridView1.SetRowCellValue(obj.RowIndex, col_MultyID, (GetCellValue(obj.RowIndex, col_MultyID) + "," + intID).TrimStart(','));
+                        }
                         intBatchID = obj.BatchID;
                         intStaffID = obj.StaffID;
                         intYrPrefix = obj.YrPrefix;

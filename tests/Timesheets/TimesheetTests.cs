@@ -64,7 +64,7 @@ namespace Tests.Timesheets
                         grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
                         f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick));
                     }
-                    else if (f is frm_TimeSheetEditDlg || f is frmTimeMessage)
+                    else if (f is frm_TimeSheetEditDlg || f is frm_SingleLineTimeSheetEditDlg || f is frmTimeMessage)
                     {
                         messages.Add(f is frmTimeMessage ? ((frmTimeMessage)f).label1.Text : f.Name);
                         OnEdit(f);
@@ -183,6 +183,27 @@ namespace Tests.Timesheets
             });
             Assert.Contains("frm_TimeSheetEditDlg", messages);
             Assert.Equal(4.0, Convert.ToDouble(db.Scalar("SELECT Units FROM WIP WHERE TranType = 'Time'")));
+        }
+
+        [Fact]
+        public void WeekLineEditedInTheSingleLineDialogIsWrittenBackDayByDay()
+        {
+            DateTime dtMonday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    EnterMondayForClientAndJob(frm);
+                    Type(frm, "col_Wed", "1.00");
+                    Assert.True(Save(frm));
+                    // Tuesday gets an hour, Wednesday loses its own.
+                    OnEdit = f => { ((frm_SingleLineTimeSheetEditDlg)f).txt_UnitsTue.dblValue = 1; ((frm_SingleLineTimeSheetEditDlg)f).txt_UnitsWed.dblValue = 0; };
+                    Call(frm, "EditTimeSheetData");
+                }
+            });
+            Assert.Contains("frm_SingleLineTimeSheetEditDlg", messages);
+            Assert.Equal("2.3|1|", string.Join("|", Enumerable.Range(0, 3).Select(i => Convert.ToString(db.Scalar(
+                "SELECT Units FROM WIP WHERE TranType = 'Time' AND CONVERT(varchar(10), TranDate, 120) = '" + dtMonday.AddDays(i).ToString("yyyy-MM-dd") + "'")))));
         }
 
         [Fact]
