@@ -126,11 +126,14 @@ namespace VelroZo
 		}
 
 		/// <summary>
-		/// The text in FieldName of the row with this ID, or "" when there is none.
+		/// The text in FieldName of the row with this ID, or "" when there is none. A client's or supplier's Name is
+		/// kept in the Name table.
 		/// </summary>
 		public string GetString()
 		{
-			object objValue = Scalar( "SELECT " + FieldName + " FROM " + TableName + " WHERE ID = @ID", 0 );
+			object objValue = ( TableName == "Client" || TableName == "Supplier" ) && FieldName == "Name"
+				? Scalar( "SELECT N.Name FROM " + TableName + " C INNER JOIN Name N ON C.NameID = N.ID WHERE C.ID = @ID", 0 )
+				: Scalar( "SELECT " + FieldName + " FROM " + TableName + " WHERE ID = @ID", 0 );
 			return ( objValue == null || objValue == DBNull.Value ) ? "" : objValue.ToString();
 		}
 

@@ -131,6 +131,14 @@ namespace DevExpress.XtraGrid
         protected override void OnMouseUp(MouseEventArgs e) { base.OnMouseUp(e); mainView?.RaiseMouseUp(e); }
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); mainView?.RaiseGotFocus(); }
         protected override void OnLostFocus(EventArgs e) { base.OnLostFocus(e); mainView?.RaiseLostFocus(); }
+        /// <summary>Keys typed in a cell's editor reach its column's repository item, as F3 lookups expect.</summary>
+        protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
+        {
+            base.OnEditingControlShowing(e);
+            e.Control.KeyDown -= EditorKeyDown;
+            e.Control.KeyDown += EditorKeyDown;
+        }
+        void EditorKeyDown(object sender, KeyEventArgs e) { (mainView as ColumnView)?.FocusedColumn?.ColumnEdit?.RaiseKeyDown(sender, e); }
         protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
         {
             base.OnCellBeginEdit(e);

@@ -332,6 +332,7 @@ namespace DevExpress.XtraEditors.Repository
         public event KeyEventHandler KeyDown;
         public event KeyPressEventHandler KeyPress;
         internal void RaiseEditValueChanged(object sender) { EditValueChanged?.Invoke(sender, EventArgs.Empty); }
+        internal void RaiseKeyDown(object sender, KeyEventArgs e) { KeyDown?.Invoke(sender, e); }
         internal bool RaiseEditValueChanging(object sender, object oldValue, object newValue)
         {
             if (EditValueChanging == null) return true;

@@ -397,6 +397,10 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             else if (Grid != null && IsValidRowHandle(rowHandle) && c?.gridColumn != null) Grid.Rows[rowHandle].Cells[c.gridColumn.Index].Value = value;
             else return;
+            // The cell's open editor shows the new value, so ending the edit keeps it.
+            if (Grid != null && Grid.IsCurrentCellInEditMode && Grid.EditingControl != null && c?.gridColumn != null
+                && Grid.CurrentCell.RowIndex == rowHandle && Grid.CurrentCell.ColumnIndex == c.gridColumn.Index)
+                Grid.EditingControl.Text = Convert.ToString(value);
             Grid?.InvalidateRow(rowHandle);
             CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, c, value));
         }

@@ -21,8 +21,12 @@ namespace Tests.Timesheets
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         readonly NorbeLorDatabase db;
-        // What the dialogs said; lookups answer with their first row, edit dialogs through OnEdit, message boxes are closed.
+        // What the dialogs said; lookups answer with the row of one of Picks (else their first), edit dialogs through
+        // OnEdit, message boxes are closed.
         readonly List<string> messages = new List<string>();
+        static readonly string[] Picks = { "TSC1", "J2", "T01", "A01", "CC1", "TS2" };
+        // Dialogs answered, with the ticks since; one that a refusal keeps open is closed after five seconds.
+        readonly Dictionary<Form, int> answered = new Dictionary<Form, int>();
         Action<Form> OnEdit = f => { };
 
         public TimesheetTests(NorbeLorDatabase db)
@@ -39,12 +43,26 @@ namespace Tests.Timesheets
                 db.Scalar("INSERT INTO WIPAnalysis (Code, Description, Type, Chargeable, Productive) VALUES ('N01', 'Training', 'Time', 'Non-Chargeable', 'No')");
                 db.Scalar("UPDATE Staff SET Rate11 = 80, Cost11 = 30, Desc11 = 'Standard', Rate12 = 0, Rate13 = 0, Rate14 = 0, Rate15 = 0, Rate16 = 0, Rate17 = 0, Rate18 = 0, Rate19 = 0 WHERE ID = " + db.StaffID);
                 db.Scalar("INSERT INTO StandardNarrative (Narrative) VALUES ('Prepared the year end accounts')");
+                db.Scalar("INSERT INTO Job (Code, Name, ClientID) SELECT 'J2', 'Tax return', ID FROM Client WHERE Code = 'TSC1'");
+                db.Scalar("INSERT INTO Activity (Code, Description) VALUES ('A01', 'Review')");
+                db.Scalar("INSERT INTO CostCentre (Code, Description) VALUES ('CC1', 'Audit')");
+                db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('TS2', 'Second Staff')");
             }
             db.Scalar("DELETE FROM WIP WHERE TranType = 'Time'");
             db.Scalar("DELETE FROM UserLock");
             RelateSettings.Connection = RelateVariables.Conn;
             RelateSettings.SetProperty();
         }
+
+        static Control Find(Control parent, Func<Control, bool> match)
+        {
+            foreach (Control c in parent.Controls)
+                if (match(c)) return c;
+                else if (Find(c, match) is Control found) return found;
+            return null;
+        }
+
+        static void PressF3(Control c) => typeof(Control).GetMethod("OnKeyDown", Private).Invoke(c, new object[] { new KeyEventArgs(Keys.F3) });
 
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Private).GetValue(o);
         static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Private).Invoke(o, args);
@@ -57,18 +75,26 @@ namespace Tests.Timesheets
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
                 {
-                    var grid = f.Controls.OfType<DataGridView>().FirstOrDefault();
+                    if (answered.ContainsKey(f))
+                    {
+                        if (++answered[f] == 50) f.Close();
+                        continue;
+                    }
+                    var grid = (DataGridView)Find(f, c => c is DataGridView);
                     if (grid != null && grid.Rows.Count > 0)
                     {
+                        answered[f] = 0;
                         messages.Add(f.Name);
-                        grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
-                        f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick));
+                        var row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells.Cast<DataGridViewCell>().Any(c => Picks.Contains(Convert.ToString(c.Value)))) ?? grid.Rows[0];
+                        grid.CurrentCell = row.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                        f.BeginInvoke(new Action(((IButtonControl)Find(f, c => c.Name.ToUpper() == "BTN_OK") ?? f.AcceptButton).PerformClick));
                     }
                     else if (f is frm_TimeSheetEditDlg || f is frm_SingleLineTimeSheetEditDlg || f is frmTimeMessage)
                     {
+                        answered[f] = 0;
                         messages.Add(f is frmTimeMessage ? ((frmTimeMessage)f).label1.Text : f.Name);
-                        OnEdit(f);
-                        f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick));
+                        // Outside the tick, so that the lookups the edit opens are answered too.
+                        f.BeginInvoke(new Action(() => { OnEdit(f); ((Button)f.AcceptButton).PerformClick(); }));
                     }
                     else
                     {
@@ -92,14 +118,19 @@ namespace Tests.Timesheets
             return frm;
         }
 
-        /// <summary>Moves to a cell of the first row and types into its editor, as the keyboard does.</summary>
-        static void Type(frm_NewTimeSheetDlg frm, string strColumn, string strText)
+        /// <summary>Moves to a cell of the first row and opens its editor, as the keyboard does.</summary>
+        static Control Edit(frm_NewTimeSheetDlg frm, string strColumn)
         {
             var gv = Field<GridView>(frm, "gridView1");
             gv.FocusedColumn = Field<GridColumn>(frm, strColumn);
             Application.DoEvents();
             gv.ShowEditor();
-            Field<DevExpress.XtraGrid.GridControl>(frm, "grd_TimeSheet").EditingControl.Text = strText;
+            return Field<DevExpress.XtraGrid.GridControl>(frm, "grd_TimeSheet").EditingControl;
+        }
+
+        static void Type(frm_NewTimeSheetDlg frm, string strColumn, string strText)
+        {
+            Edit(frm, strColumn).Text = strText;
             Application.DoEvents();
         }
 
@@ -204,6 +235,56 @@ namespace Tests.Timesheets
             Assert.Contains("frm_SingleLineTimeSheetEditDlg", messages);
             Assert.Equal("2.3|1|", string.Join("|", Enumerable.Range(0, 3).Select(i => Convert.ToString(db.Scalar(
                 "SELECT Units FROM WIP WHERE TranType = 'Time' AND CONVERT(varchar(10), TranDate, 120) = '" + dtMonday.AddDays(i).ToString("yyyy-MM-dd") + "'")))));
+        }
+
+        [Fact]
+        public void F3LookupsInTheGridAndTheStaffLookupFillTheEntry()
+        {
+            string strCells = null;
+            int intStaff = 0;
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    PressF3(Edit(frm, "col_Client"));
+                    Type(frm, "col_Job", "J1");
+                    PressF3(Edit(frm, "col_WIPDr"));
+                    PressF3(Edit(frm, "col_Activity"));
+                    var gv = Field<GridView>(frm, "gridView1");
+                    strCells = string.Join("|", new[] { "col_Client", "col_Name", "col_Job", "col_WIPDr", "col_Activity" }.Select(c => gv.GetRowCellValue(0, Field<GridColumn>(frm, c))));
+                    Call(frm, "lbl_Staff_Click", null, EventArgs.Empty);
+                    intStaff = Field<int>(frm, "intStaffID");
+                }
+            });
+            Assert.Equal("TSC1|Timesheet Client Ltd|J1|T01|A01", strCells);
+            Assert.Equal(RelateFunctions.GetID("Staff", "Code", "TS2"), intStaff);
+        }
+
+        [Fact]
+        public void SingleLineDialogLookupsPickJobCostCentreAndActivity()
+        {
+            // A practice that uses cost centres.
+            db.Scalar("UPDATE Settings SET UseCostCentre = 'Yes'");
+            RelateSettings.SetProperty();
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    EnterMondayForClientAndJob(frm);
+                    Assert.True(Save(frm));
+                    OnEdit = f =>
+                    {
+                        var dlg = (frm_SingleLineTimeSheetEditDlg)f;
+                        PressF3(dlg.cmb_Job);
+                        PressF3(dlg.cmb_Activity);
+                        Call(dlg, "lbl_Cost_Click", null, EventArgs.Empty);
+                    };
+                    Call(frm, "EditTimeSheetData");
+                }
+            });
+            Assert.Equal(new[] { "frm_JobLkpBrw", "frm_ActivityLkpBrw", "frm_CostCentreLkpBrw" }, messages.SkipWhile(m => m != "frm_SingleLineTimeSheetEditDlg").Skip(1));
+            db.Scalar("UPDATE Settings SET UseCostCentre = NULL");
+            Assert.Equal("J2|A01|CC1", db.Scalar("SELECT J.Code + '|' + A.Code + '|' + C.Code FROM WIP W INNER JOIN Job J ON W.JobID = J.ID INNER JOIN Activity A ON W.ActivityID = A.ID INNER JOIN CostCentre C ON W.CostCentreID = C.ID WHERE W.TranType = 'Time'"));
         }
 
         [Fact]
