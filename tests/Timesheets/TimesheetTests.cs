@@ -199,6 +199,44 @@ namespace Tests.Timesheets
         }
 
         [Fact]
+        public void TimeOnADayOutsideTheBatchIsRefused()
+        {
+            // Daily batches: picking the staff member proposes the first day, 1 January.
+            db.Scalar("UPDATE Settings SET BatchPeriod = 'Daily'");
+            RelateSettings.SetProperty();
+            try
+            {
+                WithDialogs(() =>
+                {
+                    using (var frm = new frm_NewTimeSheetDlg("Add", 0, db.StaffID, DateTime.Today.Year, "C"))
+                    {
+                        frm.Show();
+                        Application.DoEvents();
+                        // The first change of staff is taken as the form's own load (intFirst); the next lists the days.
+                        foreach (string strStaff in new[] { "TS2    Second Staff", "ADMIN    Administrator" })
+                        {
+                            Field<Control>(frm, "cmb_Staff").Text = strStaff;
+                            Application.DoEvents();
+                        }
+                        Assert.Equal(new DateTime(DateTime.Today.Year, 1, 1), Field<DateTime>(frm, "dtBatchEndDate"));
+                        Field<GridView>(frm, "gridView1").FocusedRowHandle = 0;
+                        Type(frm, "col_WIPDr", "N01");
+                        // The Monday column is a day of the week after.
+                        Type(frm, "col_Mon", "1.00");
+                        Assert.False(Save(frm));
+                    }
+                });
+            }
+            finally
+            {
+                db.Scalar("UPDATE Settings SET BatchPeriod = 'Week'");
+                RelateSettings.SetProperty();
+            }
+            Assert.Contains(messages, m => m.Contains("is not within this batch"));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM WIP WHERE TranType = 'Time'")));
+        }
+
+        [Fact]
         public void EntryEditedInTheFullEditDialogIsWrittenBack()
         {
             WithDialogs(() =>
