@@ -3690,6 +3690,6 @@ INSERT INTO [DBVersion] ([Version], [Version2], [UIVersion], [ReportVersion], [D
 -- that are refused when no row grants them.
 INSERT INTO [StaffStatus] ([Description]) VALUES (N'Active');
 INSERT INTO [AccessGroup] ([Description], [AccessLevel]) VALUES (N'Administrators', 0);
-INSERT INTO [Staff] ([Code], [Name], [StaffType], [StatusID], [AccessType], [AccessGrpID], [Sysadm], [CallTypeID], [DefClientFolderID], [DefSupplierFolderID], [DeptID], [AttachmentStore]) VALUES (N'ADMIN', N'Administrator', N'Partner', 1, N'Group', 1, N'Yes', 0, 0, 0, 0, N'');
+INSERT INTO [Staff] ([Code], [Name], [StaffType], [StatusID], [AccessType], [AccessGrpID], [Sysadm], [CallTypeID], [DefClientFolderID], [DefSupplierFolderID], [DeptID], [AttachmentStore], [Rate11], [Rate12], [Rate13], [Rate14], [Rate15], [Rate16], [Rate17], [Rate18], [Rate19], [Cost11], [Cost12], [Cost13], [Cost14], [Cost15], [Cost16], [Cost17], [Cost18], [Cost19]) VALUES (N'ADMIN', N'Administrator', N'Partner', 1, N'Group', 1, N'Yes', 0, 0, 0, 0, N'', 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Time Manager', N'Yes', N'Yes');
 INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Review Time Sheets', N'Yes', N'Yes');

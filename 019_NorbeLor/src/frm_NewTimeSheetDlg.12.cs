@@ -79,6 +79,8 @@ namespace NorbeLor
 				if (gcCol.Visible) intWidth += gcCol.Width;
 			intWidth = Math.Min(intWidth, Screen.PrimaryScreen.WorkingArea.Width);
 			if (intWidth > ClientSize.Width) ClientSize = new System.Drawing.Size(intWidth, ClientSize.Height);
+			// The form's own scaling to the screen font may have widened it past the screen.
+			if (Width > Screen.PrimaryScreen.WorkingArea.Width) Width = Screen.PrimaryScreen.WorkingArea.Width;
 		}
 
 		/// <summary>
