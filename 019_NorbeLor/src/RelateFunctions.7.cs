@@ -701,15 +701,25 @@ namespace NorbeLor
                             // forward and restored instead of showing a second one.
                             IntPtr ptr = IntPtr.Zero;
                             int WndTimesheet = 0;
-                            // Where the system has no user32 FindWindow (Mono), no open window is found and a new one is shown.
+                            // Where the system has no user32 FindWindow (Mono), the program's own open forms are searched.
+                            Form frmOpen = null;
                             try
                             {
                                 ptr = FindWindow(null, "Timesheets");
                                 WndTimesheet = ptr.ToInt32();
                             }
-                            catch { }
+                            catch
+                            {
+                                foreach (Form frmForm in Application.OpenForms)
+                                    if (frmForm.Text == "Timesheets") frmOpen = frmForm;
+                            }
 
-                            if (WndTimesheet <= 0)
+                            if (frmOpen != null)
+                            {
+                                frmOpen.WindowState = FormWindowState.Normal;
+                                frmOpen.Activate();
+                            }
+                            else if (WndTimesheet <= 0)
                             {
                                 frmTimesheet.Show();
                                 frmTimesheet.Focus();
@@ -879,15 +889,25 @@ namespace NorbeLor
 
                     IntPtr ptr = IntPtr.Zero;
                     int WndTimesheet = 0;
-                    // Where the system has no user32 FindWindow (Mono), no open window is found and a new one is shown.
+                    // Where the system has no user32 FindWindow (Mono), the program's own open forms are searched.
+                    Form frmOpen = null;
                     try
                     {
                         ptr = FindWindow(null, "Timesheets");
                         WndTimesheet = ptr.ToInt32();
                     }
-                    catch { }
+                    catch
+                    {
+                        foreach (Form frmForm in Application.OpenForms)
+                            if (frmForm.Text == "Timesheets") frmOpen = frmForm;
+                    }
 
-                    if (WndTimesheet <= 0)
+                    if (frmOpen != null)
+                    {
+                        frmOpen.WindowState = FormWindowState.Normal;
+                        frmOpen.Activate();
+                    }
+                    else if (WndTimesheet <= 0)
                     {
                         frmTimesheet.Show();
                         frmTimesheet.Focus();

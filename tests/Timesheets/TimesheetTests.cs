@@ -378,8 +378,9 @@ namespace Tests.Timesheets
                 using (var frmMain = new frmReminderMain())
                 {
                     RelateFunctions.intTSMCount = 0;
-                    // The check runs once the minutes of TSFreq have ticked by.
-                    for (int intMinute = 0; intMinute < 30; intMinute++)
+                    // The check runs once the minutes of TSFreq have ticked by, then ever more often; later alerts bring
+                    // the open timesheet forward rather than open another.
+                    for (int intMinute = 0; intMinute < 60; intMinute++)
                         Call(frmMain, "RemTimer_Tick", null, EventArgs.Empty);
                     Application.DoEvents();
                 }
