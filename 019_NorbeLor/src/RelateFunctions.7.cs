@@ -697,41 +697,7 @@ namespace NorbeLor
                                  new frm_NewTimeSheetDlg("Add", intBat, intDRIVEStaffID, intYr, "C");
                             }
 
-                            // If a window titled "Timesheets" is already open, it is brought
-                            // forward and restored instead of showing a second one.
-                            IntPtr ptr = IntPtr.Zero;
-                            int WndTimesheet = 0;
-                            // Where the system has no user32 FindWindow (Mono), the program's own open forms are searched.
-                            Form frmOpen = null;
-                            try
-                            {
-                                ptr = FindWindow(null, "Timesheets");
-                                WndTimesheet = ptr.ToInt32();
-                            }
-                            catch
-                            {
-                                foreach (Form frmForm in Application.OpenForms)
-                                    if (frmForm.Text == "Timesheets") frmOpen = frmForm;
-                            }
-
-                            if (frmOpen != null)
-                            {
-                                frmOpen.WindowState = FormWindowState.Normal;
-                                frmOpen.Activate();
-                            }
-                            else if (WndTimesheet <= 0)
-                            {
-                                frmTimesheet.Show();
-                                frmTimesheet.Focus();
-                            }
-                            else
-                            {
-                                frmTimesheet.Focus();
-
-                                SetForegroundWindow(ptr);
-                                ShowWindowAsync(ptr, 1);
-
-                            }
+                            ShowTimesheet(frmTimesheet);
 
                         }
                     }
@@ -887,39 +853,7 @@ namespace NorbeLor
                          new frm_NewTimeSheetDlg("Add", intBatchID, intStaffID, intYear, "C");
                     }
 
-                    IntPtr ptr = IntPtr.Zero;
-                    int WndTimesheet = 0;
-                    // Where the system has no user32 FindWindow (Mono), the program's own open forms are searched.
-                    Form frmOpen = null;
-                    try
-                    {
-                        ptr = FindWindow(null, "Timesheets");
-                        WndTimesheet = ptr.ToInt32();
-                    }
-                    catch
-                    {
-                        foreach (Form frmForm in Application.OpenForms)
-                            if (frmForm.Text == "Timesheets") frmOpen = frmForm;
-                    }
-
-                    if (frmOpen != null)
-                    {
-                        frmOpen.WindowState = FormWindowState.Normal;
-                        frmOpen.Activate();
-                    }
-                    else if (WndTimesheet <= 0)
-                    {
-                        frmTimesheet.Show();
-                        frmTimesheet.Focus();
-                    }
-                    else
-                    {
-                        frmTimesheet.Focus();
-
-                        SetForegroundWindow(ptr);
-                        ShowWindowAsync(ptr, 1);
-
-                    }
+                    ShowTimesheet(frmTimesheet);
 
                 }
                 else

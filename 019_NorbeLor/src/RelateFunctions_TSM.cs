@@ -25,6 +25,46 @@ namespace NorbeLor
         public static string strStaffTSFreq = "";
         public static string strStaffTSTolerance = "";
 
+        /// <summary>
+        /// Shows the timesheet an alert opens, unless a window titled "Timesheets" is already open: that one is brought
+        /// forward and restored instead of showing a second one.
+        /// </summary>
+        private static void ShowTimesheet(frm_NewTimeSheetDlg frmTimesheet)
+        {
+            IntPtr ptr = IntPtr.Zero;
+            int WndTimesheet = 0;
+            // Where the system has no user32 FindWindow (Mono), the program's own open forms are searched.
+            Form frmOpen = null;
+            try
+            {
+                ptr = FindWindow(null, "Timesheets");
+                WndTimesheet = ptr.ToInt32();
+            }
+            catch
+            {
+                foreach (Form frmForm in Application.OpenForms)
+                    if (frmForm.Text == "Timesheets") frmOpen = frmForm;
+            }
+
+            if (frmOpen != null)
+            {
+                frmOpen.WindowState = FormWindowState.Normal;
+                frmOpen.Activate();
+            }
+            else if (WndTimesheet <= 0)
+            {
+                frmTimesheet.Show();
+                frmTimesheet.Focus();
+            }
+            else
+            {
+                frmTimesheet.Focus();
+
+                SetForegroundWindow(ptr);
+                ShowWindowAsync(ptr, 1);
+            }
+        }
+
         public static DateTime GetWeekBatchStartEnd(bool boolStart, int intBatchNo, int intYear)
         {
             DateTime dtStartOfTheWeekYear = new DateTime(intYear, 1, 1);

@@ -62,6 +62,22 @@ namespace Tests.Timesheets
             return null;
         }
 
+        static DateTime MondayOf(DateTime dt) => dt.AddDays(-(((int)dt.DayOfWeek + 6) % 7));
+
+        /// <summary>Runs the job with one practice setting changed, and puts it back after.</summary>
+        void WithSetting(string strColumn, string strValue, Action job)
+        {
+            object objOld = db.Scalar("SELECT " + strColumn + " FROM Settings");
+            db.Scalar("UPDATE Settings SET " + strColumn + " = '" + strValue + "'");
+            RelateSettings.SetProperty();
+            try { job(); }
+            finally
+            {
+                db.Scalar("UPDATE Settings SET " + strColumn + " = " + (objOld is string strOld ? "'" + strOld + "'" : "NULL"));
+                RelateSettings.SetProperty();
+            }
+        }
+
         static void PressF3(Control c) => typeof(Control).GetMethod("OnKeyDown", Private).Invoke(c, new object[] { new KeyEventArgs(Keys.F3) });
 
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Private).GetValue(o);
@@ -202,10 +218,7 @@ namespace Tests.Timesheets
         public void TimeOnADayOutsideTheBatchIsRefused()
         {
             // Daily batches: picking the staff member proposes the first day, 1 January.
-            db.Scalar("UPDATE Settings SET BatchPeriod = 'Daily'");
-            RelateSettings.SetProperty();
-            try
-            {
+            WithSetting("BatchPeriod", "Daily", () =>
                 WithDialogs(() =>
                 {
                     using (var frm = new frm_NewTimeSheetDlg("Add", 0, db.StaffID, DateTime.Today.Year, "C"))
@@ -225,13 +238,7 @@ namespace Tests.Timesheets
                         Type(frm, "col_Mon", "1.00");
                         Assert.False(Save(frm));
                     }
-                });
-            }
-            finally
-            {
-                db.Scalar("UPDATE Settings SET BatchPeriod = 'Week'");
-                RelateSettings.SetProperty();
-            }
+                }));
             Assert.Contains(messages, m => m.Contains("is not within this batch"));
             Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM WIP WHERE TranType = 'Time'")));
         }
@@ -257,7 +264,7 @@ namespace Tests.Timesheets
         [Fact]
         public void WeekLineEditedInTheSingleLineDialogIsWrittenBackDayByDay()
         {
-            DateTime dtMonday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            DateTime dtMonday = MondayOf(DateTime.Today);
             WithDialogs(() =>
             {
                 using (var frm = OpenTimesheet("Add"))
@@ -302,9 +309,7 @@ namespace Tests.Timesheets
         public void SingleLineDialogLookupsPickJobCostCentreAndActivity()
         {
             // A practice that uses cost centres.
-            db.Scalar("UPDATE Settings SET UseCostCentre = 'Yes'");
-            RelateSettings.SetProperty();
-            WithDialogs(() =>
+            WithSetting("UseCostCentre", "Yes", () => WithDialogs(() =>
             {
                 using (var frm = OpenTimesheet("Add"))
                 {
@@ -319,16 +324,15 @@ namespace Tests.Timesheets
                     };
                     Call(frm, "EditTimeSheetData");
                 }
-            });
+            }));
             Assert.Equal(new[] { "frm_JobLkpBrw", "frm_ActivityLkpBrw", "frm_CostCentreLkpBrw" }, messages.SkipWhile(m => m != "frm_SingleLineTimeSheetEditDlg").Skip(1));
-            db.Scalar("UPDATE Settings SET UseCostCentre = NULL");
             Assert.Equal("J2|A01|CC1", db.Scalar("SELECT J.Code + '|' + A.Code + '|' + C.Code FROM WIP W INNER JOIN Job J ON W.JobID = J.ID INNER JOIN Activity A ON W.ActivityID = A.ID INNER JOIN CostCentre C ON W.CostCentreID = C.ID WHERE W.TranType = 'Time'"));
         }
 
         [Fact]
         public void SavedWeekOpensInEditModeOnItsOwnDates()
         {
-            DateTime dtMonday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            DateTime dtMonday = MondayOf(DateTime.Today);
             string strUnits = null;
             WithDialogs(() =>
             {
@@ -355,7 +359,7 @@ namespace Tests.Timesheets
             // Saturday, 2023 a Sunday.
             foreach (int intYear in new[] { 2024, 2019, 2025, 2026, 2027, 2022, 2023 })
             {
-                DateTime dtMonday = new DateTime(intYear, 6, 1).AddDays(-(((int)new DateTime(intYear, 6, 1).DayOfWeek + 6) % 7));
+                DateTime dtMonday = MondayOf(new DateTime(intYear, 6, 1));
                 int intWeek = RelateFunctions.GetBatchID(dtMonday, "Week");
                 Assert.Equal(dtMonday, RelateFunctions.GetWeekBatchStartEnd(true, intWeek, intYear));
                 Assert.Equal(dtMonday.AddDays(6), RelateFunctions.GetWeekBatchStartEnd(false, intWeek, intYear));
@@ -366,7 +370,7 @@ namespace Tests.Timesheets
         public void AlertFromTheStartOpensTheTimesheetOfAWeekThatIsBehind()
         {
             // Monitored from last week's Monday, with 7.30 hours a day due and nothing entered.
-            DateTime dtLastMonday = DateTime.Today.AddDays(-((int)DateTime.Today.DayOfWeek + 6) % 7 - 7);
+            DateTime dtLastMonday = MondayOf(DateTime.Today).AddDays(-7);
             db.Scalar("UPDATE Staff SET TSAlert = 'Yes', TSFreq = '30 Minutes', TSTolerance = '15 Minutes', TakeOnDate = '2000-01-01', TSMonitoringStartDate = '"
                 + dtLastMonday.ToString("yyyy-MM-dd") + "', AccUnits = 37.30, AccUnits1 = 7.30, AccUnits2 = 7.30, AccUnits3 = 7.30, AccUnits4 = 7.30, AccUnits5 = 7.30 WHERE ID = " + db.StaffID);
             int intLastWeek = RelateFunctions.GetBatchID(dtLastMonday, "Week");
