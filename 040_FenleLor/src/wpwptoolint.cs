@@ -141,6 +141,13 @@ namespace FenleLor
 						}
 
 				/// <summary>
+				/// Declared with an out record so the native window fills the whole
+				/// TCOMEditDataCommand in place; the message result is read directly as a WPErrNr.
+				/// </summary>
+				[DllImport("user32.dll", CharSet=CharSet.Auto)]
+				extern protected static WPErrNr SendMessage(IntPtr hWnd,int msg, int size, out FenleLor.TCOMEditDataCommand rec);					
+				
+				/// <summary>
 				/// Nothing is created here. The memo interface is fetched lazily on the first call
 				/// to Memo().
 				/// </summary>
@@ -213,18 +220,39 @@ namespace FenleLor
 				#region Function Memo
 
 					/// <summary>
-					/// Fetches the root memo interface from the engine that the parent control
-					/// loaded, on the first call, and caches it afterwards. Every wrapper below
-					/// goes through this method.
+					/// Fetches the root memo interface through a window message on the first call
+					/// and caches it afterwards. Every wrapper below goes through this method.
 					/// </summary>
 					internal FenleLor.IWPMemoInt Memo()
 						{
 							if (aMemo==null)
+								// Only Windows has the user32 SendMessage that reaches the engine's window. Elsewhere
+								// (Mono maps user32 to its support library, whose SendMessage answers every message with 0)
+								// the interface is taken from the engine that the parent control loaded.
+								if (Environment.OSVersion.Platform!=PlatformID.Win32NT)
+									{
+										aMemo = Parent.MemoInt(Editor);
+										if (aMemo==null)
+											Parent._NotDefinedInterface("Memo");
+									}
+								else
 								{
-									// A null answer leaves aMemo null; _NotDefinedInterface
-									// reports it by throwing EWPCanntoGetInterface.
-									aMemo = Parent.MemoInt(Editor);
-									if (aMemo==null)
+									FenleLor.TCOMEditDataCommand rec = new FenleLor.TCOMEditDataCommand();
+									rec.ComID = 144;
+									// The editor number is sent negated, as the native side
+									// expects it in this field.
+									rec.Editor = -Editor;
+									// Only errNoErrorInterfaceReturn means ResultValue carries an
+									// IUnknown pointer. Any other result leaves aMemo null, so
+									// this method returns null after reporting, and the caller's
+									// member access then throws.
+									if (SendMessage(Parent.Handle, 1030, Marshal.SizeOf(rec), out rec)==FenleLor.WPErrNr.errNoErrorInterfaceReturn)
+										{
+											// The pointer is wrapped as a typed runtime callable
+											// wrapper, which is released in ReleaseInts.
+											aMemo = (FenleLor.IWPMemoInt)Marshal.GetTypedObjectForIUnknown(new IntPtr(rec.ResultValue), typeof(FenleLor.IWPMemoInt));
+										}
+									else
 										Parent._NotDefinedInterface("Memo");
 								}
 							return aMemo;
