@@ -12,11 +12,22 @@ namespace drive.Tests
     /// </summary>
     public class SpielTests : IDisposable
     {
-        static readonly string Host = Environment.GetEnvironmentVariable("DRIVE_DB_HOST");
-        static readonly string User = Environment.GetEnvironmentVariable("DRIVE_DB_USER");
-        static readonly string Pwd = Environment.GetEnvironmentVariable("DRIVE_DB_PASSWORD");
+        static readonly string Host = Einstellung("DRIVE_DB_HOST", "127.0.0.1");
+        static readonly string User = Einstellung("DRIVE_DB_USER", "drive");
+        static readonly string Pwd = Einstellung("DRIVE_DB_PASSWORD", "drive");
         readonly Datenbank _db = new(Host, 3306, User, Pwd, "gamelogin");
         readonly List<string> _namen = new();
+
+        /// <summary>
+        /// A setting of the game; unset, it takes this machine's MariaDB as 032_drive/run.sh sets it up
+        /// and is set for the game started from here, so that no test calls the host the game's code names.
+        /// </summary>
+        static string Einstellung(string name, string standard)
+        {
+            var wert = Environment.GetEnvironmentVariable(name);
+            if (wert == null) Environment.SetEnvironmentVariable(name, wert = standard);
+            return wert;
+        }
 
         string FreierName()
         {
