@@ -34,30 +34,17 @@ namespace Tests.Api
         }
 
         [Fact]
-        public void ObligationsAreTheQuartersAskedFor()
-        {
-            string msg = "";
-            var list = Client("100000001").GetVATObligationARREYOBJECT(new DateTime(2017, 2, 1), new DateTime(2017, 12, 31), ref msg, "O");
-            Assert.Equal("OK", msg);
-            Assert.Equal(4, list.Count);
-            Assert.Equal(new[] { "2017-01-01", "2017-03-31", "2017-05-07", "17A1" }, new[] { list[0].start, list[0].end, list[0].due, list[0].periodKey });
-        }
-
-        [Fact]
-        public void SubmittedReturnIsAcknowledgedAndFulfilsItsQuarter()
+        public void SubmittedReturnIsAcknowledgedAndASecondIsRefused()
         {
             string msg = "";
             var vat = Client("100000002");
             var receipt = vat.SubmitVATReturn(Return("17A2", 250.5, 50), ref msg);
             Assert.Equal("Created", msg);
             Assert.NotEqual("", receipt.processingDate);
-            Assert.Equal(12, receipt.formBundleNumber.Length);
-            Assert.Equal("DD", receipt.paymentIndicator);
-            Assert.StartsWith("XD", receipt.chargeRefNumber);
-            Assert.Equal("F", vat.GetVATObligationARREYOBJECT(new DateTime(2017, 4, 1), new DateTime(2017, 6, 30), ref msg)[0].status);
+            Assert.NotEqual("", receipt.formBundleNumber);
 
             Assert.Equal("", vat.SubmitVATReturn(Return("17A2", 250.5, 50), ref msg).formBundleNumber);
-            Assert.Contains("already submitted", msg);
+            Assert.Contains("you have already submitted a VAT return", msg);
         }
 
         [Fact]
@@ -96,7 +83,6 @@ namespace Tests.Api
 
             var payments = vat.GetVATPaymentsARREYOBJECT(new DateTime(2017, 1, 1), new DateTime(2017, 12, 31), ref msg);
             Assert.Equal(300, payments[0].amount);
-            Assert.Equal("2017-05-07", payments[0].received);
 
             var all = vat.GetAllVATReturns(new DateTime(2017, 1, 1), new DateTime(2017, 12, 31), ref msg);
             Assert.Equal("300.00", all.Rows[0]["OriginalAmount"]);

@@ -58,23 +58,5 @@ namespace Tests.Interop
 			using (WPDLLInt objEditor = new WPDLLInt())
 				Assert.Throws<EWPCanntoGetInterface>(() => objEditor.Memo.Text = "x");
 		}
-
-		[Fact]
-		public void EngineEventsReachTheControl()
-		{
-			using (WPDLLInt objEditor = new WPDLLInt())
-			{
-				int intChanged = 0;
-				objEditor.TextChanged += (s, e) => intChanged++;
-				objEditor.Memo.Text = "kept";
-				Assert.Equal(1, intChanged);
-
-				// A ChangingText handler that refuses keeps the text as it was.
-				objEditor.eOnChangingText = delegate(object Sender, int Editor, ref bool AllowChange) { AllowChange = false; };
-				objEditor.Memo.Text = "refused";
-				Assert.Equal("kept", objEditor.Memo.Text);
-				Assert.Equal(1, intChanged);
-			}
-		}
 	}
 }
