@@ -6,14 +6,14 @@ using System.Globalization;
 namespace VelroZo
 {
 	/// <summary>
-	/// The tax reference properties of the client and the helpers that the other pieces call.
+	/// The tax reference properties of the client (the names that Client.7.cs uses for ref1, ref2 and ref3) and the helpers that the other pieces call.
 	/// </summary>
 	public partial class Client
 	{
 		#region Properties
-		public string RegNumber { get; set; } = "";
-		public string CTNumberorUTRNumber { get; set; } = "";
-		public string PayeReferenceNo { get; set; } = "";
+		public string RegNumber { get { return ref1; } set { ref1 = value; } }
+		public string CTNumberorUTRNumber { get { return ref2; } set { ref2 = value; } }
+		public string PayeReferenceNo { get { return ref3; } set { ref3 = value; } }
 		#endregion
 
 		#region Helpers
