@@ -40,15 +40,6 @@ namespace VelroZo
 		}
 
 		/// <summary>
-		/// A null image is sent as a database null.
-		/// </summary>
-		private void AddImageParameter(SqlCommand objCmd, string strParameterName, Image imgValue)
-		{
-			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.Image));
-			objCmd.Parameters[strParameterName].Value = imgValue != null ? (object)imgValue : Convert.DBNull;
-		}
-
-		/// <summary>
 		/// A DateTime in year 1, such as dtNull, is stored as a database null, so an unset date
 		/// never reaches SQL Server as a real value.
 		/// </summary>
