@@ -455,13 +455,13 @@ namespace CROCallDotNet
                         case "DIRECTOR":
                             {
                                 // Each officer type calls getDirectorData for its own relationship
-                                // type id.
-                                objCompany.Directors = getDirectorData(objincluded, obj.included);
+                                // type id; the alternates join the directors.
+                                objCompany.Directors = (objCompany.Directors ?? new List<Director>()).Concat(getDirectorData(objincluded, obj.included)).ToList();
                                 break;
                             }
                         case "DIRECTOR-ALTERNATE":
                             {
-                                objCompany.Directors = getDirectorData(objincluded, obj.included);
+                                objCompany.Directors = (objCompany.Directors ?? new List<Director>()).Concat(getDirectorData(objincluded, obj.included)).ToList();
                                 break;
                             }
                         case "SECRETARY":

@@ -68,6 +68,7 @@ namespace Tests.Api
             Assert.Equal("6920", (string)c["BusinessCode"]);
             Assert.Equal("H91 X2C3", (string)c["RegisterAddress"]["AddrPostcode"]);
             Assert.Equal("O'Brien", (string)c["Directors"][0]["Surname"]);
+            Assert.True((bool)c["Directors"][1]["AlternateDirector"] && (string)c["Directors"][1]["Surname"] == "Fahy");
             Assert.Equal("McDonald", (string)c["Secretaries"][0]["Surname"]);
 
             var raw = JObject.Parse(clsApiCallMethod.GetCompanyDetails(api + "/companies/id", "E0100234", token));
