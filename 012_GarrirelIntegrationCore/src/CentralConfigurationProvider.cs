@@ -203,9 +203,7 @@ namespace Garrirel.Integration.Core
 
 						ISystemConfigurationService configurationInterface = proxy as ISystemConfigurationService;
 
-						// The call is passed null, not systemConfiguration, so the argument given
-						// to this method is not sent on.
-						SystemConfigurationMessage systemConfigurationMessage = configurationInterface.SetSystemConfigurationSettings(null) as SystemConfigurationMessage;
+						SystemConfigurationMessage systemConfigurationMessage = configurationInterface.SetSystemConfigurationSettings(systemConfiguration) as SystemConfigurationMessage;
 
 						_configuration.Set(systemConfigurationMessage);
 						return;

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using Garrirel.Integration.Common;
+using Garrirel.Integration.Core;
+using Garrirel.Integration.Framework.Storage;
+using IntegrationProvider;
+using Xunit;
+
+namespace Tests.Integration
+{
+    /// <summary>The central configuration provider over the configuration service that the central services name.</summary>
+    [Collection("IntegrationUI")]
+    public class CentralConfigurationTests
+    {
+        [Fact]
+        public void TheConfigurationSetThroughTheCentralProviderIsWhatItThenGivesBack()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "CentralConfigurationTests-" + Guid.NewGuid().ToString("N"));
+            StorageLocations.UserApplicationData = Path.Combine(root, "user");
+            StorageLocations.CommonApplicationData = Path.Combine(root, "common");
+            string state = Guid.NewGuid().ToString();
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+            {
+                central.SetCentralServices(Store.CentralServices());
+                SystemConfiguration configuration = (SystemConfiguration)central.GetSystemConfiguration(true);
+                configuration.Synchronization.Behaviour.LastKnownStateIdentifier = state;
+                central.SetSystemConfiguration(configuration);
+            }
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+            {
+                Assert.Equal(state, ((SystemConfiguration)central.GetSystemConfiguration(true)).Synchronization.Behaviour.LastKnownStateIdentifier);
+            }
+            Directory.Delete(root, true);
+        }
+    }
+}
