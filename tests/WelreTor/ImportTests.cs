@@ -33,21 +33,8 @@ namespace Tests.WelreTor
             }
             Run("master", "CREATE DATABASE " + Name);
             Run(Name, File.ReadAllText(Path.Combine(Root, "database", "schema.sql")));
-            // What the import writes or reads and database/schema.sql does not hold yet.
-            foreach (string sql in Missing)
-                try { Run(Name, sql); } catch (SqlException) { }
             Run(Name, "INSERT INTO Staff (Code, Name) VALUES ('SYSADM', 'System Administrator')");
-            Run(Name, "INSERT INTO NominalAnalysis (Code, Description, AccType) VALUES ('0001', 'Fees', 'Detail')");
-            Run(Name, "INSERT INTO WIPAnalysis (Code, Description) VALUES ('A000', 'Opening WIP')");
-            Run(Name, "INSERT INTO JobCategory (Description) VALUES ('Audit')");
-            Run(Name, "INSERT INTO JobCategory (Description) VALUES ('Tax')");
         }
-
-        static readonly string[] Missing =
-        {
-            "ALTER TABLE Settings ADD DataMiningPath nvarchar(255) NULL",
-            "ALTER TABLE EntityType ADD CopyOfID int NULL",
-        };
 
         public string ConnectionString(string database) => "data source=127.0.0.1," + Port + ";user id=sa;password=relate;initial catalog=" + database;
 
@@ -155,11 +142,11 @@ namespace Tests.WelreTor
         {
             var t = Template("Client");
             string log = Import("rbtn_Client", "Client",
-                Row(t, "NAME", "Acme Trading Ltd", "CODE", "ACM01", "CLIENTTYPE", "Client", "AccountStatus", "Active", "BusinessAddress1", "1 High Street", "BusinessCity", "Leeds", "CONTACT1", "Ann Smith", "FEESBALANCE", "120", "WIPBALANCE", "80"),
+                Row(t, "NAME", "Acme Trading Ltd", "CODE", "ACM01", "TaxRef1", "IE1234567T", "CLIENTTYPE", "Client", "AccountStatus", "Active", "BusinessAddress1", "1 High Street", "BusinessCity", "Leeds", "CONTACT1", "Ann Smith", "FEESBALANCE", "120", "WIPBALANCE", "80"),
                 Row(t, "NAME", "Beta Holdings Ltd", "CODE", "BET01", "CLIENTTYPE", "Client", "AccountStatus", "Active"),
                 Row(t, "NAME", "Gamma Ltd", "CLIENTTYPE", "Client", "AccountStatus", "Active"));
 
-            Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Client WHERE Code = 'ACM01'"));
+            Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Client C JOIN ClientStatus S ON S.ID = C.StatusID WHERE C.Code = 'ACM01' AND S.Description = 'Active' AND C.RegNo_NI_LLPRegNo_UTR = 'IE1234567T'"));
             Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Client WHERE Code = 'BET01'"));
             Assert.Equal(0, db.Count("SELECT COUNT(*) FROM Client C JOIN Name N ON N.ID = C.NameID WHERE N.Name = 'Gamma Ltd'"));
             // The default job carries the opening fees (a debit and a credit line) and WIP balances.
@@ -193,8 +180,8 @@ namespace Tests.WelreTor
             Import("rbtn_ClientWithoutjob", "Client", Row(c, "NAME", "Jobbing Ltd", "CODE", "JOB01", "CLIENTTYPE", "Client", "AccountStatus", "Active"));
             var t = Template("Job");
             string log = Import("rbtn_Job", "Job",
-                Row(t, "Client Code", "JOB01", "Job Code", "AUDIT", "JobType", "Audit", "Job Description", "Annual audit", "Date", "2024-04-01", "Default Billing Code", "0001", "WIP Analysis Code", "A000", "WipBalance", "250", "FeesBalance", "400"),
-                Row(t, "Client Code", "JOB01", "Job Code", "TAX", "JobType", "Tax", "Job Description", "Tax return"),
+                Row(t, "Client Code", "JOB01", "Job Code", "AUDIT", "JobType", "Default", "Job Description", "Annual audit", "Date", "2024-04-01", "Default Billing Code", "0001", "Default Vat Code", "S", "WIP Analysis Code", "A000", "WipBalance", "250", "FeesBalance", "400"),
+                Row(t, "Client Code", "JOB01", "Job Code", "TAX", "JobType", "Default", "Job Description", "Tax return"),
                 Row(t, "Client Code", "NOSUCH", "Job Code", "PAYE", "JobType", "Payroll", "Job Description", "Payroll"));
 
             Assert.Equal("Annual audit", db.Scalar("SELECT J.Name FROM Job J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'JOB01' AND J.Code = 'AUDIT'"));
@@ -202,6 +189,7 @@ namespace Tests.WelreTor
             Assert.Equal(0, db.Count("SELECT COUNT(*) FROM Job WHERE Code = 'PAYE'"));
             Assert.Equal(250.0, Convert.ToDouble(db.Scalar("SELECT SUM(W.NetAmount) FROM WIP W JOIN Job J ON J.ID = W.JobID WHERE J.Code = 'AUDIT'")));
             Assert.Equal(400.0, Convert.ToDouble(db.Scalar("SELECT J.FeesBalance FROM Job J WHERE J.Code = 'AUDIT'")));
+            Assert.Equal(20.0, Convert.ToDouble(db.Scalar("SELECT J.VATRate FROM Job J JOIN NominalAnalysis N ON N.ID = J.NominalID WHERE J.Code = 'AUDIT' AND N.Code = '0001'")));
             Assert.Contains("Line No: 3", log);
             Assert.Contains("Client code not exist : NOSUCH", log);
         }
@@ -213,11 +201,11 @@ namespace Tests.WelreTor
             Import("rbtn_Client", "Client", Row(c, "NAME", "Billed Ltd", "CODE", "BIL01", "CLIENTTYPE", "Client", "AccountStatus", "Active"));
             var t = Template("Bill");
             string log = Import("rbtn_Invoice", "Bill",
-                Row(t, "Invoice No", "INV100", "Client Code", "BIL01", "Name", "Billed Ltd", "Date", "2024-05-15", "Job Code", "DEF", "Nom Code", "0001", "Net Amount", "100", "VAT Amount", "20", "Gross Amount", "120", "Ignore WIP(Yes/NO)", "No"),
+                Row(t, "Invoice No", "INV100", "Client Code", "BIL01", "Name", "Billed Ltd", "Date", "2024-05-15", "Job Code", "DEF", "Nom Code", "0001", "VATCODE", "S", "VAT Rate", "20", "Net Amount", "100", "VAT Amount", "20", "Gross Amount", "120", "Ignore WIP(Yes/NO)", "No"),
                 Row(t, "Invoice No", "INV101", "Client Code", "BIL01", "Name", "Billed Ltd", "Date", "2024-05-16", "Job Code", "DEF", "Net Amount", "50", "VAT Amount", "10", "Gross Amount", "60", "Ignore WIP(Yes/NO)", "Yes"),
                 Row(t, "Invoice No", "INV102", "Client Code", "NOSUCH", "Name", "Nobody", "Date", "2024-05-17", "Job Code", "DEF", "Net Amount", "10"));
 
-            Assert.Equal(120.0, Convert.ToDouble(db.Scalar("SELECT GrossAmount FROM Journal WHERE DocNo = 'INV100'")));
+            Assert.Equal(120.0, Convert.ToDouble(db.Scalar("SELECT J.GrossAmount FROM Journal J JOIN NominalAnalysis N ON N.ID = J.NominalID WHERE J.DocNo = 'INV100' AND N.Code = '0001' AND J.VATCode = 'S'")));
             Assert.Equal(180.0, Convert.ToDouble(db.Scalar("SELECT J.FeesBalance FROM Job J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'BIL01' AND J.Code = 'DEF'")));
             // Only the invoice that does not ignore WIP takes its net amount off the job's WIP.
             Assert.Equal(-100.0, Convert.ToDouble(db.Scalar("SELECT J.WIPBalance FROM Job J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'BIL01' AND J.Code = 'DEF'")));
@@ -246,11 +234,12 @@ namespace Tests.WelreTor
         {
             var t = Template("Supplier");
             string log = Import("rbtn_supplier", "Supplier",
-                Row(t, "Code", "OFF01", "Name", "Office Supplies Ltd", "Type", "Supplier", "STATUS", "Active", "BusinessAddress1", "2 Mill Lane", "BusinessCity", "York", "Balance", "75", "Balance Date", "2024-03-31"),
+                Row(t, "Code", "OFF01", "Name", "Office Supplies Ltd", "Type", "Supplier", "STATUS", "Active", "BusinessAddress1", "2 Mill Lane", "BusinessCity", "York", "Balance", "75", "Balance Date", "2024-03-31",
+                    "Default Nominal code", "0001", "DefaultVATRate", "20", "Currency", "GBP", "CreditTerms", "30"),
                 Row(t, "Code", "TEL01", "Name", "Telecom plc", "Type", "Supplier", "STATUS", "Active"),
                 Row(t, "Code", "BAD01", "Type", "Supplier", "STATUS", "Active"));
 
-            Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Supplier WHERE Code = 'OFF01'"));
+            Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Supplier S JOIN VATRate V ON V.ID = S.VATID JOIN Currency C ON C.ID = S.CurrencyID JOIN CreditTerms T ON T.ID = S.CreditTermsID WHERE S.Code = 'OFF01' AND V.Code = 'S' AND C.Code = 'GBP' AND T.Terms = 30"));
             Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Supplier WHERE Code = 'TEL01'"));
             Assert.Equal(0, db.Count("SELECT COUNT(*) FROM Supplier WHERE Code = 'BAD01'"));
             Assert.Equal(75.0, Convert.ToDouble(db.Scalar("SELECT J.GrossAmount FROM Journal J JOIN Supplier S ON S.ID = J.SupplierID WHERE S.Code = 'OFF01'")));
