@@ -25,57 +25,89 @@ namespace Tests.NorbeLor
 
         global::VelroZo.Communication Data() => new global::VelroZo.Communication { Connection = new SqlConnection(db.ConnectionString) };
 
-        void OpenAndClose(Form frmDlg)
+        /// <summary>
+        /// Each kind opened as the follow-up browser opens it shows its record: client, status,
+        /// follow-up date, and its body, message or document where nothing covers it (the e-mail
+        /// also lists the attachments extracted from its stored message).
+        /// </summary>
+        [Fact]
+        public void EachCommunicationShowsItsRecord()
         {
-            using (frmDlg)
+            int intClientID = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, ClientType, NameID) VALUES ('SHOW1', 'Client', "
+                + db.Scalar("INSERT INTO Name (Name) VALUES ('Show Ltd') SELECT @@IDENTITY AS ID") + ") SELECT @@IDENTITY AS ID"));
+            int intStatusID = Convert.ToInt32(db.Scalar("INSERT INTO CommStatus (Description) VALUES ('Waiting') SELECT @@IDENTITY AS ID"));
+            string strStore = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "NorbeLorStore" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(strStore, "2020"));
+            RelateVariables.AttachmentStore = strStore;
+            RelateVariables.OrganiseBy = "Yearly";
+            string strDocument = System.IO.Path.Combine(strStore, "letter.txt");
+            System.IO.File.WriteAllText(strDocument, "Accounts ready");
+
+            var arrCases = new (string strCommType, Func<int, Form> OpenDlg, string[] arrShown)[]
             {
-                frmDlg.Show();
-                Application.DoEvents();
-                frmDlg.Close();
+                ("Memo", id => new frm_CommunicationNoteDlg(db.StaffID, "Edit", "Staff", db.StaffID, id, Data()), new[] { "red_Print" }),
+                ("Phone", id => new frmCommunicationPhoneDlg(db.StaffID, "Edit", "Staff", db.StaffID, id, Data(), "Out"), new[] { "winHtml_Body" }),
+                ("Fax", id => new frm_CommunicationFaxDlg(db.StaffID, "Edit", "Staff", db.StaffID, id, Data(), "Out"), new[] { "winHtml_Body" }),
+                ("SMS", id => new frm_SMSDlg(db.StaffID, "Edit", "Staff", id, db.StaffID, Data()), new[] { "red_Message" }),
+                ("Document", id => new frm_CommunicationDocDlg(db.StaffID, "Edit", "Staff", db.StaffID, id, Data(), "Out"), new[] { "lvw_Attachments" }),
+                ("E-Mail", id => new frmCommunicationDlg(db.StaffID, "Edit", "Staff", db.StaffID, id, Data(), 0, "Out"), new[] { "winHtml_Preview", "lvw_Attachments" }),
+            };
+            foreach (var objCase in arrCases)
+            {
+                int intCommID = AddCommunication(objCase.strCommType);
+                db.Scalar("UPDATE Communication SET ClientID = " + intClientID + ", StatusID = " + intStatusID + ", Body = '<p>Accounts ready</p>', BodyText = 'Accounts ready'"
+                    + (objCase.strCommType == "Document" ? ", Attachments = '" + strDocument + "'" : objCase.strCommType == "E-Mail" ? ", Attachments = 'report.txt', HasAttachment = 'Y'" : "") + " WHERE ID = " + intCommID);
+                // The stored message, under the path the e-mail dialog builds: <store>\<year>\<direction>MSG_<id>.rml
+                if (objCase.strCommType == "E-Mail")
+                    System.IO.File.WriteAllText(strStore + @"\2020\OutMSG_" + intCommID + ".rml",
+                    "From: a@example.com\r\nTo: b@example.com\r\nSubject: Year end\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"XX\"\r\n\r\n"
+                    + "--XX\r\nContent-Type: text/plain\r\n\r\nAccounts ready\r\n"
+                    + "--XX\r\nContent-Type: text/plain; name=\"report.txt\"\r\nContent-Disposition: attachment; filename=\"report.txt\"\r\nContent-Transfer-Encoding: base64\r\n\r\n"
+                    + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("Accounts ready")) + "\r\n--XX--\r\n");
+
+                using (Form frmDlg = objCase.OpenDlg(intCommID))
+                {
+                    frmDlg.Show();
+                    Application.DoEvents();
+                    Assert.True("Show Ltd [SHOW1]" == Field<Control>(frmDlg, "cmb_Client").Text, objCase.strCommType);
+                    Assert.True("Waiting" == Field<Control>(frmDlg, "cmb_CommStatus").Text, objCase.strCommType);
+                    Assert.True(new DateTime(2020, 1, 1) == Field<Relate.Controls.RelateDateEdit>(frmDlg, "cmb_EndDate").Date.Date, objCase.strCommType);
+                    foreach (string strShown in objCase.arrShown)
+                    {
+                        Control ctlShown = Field<Control>(frmDlg, strShown);
+                        // What lies at the middle of the control on the form is the control itself.
+                        Control ctlAt = frmDlg;
+                        System.Drawing.Point ptAt = frmDlg.PointToClient(ctlShown.PointToScreen(new System.Drawing.Point(ctlShown.Width / 2, ctlShown.Height / 2)));
+                        for (Control ctlChild; ctlAt != ctlShown && (ctlChild = ctlAt.GetChildAtPoint(ptAt)) != null; ctlAt = ctlChild)
+                            ptAt.Offset(-ctlChild.Left, -ctlChild.Top);
+                        Assert.True(ctlShown == ctlAt, objCase.strCommType + ": " + strShown + " is covered by " + ctlAt.Name);
+                        if (ctlShown is ListView lvwShown)
+                        {
+                            Assert.Equal(objCase.strCommType == "E-Mail" ? "report.txt" : "letter.txt", lvwShown.Items[0].Text);
+                            Assert.Equal("Accounts ready", System.IO.File.ReadAllText(lvwShown.Items[0].SubItems[1].Text));
+                        }
+                        else
+                            Assert.Contains("Accounts ready", ctlShown is MstHtmlEditor.MstHtmlEditor winShown ? winShown.DocumentHTML : ctlShown.Text);
+                    }
+                    frmDlg.Close();
+                }
             }
         }
 
         [Fact]
-        public void NoteOpens() => OpenAndClose(new frm_CommunicationNoteDlg(db.StaffID, "Edit", "Staff", db.StaffID, AddCommunication("Memo"), Data()));
-
-        [Fact]
-        public void PhoneOpens() => OpenAndClose(new frmCommunicationPhoneDlg(db.StaffID, "Edit", "Staff", db.StaffID, AddCommunication("Phone"), Data(), "Out"));
-
-        [Fact]
-        public void FaxOpens() => OpenAndClose(new frm_CommunicationFaxDlg(db.StaffID, "Edit", "Staff", db.StaffID, AddCommunication("Fax"), Data(), "Out"));
-
-        [Fact]
-        public void SmsOpens() => OpenAndClose(new frm_SMSDlg(db.StaffID, "Edit", "Staff", AddCommunication("SMS"), db.StaffID, Data()));
-
-        [Fact]
-        public void DocumentOpens() => OpenAndClose(new frm_CommunicationDocDlg(db.StaffID, "Edit", "Staff", db.StaffID, AddCommunication("Document"), Data(), "Out"));
-
-        [Fact]
-        public void EmailShowsTheAttachmentsOfItsStoredMessage()
+        public void DocumentSavesItsNewStatus()
         {
-            string strStore = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "NorbeLorStore" + Guid.NewGuid().ToString("N").Substring(0, 6));
-            System.IO.Directory.CreateDirectory(strStore);
-            RelateVariables.AttachmentStore = strStore;
-            RelateVariables.OrganiseBy = "Yearly";
-            int intCommID = AddCommunication("E-Mail");
-            db.Scalar("UPDATE Communication SET Attachments = 'report.txt', HasAttachment = 'Y' WHERE ID = " + intCommID);
-            // The stored message, under the path the dialog builds: <store>\<year>\<direction>MSG_<id>.rml
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(strStore, "2020"));
-            System.IO.File.WriteAllText(strStore + @"\2020\OutMSG_" + intCommID + ".rml",
-                "From: a@example.com\r\nTo: b@example.com\r\nSubject: Year end\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"XX\"\r\n\r\n"
-                + "--XX\r\nContent-Type: text/plain\r\n\r\nBody\r\n"
-                + "--XX\r\nContent-Type: text/plain; name=\"report.txt\"\r\nContent-Disposition: attachment; filename=\"report.txt\"\r\nContent-Transfer-Encoding: base64\r\n\r\n"
-                + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("Accounts ready")) + "\r\n--XX--\r\n");
-
-            using (var frmDlg = new frmCommunicationDlg(db.StaffID, "Edit", "Staff", db.StaffID, intCommID, Data(), 0, "Out"))
+            db.Scalar("INSERT INTO CommStatus (Description) VALUES ('Completed')");
+            int intCommID = AddCommunication("Document");
+            using (var frmDlg = new frm_CommunicationDocDlg(db.StaffID, "Edit", "Staff", db.StaffID, intCommID, Data(), "Out"))
             {
                 frmDlg.Show();
-                var lvwAttachments = (ListView)typeof(frmCommunicationDlg).GetField("lvw_Attachments", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
-                Assert.Equal("report.txt", lvwAttachments.Items[0].Text);
-                string strExtracted = lvwAttachments.Items[0].SubItems[1].Text;
-                Assert.Equal("Accounts ready", System.IO.File.ReadAllText(strExtracted));
-                frmDlg.Close();
+                var cmbStatus = Field<Relate.Controls.RelateComboBox>(frmDlg, "cmb_CommStatus");
+                cmbStatus.SelectedIndex = cmbStatus.Properties.Items.IndexOf("Completed");
+                Field<DevExpress.XtraBars.BarItem>(frmDlg, "btn_SaveClose").PerformClick();
             }
+            Assert.Equal("Yes", db.Scalar("SELECT Completed FROM Communication WHERE ID = " + intCommID));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(db.Scalar("SELECT EndDate FROM Communication WHERE ID = " + intCommID)).Date);
         }
 
         [Fact]
