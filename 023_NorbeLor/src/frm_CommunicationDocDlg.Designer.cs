@@ -218,6 +218,7 @@ namespace NorbeLor
             this.rdg_Indexon.Location = new System.Drawing.Point(595, 117);
             this.rdg_Indexon.Size = new System.Drawing.Size(130, 92);
             this.rdg_Indexon.Name = "rdg_Indexon";
+            this.rdg_Indexon.Properties.Columns = 1;
             this.rdg_Indexon.Properties.Items.AddRange(new DevExpress.XtraEditors.Controls.RadioGroupItem[] {
             new DevExpress.XtraEditors.Controls.RadioGroupItem(true, "Client"),
             new DevExpress.XtraEditors.Controls.RadioGroupItem(false, "Contact"),
