@@ -9,6 +9,7 @@ namespace Garrirel.Integration.Framework.Base.Messages
 	/// <summary>
 	/// Summary description for AccountsDataMessageBase.
 	/// </summary>
+	[XmlType(Namespace="http://www.garrirel.example/Integration/")]
 	public abstract class AccountsDataMessageBase : MessageBase
 	{
 		/// <summary>

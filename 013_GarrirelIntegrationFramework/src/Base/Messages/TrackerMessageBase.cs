@@ -8,6 +8,7 @@ namespace Garrirel.Integration.Framework.Base.Messages
 	/// <summary>
 	/// Summary description for TrackerMessageBase.
 	/// </summary>
+	[XmlType(Namespace="http://www.garrirel.example/Integration/")]
 	public abstract class TrackerMessageBase : MessageBase
 	{
 		/// <summary>
