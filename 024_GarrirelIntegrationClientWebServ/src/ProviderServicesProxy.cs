@@ -13,6 +13,7 @@ namespace Garrirel.Integration.Client.WebServices {
 	[System.ComponentModel.DesignerCategoryAttribute("code")]
 	[System.Web.Services.WebServiceBindingAttribute(Name="IntegrationSoap", Namespace="http://www.garrirel.com/Integration/")]
 	[System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.ProviderServicesMessage))]
+	[System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.IntegrationMessage))]
 	public class ProviderServicesProxy : Microsoft.Web.Services2.WebServicesClientProtocol, IProviderServicesService, IIntegrationService
 	{
 		/// <summary>

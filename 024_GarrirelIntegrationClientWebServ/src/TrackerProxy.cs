@@ -24,6 +24,7 @@ namespace Garrirel.Integration.Client.WebServices {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name="IntegrationSoap", Namespace="http://www.garrirel.com/Integration/")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.TrackerMessage))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.IntegrationMessage))]
     public class TrackerProxy : Microsoft.Web.Services2.WebServicesClientProtocol, ITrackerService, IIntegrationService {
         
         /// <summary>
