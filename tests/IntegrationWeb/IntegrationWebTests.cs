@@ -1,11 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Garrirel.Integration.Common;
+using Garrirel.Integration.Common.AccountingData;
 using Garrirel.Integration.Common.Messages;
+using Garrirel.Integration.Common.TrackerData;
 using Garrirel.Integration.Common.Xps.DataSets;
 using Garrirel.Integration.Common.Xps.DomainModel;
 using Garrirel.Integration.Common.Xps.DomainModel.People;
@@ -13,6 +16,7 @@ using Garrirel.Integration.Core;
 using Garrirel.Integration.Framework;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.Services;
+using IntegrationProvider;
 using Xunit;
 
 namespace Tests.IntegrationWeb
@@ -24,54 +28,118 @@ namespace Tests.IntegrationWeb
 	/// stand-in provider.
 	/// </summary>
 	[Collection("IntegrationUI")]
-	public class IntegrationWebTests
+	public class IntegrationWebTests : IClassFixture<IntegrationWebTests.Site>
 	{
-		private static string Site()
+		/// <summary>The site, served once for the class.</summary>
+		public class Site : IDisposable
 		{
-			DirectoryInfo directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-			while (!Directory.Exists(Path.Combine(directory.FullName, "020_GarrirelIntegrationServerWebServ")))
-				directory = directory.Parent;
-			return Path.Combine(directory.FullName, "020_GarrirelIntegrationServerWebServ", "host");
+			private readonly Process _xsp;
+			private readonly string _address;
+
+			public Site()
+			{
+				DirectoryInfo directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+				while (!Directory.Exists(Path.Combine(directory.FullName, "020_GarrirelIntegrationServerWebServ")))
+					directory = directory.Parent;
+				string site = Path.Combine(directory.FullName, "020_GarrirelIntegrationServerWebServ", "host");
+				TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+				free.Start();
+				int port = ((IPEndPoint)free.LocalEndpoint).Port;
+				free.Stop();
+				_xsp = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(site, "bin", "Xsp.exe") + "\" --address 127.0.0.1 --port " + port + " --root \"" + site + "\" --nonstop") { UseShellExecute = false });
+				_address = "http://127.0.0.1:" + port + "/";
+				for (int tries = 0; ; tries++)
+				{
+					try { using (new WebClient().OpenRead(_address + "EntityBroker.asmx?wsdl")) break; }
+					catch (WebException) when (tries < 120) { Thread.Sleep(500); }
+				}
+			}
+
+			/// <summary>012's proxy manager for the site's service, with the credentials the logon form hands on.</summary>
+			public T Service<T>(IntegrationService service, string asmx)
+			{
+				ProviderService provider = new ProviderService("Stand-in provider", "WebProvider", "Stand-in provider", service, Transport.WebService, _address + asmx);
+				IProxyManager manager = (IProxyManager)IntegrationManager.Instance.CreateProxyManager(provider);
+				manager.UserCredentials = new UserToken("jsmith", "secret", false, false);
+				return (T)manager;
+			}
+
+			public void Dispose()
+			{
+				_xsp.Kill();
+				_xsp.WaitForExit();
+			}
+		}
+
+		private readonly Site _site;
+
+		public IntegrationWebTests(Site site)
+		{
+			_site = site;
 		}
 
 		[Fact]
 		public void AnEntityIsCreatedAndFetchedThroughTheWebService()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			string site = Site();
-			Process xsp = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(site, "bin", "Xsp.exe") + "\" --address 127.0.0.1 --port " + port + " --root \"" + site + "\" --nonstop") { UseShellExecute = false });
-			try
-			{
-				string location = "http://127.0.0.1:" + port + "/EntityBroker.asmx";
-				for (int tries = 0; ; tries++)
-				{
-					try { using (new WebClient().OpenRead(location + "?wsdl")) break; }
-					catch (WebException) when (tries < 120) { Thread.Sleep(500); }
-				}
-				ProviderService service = new ProviderService("Stand-in provider", "WebProvider", "Stand-in provider", IntegrationService.CommonEntityBroker, Transport.WebService, location);
-				IProxyManager manager = (IProxyManager)IntegrationManager.Instance.CreateProxyManager(service);
-				// As the logon form hands them on.
-				manager.UserCredentials = new UserToken("jsmith", "secret", false, false);
-				ICommonEntityBrokerService broker = (ICommonEntityBrokerService)manager;
+			ICommonEntityBrokerService broker = _site.Service<ICommonEntityBrokerService>(IntegrationService.CommonEntityBroker, "EntityBroker.asmx");
+			PracticeDomain domain = new PracticeDomain();
+			domain.CreatePerson("Ann Web");
+			CommonEntityBrokerMessage created = (CommonEntityBrokerMessage)broker.Create(new CommonEntityBrokerMessage { EntityType = EntityType.Person, XpsDataSet = domain.DomainDataSet });
+			Assert.Equal(MessageResult.Success, created.Result);
 
-				PracticeDomain domain = new PracticeDomain();
-				domain.CreatePerson("Ann Web");
-				CommonEntityBrokerMessage created = (CommonEntityBrokerMessage)broker.Create(new CommonEntityBrokerMessage { EntityType = EntityType.Person, XpsDataSet = domain.DomainDataSet });
-				Assert.Equal(MessageResult.Success, created.Result);
+			CommonEntityBrokerMessage got = (CommonEntityBrokerMessage)broker.GetEntity(new CommonEntityBrokerMessage(created.EntityId, EntityType.Person, RelatedEntities.All, null));
+			Assert.Equal(MessageResult.Success, got.Result);
+			IPerson person = (IPerson)Assert.Single(new PracticeDomain((PracticeDataSet)got.XpsDataSet).People.GetDomainEntity(created.EntityId));
+			Assert.Equal("Ann Web", person.FullName);
+		}
 
-				CommonEntityBrokerMessage got = (CommonEntityBrokerMessage)broker.GetEntity(new CommonEntityBrokerMessage(created.EntityId, EntityType.Person, RelatedEntities.All, null));
-				Assert.Equal(MessageResult.Success, got.Result);
-				IPerson person = (IPerson)Assert.Single(new PracticeDomain((PracticeDataSet)got.XpsDataSet).People.GetDomainEntity(created.EntityId));
-				Assert.Equal("Ann Web", person.FullName);
-			}
-			finally
-			{
-				xsp.Kill();
-				xsp.WaitForExit();
-			}
+		[Fact]
+		public void ATaskIsCreatedFromTheProvidersTemplateAndListedThroughTheWebService()
+		{
+			ITrackerService tracker = _site.Service<ITrackerService>(IntegrationService.Tracker, "Tracker.asmx");
+			TrackerMessage templates = (TrackerMessage)tracker.GetTemplates(new TrackerMessage());
+			Assert.Equal("VAT return", templates.TrackerData.Templates.GetTemplateByID("VAT").Name);
+			// The capabilities fetched with the first call.
+			Assert.True(((IProxyManager)tracker).ApplicationAuthentication);
+
+			TrackerMessage created = (TrackerMessage)tracker.CreateTask(new TrackerMessage { EntityId = "W1", TemplateID = "VAT", TaxYear = 2025 });
+			Assert.Equal(MessageResult.Success, created.Result);
+			TrackerMessage tasks = (TrackerMessage)tracker.GetTasks(new TrackerMessage { EntityId = "W1" });
+			Assert.Equal(new[] { created.TaskID + " VAT return" }, tasks.TrackerData.Tasks.Cast<TrackerDataTask>().Select(t => t.TaskID + " " + t.Name));
+		}
+
+		[Fact]
+		public void AnEntitysPeriodsAndAPeriodWithItsPriorOneComeThroughTheWebService()
+		{
+			IAccountsDataService accounts = _site.Service<IAccountsDataService>(IntegrationService.AccountsData, "AccountsData.asmx");
+			AccountsDataMessage periods = (AccountsDataMessage)accounts.GetAccountingPeriods(new AccountsDataMessage { EntityId = "ACC-1" });
+			Assert.Equal(3, periods.AccountsData.Periods.Count);
+
+			AccountsDataMessage data = (AccountsDataMessage)accounts.GetAccountsData(new AccountsDataMessage { EntityId = "ACC-1", Period = new AccountsDataPeriod(new DateTime(2024, 4, 6), new DateTime(2025, 4, 5)), PriorPeriods = 1 });
+			Assert.Equal(MessageResult.Success, data.Result);
+			Assert.Equal(new[] { 2023, 2024 }, data.AccountsData.Periods.Cast<AccountsDataPeriod>().Select(p => p.StartDate.Year));
+		}
+
+		[Fact]
+		public void TheProvidersServicesComeThroughTheWebService()
+		{
+			IProviderServicesService services = _site.Service<IProviderServicesService>(IntegrationService.ProviderServices, "ProviderServices.asmx");
+			ProviderServicesMessage list = (ProviderServicesMessage)services.GetProviderServices(new ProviderServicesMessage());
+			Assert.Equal(Store.ProviderServices().Cast<ProviderService>().Select(s => s.Location), list.Providers.Cast<ProviderService>().Select(s => s.Location));
+		}
+
+		[Fact]
+		public void TheConfigurationSetIsTheOneGotThroughTheWebService()
+		{
+			ISystemConfigurationService configuration = _site.Service<ISystemConfigurationService>(IntegrationService.SystemConfiguration, "SystemConfiguration.asmx");
+			SystemConfigurationMessage set = new SystemConfigurationMessage();
+			set.Synchronization.SynchronizationMasters.PrimaryServiceProviders.Add(new Garrirel.Integration.Common.Provider("WebProvider", IntegrationService.Tracker));
+			Assert.Equal(MessageResult.Success, configuration.SetSystemConfigurationSettings(set).Result);
+
+			SystemConfigurationMessage got = (SystemConfigurationMessage)configuration.GetSystemConfigurationSettings(new SystemConfigurationMessage());
+			Garrirel.Integration.Common.Provider master = (Garrirel.Integration.Common.Provider)Assert.Single(got.Synchronization.SynchronizationMasters.PrimaryServiceProviders);
+			Assert.Equal("WebProvider", master.InstanceIdentifier);
+			Assert.Equal(IntegrationService.Tracker, master.Service);
 		}
 	}
 }
