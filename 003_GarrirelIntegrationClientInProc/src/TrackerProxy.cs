@@ -13,7 +13,7 @@ namespace Garrirel.Integration.Client.InProc
     /// Tracker service proxy bound to IntegrationService.Tracker. Each member forwards the message
     /// to Invoke under the operation name it passes in.
     /// </summary>
-    public class TrackerProxy : InProcProxyBase, ITrackerService
+    public class TrackerProxy : InProcProxyBase, ITrackerService, IIntegrationService
     {
         public TrackerProxy(string assemblyName)
             : base(IntegrationService.Tracker, assemblyName)

@@ -195,6 +195,38 @@ namespace Tests.IntegrationJobs
 		}
 
 		[Fact]
+		public void ARefusedSignInOpensTheLogonFormAndTheTypedUserIsRetried()
+		{
+			IProxyManager tracker = (IProxyManager)IntegrationManager.Instance.GetProxyManager(IntegrationService.Tracker);
+			Integration.TrackerServiceManager.GetTemplates(new TrackerMessage());
+			// Credentials the provider refuses, taken by its next connection.
+			tracker.UserCredentials = new Garrirel.Integration.Common.UserToken("", "", false, false);
+			tracker.ClearProxy();
+			try
+			{
+				MessageBase refused = (MessageBase)Integration.TrackerServiceManager.GetTemplates(new TrackerMessage());
+				Assert.Equal(MessageResult.AuthenticationFailure, refused.Result);
+				// As the provider's capabilities declare (otherwise the logon is not supported).
+				Assert.True(tracker.ApplicationAuthentication);
+
+				IntegrationUITests.WhenShown<LogonForm>(form =>
+				{
+					Find<Control>(form, "UsernameInput").Text = "jsmith";
+					Find<Control>(form, "PasswordInput").Text = "secret";
+					Find<Button>(form, "okButton").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, MessageUtilities.ProcessMessage(ref refused));
+				Assert.Equal(MessageResult.Retry, refused.Result);
+				Assert.Equal(MessageResult.Success, ((MessageBase)Integration.TrackerServiceManager.GetTemplates(new TrackerMessage())).Result);
+			}
+			finally
+			{
+				// The in-process credentials are the process's own: back to none.
+				tracker.UserCredentials = null;
+			}
+		}
+
+		[Fact]
 		public void AccountsDataGivesThePeriodsAndThePeriodWithItsPriorOnes()
 		{
 			AccountsData accounts = new AccountsData();
