@@ -84,15 +84,14 @@ namespace NorbeLor
 		}
 
 		/// <summary>
-		/// The row's amount: its units at its rate amount.
+		/// The row's amount: its units, summed over its days in hours as getTotalUnits gives them, at its rate amount.
 		/// </summary>
 		private void CalculateTotalAnount(int intRow)
 		{
 			if (intRow < 0) return;
-			double dblUnits = 0, dblRate = 0;
-			double.TryParse(GetCellValue(intRow, col_Units), out dblUnits);
+			double dblRate = 0;
 			double.TryParse(GetCellValue(intRow, col_RateAmount), out dblRate);
-			double dblAmount = RoundOffCurrency(RelateFunctions.GetTimeUnits(RelateSettings.TimeUnitType, dblUnits) * dblRate);
+			double dblAmount = RoundOffCurrency(getTotalUnits(intRow) * dblRate);
 			gridView1.SetRowCellValue(intRow, col_Amount, dblAmount);
 			gridView1.SetRowCellValue(intRow, col_NetAmount, dblAmount);
 		}

@@ -400,6 +400,9 @@ namespace NorbeLor
                     // "0", the amount was typed in by hand and is left alone.
                     if (gridView1.GetRowCellValue(gridView1.FocusedRowHandle, col_Rate).ToString() != "0")
                     {
+                        // The row's own rate number, not the one an earlier row left in ActiveRowObj.
+                        int intRateID;
+                        if (int.TryParse(GetCellValue(gridView1.FocusedRowHandle, col_Rate), out intRateID)) ActiveRowObj.RateID = intRateID;
                         double dblRateAmount = 0;
                         dblRateAmount = ActiveRowObj.GetRateAmout(false);
 

@@ -470,8 +470,8 @@ namespace NorbeLor
             double dblSunHours = 0;
             double dblDefaultHints = 0;
             objAccUnitData.GetStaffDailyAccountableunits(intStaffID, ref boolEntry, ref dblMonHours, ref dblTueHours, ref dblWedHours, ref dblThuHours, ref dblFriHours, ref dblSatHours, ref dblSunHours, ref dblDefaultHints);
-            dtTakeOnDate = RelateFunctions.GetDateTimeFieldValue("Staff", "TakeOnDate", "Where ID = " + intStaffID);
-            dtLeavingDate = RelateFunctions.GetDateTimeFieldValue("Staff", "LeavingDate", "Where ID = " + intStaffID);
+            dtTakeOnDate = RelateFunctions.GetDate("Staff", "TakeOnDate", intStaffID);
+            dtLeavingDate = RelateFunctions.GetDate("Staff", "LeavingDate", intStaffID);
 
             // When boolEntry is false, the staff member's own daily hours are used. When it is
             // true, the practice-wide RelateSettings day values are used. Each day's label keeps

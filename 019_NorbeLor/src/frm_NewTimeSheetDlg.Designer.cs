@@ -40,6 +40,10 @@ namespace NorbeLor
         private DevExpress.XtraEditors.Repository.RepositoryItemTimeEdit txt_Finish;
         private DevExpress.XtraBars.BarManager barManager1;
         private DevExpress.XtraBars.Bar bar1;
+        private DevExpress.XtraBars.BarDockControl barDockControlTop;
+        private DevExpress.XtraBars.BarDockControl barDockControlBottom;
+        private DevExpress.XtraBars.BarDockControl barDockControlLeft;
+        private DevExpress.XtraBars.BarDockControl barDockControlRight;
         private DevExpress.XtraBars.BarButtonItem tbn_Open;
         private DevExpress.XtraBars.BarButtonItem tbn_SaveNew;
         private DevExpress.XtraBars.BarButtonItem tbn_Pass;
@@ -160,7 +164,7 @@ namespace NorbeLor
             strDefActivityCode = "", strDefWIPID = "", strDefNonChWIPID = "", strDefCostCentreID = "", strYearFlag = "C", strOldClient = "",
             strColumn = "", strTablePrefix = "", rowHint = "";
         private bool boolControlChanged, boolProcessKey, boolViewMode, boolNextRow, boolValidated, boolReadonly, boolValidating, boolStartWatch,
-            boolStart = true, boolRowValidated, boolMove, boolStartValidating, boolLookup, SaveMode, boolProspect, boolEdit, boolChangeUnit, boolCanClose,
+            boolStart = true, boolRowValidated, boolMove, boolStartValidating, boolLookup, SaveMode, boolProspect, boolEdit, boolChangeUnit, boolCanClose = true,
             IsRowSave, boolWIPLimit, boolLastYear, boolInvalidGridVal, boolDeletePressed, boolBlankWIP, boolAllowPostingZeroRate, OpenfromClient,
             boolClick;
         #endregion
@@ -230,6 +234,10 @@ namespace NorbeLor
             this.txt_Finish = new DevExpress.XtraEditors.Repository.RepositoryItemTimeEdit();
             this.barManager1 = new DevExpress.XtraBars.BarManager(this.components);
             this.bar1 = new DevExpress.XtraBars.Bar();
+            this.barDockControlTop = new DevExpress.XtraBars.BarDockControl();
+            this.barDockControlBottom = new DevExpress.XtraBars.BarDockControl();
+            this.barDockControlLeft = new DevExpress.XtraBars.BarDockControl();
+            this.barDockControlRight = new DevExpress.XtraBars.BarDockControl();
             this.tbn_Open = new DevExpress.XtraBars.BarButtonItem();
             this.tbn_SaveNew = new DevExpress.XtraBars.BarButtonItem();
             this.tbn_Pass = new DevExpress.XtraBars.BarButtonItem();
@@ -479,6 +487,10 @@ namespace NorbeLor
                         this.grd_TimeSheet.MouseMove += new System.Windows.Forms.MouseEventHandler(this.grd_TimeSheet_MouseMove);
             this.grd_TimeSheet.Resize += new System.EventHandler(this.grd_TimeSheet_Resize);
             this.grd_TimeSheet.ProcessGridKey += new System.Windows.Forms.KeyEventHandler(this.grd_TimeSheet_ProcessGridKey);
+            this.grd_TimeSheet.Load += new System.EventHandler(this.grd_TimeSheet_Load);
+            this.gridView1.ValidatingEditor += new DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler(this.gridView1_ValidatingEditor);
+            this.txt_grdClient.ButtonClick += this.OpenClientLookup;
+            this.txt_grdUnits.Spin += this.txt_grdUnits_Spin;
             this.txt_grdActivity.KeyDown += this.txt_grdActivity_KeyDown;
             this.txt_grdClient.Enter += this.txt_grdClient_Enter;
             this.txt_grdClient.KeyDown += this.txt_grdClient_KeyDown;
@@ -629,8 +641,17 @@ namespace NorbeLor
             this.lblHours6.Location = new System.Drawing.Point(220, 4); this.lblHours6.Size = new System.Drawing.Size(80, 18);
             this.pnlProspect.Controls.AddRange(new System.Windows.Forms.Control[] { this.label5, this.lblProspects, this.lblHours6 });
             // bar
-            this.barManager1.Form = this;
+            this.barManager1.BeginInit();
             this.barManager1.Bars.AddRange(new DevExpress.XtraBars.Bar[] { this.bar1 });
+            this.barManager1.DockControls.Add(this.barDockControlTop);
+            this.barManager1.DockControls.Add(this.barDockControlBottom);
+            this.barManager1.DockControls.Add(this.barDockControlLeft);
+            this.barManager1.DockControls.Add(this.barDockControlRight);
+            this.barManager1.Form = this;
+            this.barDockControlTop.Dock = System.Windows.Forms.DockStyle.Top;
+            this.barDockControlBottom.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.barDockControlLeft.Dock = System.Windows.Forms.DockStyle.Left;
+            this.barDockControlRight.Dock = System.Windows.Forms.DockStyle.Right;
             this.barManager1.Items.AddRange(new DevExpress.XtraBars.BarItem[] { this.tbn_Open, this.tbn_SaveNew, this.tbn_Pass, this.tbn_PassAll, this.tbn_Delete, this.tb_Notes });
             this.bar1.BarName = "Tools";
             this.bar1.DockStyle = DevExpress.XtraBars.BarDockStyle.Top;
@@ -647,6 +668,11 @@ namespace NorbeLor
             this.Controls.Add(this.pnlProspect);
             this.Controls.Add(this.pnlWeekEndSummary);
             this.Controls.Add(this.pnl_Top);
+            this.Controls.Add(this.barDockControlLeft);
+            this.Controls.Add(this.barDockControlRight);
+            this.Controls.Add(this.barDockControlBottom);
+            this.Controls.Add(this.barDockControlTop);
+            this.barManager1.EndInit();
             this.KeyPreview = true;
             this.Name = "frm_NewTimeSheetDlg";
             this.Text = "Timesheets";

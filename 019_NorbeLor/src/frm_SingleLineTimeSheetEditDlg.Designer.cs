@@ -324,6 +324,25 @@ namespace NorbeLor
             this.txt_UnitsFri.Leave += new System.EventHandler(this.txt_UnitsFri_Leave);
             this.txt_UnitsSat.Leave += new System.EventHandler(this.txt_UnitsSat_Leave);
             this.txt_UnitsSun.Leave += new System.EventHandler(this.txt_UnitsSun_Leave);
+            this.txt_UnitsMon.TextChanged += new System.EventHandler(this.txt_Units_TextChanged); this.txt_UnitsMon.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txt_Units_KeyDown);
+            this.txt_UnitsTue.TextChanged += new System.EventHandler(this.txt_Units_TextChanged); this.txt_UnitsTue.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txt_Units_KeyDown);
+            this.txt_UnitsWed.TextChanged += new System.EventHandler(this.txt_Units_TextChanged); this.txt_UnitsWed.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txt_Units_KeyDown);
+            this.txt_UnitsThu.TextChanged += new System.EventHandler(this.txt_Units_TextChanged); this.txt_UnitsThu.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txt_Units_KeyDown);
+            this.txt_UnitsFri.TextChanged += new System.EventHandler(this.txt_Units_TextChanged); this.txt_UnitsFri.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txt_Units_KeyDown);
+            this.txt_UnitsSat.TextChanged += new System.EventHandler(this.txt_Units_TextChanged); this.txt_UnitsSat.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txt_Units_KeyDown);
+            this.txt_UnitsSun.TextChanged += new System.EventHandler(this.txt_Units_TextChanged); this.txt_UnitsSun.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txt_Units_KeyDown);
+            this.cmb_Client.Validating += new System.ComponentModel.CancelEventHandler(this.ComboValidating);
+            this.cmb_Job.Validating += new System.ComponentModel.CancelEventHandler(this.ComboValidating);
+            this.cmb_WIP.Validating += new System.ComponentModel.CancelEventHandler(this.ComboValidating);
+            this.cmb_Client.Validated += new System.EventHandler(this.ClientValidated);
+            this.cmb_Job.Validated += new System.EventHandler(this.ComboValidated);
+            this.cmb_WIP.Validated += new System.EventHandler(this.ComboValidated);
+            this.cmb_Activity.Validated += new System.EventHandler(this.ComboValidated);
+            this.cmb_Cost.Validated += new System.EventHandler(this.ComboValidated);
+            this.lbl_Client.Click += new System.EventHandler(this.OpenClientLookup);
+            this.lbl_Job.Click += new System.EventHandler(this.OpenJobLookup);
+            this.lbl_WIP.Click += new System.EventHandler(this.OpenWIPLookup);
+            this.lbl_Activity.Click += new System.EventHandler(this.OpenActivityLookup);
             // frm_SingleLineTimeSheetEditDlg
             this.AcceptButton = this.btn_OK;
             this.CancelButton = this.btn_Cancel;

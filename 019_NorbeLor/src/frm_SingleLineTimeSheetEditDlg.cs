@@ -664,7 +664,7 @@ namespace NorbeLor
 							// against the job limit. For example, going from an old amount of 100
 							// to a new amount of 150 adds 50.
 							double dblCurAmount = txt_Amount.dblValue - dblOldAmount;
-							if (RelateFunctions.CheckJobWIPLimit(intClientID, intJobID, txt_Amount.dblValue, dblOtherAmount, "Time") == false)
+							if (RelateFunctions.CheckJobWIPLimit(intClientID, intJobID, txt_Amount.dblValue, dblOtherAmount, dblCurAmount, "Time") == false)
 							{
 								return false;
 							}

@@ -55,7 +55,7 @@ namespace NorbeLor
 		{
 			InitializeComponent();
 			objTime.Connection = RelateVariables.Conn;
-			intStaffID = RelateFunctions.GetIntFieldValue("WIP", "StaffID", "Where ID = " + intID);
+			intStaffID = Convert.ToInt32(RelateFunctions.GetDouble("WIP", "StaffID", intID));
 			dtBatchStart = dtStart;
 			dtBatchEnd = dtEnd;
 			boolReadOnly = mreadonly;

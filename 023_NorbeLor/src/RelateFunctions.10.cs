@@ -211,6 +211,15 @@ namespace NorbeLor
         }
 
         /// <summary>
+        /// Checks a job's WIP limit and budget for an edited entry: only CurAmount, the increase over the amount the
+        /// entry already holds (which the job's WIP balance includes), counts against them.
+        /// </summary>
+        public static bool CheckJobWIPLimit(int ClID, int JbID, double Amount, double PrevJobAmount, double CurAmount, string TranType)
+        {
+            return CheckJobWIPLimit(ClID, JbID, CurAmount, 0, TranType);
+        }
+
+        /// <summary>
         /// Checks a job's WIP limit and then its WIP budget. The query also requires the job to
         /// belong to the given client, so a mismatched pair finds no row and returns true.
         /// </summary>

@@ -219,14 +219,36 @@ namespace VelroZo
 		}
 
 		/// <summary>
-		/// One row: the batch's chargeable units, non-chargeable units and all units (by the Chargeable kind of each row's WIP code).
+		/// One row: the batch's chargeable units, non-chargeable units and all units (by the Chargeable kind of each row's WIP code),
+		/// added as the practice's time unit type (Settings.WIPTrType) adds them: in "Hours and Minutes" 2.30 + 1.45 gives 4.15.
+		/// A batch without entries gives nulls.
 		/// </summary>
 		public DataTable GetTotal(int mStaffID, int mBatchID, int mYrPrefix)
 		{
-			return Fill("SELECT SUM(CASE WHEN W.Chargeable = 'Chargeable' THEN T.Units ELSE 0 END) AS Chargeable, " +
-				"SUM(CASE WHEN W.Chargeable = 'Chargeable' THEN 0 ELSE T.Units END) AS NonChargeable, SUM(T.Units) AS Total " +
-				"FROM WIP T LEFT JOIN WIPAnalysis W ON T.WIPDrID = W.ID WHERE T.StaffID = @StaffID AND T.BatchID = @BatchID AND T.YrPrefix = @YrPrefix " +
-				"AND T.TranType = 'Time'", "@StaffID", mStaffID, "@BatchID", mBatchID, "@YrPrefix", mYrPrefix);
+			DataTable dtEntries = Fill("SELECT T.Units, W.Chargeable FROM WIP T LEFT JOIN WIPAnalysis W ON T.WIPDrID = W.ID " +
+				"WHERE T.StaffID = @StaffID AND T.BatchID = @BatchID AND T.YrPrefix = @YrPrefix AND T.TranType = 'Time'",
+				"@StaffID", mStaffID, "@BatchID", mBatchID, "@YrPrefix", mYrPrefix);
+			if (TimeUnitType == "") TimeUnitType = Convert.ToString(Scalar("SELECT TOP 1 WIPTrType FROM Settings"));
+			DataTable dtTotal = new DataTable();
+			dtTotal.Columns.Add("Chargeable", typeof(double));
+			dtTotal.Columns.Add("NonChargeable", typeof(double));
+			dtTotal.Columns.Add("Total", typeof(double));
+			if (dtEntries.Rows.Count == 0)
+			{
+				dtTotal.Rows.Add(DBNull.Value, DBNull.Value, DBNull.Value);
+				return dtTotal;
+			}
+			double dblChargeable = 0, dblNonChargeable = 0;
+			foreach (DataRow dr in dtEntries.Rows)
+			{
+				double dblUnits = dr["Units"] == DBNull.Value ? 0 : Convert.ToDouble(dr["Units"]);
+				if (Convert.ToString(dr["Chargeable"]) == "Chargeable")
+					dblChargeable = AddUnits(dblChargeable, dblUnits);
+				else
+					dblNonChargeable = AddUnits(dblNonChargeable, dblUnits);
+			}
+			dtTotal.Rows.Add(dblChargeable, dblNonChargeable, AddUnits(dblChargeable, dblNonChargeable));
+			return dtTotal;
 		}
 
 		/// <summary>

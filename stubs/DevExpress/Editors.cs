@@ -252,6 +252,7 @@ namespace DevExpress.XtraEditors
         {
             SpinEventArgs e = new SpinEventArgs(up);
             Spin?.Invoke(this, e);
+            (Properties as RepositoryItemSpinEdit)?.RaiseSpin(this, e);
             if (!e.Handled && !Properties.ReadOnly) OnSpin(up);
         }
         /// <summary>What a spin (Up/Down key or wheel) does to the value; numeric editors step it.</summary>

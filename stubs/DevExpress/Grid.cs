@@ -73,6 +73,8 @@ namespace DevExpress.XtraGrid
         public bool ShowOnlyPredefinedDetails { get; set; }
         public string DataMember2 { get; set; }
         public event KeyEventHandler ProcessGridKey;
+        public event EventHandler Load;
+        protected override void OnCreateControl() { base.OnCreateControl(); Load?.Invoke(this, EventArgs.Empty); }
         /// <summary>The view that shows the data; a GridView is made on first use when none is set.</summary>
         public BaseView MainView
         {
@@ -139,6 +141,12 @@ namespace DevExpress.XtraGrid
             e.Control.KeyDown += EditorKeyDown;
         }
         void EditorKeyDown(object sender, KeyEventArgs e) { (mainView as ColumnView)?.FocusedColumn?.ColumnEdit?.RaiseKeyDown(sender, e); }
+        /// <summary>The value typed in a cell passes the view's ValidatingEditor before the cell takes it.</summary>
+        protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
+        {
+            base.OnCellValidating(e);
+            if (!e.Cancel && IsCurrentCellInEditMode && mainView is ColumnView v && !v.RaiseValidatingEditor(e.FormattedValue)) e.Cancel = true;
+        }
         protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
         {
             base.OnCellBeginEdit(e);

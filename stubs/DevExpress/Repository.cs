@@ -545,6 +545,8 @@ namespace DevExpress.XtraEditors.Repository
         public bool IsFloatValue { get; set; } = true;
         public int SpinButtonIndex { get; set; }
         public bool AllowNullInput2 { get; set; }
+        public event SpinEventHandler Spin;
+        internal void RaiseSpin(object sender, SpinEventArgs e) { Spin?.Invoke(sender, e); }
         /// <summary>Clamps a value to MinValue..MaxValue; both 0 means no limit.</summary>
         internal decimal Clamp(decimal v)
         {

@@ -559,6 +559,14 @@ namespace DevExpress.XtraGrid.Views.Base
             GridColumn c = ColumnOf(Grid.Columns[e.ColumnIndex]);
             CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(e.RowIndex, c, Grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value));
         }
+        /// <summary>Raises ValidatingEditor for the editor's value; a value the handler changes goes back into the editor.</summary>
+        internal bool RaiseValidatingEditor(object value)
+        {
+            BaseContainerValidateEditorEventArgs e = new BaseContainerValidateEditorEventArgs(value);
+            ValidatingEditor?.Invoke(this, e);
+            if (!Equals(e.Value, value) && Grid?.EditingControl is TextBox box) box.Text = Convert.ToString(e.Value);
+            return e.Valid;
+        }
         internal bool RaiseShowingEditor() { CancelEventArgs e = new CancelEventArgs(); ShowingEditor?.Invoke(this, e); if (!e.Cancel) ShownEditor?.Invoke(this, EventArgs.Empty); return !e.Cancel; }
         internal virtual void OnGridCellFormatting(DataGridViewCellFormattingEventArgs e)
         {

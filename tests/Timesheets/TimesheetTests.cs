@@ -79,6 +79,14 @@ namespace Tests.Timesheets
         }
 
         static void PressF3(Control c) => typeof(Control).GetMethod("OnKeyDown", Private).Invoke(c, new object[] { new KeyEventArgs(Keys.F3) });
+        static void Click(Control c) => typeof(Control).GetMethod("OnClick", Private).Invoke(c, new object[] { EventArgs.Empty });
+
+        /// <summary>Clicks a button of the timesheet's toolbar.</summary>
+        static void Press(Form frm, string strButton)
+        {
+            ((ToolStrip)Find(frm, c => c is ToolStrip)).Items.Cast<ToolStripItem>().First(i => i.Text == strButton).PerformClick();
+            Application.DoEvents();
+        }
 
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Private).GetValue(o);
         static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Private).Invoke(o, args);
@@ -199,6 +207,54 @@ namespace Tests.Timesheets
         }
 
         [Fact]
+        public void WeekTypedShowsItsTotalsIsSavedFromTheToolbarAndClosedWithItsHours()
+        {
+            string strShown = null;
+            WithDialogs(() =>
+            {
+                var frm = OpenTimesheet("Add");
+                EnterMondayForClientAndJob(frm);
+                Type(frm, "col_Tue", "1.45");
+                Edit(frm, "col_Wed");
+                // While typing: the row's amount (4 hours 15 at 80) and the week's total in hours and minutes.
+                strShown = Field<GridView>(frm, "gridView1").GetRowCellValue(0, Field<GridColumn>(frm, "col_Amount")) + "|" + Field<Control>(frm, "lbl_TotalHours").Text;
+                Press(frm, "Save");
+                frm.Close();
+                Assert.True(frm.IsDisposed);
+                frm = OpenTimesheet("Edit");
+                Press(frm, "Open");
+                frm.Close();
+            });
+            Assert.Equal("340|4.15", strShown);
+            Assert.Contains("frm_TimeSheetEditDlg", messages);
+            // Closing the saved week stores its totals: 2.30 and 1.45 make 4.15.
+            Assert.Equal("4.15", db.Scalar("SELECT DISTINCT CAST(BatchTotal AS varchar(10)) FROM WIP WHERE TranType = 'Time'"));
+        }
+
+        [Fact]
+        public void EachRowIsPricedAtItsOwnRateNumber()
+        {
+            db.Scalar("UPDATE Staff SET Rate12 = 60, Cost12 = 20 WHERE ID = " + db.StaffID);
+            string strRates = null;
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    // Rate 2 (60) on the first row, then a row of non-chargeable time at rate 1 (80).
+                    EnterMondayForClientAndJob(frm);
+                    Type(frm, "col_Rate", "2");
+                    Edit(frm, "col_Tue");
+                    var gv = Field<GridView>(frm, "gridView1");
+                    gv.FocusedRowHandle = 1;
+                    Type(frm, "col_WIPDr", "N01");
+                    Edit(frm, "col_Mon");
+                    strRates = string.Join("|", new[] { 0, 1 }.Select(r => gv.GetRowCellValue(r, Field<GridColumn>(frm, "col_Rate")) + ":" + gv.GetRowCellValue(r, Field<GridColumn>(frm, "col_RateAmount"))));
+                }
+            });
+            Assert.Equal("2:60|1:80", strRates);
+        }
+
+        [Fact]
         public void ChargeableTimeWithoutAClientIsRefused()
         {
             WithDialogs(() =>
@@ -255,7 +311,7 @@ namespace Tests.Timesheets
                 }
                 OnEdit = f => ((frm_TimeSheetEditDlg)f).txt_Units.dblValue = 4;
                 using (var frm = OpenTimesheet("Edit"))
-                    Call(frm, "EditTimeSheetData");
+                    Press(frm, "Open");
             });
             Assert.Contains("frm_TimeSheetEditDlg", messages);
             Assert.Equal(4.0, Convert.ToDouble(db.Scalar("SELECT Units FROM WIP WHERE TranType = 'Time'")));
@@ -274,7 +330,7 @@ namespace Tests.Timesheets
                     Assert.True(Save(frm));
                     // Tuesday gets an hour, Wednesday loses its own.
                     OnEdit = f => { ((frm_SingleLineTimeSheetEditDlg)f).txt_UnitsTue.dblValue = 1; ((frm_SingleLineTimeSheetEditDlg)f).txt_UnitsWed.dblValue = 0; };
-                    Call(frm, "EditTimeSheetData");
+                    Press(frm, "Open");
                 }
             });
             Assert.Contains("frm_SingleLineTimeSheetEditDlg", messages);
@@ -319,10 +375,10 @@ namespace Tests.Timesheets
                     {
                         var dlg = (frm_SingleLineTimeSheetEditDlg)f;
                         PressF3(dlg.cmb_Job);
-                        PressF3(dlg.cmb_Activity);
-                        Call(dlg, "lbl_Cost_Click", null, EventArgs.Empty);
+                        Click(Field<Control>(dlg, "lbl_Activity"));
+                        Click(Field<Control>(dlg, "lbl_Cost"));
                     };
-                    Call(frm, "EditTimeSheetData");
+                    Press(frm, "Open");
                 }
             }));
             Assert.Equal(new[] { "frm_JobLkpBrw", "frm_ActivityLkpBrw", "frm_CostCentreLkpBrw" }, messages.SkipWhile(m => m != "frm_SingleLineTimeSheetEditDlg").Skip(1));
@@ -406,15 +462,41 @@ namespace Tests.Timesheets
             int intClientID = RelateFunctions.GetID("Client", "Code", "TSC1");
             string insert = "INSERT INTO WIP (TranType, TranDate, Units, BatchID, YrPrefix, StaffID, ClientID, WIPDrID) SELECT 'Time', '" + DateTime.Today.ToString("yyyy-MM-dd") + "', ";
             db.Scalar(insert + "3, 7, 2024, " + db.StaffID + ", " + intClientID + ", ID FROM WIPAnalysis WHERE Code = 'T01'");
-            db.Scalar(insert + "1.5, 7, 2024, " + db.StaffID + ", 0, ID FROM WIPAnalysis WHERE Code = 'N01'");
+            db.Scalar(insert + "1.45, 7, 2024, " + db.StaffID + ", 0, ID FROM WIPAnalysis WHERE Code = 'N01'");
             var objTotal = new global::VelroZo.TimeSheetData { Connection = db.Connection() };
 
             var tot = objTotal.GetTotal(db.StaffID, 7, 2024);
-            Assert.Equal(new[] { 3.0, 1.5, 4.5 }, tot.Rows[0].ItemArray.Select(Convert.ToDouble));
+            // In hours and minutes (the practice's time unit type): 3 + 1.45 is 4.45.
+            Assert.Equal(new[] { 3.0, 1.45, 4.45 }, tot.Rows[0].ItemArray.Select(Convert.ToDouble));
 
             objTotal.Chargeable = 3; objTotal.NonChargeable = 1.5; objTotal.Total = 4.5; objTotal.OverTime = -2.5;
             Assert.True(objTotal.UpdatePassed(db.StaffID, 7, 2024));
             Assert.Equal("4.5|3|1.5|-2.5", db.Scalar("SELECT DISTINCT CAST(BatchTotal AS varchar(10)) + '|' + CAST(Chargeable AS varchar(10)) + '|' + CAST(NonChargeable AS varchar(10)) + '|' + CAST(OverTime AS varchar(10)) FROM WIP WHERE BatchID = 7"));
+        }
+
+        [Fact]
+        public void OnlyTheIncreaseOfAnEditedEntryCountsAgainstItsJobsWipLimit()
+        {
+            // The job's WIP balance of 300 holds this batch's 300 (the entry being edited among it); its limit is 350.
+            db.Scalar("UPDATE Job SET WIPLimit = 350, WIPBalance = 300 WHERE Code = 'J1'");
+            int intClientID = RelateFunctions.GetID("Client", "Code", "TSC1");
+            int intJobID = RelateFunctions.GetJobID(intClientID, "Code", "J1");
+            string strAction = RelateSettings.ActionOnWIPLimitExceeds;
+            RelateSettings.ActionOnWIPLimitExceeds = "Stop";
+            try
+            {
+                WithDialogs(() =>
+                {
+                    Assert.True(RelateFunctions.CheckJobWIPLimit(intClientID, intJobID, 240, 300, 40, "Time"));
+                    Assert.False(RelateFunctions.CheckJobWIPLimit(intClientID, intJobID, 280, 300, 80, "Time"));
+                });
+            }
+            finally
+            {
+                RelateSettings.ActionOnWIPLimitExceeds = strAction;
+                db.Scalar("UPDATE Job SET WIPLimit = NULL, WIPBalance = NULL WHERE Code = 'J1'");
+            }
+            Assert.Contains(messages, m => m.StartsWith("WIP Limit for Client : Timesheet Client Ltd & Job : Year end is 350"));
         }
     }
 }
