@@ -286,7 +286,12 @@ namespace DevExpress.XtraGrid.Columns
         void Changed() { View?.ApplyToGrid(); }
         public string Name { get { return name; } set { name = value ?? ""; } }
         public string FieldName { get { return fieldName; } set { fieldName = value ?? ""; Changed(); } }
-        public string Caption { get { return caption; } set { caption = value ?? ""; Changed(); } }
+        /// <summary>A shown column takes a new caption into its header alone (the timesheet renames its day columns once per day of its batch).</summary>
+        public string Caption
+        {
+            get { return caption; }
+            set { caption = value ?? ""; if (gridColumn?.DataGridView != null) gridColumn.HeaderText = GetTextCaption(); else Changed(); }
+        }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
         public bool ReadOnly { get { return OptionsColumn.ReadOnly || !OptionsColumn.AllowEdit; } }
