@@ -71,11 +71,15 @@ namespace NorbeLor
 			objRate.Dispose();
 
 			cmb_Date.Date = dtTranDate;
-			if (strClientCode != "") cmb_Client.Text = RelateFunctions.GetDescComboText("Client", "Code", "Name", strClientCode);
-			cmb_Job.Text = objTime.GetJobString(strClientCode, strJobCode);
-			cmb_Cost.Text = RelateFunctions.GetDescComboText("CostCentre", "Code", "Description", strCostCode);
-			cmb_WIP.Text = RelateFunctions.GetDescComboText("WIPAnalysis", "Code", "Description", strWIPCode);
-			cmb_Activity.Text = RelateFunctions.GetDescComboText("Activity", strActivityCode);
+			// The lookup combos clear their selection when they are first shown, so they take the entry's codes on Load.
+			Load += (sender, e) =>
+			{
+				if (strClientCode != "") cmb_Client.Text = RelateFunctions.GetDescComboText("Client", "Code", "Name", strClientCode);
+				cmb_Job.Text = objTime.GetJobString(strClientCode, strJobCode);
+				cmb_Cost.Text = RelateFunctions.GetDescComboText("CostCentre", "Code", "Description", strCostCode);
+				cmb_WIP.Text = RelateFunctions.GetDescComboText("WIPAnalysis", "Code", "Description", strWIPCode);
+				cmb_Activity.Text = RelateFunctions.GetDescComboText("Activity", strActivityCode);
+			};
 			txt_Units.dblValue = dblUnits;
 			cmb_Rate.SelectedIndex = intRate;
 			txt_RateAmount.dblValue = dblRateAmount;

@@ -314,7 +314,8 @@ namespace Tests.Timesheets
                     Press(frm, "Open");
             });
             Assert.Contains("frm_TimeSheetEditDlg", messages);
-            Assert.Equal(4.0, Convert.ToDouble(db.Scalar("SELECT Units FROM WIP WHERE TranType = 'Time'")));
+            // The entry keeps its client, job and WIP code.
+            Assert.Equal("4|TSC1|J1|T01", db.Scalar("SELECT CAST(W.Units AS varchar(10)) + '|' + C.Code + '|' + J.Code + '|' + A.Code FROM WIP W INNER JOIN Client C ON W.ClientID = C.ID INNER JOIN Job J ON W.JobID = J.ID INNER JOIN WIPAnalysis A ON W.WIPDrID = A.ID WHERE W.TranType = 'Time'"));
         }
 
         [Fact]
