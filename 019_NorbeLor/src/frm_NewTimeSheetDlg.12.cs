@@ -84,6 +84,14 @@ namespace NorbeLor
 		}
 
 		/// <summary>
+		/// The row left is saved when the practice saves timesheets row by row (SaveRow decides).
+		/// </summary>
+		private void gridView1_FocusedRowChanged(object sender, DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventArgs e)
+		{
+			if (e.PrevFocusedRowHandle >= 0) SaveRow(e.PrevFocusedRowHandle);
+		}
+
+		/// <summary>
 		/// The row's amount: its units, summed over its days in hours as getTotalUnits gives them, at its rate amount.
 		/// </summary>
 		private void CalculateTotalAnount(int intRow)

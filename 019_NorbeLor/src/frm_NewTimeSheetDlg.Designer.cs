@@ -489,6 +489,7 @@ namespace NorbeLor
             this.grd_TimeSheet.ProcessGridKey += new System.Windows.Forms.KeyEventHandler(this.grd_TimeSheet_ProcessGridKey);
             this.grd_TimeSheet.Load += new System.EventHandler(this.grd_TimeSheet_Load);
             this.gridView1.ValidatingEditor += new DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler(this.gridView1_ValidatingEditor);
+            this.gridView1.FocusedRowChanged += new DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventHandler(this.gridView1_FocusedRowChanged);
             this.txt_grdClient.ButtonClick += this.OpenClientLookup;
             this.txt_grdUnits.Spin += this.txt_grdUnits_Spin;
             this.txt_grdActivity.KeyDown += this.txt_grdActivity_KeyDown;

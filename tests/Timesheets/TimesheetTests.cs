@@ -158,16 +158,20 @@ namespace Tests.Timesheets
             Application.DoEvents();
         }
 
-        /// <summary>Saves the batch as the Save button does (header check, then the entries) and, as closing a saved
-        /// timesheet does, writes its totals.</summary>
+        /// <summary>Saves the first row as leaving it does where the practice saves timesheets row by row (SaveRow: the
+        /// header check, the entries, the batch's totals); true when the row was saved.</summary>
         static bool Save(frm_NewTimeSheetDlg frm)
         {
-            Field<GridView>(frm, "gridView1").FocusedColumn = Field<GridColumn>(frm, "col_Narration");
+            var gv = Field<GridView>(frm, "gridView1");
+            gv.FocusedColumn = Field<GridColumn>(frm, "col_Narration");
             Application.DoEvents();
-            bool boolSaved = (bool)Call(frm, "ValidHeaderFields") && (bool)Call(frm, "SaveData");
-            if (boolSaved) Call(frm, "UpdatePassed");
+            string strAutoSave = RelateSettings.AutoSaveTimeSheet;
+            RelateSettings.AutoSaveTimeSheet = "Yes";
+            try { gv.FocusedRowHandle = 1; }
+            finally { RelateSettings.AutoSaveTimeSheet = strAutoSave; }
+            gv.FocusedRowHandle = 0;
             Application.DoEvents();
-            return boolSaved;
+            return Convert.ToString(gv.GetRowCellValue(0, Field<GridColumn>(frm, "col_ID"))) != "";
         }
 
         void EnterMondayForClientAndJob(frm_NewTimeSheetDlg frm)
@@ -292,7 +296,9 @@ namespace Tests.Timesheets
                         Type(frm, "col_WIPDr", "N01");
                         // The Monday column is a day of the week after.
                         Type(frm, "col_Mon", "1.00");
-                        Assert.False(Save(frm));
+                        // Saved as the Save button saves it (the header check, then the entries).
+                        Field<GridView>(frm, "gridView1").FocusedColumn = Field<GridColumn>(frm, "col_Narration");
+                        Assert.False((bool)Call(frm, "ValidHeaderFields") && (bool)Call(frm, "SaveData"));
                     }
                 }));
             Assert.Contains(messages, m => m.Contains("is not within this batch"));
