@@ -19,9 +19,12 @@ namespace Tests.Integration
             StorageLocations.UserApplicationData = Path.Combine(root, "user");
             StorageLocations.CommonApplicationData = Path.Combine(root, "common");
             string state = Guid.NewGuid().ToString();
+            // The central services are written through a provider of their own: writing them raises the file watcher's
+            // DataModified, which clears the writing provider's cached configuration on another thread.
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+                central.SetCentralServices(Store.CentralServices());
             using (CentralConfigurationProvider central = new CentralConfigurationProvider())
             {
-                central.SetCentralServices(Store.CentralServices());
                 SystemConfiguration configuration = (SystemConfiguration)central.GetSystemConfiguration(true);
                 configuration.Synchronization.Behaviour.LastKnownStateIdentifier = state;
                 central.SetSystemConfiguration(configuration);
