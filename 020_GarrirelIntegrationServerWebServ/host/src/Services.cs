@@ -61,21 +61,12 @@ namespace Garrirel.Integration.Server.WebServices.Host
 		}
 
 		/// <summary>
-		/// What each service can do: sign in by user name and password (020's services refuse a
-		/// request that carries no user name token, so there is no guest logon), and the entity
-		/// broker creates and edits entities.
+		/// What each service can do, as the stand-in provider's services answer, but with no guest logon: 020's
+		/// services refuse a request that carries no user name token.
 		/// </summary>
 		internal static MessageBase Capabilities(MessageBase message, bool entities)
 		{
-			message[ServiceCapabilities.UserLogon.ToString()] = true;
-			if (entities)
-			{
-				message[ServiceCapabilities.Create.ToString()] = true;
-				message[ServiceCapabilities.Edit.ToString()] = true;
-			}
-			message.Result = MessageResult.Success;
-			message.ServerTimeStamp = System.DateTime.Now;
-			return message;
+			return IntegrationProvider.Services.Capabilities(message, entities, false);
 		}
 	}
 

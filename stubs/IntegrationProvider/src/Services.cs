@@ -10,16 +10,19 @@ namespace IntegrationProvider
 	/// <summary>
 	/// What every service of the provider answers to GetCapabilities and GetProviderInstance.
 	/// </summary>
-	internal static class Services
+	public static class Services
 	{
 		internal static IServiceProviderInstance Instance(IServiceProviderInstance current)
 		{
 			return current != null ? current : new Provider();
 		}
 
-		internal static MessageBase Capabilities(MessageBase message, bool entities)
+		/// <summary>
+		/// Sign in as a guest (unless guest is false) or by user name and password; the entity broker also creates and edits entities.
+		/// </summary>
+		public static MessageBase Capabilities(MessageBase message, bool entities, bool guest = true)
 		{
-			message[ServiceCapabilities.GuestLogon.ToString()] = true;
+			if (guest) message[ServiceCapabilities.GuestLogon.ToString()] = true;
 			message[ServiceCapabilities.UserLogon.ToString()] = true;
 			if (entities)
 			{
