@@ -141,6 +141,7 @@ namespace Garrirel.Integration.Server.WebServices
 		}
 
 		[System.Xml.Serialization.XmlInclude(typeof(EntitySynchronizationMessage))]
+		[System.Xml.Serialization.XmlInclude(typeof(EntitySynchronizationDataMessage))]
 		[System.Web.Services.WebMethod]
 		public EntitySynchronizationMessageBase GetEntities(EntitySynchronizationMessageBase message)
 		{

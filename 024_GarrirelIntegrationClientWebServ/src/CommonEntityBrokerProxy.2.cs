@@ -24,6 +24,9 @@ namespace Garrirel.Integration.Client.WebServices {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name="IntegrationSoap", Namespace="http://www.garrirel.com/Integration/")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.CommonEntityBrokerMessage))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.EntityUpdateMessage))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.EntitySynchronizationMessage))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.EntitySynchronizationDataMessage))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(Garrirel.Integration.Common.Messages.IntegrationMessage))]
     public class CommonEntityBrokerProxy : Microsoft.Web.Services2.WebServicesClientProtocol, ICommonEntityBrokerService, IDocumentDataService, IIntegrationService {
         

@@ -114,7 +114,7 @@ namespace Tests.IntegrationJobs
 		}
 
 		/// <summary>A synchronisation message for the entity, last known to the caller at the given time.</summary>
-		private static EntitySynchronizationMessage SynchronizationOf(string id, DateTime lastKnown)
+		internal static EntitySynchronizationMessage SynchronizationOf(string id, DateTime lastKnown)
 		{
 			EntitySynchronizationMessage message = new EntitySynchronizationMessage();
 			MetadataBundle bundle = new MetadataBundle();

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,15 +9,18 @@ using System.Threading;
 using Garrirel.Integration.Common;
 using Garrirel.Integration.Common.AccountingData;
 using Garrirel.Integration.Common.Messages;
+using Garrirel.Integration.Common.Metadata;
 using Garrirel.Integration.Common.TrackerData;
 using Garrirel.Integration.Common.Xps.DataSets;
 using Garrirel.Integration.Common.Xps.DomainModel;
 using Garrirel.Integration.Common.Xps.DomainModel.People;
 using Garrirel.Integration.Core;
 using Garrirel.Integration.Framework;
+using Garrirel.Integration.Framework.Base.Messages;
 using Garrirel.Integration.Framework.Interfaces;
 using Garrirel.Integration.Framework.Interfaces.Services;
 using IntegrationProvider;
+using Tests.IntegrationJobs;
 using Xunit;
 
 namespace Tests.IntegrationWeb
@@ -91,6 +95,58 @@ namespace Tests.IntegrationWeb
 			Assert.Equal(MessageResult.Success, got.Result);
 			IPerson person = (IPerson)Assert.Single(new PracticeDomain((PracticeDataSet)got.XpsDataSet).People.GetDomainEntity(created.EntityId));
 			Assert.Equal("Ann Web", person.FullName);
+		}
+
+		[Fact]
+		public void AnOutsideKeyIsMappedToAnEntityByAnUpdateThroughTheWebService()
+		{
+			ICommonEntityBrokerService broker = _site.Service<ICommonEntityBrokerService>(IntegrationService.CommonEntityBroker, "EntityBroker.asmx");
+			PracticeDomain domain = new PracticeDomain();
+			domain.CreatePerson("Bob Web").EntityID = "LOCAL-W";
+			EntityUpdateMessage update = (EntityUpdateMessage)broker.Update(new EntityUpdateMessage { EntityId = "LOCAL-W", EntityType = EntityType.Person, XpsDataSet = domain.DomainDataSet });
+			Assert.Equal(MessageResult.Success, update.Result);
+			EntityIDMapItem mapped = Assert.Single(update.EntityIDMap.Cast<EntityIDMapItem>());
+			Assert.Equal("LOCAL-W", mapped.LocalID);
+
+			CommonEntityBrokerMessage got = (CommonEntityBrokerMessage)broker.GetEntity(new CommonEntityBrokerMessage(mapped.EntityId, EntityType.Person, RelatedEntities.All, null));
+			Assert.Equal(MessageResult.Success, got.Result);
+		}
+
+		[Fact]
+		public void ASyncGivesBackTheChangeListThroughTheWebService()
+		{
+			ICommonEntityBrokerService broker = _site.Service<ICommonEntityBrokerService>(IntegrationService.CommonEntityBroker, "EntityBroker.asmx");
+			PracticeDomain domain = new PracticeDomain();
+			domain.CreatePerson("Cy Web");
+			domain.CreateCompany().EntityID = "C-1";
+			string id = broker.Create(new CommonEntityBrokerMessage { EntityType = EntityType.Person, XpsDataSet = domain.DomainDataSet }).EntityId;
+			// The subject entity, as 012's entity service manager builds it from the metadata.
+			IEntitySynchronizationData Sync(DateTime lastKnown)
+			{
+				EntitySynchronizationMessage message = IntegrationJobsTests.SynchronizationOf(id, lastKnown);
+				message.SubjectEntity = new CommonEntityBrokerMessage(id, EntityType.Person, RelatedEntities.All, null);
+				return (IEntitySynchronizationData)broker.GetEntities(message);
+			}
+
+			IEntitySynchronizationData changed = Sync(DateTime.Now.AddDays(-1));
+			Assert.Equal(MessageResult.Success, changed.Result);
+			Assert.Equal(DataChangedState.Modified, changed.ChangeList[DomainEntityType.Person, id].DataChange);
+			Assert.Equal(DataChangedState.Unchanged, Sync(DateTime.Now.AddDays(1)).ChangeList[DomainEntityType.Person, id].DataChange);
+		}
+
+		[Fact]
+		public void AnEntitysDocumentDataComeThroughTheWebService()
+		{
+			IDocumentDataService documents = _site.Service<IDocumentDataService>(IntegrationService.DocumentData, "EntityBroker.asmx");
+			IntegrationMessage message = new IntegrationMessage();
+			message.Set("EntityId", "DOC-W");
+			DataSet data = new DataSet("Wrapper");
+			data.Tables.Add(Store.DocumentData.Clone());
+			message.Set("DocumentData", data);
+			MessageBase got = documents.GetDocumentData(message);
+			Assert.Equal(MessageResult.Success, got.Result);
+			DataRow row = Assert.Single(((DataSet)got.Get("DocumentData")).Tables["DocumentData"].Select());
+			Assert.Equal("York", row["TaxDistrictName"]);
 		}
 
 		[Fact]

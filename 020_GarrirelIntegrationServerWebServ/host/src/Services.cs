@@ -16,7 +16,8 @@ namespace Garrirel.Integration.Server.WebServices.Host
 {
 	/// <summary>
 	/// The provider application's own data, which the site hands to the stand-in provider when it
-	/// starts: its task templates and each entity's accounting periods, from App_Data/Provider.xml.
+	/// starts: its task templates, each entity's accounting periods and its document data, from
+	/// App_Data/Provider.xml.
 	/// </summary>
 	public class ProviderData
 	{
@@ -26,6 +27,9 @@ namespace Garrirel.Integration.Server.WebServices.Host
 		[XmlElement("Accounts")]
 		public EntityAccounts[] Accounts = new EntityAccounts[0];
 
+		[XmlElement("DocumentData")]
+		public DocumentDataRow[] DocumentData = new DocumentDataRow[0];
+
 		public class EntityAccounts
 		{
 			[XmlAttribute]
@@ -33,6 +37,13 @@ namespace Garrirel.Integration.Server.WebServices.Host
 
 			[XmlElement("Period")]
 			public AccountsDataPeriod[] Periods;
+		}
+
+		/// <summary>A row of the provider's document data, its columns as attributes.</summary>
+		public class DocumentDataRow
+		{
+			[XmlAttribute]
+			public string BillableEntityId, ManagementUnit, TaxDistrictName, TaxDistrictAddress, TaxDistrictPostCode;
 		}
 
 		static ProviderData()
@@ -52,6 +63,8 @@ namespace Garrirel.Integration.Server.WebServices.Host
 					periods.Periods.Add(period);
 				Store.AccountsData[accounts.EntityId] = periods;
 			}
+			foreach (DocumentDataRow row in data.DocumentData)
+				Store.DocumentData.Rows.Add(row.BillableEntityId, row.ManagementUnit, row.TaxDistrictName, row.TaxDistrictAddress, row.TaxDistrictPostCode);
 		}
 
 		/// <summary>A connection to the stand-in provider, its data loaded.</summary>
@@ -76,6 +89,9 @@ namespace Garrirel.Integration.Server.WebServices.Host
 		public override IServiceProviderInstance GetProviderInstance(MessageBase message) { return ProviderData.Provider(); }
 		[WebMethod, XmlInclude(typeof(IntegrationMessage))]
 		public override MessageBase GetCapabilities(MessageBase message) { return ProviderData.Capabilities(message, true); }
+		/// <summary>The base's document data, which it leaves to the site to expose.</summary>
+		[WebMethod, XmlInclude(typeof(IntegrationMessage))]
+		public new MessageBase GetDocumentData(MessageBase message) { return base.GetDocumentData(message); }
 	}
 
 	[WebService(Namespace="http://www.garrirel.com/Integration/")]
