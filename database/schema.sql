@@ -3690,13 +3690,14 @@ INSERT INTO [DBVersion] ([Version], [Version2], [UIVersion], [ReportVersion], [D
 -- that are refused when no row grants them.
 INSERT INTO [StaffStatus] ([Description]) VALUES (N'Active');
 INSERT INTO [AccessGroup] ([Description], [AccessLevel]) VALUES (N'Administrators', 0);
-INSERT INTO [Staff] ([Code], [Name], [StaffType], [StatusID], [AccessType], [AccessGrpID], [Sysadm], [UseGradeRate], [CallTypeID], [DefClientFolderID], [DefSupplierFolderID], [DeptID], [AttachmentStore], [Rate11], [Rate12], [Rate13], [Rate14], [Rate15], [Rate16], [Rate17], [Rate18], [Rate19], [Cost11], [Cost12], [Cost13], [Cost14], [Cost15], [Cost16], [Cost17], [Cost18], [Cost19]) VALUES (N'ADMIN', N'Administrator', N'Partner', 1, N'Group', 1, N'Yes', N'No', 0, 0, 0, 0, N'', 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO [Staff] ([Code], [Name], [StaffType], [StatusID], [AccessType], [AccessGrpID], [Sysadm], [UseGradeRate], [CallTypeID], [DefClientFolderID], [DefSupplierFolderID], [DeptID], [AttachmentStore], [Rate11], [Rate12], [Rate13], [Rate14], [Rate15], [Rate16], [Rate17], [Rate18], [Rate19], [Cost11], [Cost12], [Cost13], [Cost14], [Cost15], [Cost16], [Cost17], [Cost18], [Cost19]) VALUES (N'SYSADM', N'Administrator', N'Partner', 1, N'Group', 1, N'Yes', N'No', 0, 0, 0, 0, N'', 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Time Manager', N'Yes', N'Yes');
 INSERT INTO [AccessRight] ([AccessGroupID], [AccessType], [SectionName], [OptionName], [FunctionName], [Ticked], [CanView]) VALUES (1, N'Group', N'Time', N'Time Sheets', N'Review Time Sheets', N'Yes', N'Yes');
 
 -- One of each lookup that WelreTor's imports find by code or name (README names them): the job
 -- type (the category the default jobs take), the nominal code and WIP code the opening balances
--- post to, a VAT code, credit terms, a currency and the client statuses the client import names.
+-- post to, a VAT code, credit terms, a currency, the client statuses the client import names and
+-- the job status the job import sets.
 INSERT INTO [JobCategory] ([Description]) VALUES (N'Default');
 INSERT INTO [NominalAnalysis] ([Code], [Description], [AccType]) VALUES (N'0001', N'Fees', N'Detail');
 INSERT INTO [WIPAnalysis] ([Code], [Description]) VALUES (N'A000', N'Opening WIP');
@@ -3707,3 +3708,4 @@ INSERT INTO [ClientStatus] ([Description]) VALUES (N'Active');
 INSERT INTO [ClientStatus] ([Description]) VALUES (N'Closed');
 INSERT INTO [ClientStatus] ([Description]) VALUES (N'Suspend');
 INSERT INTO [ClientStatus] ([Description]) VALUES (N'Suspend (Override)');
+INSERT INTO [JobStatus] ([Description]) VALUES (N'Active');

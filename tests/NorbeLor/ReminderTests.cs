@@ -19,7 +19,7 @@ namespace Tests.NorbeLor
         [Fact]
         public void StartSignsInTheAdministratorAndLoadsTheSettings()
         {
-            Assert.Equal("ADMIN", RelateVariables.LogonUser.StaffCode);
+            Assert.Equal("SYSADM", RelateVariables.LogonUser.StaffCode);
             Assert.Equal(db.StaffID, RelateVariables.StaffID);
             using (var frmMain = new frmReminderMain())
             {

@@ -286,7 +286,7 @@ namespace Tests.Timesheets
                         frm.Show();
                         Application.DoEvents();
                         // The first change of staff is taken as the form's own load (intFirst); the next lists the days.
-                        foreach (string strStaff in new[] { "TS2    Second Staff", "ADMIN    Administrator" })
+                        foreach (string strStaff in new[] { "TS2    Second Staff", "SYSADM    Administrator" })
                         {
                             Field<Control>(frm, "cmb_Staff").Text = strStaff;
                             Application.DoEvents();

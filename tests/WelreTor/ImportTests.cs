@@ -15,7 +15,7 @@ namespace Tests.WelreTor
     /// <summary>
     /// A practice database made from database/schema.sql on the SQL Server stand-in
     /// (127.0.0.1:$SQLSERVER_PORT, default 14330, started through stubs/SqlServer/start.sh when
-    /// nothing listens there), with the SYSADM staff member; dropped at the end.
+    /// nothing listens there), with its SYSADM staff member; dropped at the end.
     /// </summary>
     public class WelreTorDatabase : IDisposable
     {
@@ -33,7 +33,6 @@ namespace Tests.WelreTor
             }
             Run("master", "CREATE DATABASE " + Name);
             Run(Name, File.ReadAllText(Path.Combine(Root, "database", "schema.sql")));
-            Run(Name, "INSERT INTO Staff (Code, Name) VALUES ('SYSADM', 'System Administrator')");
         }
 
         public string ConnectionString(string database) => "data source=127.0.0.1," + Port + ";user id=sa;password=relate;initial catalog=" + database;
@@ -154,6 +153,8 @@ namespace Tests.WelreTor
             Assert.Equal(80.0, Convert.ToDouble(db.Scalar("SELECT J.WIPBalance FROM Job J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'ACM01' AND J.Code = 'DEF'")));
             Assert.Equal(2, db.Count("SELECT COUNT(*) FROM Journal J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'ACM01' AND J.TranType = 'FEES'"));
             Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Contact T JOIN Client C ON C.ID = T.RefID JOIN Name N ON N.ID = T.NameID WHERE T.Type = 'Client' AND C.Code = 'ACM01' AND N.Name = 'Ann Smith'"));
+            // Rows are stamped with the seeded administrator.
+            Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Name N JOIN Staff S ON S.ID = N.CreatedBy WHERE N.Name = 'Ann Smith' AND S.Code = 'SYSADM'"));
             Assert.Contains("Line No: 3", log);
             Assert.Contains("Client code", log);
         }
@@ -186,6 +187,7 @@ namespace Tests.WelreTor
 
             Assert.Equal("Annual audit", db.Scalar("SELECT J.Name FROM Job J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'JOB01' AND J.Code = 'AUDIT'"));
             Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Job J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'JOB01' AND J.Code = 'TAX'"));
+            Assert.Equal(2, db.Count("SELECT COUNT(*) FROM Job J JOIN JobStatus S ON S.ID = J.StatusID WHERE J.Code IN ('AUDIT', 'TAX') AND S.Description = 'Active'"));
             Assert.Equal(0, db.Count("SELECT COUNT(*) FROM Job WHERE Code = 'PAYE'"));
             Assert.Equal(250.0, Convert.ToDouble(db.Scalar("SELECT SUM(W.NetAmount) FROM WIP W JOIN Job J ON J.ID = W.JobID WHERE J.Code = 'AUDIT'")));
             Assert.Equal(400.0, Convert.ToDouble(db.Scalar("SELECT J.FeesBalance FROM Job J WHERE J.Code = 'AUDIT'")));
