@@ -264,6 +264,7 @@ namespace NorbeLor
             this.cmb_Direction.Location = new System.Drawing.Point(75, 10);
             this.cmb_Direction.Size = new System.Drawing.Size(80, 20);
             this.cmb_Direction.Name = "cmb_Direction";
+            this.cmb_Direction.Properties.Items.AddRange(new object[] { "In", "Out" });
             this.lbl_Direction.Location = new System.Drawing.Point(8, 12);
             this.lbl_Direction.Size = new System.Drawing.Size(65, 20);
             this.lbl_Direction.Name = "lbl_Direction";

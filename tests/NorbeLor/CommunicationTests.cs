@@ -94,6 +94,30 @@ namespace Tests.NorbeLor
             }
         }
 
+        /// <summary>
+        /// A stored phone call opens, as the follow-up browser opens it with its stored direction,
+        /// in that direction: an incoming call shows its caller in From, an outgoing one its
+        /// recipient in To.
+        /// </summary>
+        [Fact]
+        public void PhoneCallOpensInItsStoredDirection()
+        {
+            foreach (var (strDir, strParty) in new[] { ("In", "Ann Caller"), ("Out", "Bob Callee") })
+            {
+                int intCommID = AddCommunication("Phone");
+                db.Scalar("UPDATE Communication SET Direction = '" + strDir + "', FromAddress = 'Ann Caller', ToAddress = 'Bob Callee' WHERE ID = " + intCommID);
+                using (var frmDlg = new frmCommunicationPhoneDlg(db.StaffID, "Edit", "Staff", db.StaffID, intCommID, Data(), strDir))
+                {
+                    frmDlg.Show();
+                    Application.DoEvents();
+                    Assert.Equal("Phone (" + strDir + ")", frmDlg.Text);
+                    Assert.Equal(strDir == "In" ? "From" : "To", Field<Control>(frmDlg, "lbl_FromTo").Text);
+                    Assert.Equal(strParty, Field<Control>(frmDlg, "cmb_FromTo").Text);
+                    frmDlg.Close();
+                }
+            }
+        }
+
         [Fact]
         public void DocumentSavesItsNewStatus()
         {
