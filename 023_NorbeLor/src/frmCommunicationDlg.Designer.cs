@@ -199,6 +199,10 @@ namespace NorbeLor
             this.cmb_Priority.Location = new System.Drawing.Point(613, 24);
             this.cmb_Priority.Size = new System.Drawing.Size(150, 20);
             this.cmb_Priority.Name = "cmb_Priority";
+            this.cmb_Priority.Properties.Items.AddRange(new object[] {
+            "Low",
+            "Normal",
+            "High"});
             this.lbl_Priority.Location = new System.Drawing.Point(527, 27);
             this.lbl_Priority.Size = new System.Drawing.Size(86, 20);
             this.lbl_Priority.Name = "lbl_Priority";

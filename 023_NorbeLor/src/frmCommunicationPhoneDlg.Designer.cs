@@ -336,6 +336,10 @@ namespace NorbeLor
             this.cmb_Priority.Location = new System.Drawing.Point(341, 34);
             this.cmb_Priority.Size = new System.Drawing.Size(160, 20);
             this.cmb_Priority.Name = "cmb_Priority";
+            this.cmb_Priority.Properties.Items.AddRange(new object[] {
+            "Low",
+            "Normal",
+            "High"});
             this.cmb_Staff.Location = new System.Drawing.Point(75, 58);
             this.cmb_Staff.Size = new System.Drawing.Size(170, 20);
             this.cmb_Staff.Name = "cmb_Staff";

@@ -324,6 +324,10 @@ namespace NorbeLor
             this.cmb_Priority.Location = new System.Drawing.Point(330, 26);
             this.cmb_Priority.Size = new System.Drawing.Size(160, 20);
             this.cmb_Priority.Name = "cmb_Priority";
+            this.cmb_Priority.Properties.Items.AddRange(new object[] {
+            "Low",
+            "Normal",
+            "High"});
             this.lbl_Priority.Location = new System.Drawing.Point(270, 29);
             this.lbl_Priority.Size = new System.Drawing.Size(60, 20);
             this.lbl_Priority.Name = "lbl_Priority";

@@ -266,6 +266,10 @@ namespace NorbeLor
             this.cmb_Priority.Location = new System.Drawing.Point(330, 34);
             this.cmb_Priority.Size = new System.Drawing.Size(160, 20);
             this.cmb_Priority.Name = "cmb_Priority";
+            this.cmb_Priority.Properties.Items.AddRange(new object[] {
+            "Low",
+            "Normal",
+            "High"});
             this.lbl_Priority.Location = new System.Drawing.Point(265, 36);
             this.lbl_Priority.Size = new System.Drawing.Size(64, 20);
             this.lbl_Priority.Name = "lbl_Priority";

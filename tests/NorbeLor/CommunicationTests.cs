@@ -27,7 +27,7 @@ namespace Tests.NorbeLor
 
         /// <summary>
         /// Each kind opened as the follow-up browser opens it shows its record: client, status,
-        /// follow-up date, and its body, message or document where nothing covers it (the e-mail
+        /// priority, follow-up date, and its body, message or document where nothing covers it (the e-mail
         /// also lists the attachments extracted from its stored message).
         /// </summary>
         [Fact]
@@ -55,7 +55,7 @@ namespace Tests.NorbeLor
             foreach (var objCase in arrCases)
             {
                 int intCommID = AddCommunication(objCase.strCommType);
-                db.Scalar("UPDATE Communication SET ClientID = " + intClientID + ", StatusID = " + intStatusID + ", Body = '<p>Accounts ready</p>', BodyText = 'Accounts ready'"
+                db.Scalar("UPDATE Communication SET ClientID = " + intClientID + ", StatusID = " + intStatusID + ", Priority = 'High', Body = '<p>Accounts ready</p>', BodyText = 'Accounts ready'"
                     + (objCase.strCommType == "Document" ? ", Attachments = '" + strDocument + "'" : objCase.strCommType == "E-Mail" ? ", Attachments = 'report.txt', HasAttachment = 'Y'" : "") + " WHERE ID = " + intCommID);
                 // The stored message, under the path the e-mail dialog builds: <store>\<year>\<direction>MSG_<id>.rml
                 if (objCase.strCommType == "E-Mail")
@@ -71,6 +71,7 @@ namespace Tests.NorbeLor
                     Application.DoEvents();
                     Assert.True("Show Ltd [SHOW1]" == Field<Control>(frmDlg, "cmb_Client").Text, objCase.strCommType);
                     Assert.True("Waiting" == Field<Control>(frmDlg, "cmb_CommStatus").Text, objCase.strCommType);
+                    Assert.True("High" == Field<Control>(frmDlg, "cmb_Priority").Text, objCase.strCommType);
                     Assert.True(new DateTime(2020, 1, 1) == Field<Relate.Controls.RelateDateEdit>(frmDlg, "cmb_EndDate").Date.Date, objCase.strCommType);
                     foreach (string strShown in objCase.arrShown)
                     {
@@ -141,13 +142,14 @@ namespace Tests.NorbeLor
             string strImage = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scan" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".png");
             using (var objBitmap = new System.Drawing.Bitmap(40, 30)) objBitmap.Save(strImage, System.Drawing.Imaging.ImageFormat.Png);
             int intCommID = AddCommunication("Scanned-Doc");
-            db.Scalar("UPDATE Communication SET Attachments = '" + strImage + "', Completed = 'No' WHERE ID = " + intCommID);
+            db.Scalar("UPDATE Communication SET Attachments = '" + strImage + "', Completed = 'No', Priority = 'High' WHERE ID = " + intCommID);
 
             using (var frmDlg = new frm_Index(db.StaffID, intCommID.ToString(), "Edit", intCommID))
             {
                 frmDlg.Show();
                 var pixIndex = (PegasusImaging.WinForms.ImagXpress8.ImageXView)typeof(frm_Index).GetField("pix_Index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
                 Assert.Equal(1, pixIndex.Image.PageCount);
+                Assert.Equal("High", ((Control)typeof(frm_Index).GetField("cmb_Priority", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg)).Text);
                 var cmbStatus = (Relate.Controls.RelateComboBox)typeof(frm_Index).GetField("cmb_CommStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
                 cmbStatus.Properties.Items.Add("Completed");
                 cmbStatus.SelectedIndex = cmbStatus.Properties.Items.IndexOf("Completed");

@@ -78,6 +78,7 @@ namespace Tests.NorbeLor
             using (var frmDlg = new frm_CommunicationNoteDlg(db.StaffID, "Add", "Staff", db.StaffID, intCommID, new global::VelroZo.Communication { Connection = new SqlConnection(db.ConnectionString) }))
             {
                 frmDlg.Show();
+                Assert.Equal("Normal", Field<Control>(frmDlg, "cmb_Priority").Text);
                 var cmbStatus = Field<Relate.Controls.RelateComboBox>(frmDlg, "cmb_CommStatus");
                 cmbStatus.SelectedIndex = cmbStatus.Properties.Items.IndexOf("Completed");
                 Field<DevExpress.XtraBars.BarItem>(frmDlg, "btn_SaveClose").PerformClick();
