@@ -149,7 +149,7 @@ namespace Tests.NorbeLor
                 frmDlg.Show();
                 var pixIndex = (PegasusImaging.WinForms.ImagXpress8.ImageXView)typeof(frm_Index).GetField("pix_Index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
                 Assert.Equal(1, pixIndex.Image.PageCount);
-                Assert.Equal("High", ((Control)typeof(frm_Index).GetField("cmb_Priority", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg)).Text);
+                Assert.Equal("High", Field<Control>(frmDlg, "cmb_Priority").Text);
                 var cmbStatus = (Relate.Controls.RelateComboBox)typeof(frm_Index).GetField("cmb_CommStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frmDlg);
                 cmbStatus.Properties.Items.Add("Completed");
                 cmbStatus.SelectedIndex = cmbStatus.Properties.Items.IndexOf("Completed");
