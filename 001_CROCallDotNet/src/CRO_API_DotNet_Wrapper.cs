@@ -690,7 +690,7 @@ namespace CROCallDotNet
     {
         public string id { get; set; }
         public string type { get; set; }
-        public Attributes attributes { get; set; }
+        public b1Attributes attributes { get; set; }
     }
 
     /// <summary>
