@@ -506,9 +506,9 @@ namespace Garrirel.Integration.Client.UI
         /// <param name="data"></param>
 		public EntityComparison(MessageBase message, IDomainEntity importingEntity, IDomainEntity matchingEntity, DiffListData data) : this(message, importingEntity, matchingEntity)
         {
-            // This tests the list's current data, not the data argument, so the passed data is
-            // applied only when the list already holds data after the chained constructor.
-            if (Differences.Data != null)
+            // The passed data is applied only when it is not null; otherwise the list is
+            // generated on load.
+            if (data != null)
             {
                 this.Differences.Data = data;
                 _loadedData = true;
