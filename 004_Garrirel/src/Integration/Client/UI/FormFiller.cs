@@ -439,6 +439,8 @@ namespace  Garrirel.Integration.Client.UI
 				}
 					return control.Tag + ".";
 			}
+			if (control == null)
+				return String.Empty;
 			// Cleared before recursing so that only a found form can supply tooltips.
 			ToolTips = null; 
 			return _parentTag(control.Parent, ref ToolTips) 
