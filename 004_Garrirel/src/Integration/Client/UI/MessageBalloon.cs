@@ -196,7 +196,7 @@ namespace Garrirel.Integration.Client.UI
 				RECT windowRect;
 				GetWindowRect(window.Handle, out windowRect);
 
-				Point parentOrigin=parent.PointToScreen(parent.Location);
+				Point parentOrigin=parent.PointToScreen(Point.Empty);
 				Point tip=new Point();
 
 				// The tip points to the parent's top edge if the balloon sits above it, otherwise
@@ -216,7 +216,7 @@ namespace Garrirel.Integration.Client.UI
 
 				// X goes in the low 16 bits and Y in the high 16 bits.
 				long position=MAKELONG(tip.X, tip.Y);
-				SendMessage(window.Handle, ToolTipMessages.TTM_TRACKPOSITION, ToolTipIcon.None, position);
+				SendMessage(window.Handle, (int)ToolTipMessages.TTM_TRACKPOSITION, 0, new IntPtr(position));
 			}
 		}
 
