@@ -491,7 +491,7 @@ namespace Garrirel.Integration.Client.UI
 		{
 			foreach( ResolutionListItem item in Resolutions.Items )
 			{
-				if( item.ResolvedMatch.MatchData != null )
+				if( item.ResolvedMatch != null && item.ResolvedMatch.MatchData != null )
 				{
 					ChangeListItem change = item.Value as ChangeListItem;
 					IDomainEntity entity = _message.GetEntity( new EntityIdentifier( change.EntityType , change.EntityId ) );
