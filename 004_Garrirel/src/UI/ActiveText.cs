@@ -129,6 +129,7 @@ namespace Garrirel.UI
 						ControlPaint.DrawFocusRectangle(g, this._Bounds);
 					}
 
+					Buffer.Clear(Color.Transparent);
 					Buffer.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 					Buffer.DrawString(this.Text, drawFont, new SolidBrush(drawColor), innerBounds);
 				}
