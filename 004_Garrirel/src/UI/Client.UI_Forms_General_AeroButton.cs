@@ -168,10 +168,9 @@ namespace Garrirel.UI
         private string _SubText = "";
         private string _DisabledText = "";
         /// <summary>
-        /// Until a paint finds an '&amp;' in Text, the shortcut stays 'a', so ProcessMnemonic can
-        /// respond to 'a' on a button whose text has no marker.
+        /// Until a paint finds an '&amp;' in Text, the shortcut stays '\0', meaning no shortcut.
         /// </summary>
-        private char _mnemonicKey = 'a';
+        private char _mnemonicKey = '\0';
         private bool _useMnemomic = true;
 
         private AeroButtonFormatStyle _Style = new AeroButtonFormatStyle();
@@ -369,12 +368,13 @@ namespace Garrirel.UI
             //Draw the text
 
             string HeadingText = this.Text;
+            _mnemonicKey = '\0';
 
             int index = this.Text.IndexOf('&');
             if (index > -1 && index < this.Text.Length - 1)
             {
-                // Only the character straight after the first '&' becomes the shortcut, compared
-                // exactly, so "&Save" gives 'S' and pressing 's' does not match. The check above
+                // Only the character straight after the first '&' becomes the shortcut, so "&Save"
+                // gives 'S'; key presses are matched without regard to case. The check above
                 // skips a trailing '&', which has no character after it.
                 _mnemonicKey = this.Text.Substring(this.Text.IndexOf('&') + 1, 1).ToCharArray()[0];
                 // Every '&' is removed, so "Fish && Chips" draws as "Fish  Chips" rather than
@@ -488,12 +488,12 @@ namespace Garrirel.UI
         #endregion
 
         /// <summary>
-        /// Answers only when the character equals the key read during the last paint. Anything else
-        /// goes to the base Button handling.
+        /// Answers only when the character is the shortcut marked in Text and the button can be
+        /// selected. Anything else goes to the base Button handling.
         /// </summary>
         protected override bool ProcessMnemonic(char charCode)
         {
-            if (_useMnemomic && charCode == _mnemonicKey)
+            if (_useMnemomic && this.CanSelect && IsMnemonic(charCode, this.Text))
             {
                 this.Focus();
 
