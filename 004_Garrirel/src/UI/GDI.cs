@@ -550,7 +550,12 @@ namespace Garrirel.UI
 		{
 			const int COLOR_WINDOW = 5;
 			RECT winRect = new RECT (r);
-			FillRect(c.Handle, ref winRect, new IntPtr (COLOR_WINDOW));
+			using (Graphics g = Graphics.FromHwnd(c.Handle))
+			{
+				IntPtr hdc = g.GetHdc();
+				FillRect(hdc, ref winRect, new IntPtr (COLOR_WINDOW + 1));
+				g.ReleaseHdc(hdc);
+			}
 		}
 		#endregion
 		#region Helper Functions
