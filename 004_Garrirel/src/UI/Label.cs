@@ -137,6 +137,9 @@ namespace Garrirel.UI
 			if(BorderStyle == BorderStyle.None)
 				return;
 
+			if(_Gradient && ((int)point3.X) - ((int)point1.X) <= 0)
+				return;
+
 			switch(this.BorderStyle) 
 			{
 				case BorderStyle.Solid:
