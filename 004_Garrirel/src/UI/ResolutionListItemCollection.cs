@@ -106,11 +106,12 @@ namespace Garrirel.UI
 
 		public void Insert(int index, ResolutionListItem item)
 		{
-			// Only inserts before an existing entry; index equal to Count, or any insert into an
-			// empty collection, does nothing.
-			if (index >= 0 && index < _items.Count)
+			// Inserts at any index from 0 through Count; out-of-range indexes are ignored.
+			if (index >= 0 && index <= _items.Count)
 			{
+				item._List = this._List;
 				_items.Insert(index,item);
+				_List.Invalidate();
 			}	
 		}
 
@@ -228,7 +229,7 @@ namespace Garrirel.UI
 
 		protected bool _Expanded = true;
 
-		protected int _CollapsedPercent;
+		protected int _CollapsedPercent = 100;
 
 		protected ArrayList _Matches = new ArrayList();
 
