@@ -41,6 +41,12 @@ namespace Garrirel.UI
 			// The radius is truncated to a whole number before doubling, e.g. 2.7 gives a diameter
 			// of 4.
 			float diameter = (int) radius * 2; 
+			if (diameter <= 0.0f) 
+			{ 
+				path.AddRectangle(rectangle); 
+				path.CloseFigure(); 
+				return path; 
+			} 
 			// Arcs are placed in clockwise order from the top-left corner so consecutive arcs join
 			// with straight edges.
 			RectangleF arcRectangle = new RectangleF(rectangle.X, rectangle.Y, diameter, diameter);
