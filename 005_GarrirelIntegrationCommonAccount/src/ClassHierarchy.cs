@@ -761,10 +761,9 @@ namespace Garrirel.Integration.Common.AccountingData
         {
             lock (PADLOCK)
 			{
-				// An index outside 0 to Count-1 is ignored without error. This means Insert cannot
-				// append at the end, and on an empty list it never adds anything. Use Add to
-				// append.
-				if(index >= 0 && index < _list.Count)
+				// An index outside 0 to Count is ignored without error. An index equal to Count
+				// appends at the end, including on an empty list.
+				if(index >= 0 && index <= _list.Count)
 				{
 					_list.Insert(index, item);
 				}
@@ -1273,9 +1272,9 @@ namespace Garrirel.Integration.Common.AccountingData
         {
             lock(PADLOCK)
             {
-                // An index outside 0 to Count-1 is silently ignored. Inserting into an empty list
-                // or at the end does nothing, and no duplicate-rounding or default check is made.
-                if (index >= 0 && index < _list.Count)
+                // An index outside 0 to Count is silently ignored. An index equal to Count appends,
+                // and no duplicate-rounding or default check is made.
+                if (index >= 0 && index <= _list.Count)
                 {
                     _list.Insert(index, item);
                 }
