@@ -313,7 +313,7 @@ namespace Garrirel.Integration.Common.Messages
 
                         // The subject compares against existing.LastModifiedAsSubject, other items
                         // against existing.LastModified.
-                        dataState = _GetDataState(existing, item, (item == MetadataBundle.SubjectItem));
+                        dataState = _GetDataState(item, existing, (item == MetadataBundle.SubjectItem));
 
                         if (item.Relevance == existing.Relevance)
                         {  //XPS's relevance has not changed
@@ -367,6 +367,10 @@ namespace Garrirel.Integration.Common.Messages
             if (this.MatchedEntities.ImportingEntities.Length > 0)
             {
                 IFindMatchingEntitiesEventArgs findMatchingEntitiesEventArgs = new FindMatchingEntitiesEventArgs(this.MatchedEntities);
+                if (this._OnMatchEntities != null)
+                {
+                    this._OnMatchEntities(null, findMatchingEntitiesEventArgs);
+                }
                 foreach (ImportingEntity importingEntity in findMatchingEntitiesEventArgs.MatchedEntities.ImportingEntities)
                 {
                     if (!importingEntity.CanManage)
