@@ -664,13 +664,13 @@ namespace Garrirel.Integration.Common.Messages
 
 		internal static DomainEntityType GetActivityType(Common.Xps.DomainModel.Activity.IActivity activity)
 		{
-			// The first matching interface wins. An IGeneralPartner maps to Partnership, and
+			// The first matching interface wins. An IPartnership maps to Partnership, and
 			// anything else maps to Unknown.
 			if (activity is Common.Xps.DomainModel.Activity.BodyCorporate.Company.ICompany)
 				return DomainEntityType.BusinessEntity;
 			else if (activity is Common.Xps.DomainModel.Activity.UnincorporatedBody.SoleTrade.ISoleTrade)
 				return DomainEntityType.SoleTrade;
-			else if (activity is Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership.IGeneralPartner)
+			else if (activity is Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership.IPartnership)
 				return DomainEntityType.Partnership;
 			return DomainEntityType.Unknown;
 		}
