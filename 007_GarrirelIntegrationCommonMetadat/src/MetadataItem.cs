@@ -72,8 +72,7 @@ namespace Garrirel.Integration.Common.Metadata
 		}
 
 		/// <summary>
-		/// Copy constructor used by Copy. LastModifiedAsSubject is not copied and stays at its
-		/// default.
+		/// Copy constructor used by Copy.
 		/// </summary>
 		internal MetadataItem(IMetadataItem item) : base(item.EntityType, item.EntityId)
 		{
@@ -100,6 +99,7 @@ namespace Garrirel.Integration.Common.Metadata
 			Usage = item.Usage;
 			Value = item.Value;
 			this.Relevance = item.Relevance;
+			LastModifiedAsSubject = item.LastModifiedAsSubject;
 		}
 		#region IMetadataItem Members
 
