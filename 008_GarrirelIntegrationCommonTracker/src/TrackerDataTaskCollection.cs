@@ -206,9 +206,8 @@ namespace Garrirel.Integration.Common.TrackerData
 		{
 			lock(PADLOCK)
 			{
-				// Unlike Add, this skips the duplicate-code check and cannot append at index
-				// Count.
-				if (index >= 0 && index < _list.Count) _list.Insert(index, item);
+				// Unlike Add, this skips the duplicate-code check.
+				if (index >= 0 && index <= _list.Count) _list.Insert(index, item);
 			}
 		}
 		
