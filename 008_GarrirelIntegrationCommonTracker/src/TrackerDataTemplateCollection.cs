@@ -149,9 +149,8 @@ namespace Garrirel.Integration.Common.TrackerData
 		{
 			lock(PADLOCK)
 			{
-				// The index must already exist, so this overload cannot append at index Count. On
-				// an empty list it never inserts.
-				if (index >= 0 && index < _list.Count) _list.Insert(index, item);
+				// Index Count appends to the end; indexes outside 0..Count are ignored.
+				if (index >= 0 && index <= _list.Count) _list.Insert(index, item);
 			}
 		}
 		
@@ -210,8 +209,8 @@ namespace Garrirel.Integration.Common.TrackerData
 		}
         
 		/// <summary>
-		/// Unlike the typed overload, this passes the index straight through, so Count is allowed
-		/// and out-of-range values throw.
+		/// Unlike the typed overload, this passes the index straight through, so out-of-range
+		/// values throw.
 		/// </summary>
 		public void Insert(int index, object value) 
 		{
