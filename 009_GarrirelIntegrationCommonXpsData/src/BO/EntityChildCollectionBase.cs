@@ -185,9 +185,8 @@ namespace Garrirel.Integration.Common.Xps.DataSetFramework.BO
 		public void CopyTo(System.Array array, int index)
 		{
 			IEnumerator ienum = this.GetEnumerator();
-			// The loop runs only while i < index and always writes from array position 0, so index
-			// acts as the number of elements copied.
-			for (int i = 0; i < index && ienum.MoveNext(); i++)
+			// Elements are written in enumeration order starting at array position index.
+			for (int i = index; ienum.MoveNext(); i++)
 			{
 				array.SetValue(ienum.Current, i);
 			}
