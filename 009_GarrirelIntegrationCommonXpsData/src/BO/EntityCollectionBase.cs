@@ -17,6 +17,8 @@ namespace Garrirel.Integration.Common.Xps.DataSetFramework.BO
 		}
 		private DataTable entityCollectionTable;
 		private Type entityRowType;
+		// A DataSet takes only one XmlDataDocument, so each one's document is kept while it lives.
+		private static System.Runtime.CompilerServices.ConditionalWeakTable<DataSet, XmlDataDocument> xmlDocuments = new System.Runtime.CompilerServices.ConditionalWeakTable<DataSet, XmlDataDocument>();
 
 		/// <summary>
 		/// The type must have a constructor taking a DataRow, and XQuery also needs a parameterless
@@ -51,7 +53,7 @@ namespace Garrirel.Integration.Common.Xps.DataSetFramework.BO
 			ArrayList returnVal = new ArrayList();
 			// The whole DataSet is mapped to XML, so the XPath runs from the document element
 			// across all tables.
-			XmlDataDocument xmlDoc = new XmlDataDocument(EntityCollectionTable.DataSet);
+			XmlDataDocument xmlDoc = xmlDocuments.GetValue(EntityCollectionTable.DataSet, dataSet => new XmlDataDocument(dataSet));
 			XmlNamespaceManager manager1 = new XmlNamespaceManager(new NameTable());
 			manager1.AddNamespace(xmlDoc.Prefix, xmlDoc.DocumentElement.NamespaceURI);
 
