@@ -195,9 +195,10 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
         /// </returns>
         public override string ToString()
         {
-            // Throws a NullReferenceException when no entity is linked, because Entity then
+            // Returns an empty string when no entity is linked, because Entity then
             // returns null.
-            return this.Entity.LegalName;
+            ILegalEntity entity = this.Entity;
+            return entity != null ? entity.LegalName : string.Empty;
         }
     }
 }
