@@ -61,9 +61,9 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 }
                 else
                 {
-                    // This reads the raw column, not the defaulting property below, so it throws a
-                    // StrongTypingException when both columns are null.
-                    return EntityRow.NumberAuthorised;
+                    // This reads the defaulting property below, so it returns zero when both columns
+                    // are null.
+                    return NumberAuthorised;
                 }
             }
             set { EntityRow.NumberAuthorisedForIssue = value; }
@@ -236,8 +236,9 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
         /// </returns>
         public override string ToString()
         {
-            // Throws when no share class is linked.
-            return ShareClass.ToString();
+            // Returns an empty string when no share class is linked.
+            IShareClass shareClass = ShareClass;
+            return shareClass != null ? shareClass.ToString() : string.Empty;
         }
     }
 }
