@@ -104,9 +104,8 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
         /// <value>The company membership.</value>
         public IShareMembership CompanyMembership
         {
-            // Always wraps the related member row, even when it is null, so the returned
-            // membership is never null but may have no row behind it.
-            get { return new ShareMembership(this.EntityRow.CompanyMemberRow); }
+            // Wraps the related member row, or returns null when there is no member row.
+            get { return this.EntityRow.CompanyMemberRow != null ? new ShareMembership(this.EntityRow.CompanyMemberRow) : null; }
             set
             {
                 if (value != null)
