@@ -226,9 +226,11 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBod
 			// owner.
 			PracticeDomain domain = new PracticeDomain((PracticeDataSet) this.EntityCollectionTable.DataSet);
 			IGeneralPartner generalPartner = domain.CreateGeneralPartner();
-			// The parent is cast to ILegalEntity even when the collection was built from an
-			// INonLegalEntity; that cast throws for a parent that is not an ILegalEntity.
-			generalPartner.Owner = (ILegalEntity)this.ParentEntity;
+			// A legal parent is set as the owner; any other parent is set as the non-legal owner.
+			if (this.ParentEntity is ILegalEntity)
+				generalPartner.Owner = (ILegalEntity)this.ParentEntity;
+			else
+				generalPartner.NonLegalOwner = (INonLegalEntity)this.ParentEntity;
 			// A zero percentage leaves the column null instead of storing 0; both read back as 0.
 			if (percentageOwned != 0) 
 				generalPartner.PercentageOwned = percentageOwned;
@@ -240,13 +242,16 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBod
 
 		/// <summary>
 		/// Nothing is inserted here. The existing partner is re-pointed at this owner, replacing
-		/// any previous legal owner.
+		/// any previous owner of the same kind.
 		/// </summary>
 		public void Add(IGeneralPartner generalPartner)
 		{
 			// This will save the general partner record by persisting the properties set on the GeneralPartner object graph
 			// Changes to the GeneralPartner object graph all result in a net change which is persisted
-			generalPartner.Owner = (ILegalEntity)this.ParentEntity;
+			if (this.ParentEntity is ILegalEntity)
+				generalPartner.Owner = (ILegalEntity)this.ParentEntity;
+			else
+				generalPartner.NonLegalOwner = (INonLegalEntity)this.ParentEntity;
 		}
 
 		/// <summary>
