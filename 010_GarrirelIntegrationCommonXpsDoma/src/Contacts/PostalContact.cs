@@ -233,10 +233,10 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Contacts
         /// </summary>
         static Regex multiLineRegex  = new Regex(@"^|,", RegexOptions.Multiline | RegexOptions.Compiled);
         /// <summary>
-        /// Every group except primary may be empty, so any string holding an upper-case letter or
-        /// digit matches.
+        /// Every group except primary may be empty; the whole string must match and hold at least
+        /// one digit.
         /// </summary>
-        static Regex postCodeRegex   = new Regex(@"(?<primary>[A-Z0-9]+)\s*(?<subsection>\d?)(?<subdigits>[A-Z]*)", RegexOptions.Compiled);
+        static Regex postCodeRegex   = new Regex(@"^(?=.*\d)(?<primary>[A-Z0-9]+)\s*(?<subsection>\d?)(?<subdigits>[A-Z]*)$", RegexOptions.Compiled);
         
         /// <summary>
 		/// Removes the multiple new line chars and replaces them with a single new line.
