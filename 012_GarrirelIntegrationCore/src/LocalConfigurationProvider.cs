@@ -67,7 +67,7 @@ namespace Garrirel.Integration.Core
 		private void _configuration_DataModified(object sender, EventArgs e)
 		{
 			SystemConfigurationMessage message = _configuration.Get() as SystemConfigurationMessage;
-            Formatters.ToSystemConfiguration(message);
+            _systemConfiguration = Formatters.ToSystemConfiguration(message) as SystemConfiguration;
 		}     
         /// <summary>
         /// Guarded by _disposing, so a second call, such as from the finalizer after an explicit
