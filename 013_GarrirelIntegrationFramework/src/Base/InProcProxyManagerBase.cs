@@ -33,7 +33,7 @@ namespace Garrirel.Integration.Framework.Base
 
 		/// <summary>
 		/// Setting credentials pushes them straight to the loaded proxy; Proxy is null when nothing
-		/// is loaded, so this throws before a proxy exists.
+		/// is loaded, so before a proxy exists they are only stored.
 		/// </summary>
 		public override UserTokenBase UserCredentials
 		{
@@ -44,7 +44,10 @@ namespace Garrirel.Integration.Framework.Base
 			set
 			{
 				_userCredentials = value;
-				Proxy.SetCredentials(value);
+				if (Proxy != null)
+				{
+					Proxy.SetCredentials(value);
+				}
 			}
 		}
 
