@@ -97,7 +97,9 @@ namespace Garrirel.Integration.Framework.Base.Messages
 
 		public EntityUpliftEventArguments Raise_EntityMapped(EntityUpliftEventArguments e)
 		{
-			_entityMappedMethodInvoker(this, e);
+			EntityUpliftEvent handler = _entityMappedMethodInvoker;
+			if (handler != null)
+				handler(this, e);
 
 			return e;
 		}
