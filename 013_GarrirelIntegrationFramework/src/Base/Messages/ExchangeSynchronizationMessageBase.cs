@@ -84,7 +84,7 @@ namespace Garrirel.Integration.Framework.Base.Messages
 				// DataSet.
 				if (_entityList != null)
 				{
-					_entityList.Tables.CopyTo(entityList);
+					entityList = _entityList.Copy();
 				}
 
 				return entityList;
@@ -96,7 +96,7 @@ namespace Garrirel.Integration.Framework.Base.Messages
 
 				if (value != null)
 				{
-					value.Tables.CopyTo(entityList);
+					entityList = value.Copy();
 				}
 
 				_entityList = entityList;
