@@ -14,8 +14,16 @@ namespace Garrirel.Integration.Framework.Base.Messages
 		/// <summary>
 		/// List of xelements for unknown properties.
 		/// </summary>
-		[XmlAnyElement]
         private XmlElement[] XElements;
+		/// <summary>
+		/// Serializable access to the xelements for unknown properties.
+		/// </summary>
+		[XmlAnyElement]
+		public XmlElement[] UnknownElements
+		{
+			get { return XElements; }
+			set { XElements = value; }
+		}
 		/// <summary>
         /// Serializable dictionary holding all properties of this message
 		/// </summary>
@@ -205,6 +213,8 @@ namespace Garrirel.Integration.Framework.Base.Messages
 					// and its "Type" attribute, for later conversion by the dictionary.
 					_values.AddSerializedObject(element.Name, element.OuterXml, element.GetAttribute("Type"));
 				}
+				// Now held in _values, so a re-serialized message carries them once, in Properties.
+				XElements = null;
 			}
 			// Set even when XElements is null, so the scan runs at most once per instance.
 			_caughtUnknown = true;
