@@ -54,7 +54,8 @@ namespace Garrirel.Integration.Framework.Base
 		{
 			// Matching is by Equals, not by service, so a different provider for the same service
 			// is not removed.
-			if (Contains(provider)) RemoveAt(IndexOf(provider));
+			for (int i = 0; i < InnerList.Count; i++)
+				if (((ProviderBase)InnerList[i]).Equals(provider)) { RemoveAt(i); return; }
 		}
 
 		/// <summary>
