@@ -44,7 +44,12 @@ namespace Garrirel.Integration.Framework.Base
 		{
 			// Only the first entry equal to the argument is removed.
 			if (Contains(providerService))
-				RemoveAt(IndexOf(providerService));
+				for (int i = 0; i < InnerList.Count; i++)
+					if (((ProviderServiceBase)InnerList[i]).Equals(providerService))
+					{
+						RemoveAt(i);
+						return;
+					}
 		}
 
 		/// <summary>
