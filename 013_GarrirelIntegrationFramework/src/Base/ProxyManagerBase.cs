@@ -193,8 +193,10 @@ namespace Garrirel.Integration.Framework.Base
 		{
 			try
 			{
-                // This method neither sets up the message nor configures the proxy. If _proxy is
-                // null, the call throws and the failure branch below handles it.
+                // The message is set up before the proxy is configured, as in Ping. Any failure is
+                // handled by the failure branch below.
+                _setupMessage(ref message);
+                _configureProxy(ref message);
                 MessageBase capabilities = ((IIntegrationService)_proxy).GetCapabilities(message);
                 if (capabilities == null)
                 {
