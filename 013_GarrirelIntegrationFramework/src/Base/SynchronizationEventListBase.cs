@@ -31,7 +31,7 @@ namespace Garrirel.Integration.Framework.Base
 			// Keeps one event per SynchronizationType. An event whose Type is already present
 			// leaves the list unchanged, unlike ProviderListBase.Add, which replaces.
 			if (Contains(synchronizationEvent))
-				return IndexOf(synchronizationEvent);
+				return IndexOf(synchronizationEvent.Type);
 			else
 				return InnerList.Add(synchronizationEvent);
 		}
@@ -42,7 +42,7 @@ namespace Garrirel.Integration.Framework.Base
 		/// <param name="synchronizationEvent">The <see cref="SynchronizationEventBase"/> to be removed</param>
 		public void Remove(SynchronizationEventBase synchronizationEvent)
 		{
-			if (Contains(synchronizationEvent)) RemoveAt(IndexOf(synchronizationEvent));
+			if (Contains(synchronizationEvent)) RemoveAt(IndexOf(synchronizationEvent.Type));
 		}
 
 		/// <summary>
