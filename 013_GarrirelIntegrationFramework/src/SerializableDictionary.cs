@@ -212,10 +212,13 @@ namespace Garrirel.Integration.Framework
 				{
 
 					// The result replaces the stored entry, so later calls return the object
-					// directly. On failure a new SerializedObject is stored and null is returned.
-					this[key] = DeSerializeObject(type, xml);
-					if (this[key].GetType() != typeof(SerializedObject))
-						return this[key];
+					// directly. On failure the stored entry is kept and null is returned.
+					object value = DeSerializeObject(type, xml);
+					if (value.GetType() != typeof(SerializedObject))
+					{
+						this[key] = value;
+						return value;
+					}
 				}
 			}
 			return null;
@@ -243,10 +246,10 @@ namespace Garrirel.Integration.Framework
 			// Try loading it from the Global Assembly Cache (GAC)
 			if (type == null)
 			{
-				// The stored type name must contain a comma. If the assembly is in the GAC, its
+				// Only a stored type name with a comma is looked up. If the assembly is in the GAC, its
 				// full name replaces the short one.
-				string assembly = xml.Split(',')[1].Trim();
-				Assembly asm = Assembly.LoadWithPartialName(assembly);
+				string assembly = xml.Split(',').Length > 1 ? xml.Split(',')[1].Trim() : null;
+				Assembly asm = assembly != null ? Assembly.LoadWithPartialName(assembly) : null;
 				if (asm != null && asm.GlobalAssemblyCache)
 					xml = Functions.Strings.Append(xml.Split(',')[0].Trim(), ", ", asm.FullName);
 
