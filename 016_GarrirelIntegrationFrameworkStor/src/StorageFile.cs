@@ -268,14 +268,14 @@ namespace Garrirel.Integration.Framework.Storage
 		{
 			// The directory must exist before the watcher's Path is set and before a missing file
 			// can be created.
-			if( !Directory.Exists( Path.GetDirectoryName( this.FilePath ) ) )
+			if( !Directory.Exists( Path.GetDirectoryName( Path.GetFullPath( this.FilePath ) ) ) )
 			{
-				Directory.CreateDirectory( Path.GetDirectoryName( this.FilePath ) );
+				Directory.CreateDirectory( Path.GetDirectoryName( Path.GetFullPath( this.FilePath ) ) );
 			}
 
 			this._cache = this._read();
 			this._original = this._cache;
-			this._watcher.Path = Path.GetDirectoryName( this._filepath );
+			this._watcher.Path = Path.GetDirectoryName( Path.GetFullPath( this._filepath ) );
 			this._watcher.Filter = Path.GetFileName( this._filepath );
 			
 			this._watcher.EnableRaisingEvents = true;
@@ -303,10 +303,15 @@ namespace Garrirel.Integration.Framework.Storage
 						return sr.ReadToEnd();
 					}
 				}
-				catch
+				catch( IOException )
 				{
 					this._lastError = "File being used by another process";
 					System.Threading.Thread.Sleep( 10 );
+				}
+				catch( Exception exception )
+				{
+					this._lastError = exception.Message;
+					return null;
 				}
 			}
 		}
@@ -351,10 +356,15 @@ namespace Garrirel.Integration.Framework.Storage
 						return true;
 					}
 				}
-				catch
+				catch( IOException )
 				{
 					this._lastError = "File being used by another process";
 					System.Threading.Thread.Sleep( 10 );
+				}
+				catch( Exception exception )
+				{
+					this._lastError = exception.Message;
+					return false;
 				}
 			}
 		}
