@@ -267,7 +267,7 @@ namespace WelreTor
                 }
                 if (objContact.NameID > 0)
                 {
-                    int result1 = 0;
+                    int result1 = IsContactExists(intClientID, objContact.NameID, "Client");
                     Contacts objContact1 = new Contacts();
                     objContact1.Connection = RelateVariables.Conn;
                     objContact1.ID = result1;
@@ -603,7 +603,7 @@ namespace WelreTor
                 if (objContact.NameID > 0)
                 {
                     int result1 = 0;
-                    result1 = RelateFunctions.GetID("Contact", "NameID", objContact.NameID.ToString().Trim());
+                    result1 = IsSupContactExists(intsupplierID, objContact.NameID);
                     Contacts objContact1 = new Contacts();
                     objContact1.Connection = RelateVariables.Conn;
                     objContact1.ID = result1;
@@ -611,8 +611,9 @@ namespace WelreTor
                     if (objContact1.NameID == objContact.NameID)
                     {
                         result1 = RelateFunctions.GetID("Contact", "NameID", objContact1.NameID.ToString());
-                        // An existing contact for this Name fills the chosen supplier slot and
-                        // saves the supplier. Execution then continues below instead of returning.
+                        // An existing contact of this supplier for this Name fills the chosen slot
+                        // and saves the supplier, and the method then returns without inserting a
+                        // new contact.
                         if (intContactIndex == 1)
                         {
                             objsup.Contact1ID = objContact1.ID;
@@ -629,6 +630,7 @@ namespace WelreTor
                         {
                             MessageBox.Show("Error");
                         }
+                        return;
                        
                     }
                 }
@@ -824,7 +826,7 @@ namespace WelreTor
                     {
                         if (intContactIndex == 1)
                         {
-                            objClient.Contact1ID = ContactNameID;
+                            objClient.Contact1ID = objContact.ID;
                             objClient.Contact1 = objContact.Name;
                             
                            if (strContactPosition != "")
@@ -832,14 +834,14 @@ namespace WelreTor
                         }
                         else if (intContactIndex == 2)
                         {
-                            objClient.Contact2ID = ContactNameID;
+                            objClient.Contact2ID = objContact.ID;
                             objClient.Contact2 = objContact.Name;
                            if (strContactPosition != "")
                                 objClient.Position2 = strContactPosition;
                         }
                         // updateClientContact writes nothing unless both the name and the position
                         // are non-blank.
-                        updateClientContact(intClientID, ContactNameID, objContact.Name, strContactPosition, intContactIndex);
+                        updateClientContact(intClientID, objContact.ID, objContact.Name, strContactPosition, intContactIndex);
                    }
             }
         }
