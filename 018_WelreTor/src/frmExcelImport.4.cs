@@ -64,8 +64,8 @@ namespace WelreTor
                 // insert step resets it for each row.
                 objStaff = new Staff();
                 objStaff.Connection = RelateVariables.Conn;
-                // strCode is set here only, not per row, so it keeps the last code assigned until
-                // a later row overwrites it.
+                // strCode is also cleared at the start of each row, so a row whose code is not
+                // resolved leaves it empty.
                 strCode = "";
 
                 intstaffID = 0; iStaffGradeID = 0; iCountryID = 0; iCountyID = 0; iCityID = 0; iOfficeID = 0;
@@ -85,6 +85,7 @@ namespace WelreTor
                     iAccessGroupID = 0;
                     intCheck = 0;
                     strErrorMessage = "";
+                    strCode = "";
                     iPartnerID = 0;
                     iManagerID = 0;
                     string StaffType = "";
@@ -243,7 +244,7 @@ namespace WelreTor
 
                         // A manager must name an existing staff member whose stored StaffType is
                         // "Partner". A missing name or any other type logs the same "not found"
-                        // message. iPartnerID then keeps the looked-up ID, or 0.
+                        // message. iPartnerID is then the partner's ID, or 0.
                         if (StaffType == "Manager")
                         {
                             iPartnerID = GetIbyName("Staff", "Name", dr["Partner"].ToString().Trim());
@@ -266,7 +267,10 @@ namespace WelreTor
                                     HirFrmManager = "";
                                 }
                                 else
+                                {
+                                    iPartnerID = 0;
                                     strErrorMessage = strErrorMessage + " No staff with name as :" + dr["Partner"].ToString().Trim() + " with grade as partner is found in database," + '\n';
+                                }
                             }
                             else
                                 strErrorMessage = strErrorMessage + " No staff with name as :" + dr["Partner"].ToString().Trim() + " with grade as partner is found in database," + '\n';
@@ -290,7 +294,10 @@ namespace WelreTor
                                     HirFrmPartner = dr["Partner"].ToString();
                                 }
                                 else
+                                {
+                                    iPartnerID = 0;
                                     strErrorMessage = strErrorMessage + " No staff with name as :" + dr["Partner"].ToString().Trim() + " with grade as partner is found in database," + '\n';
+                                }
                             }
                             else
                                 strErrorMessage = strErrorMessage + " No staff with name as :" + dr["Partner"].ToString().Trim() + " with grade as partner is found in database," + '\n';
@@ -311,7 +318,10 @@ namespace WelreTor
                                     HirFrmManager = dr["Manager"].ToString();
                                 }
                                 else
+                                {
+                                    iManagerID = 0;
                                     strErrorMessage = strErrorMessage + " No staff with name as :" + dr["Manager"].ToString().Trim() + " with grade as manager is found in database," + '\n';
+                                }
                             }
                             else
                                 strErrorMessage = strErrorMessage + " No staff with name as :" + dr["Manager"].ToString().Trim() + " with grade as manager is found in database," + '\n';
@@ -412,11 +422,10 @@ namespace WelreTor
                                         if (dupcode == dr["StaffCode"].ToString().Trim())
                                             strErrorMessage = strErrorMessage + " Duplicate staff code : " + dupcode + '\n';
                                     }
-                                    // The existing staff is looked up only when the sheet holds no
-                                    // repeated code at all. If any code repeats anywhere,
-                                    // intstaffID stays 0 for every row, and they all take the
-                                    // new-staff path.
-                                    if (duplicates.Count == 0)
+                                    // The existing staff is looked up only when this row's code is
+                                    // not repeated in the sheet. A repeated code leaves strCode
+                                    // empty and intstaffID at 0, so the staff is not saved.
+                                    if (!duplicates.Any(d => d.Code == dr["StaffCode"].ToString().Trim()))
                                     {
                                         // Codes are stored and matched in upper case. For example,
                                         // "ab12" becomes "AB12".
@@ -638,7 +647,7 @@ namespace WelreTor
                             // ID 0 marks a new record for InsertData.
                             objStaff.ID = 0;
                             // strCode holds the generated or upper-cased code. If neither was set
-                            // for this row, it still holds the previous value.
+                            // for this row, it is empty and the staff is not inserted.
                             objStaff.Code = strCode;
                             objStaff.Name = strStaffName.Trim();
                             objStaff.GradeID = iStaffGradeID;
@@ -1163,7 +1172,7 @@ namespace WelreTor
                             objStaff.StatusID = RelateFunctions.GetID("StaffStatus", "Description", "Active");
                             // Charge-out rates are written only after the staff insert returns a
                             // positive ID, so they are keyed on that ID.
-                            if (boolInsert)
+                            if (boolInsert && strCode != "")
                             {
                                 if (!(objStaff.InsertData() > 0))
                                 {
@@ -2081,9 +2090,9 @@ namespace WelreTor
                                     objChargeout.Desc8 = "";
                                     objChargeout.Desc9 = "";
                                     objChargeout.Mileage = objStaff1.Mile1;
-                                    // The existing charge-out row is found by RefID = staff ID,
-                                    // and the staff's current rates are written into it.
-                                    objChargeout.UpdateChargeoutRate(RelateFunctions.GetIntFieldValue("ChargeoutRates", "ID", "Where RefID=" + objStaff1.ID), "ChargeoutRates");
+                                    // The existing charge-out row is found by RefID = staff ID and
+                                    // RefType Staff, and the staff's current rates are written into it.
+                                    objChargeout.UpdateChargeoutRate(RelateFunctions.GetIntFieldValue("ChargeoutRates", "ID", "Where RefID=" + objStaff1.ID + " And RefType='Staff'"), "ChargeoutRates");
                                 }
                             }
                         }
