@@ -985,13 +985,13 @@ namespace WelreTor
                                         objNameMaster.TitleID = intTitleIndex;
                                     }
                                 }
-                                // The stored name is rebuilt without the title. If a forename is
-                                // present, it replaces the earlier text. If not, the earlier text,
-                                // which may still hold the title, stays in front of the middle
-                                // name and surname. Example: Mr / John / Smith ends as Name "John
-                                // Smith", and the title is kept only through TitleID.
+                                // The stored name is rebuilt without the title from the forename,
+                                // middle name and surname. Example: Mr / John / Smith ends as Name
+                                // "John Smith", and the title is kept only through TitleID.
                                 if (strForename != "")
                                     strName = strForename.Trim();
+                                else
+                                    strName = "";
                                 if (strMiddleName != "")
                                     strName = strName + " " + strMiddleName.Trim();
                                 strName = strName.Trim();
@@ -1230,11 +1230,10 @@ namespace WelreTor
                                     // groups every row by its raw "Code" cell, with no trimming or
                                     // case folding, so "ab1" and "AB1" do not count as duplicates.
                                     // Every row that shares a code is reported, not only the
-                                    // second occurrence. Field<string> needs the Code cells to
-                                    // come back as strings or nulls. A cast error here reaches the
-                                    // outer catch and ends the run.
+                                    // second occurrence. Each Code cell is read as text, so
+                                    // numeric cells are compared in their string form.
                                     var duplicates = dtbl.AsEnumerable()
-                                                          .Select(row => new { row, Code = row.Field<string>("Code") })
+                                                          .Select(row => new { row, Code = Convert.ToString(row["Code"]) })
                                                           .GroupBy(e => new { e.Code }, e => e.row)
                                                           .Where(grp => grp.Count() > 1)
                                                           .Select(grp => new
@@ -1562,6 +1561,8 @@ namespace WelreTor
                                             intCountryIndex = objCountry1.GetID();
                                             objAddress3.CountryID1 = intCountryIndex;
                                         }
+                                        objAddress3.Country1 = strCountry_Home;
+                                        objAddress3.CountryID1 = intCountryIndex;
                                     }
                                 }
                                 intCountyIndex = 0;
@@ -1714,6 +1715,8 @@ namespace WelreTor
                                             intCountryIndex = objCountry1.GetID();
                                             objAddress4.CountryID1 = intCountryIndex;
                                         }
+                                        objAddress4.Country1 = strCountry_Other1;
+                                        objAddress4.CountryID1 = intCountryIndex;
                                     }
                                 }
                                 intCountyIndex = 0;
