@@ -1258,10 +1258,10 @@ namespace WelreTor
                                     }
                                 }
 
-                                // The client is looked up by code only when the sheet has no
-                                // duplicate codes at all. If it does, intInsertCode stays 0 and
+                                // The client is looked up by code only when this row's code is
+                                // not duplicated in the sheet. If it is, intInsertCode stays 0 and
                                 // the row goes down the new-client path.
-                                if (dupliate.Count == 0 || dupliate[0].Dupcode == null)
+                                if (!dupliate.Any(d => d.Dupcode == strClientcode))
                                 {
                                     intInsertCode = RelateFunctions.GetID("Client", "Code", strClientcode);
                                     clsclient.Code = strClientcode.Trim().ToUpper();
@@ -1415,10 +1415,9 @@ namespace WelreTor
                                     insertintBCountry = RelateFunctions.GetID("Country", "Description",
                                                                               strBusinessCountry);
                                     StandardLookup insertcountry = new StandardLookup();
-                                    // A missing country is added to the Country lookup. This
-                                    // happens in both passes, because it is not guarded by
-                                    // boolInsert.
-                                    if (insertintBCountry <= 0)
+                                    // A missing country is added to the Country lookup, in the
+                                    // insert pass only.
+                                    if (boolInsert && insertintBCountry <= 0)
                                     {
                                         insertcountry.Connection = RelateVariables.Conn;
                                         insertcountry.TableName = "Country";
@@ -1455,7 +1454,7 @@ namespace WelreTor
                                         insertcounty.CountryID = insertintBCountry;
                                         insertcounty.Description = strBusinessCounty;
                                         insertcounty.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (insertcounty.InsertData() == true)
+                                        if (boolInsert && insertcounty.InsertData() == true)
                                         {
                                             insertintBCounty = RelateFunctions.GetID("County", "Description",
                                                                              strBusinessCounty);
@@ -1489,7 +1488,7 @@ namespace WelreTor
                                         insertcity.CountyID = insertintBCounty; ;
                                         insertcity.Description = strBusinessCity;
                                         insertcity.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (insertcity.InsertData() == true)
+                                        if (boolInsert && insertcity.InsertData() == true)
                                         {
                                             insertintBCity = RelateFunctions.GetID("City", "Description", strBusinessCity);
                                         }
@@ -2214,6 +2213,7 @@ namespace WelreTor
                             if (strForename.Trim() != "" || strMiddlename.Trim() != "" || strSurname.Trim() != "")
                             {
 
+                                strClientName = "";
                                 if (strTitle != "")
                                     strClientName = strTitle.Trim();
 
@@ -2276,6 +2276,7 @@ namespace WelreTor
                                     }
                                     // For individuals the title is kept in TitleID, not in the
                                     // name text. "Mr John Smith" is stored as "John Smith".
+                                    strClientName = "";
                                     if (strForename != "")
                                         strClientName = strForename.Trim();
 
@@ -3085,7 +3086,7 @@ namespace WelreTor
                                         intIndex15 = RelateFunctions.GetID("Country", "Description",
                                                                               strBusinessCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex15 <= 0)
+                                        if (boolInsert && intIndex15 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3113,7 +3114,7 @@ namespace WelreTor
                                     {
                                         intIndex16 = RelateFunctions.GetID("County", "Description",
                                                                                  strBusinessCounty);
-                                        if (intIndex16 <= 0)
+                                        if (boolInsert && intIndex16 <= 0)
                                         {
                                             County county = new County();
                                             county.Connection = RelateVariables.Conn;
@@ -3149,7 +3150,7 @@ namespace WelreTor
                                     else
                                     {
                                         intIndex17 = RelateFunctions.GetID("City", "Description", strBusinessCity);
-                                        if (intIndex17 <= 0)
+                                        if (boolInsert && intIndex17 <= 0)
                                         {
                                             City city = new City();
                                             city.Connection = RelateVariables.Conn;
@@ -3203,10 +3204,9 @@ namespace WelreTor
                                 // reused, or a new one is inserted, and the client is pointed at
                                 // it.
                                 intBID = updateaddress.GetDuplicateAddressID();
-                                // Unlike the new-client path, addresses here are inserted without
-                                // checking boolInsert. This happens only when the business-address
-                                // option is ticked.
-                                if (intBID <= 0)
+                                // As on the new-client path, the address is inserted only in the
+                                // insert pass.
+                                if (boolInsert && intBID <= 0)
                                 {
                                     if (updateaddress.InsertData())
                                     {
