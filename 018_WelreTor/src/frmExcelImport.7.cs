@@ -76,10 +76,10 @@ namespace WelreTor
                 {
                 }
 
-                // A long entity type adds a message but leaves boolInsert unchanged. The message
-                // is logged only if boolInsert is already false.
+                // A long entity type adds a message and marks the row for logging.
                 if (strEntityType.Length > 100)
                 {
+                    boolInsert = false;
                     strTrackNotAllow = strTrackNotAllow + " Entity type should not exceed 100 character " + strEntityType + '\n';
                 }
                 else
@@ -135,13 +135,13 @@ namespace WelreTor
                         InsertCostCentre();
                         // Spaces are checked before length, so a code with spaces gets only the
                         // spaces message.
-                        if (RelateFunctions.IsSpaceExist(strCostCentre.Trim())) strTrackNotAllow = strTrackNotAllow + " You cannot put spaces in cost centre Code," + '\n';
+                        if (RelateFunctions.IsSpaceExist(strCostCentre.Trim())) { boolInsert = false; strTrackNotAllow = strTrackNotAllow + " You cannot put spaces in cost centre Code," + '\n'; }
                         else
                         {
-                            // The cost centre messages do not change boolInsert. They are logged
-                            // only when boolInsert is already false.
+                            // An invalid cost centre code marks the row for logging.
                             if (strCostCentre.Trim().Length > 10)
                             {
+                                boolInsert = false;
                                 strTrackNotAllow = strTrackNotAllow + " Cost Centre code should not exceed 10 character " + '\n';
                             }
                             else
@@ -175,7 +175,7 @@ namespace WelreTor
                 int intColNum = dtbl.Rows.IndexOf(drw) + 1;
 
                 // boolInsert is never set back to true inside the loop. Once one row fails the
-                // business type or source length check, every later row is also logged.
+                // business type, entity type, source or cost centre check, every later row is also logged.
                 if (!boolInsert)
                 {
                     // Entries of 30 characters or fewer after trimming are dropped from the log.
