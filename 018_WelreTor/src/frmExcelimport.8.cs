@@ -41,11 +41,11 @@ namespace WelreTor
 
                 // Groups rows by the pair (Job Code, Client Code) and keeps only pairs that appear
                 // more than once. For example, two rows with job "AUD" under client "C1" give one
-                // entry here. Cells are read as strings, so a numeric cell would throw and be
-                // caught by the outer handler.
+                // entry here. Cells are converted to text, so numeric cells are grouped by their
+                // text form.
                 var distinctRowGroups = (from row in dtbl.AsEnumerable()
-                                         let Code = row.Field<string>("Job Code")
-                                         let Clientcode = row.Field<string>("Client Code")
+                                         let Code = row.IsNull("Job Code") ? null : Convert.ToString(row["Job Code"])
+                                         let Clientcode = row.IsNull("Client Code") ? null : Convert.ToString(row["Client Code"])
                                          group row by new { Code, Clientcode } into grp
                                          where grp.Count() > 1
                                          select new { grp.Key.Code, grp.Key.Clientcode }).ToList();
