@@ -25,13 +25,13 @@ namespace NorbeLor
             if (boolStartWatch) return;
             if (strAddEditMode == "ReadOnly") return;
 
-            // Only rows without an ID are filled in and checked. A row that already has an ID is
-            // left exactly as loaded, so every default and status check below applies only to new
-            // entries.
-            if (GetCellValue(gridView1.FocusedRowHandle, col_ID) != "") return;
+            // Only rows without an ID are filled in and checked. A row that already has an ID only
+            // gets its read-only state and the last-year day lock, so every default and status
+            // check below applies only to new entries.
+            bool boolExistingRow = GetCellValue(gridView1.FocusedRowHandle, col_ID) != "";
 
             //****matter is blank
-            if (gridView1.FocusedColumn == col_Name && e.PrevFocusedColumn == col_Client &&
+            if (!boolExistingRow && gridView1.FocusedColumn == col_Name && e.PrevFocusedColumn == col_Client &&
                 GetCellValue(gridView1.FocusedRowHandle, col_Client) == "" && strColumn == "col_Narration")
             {
                 col_Job.OptionsColumn.ReadOnly = true;
@@ -136,7 +136,7 @@ namespace NorbeLor
                 // With zero rates disallowed, a charged entry (one with a client) cannot leave the
                 // Rate cell at 0. The rate is forced to 1 and the charge-out and amount are worked
                 // out again below.
-                if (boolAllowPostingZeroRate == false)
+                if (boolAllowPostingZeroRate == false && !boolExistingRow)
                 {
                     if (GetCellValue(pntHandle, col_Client) != "")
                     {
@@ -339,6 +339,8 @@ namespace NorbeLor
                 }
 
 
+                if (boolExistingRow) return;
+
                 // intNonChTime is the rate number written to Rate for a row with no client. It is
                 // 0 when non-chargeable time is set to zero value, and 1 otherwise.
                 int intNonChTime = 0;
@@ -453,7 +455,7 @@ namespace NorbeLor
                             // Absolute indexes 13 to 19 are taken here as the seven day columns.
                             // When a new row already has units on another day, focus is sent to
                             // Narration instead of opening a second day. The day that holds the
-                            // units is left read-only.
+                            // units is left editable.
                             if (gridView1.FocusedColumn.AbsoluteIndex >= 13 && gridView1.FocusedColumn.AbsoluteIndex <= 19)
                             {
                                 if (gridView1.FocusedColumn != objCol)
@@ -465,7 +467,7 @@ namespace NorbeLor
                                     return;
                                 }
                                 else
-                                    gridView1.FocusedColumn.OptionsColumn.ReadOnly = true;
+                                    gridView1.FocusedColumn.OptionsColumn.ReadOnly = false;
                             }
                         }
                     }
