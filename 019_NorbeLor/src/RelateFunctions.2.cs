@@ -393,6 +393,8 @@ namespace NorbeLor
 
                 DataTable objD = (DataTable) objLookUpCombo.Properties.DataSource;
 
+                m_blnFound = objD.Rows.Count > 0;
+
                 objDS.Tables[0].Dispose();
 
                 objDS.Dispose();
@@ -507,6 +509,8 @@ namespace NorbeLor
                 objLookUpCombo.Properties.DataSource = objDS.Tables[0];
 
                 DataTable objD = (DataTable)objLookUpCombo.Properties.DataSource;
+
+                m_blnFound = objD.Rows.Count > 0;
 
                 objDS.Tables[0].Dispose();
 
@@ -710,6 +714,8 @@ namespace NorbeLor
 
                 objLookUpCombo.Text = strCurTxt;
 
+                m_blnFound = objDS.Tables[0].Rows.Count > 0;
+
                 return m_blnFound;
             }
             catch
@@ -798,7 +804,10 @@ namespace NorbeLor
             string strResult = objAccessRight.GetSelectionCriteria (RelateVariables.SuperUser);
 
             if (strResult == null)
+            {
                 RelateMessage.ShowException("Read Token", objAccessRight.ErrorMsg);
+                return "None";
+            }
 
             return strResult.Trim();
         }
@@ -906,6 +915,8 @@ namespace NorbeLor
                 objDS.Dispose();
 
                 objLookUpCombo.Text = strCurTxt;
+
+                m_blnFound = objDS.Tables[0].Rows.Count > 0;
 
                 return m_blnFound;
             }
