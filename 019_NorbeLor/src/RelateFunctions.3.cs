@@ -661,6 +661,7 @@ namespace NorbeLor
 			try
 			{
 				SqlDataReader dtrDataReader = null;
+				objCommand.CommandText = strSQL;
 				dtrDataReader = objCommand.ExecuteReader();
 				if(dtrDataReader.Read())  
 				{
@@ -815,7 +816,7 @@ namespace NorbeLor
 					dtReturn = dtInputDate.AddDays(7);
 					break;
 				case "Fortnightly": 
-					dtReturn = dtInputDate.AddDays(15);
+					dtReturn = dtInputDate.AddDays(14);
 					break;
 				case "Monthly":
 					dtReturn = IncreaseMonth(dtInputDate, 1, dtFirstEntry);
