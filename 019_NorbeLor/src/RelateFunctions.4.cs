@@ -423,14 +423,14 @@ namespace NorbeLor
         }
 
         /// <summary>
-        /// Selects the first item only when the form is not in "View" mode, the repository item's
-        /// LinkCount is 1 and nothing has been entered yet.
+        /// Selects the first item only when the form is not in "View" mode, the data source holds
+        /// exactly one row and nothing has been entered yet.
         /// </summary>
         public static void SetSingleJobToDefault(Relate.Controls.RelateLookUpCombo cmbJob, string strMode)
         {
             if (strMode != "View")
             {
-                if (((DevExpress.XtraEditors.Repository.RepositoryItem)cmbJob.Properties).LinkCount == 1 && cmbJob.Text.Length == 0)
+                if (cmbJob.Properties.GetDataSourceRowCount() == 1 && cmbJob.Text.Length == 0)
                 {
                     cmbJob.ItemIndex = 0;
                 }
