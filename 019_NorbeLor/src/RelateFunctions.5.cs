@@ -181,7 +181,7 @@ namespace NorbeLor
 
 			// Unlike IsNameUsedByOther, contacts are checked by ContactType rather than by record
 			// ID, and NameID, Contact1ID and Contact2ID are matched in one query.
-			if (IsContactNameExists(strSourceTable, iNameID))
+			if (IsContactNameExists(strSourceTable == "TaxOffice" ? "Tax Office" : strSourceTable == "VATOffice" ? "VAT Office" : strSourceTable, iNameID))
 				return true;
 
 			#endregion
@@ -379,8 +379,11 @@ namespace NorbeLor
 			if (strContactType == "VAT Office") strContactType = "VATOffice";
 
 			// Fills the shared strPhone1 to strOther2 fields used as parameters below. If no row
-			// is found or the read fails, the values left from an earlier call are written.
+			// is found or the read fails, strPhone1 stays null and no update is run.
+			strPhone1 = null;
 			RelateFunctions.GetCommunicationDetail(strContactType, intRefID);
+			if (strPhone1 == null)
+				return false;
 
 			string sSQL = "UPDATE Contact SET NameID = @NameID, AddrID1 = @AddrID1, AddrID2 = @AddrID2, AddrID3 = @AddrID3, ";
 			sSQL = sSQL + "PHONE1 = @PHONE1, PHONE2 = @PHONE2, MOBILE1 = @MOBILE1, MOBILE2 = @MOBILE2, FAX = @FAX, ";
