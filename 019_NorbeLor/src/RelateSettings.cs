@@ -4405,7 +4405,7 @@ namespace NorbeLor
 
 					// These control accounts have no try/catch. A NULL or non-numeric value makes
 					// Convert.ToInt32 on an empty string throw FormatException, which the outer
-					// catch does not handle because it only catches SqlException.
+					// catch handles by abandoning the rest of the load.
 					intProdWIPCont = Convert.ToInt32(sqlDR["ProdWIPCont"].ToString());
 					intNonProdWIPCont = Convert.ToInt32(sqlDR["NonProdWIPCont"].ToString());
 					intBillRaisedCont = Convert.ToInt32(sqlDR["BillRaisedCont"].ToString());
@@ -4700,11 +4700,25 @@ namespace NorbeLor
 					strSetDefNonChTimeValueToZero = sqlDR["SetDefTimeValueToZero"].ToString();
 					
 					strPOPServer = sqlDR["POPServer"].ToString();
-					// Int16 limits the port to 32767. A NULL or an out-of-range value throws here,
-					// outside any local catch.
-					intPOPPort = Convert.ToInt16(sqlDR["POPPort"].ToString());
+					// Int16 limits the port to 32767. A NULL or an out-of-range value falls back
+					// to 0.
+					try
+					{
+						intPOPPort = Convert.ToInt16(sqlDR["POPPort"].ToString());
+					}
+					catch
+					{
+						intPOPPort = 0;
+					}
 					strSMTPServer = sqlDR["SMTPServer"].ToString();
-					intSMTPPort = Convert.ToInt16(sqlDR["SMTPPort"].ToString());
+					try
+					{
+						intSMTPPort = Convert.ToInt16(sqlDR["SMTPPort"].ToString());
+					}
+					catch
+					{
+						intSMTPPort = 0;
+					}
 					strAttachment = sqlDR["AttachmentStore"].ToString();
 					// Assigned through the property rather than the field. These setters have no
 					// extra logic, so the effect is the same.
@@ -5504,6 +5518,13 @@ namespace NorbeLor
 			{
 				Cursor.Current = Cursors.Default;
 				strErrMsg = sqlE.ToString();
+				sqlCmd.Dispose();
+				sqlConn.Close();
+			}
+			catch(FormatException fE)
+			{
+				Cursor.Current = Cursors.Default;
+				strErrMsg = fE.ToString();
 				sqlCmd.Dispose();
 				sqlConn.Close();
 			}
