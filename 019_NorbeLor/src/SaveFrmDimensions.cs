@@ -77,20 +77,23 @@ namespace NorbeLor
                       
                 }}
             }
+            // A minimized or maximized form is stored with its restore bounds, the size and place
+            // it returns to.
+            System.Drawing.Rectangle rcBounds = frm_Client.WindowState == FormWindowState.Normal ? frm_Client.Bounds : frm_Client.RestoreBounds;
             rKey = SubKey.CreateSubKey("Top");
             // Negative coordinates are stored as 0, so a form dragged partly off the top or left
             // edge reopens at the edge. For example, Left -8 is saved as "0".
-            if (frm_Client.Top >=0)
-            rKey.SetValue("Top", frm_Client.Top.ToString());
+            if (rcBounds.Top >=0)
+            rKey.SetValue("Top", rcBounds.Top.ToString());
             else rKey.SetValue("Top", "0");
             rKey = SubKey.CreateSubKey("Left");
-            if (frm_Client.Left >=0)
-           rKey.SetValue("Left", frm_Client.Left.ToString());
+            if (rcBounds.Left >=0)
+           rKey.SetValue("Left", rcBounds.Left.ToString());
             else rKey.SetValue("Left", "0");
             rKey = SubKey.CreateSubKey("Height");
-            rKey.SetValue("Height", frm_Client.Height.ToString());
+            rKey.SetValue("Height", rcBounds.Height.ToString());
             rKey = SubKey.CreateSubKey("Width");
-            rKey.SetValue("Width", frm_Client.Width.ToString());
+            rKey.SetValue("Width", rcBounds.Width.ToString());
             rKey = SubKey.CreateSubKey("WindowState");
             // Only these three states are written. The restore code compares against the same
             // literal strings.
