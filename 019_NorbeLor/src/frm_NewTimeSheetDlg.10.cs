@@ -589,8 +589,10 @@ namespace NorbeLor
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                RelateMessage.MsgInformation(ex.Message);
+                return;
             }
             // boolStart is set before the form is reset so that SaveRow does not fire while the
             // grid is cleared and loaded again.
