@@ -368,8 +368,8 @@ namespace NorbeLor
                 {
                     ActiveRowObj.ClientID = 0;
                 }
-                if (GetCellValue(intFocusedRowHandle, col_WIPDr) == "") return;
-                ActiveRowObj.WIPDrID = RelateFunctions.GetID("WIPAnalysis", "Code", gridView1.GetRowCellValue(gridView1.FocusedRowHandle, col_WIPDr).ToString());
+                if (e.NewValue.ToString() == "") return;
+                ActiveRowObj.WIPDrID = RelateFunctions.GetID("WIPAnalysis", "Code", e.NewValue.ToString());
                 if (GetCellValue(intFocusedRowHandle, col_Units) == "") return;
                 if (GetCellValue(intFocusedRowHandle, col_Rate) == "") return;
                 // The rate cell must be exactly one digit character. Together with the "0" check
@@ -380,7 +380,7 @@ namespace NorbeLor
                 }
                 else return;
                 ActiveRowObj.RateID = Convert.ToInt32(GetCellValue(intFocusedRowHandle, col_Rate));
-                if (e.NewValue.ToString() != "") ActiveRowObj.JobID = RelateFunctions.GetJobID(ActiveRowObj.ClientID, "Code", e.NewValue.ToString());
+                if (GetCellValue(intFocusedRowHandle, col_Job).ToString() != "") ActiveRowObj.JobID = RelateFunctions.GetJobID(ActiveRowObj.ClientID, "Code", GetCellValue(intFocusedRowHandle, col_Job).ToString());
 
                 double dblTempRateAmount = 0;
                 // The base rate comes first and is then adjusted for the client, WIP code and job.
