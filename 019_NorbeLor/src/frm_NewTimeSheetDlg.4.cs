@@ -319,10 +319,10 @@ namespace NorbeLor
         private void SetBatchDates()
         {
             // Set batch date
-            if (strAddEditMode == "ReadOnly")
+            if (strAddEditMode == "ReadOnly" && RelateSettings.BatchPeriod != "Month" && RelateSettings.BatchPeriod != "Fortnight" && RelateSettings.BatchPeriod != "Daily")
             {
-                // These practice-year defaults are overwritten straight away. ReadOnly mode always
-                // uses week arithmetic, whatever the batch period.
+                // These practice-year defaults are overwritten straight away. ReadOnly mode uses
+                // week arithmetic here; month, fortnight and daily periods use the paths below.
                 dtBatchStartDate = dtPracticeStartDate;
                 dtBatchEndDate = RelateSettings.PracticeYearEnd;
                 dtBatchStartDate = RelateFunctions.GetWeekBatchStartEnd(true, GetBatchNumber(cmb_BatchName.Text.Trim()), GetYear(cmb_BatchName.Text.Trim()));
@@ -917,10 +917,11 @@ namespace NorbeLor
                     if (objAccUnitData.IsBatchExist(intStaffID, GetYear(cmb_BatchName.Text.Trim()), GetBatchNumber(cmb_BatchName.Text.Trim())))
                     {
                         RelateMessage.MsgInformation("Time Sheets for this staff with this\n" + lbl_BatchName.Text + " has already been entered");
-                        // On a duplicate, the next item is selected. On the last item, i + 1 is
-                        // out of range and the setter throws out of this method.
+                        // On a duplicate, the next item is selected. On the last item the
+                        // selection stays where it is.
                         int i = cmb_BatchName.SelectedIndex;
-                        cmb_BatchName.SelectedIndex = i + 1;
+                        if (cmb_BatchName.Items.Count != i + 1)
+                            cmb_BatchName.SelectedIndex = i + 1;
                         RelateFunctions.SetFocus(cmb_BatchName);
                     }
                 }
