@@ -408,10 +408,10 @@ namespace NorbeLor
 						// 3.5 / 7 = 50 percent.
 						chTimePer = RelateFunctions.ConvertToDecimalHours(chTimeUnit) * 100 /  RelateFunctions.ConvertToDecimalHours(totHours);
 						chTimePer = RelateFunctions.Round(chTimePer, 2);
-						lblChrPer.Text = RelateFunctions.ConvertToHoursMinutes(chTimePer).ToString("0.00") + "%";
+						lblChrPer.Text = chTimePer.ToString("0.00") + "%";
 						// The non-chargeable share is always 100 minus the chargeable share, so
 						// the two labels add up to 100 percent.
-						lblNonChrPer.Text = (100 - RelateFunctions.ConvertToHoursMinutes(chTimePer)).ToString("0.00") + "%";
+						lblNonChrPer.Text = (100 - chTimePer).ToString("0.00") + "%";
 					}
 					else
 					{
