@@ -143,7 +143,7 @@ namespace NorbeLor
                     stheader.BatchDate = cmb_BatchDate.Date;
                     stheader.RefNo = txt_RefNo.Text.Trim();
                     // Throws on an empty or non-numeric total label. The catch below then reports
-                    // the header error, and the method still returns true.
+                    // the error, and the method returns false.
                     stheader.AccUnits = Convert.ToDouble(lblTotAccHours.Text);
                     stheader.LogonUser = intStaffID;
                     if (chkRev.Checked)
@@ -164,9 +164,11 @@ namespace NorbeLor
                     }
                     stheader.UpdateHeader(intStaffID, intBatchID, intYrPrefix);
                 }
-                catch
+                catch (Exception ex)
                 {
-                    RelateMessage.ShowException("Saving Time Sheet", stheader.ErrorMsg);
+                    RelateMessage.ShowException("Saving Time Sheet", ex.Message);
+                    DialogResult = DialogResult.None;
+                    return false;
                 }
                 boolControlChanged = false;
                 boolLookup = false;
@@ -371,12 +373,12 @@ namespace NorbeLor
                         dblEditedRateAmt = ActiveRowObj.CalculateRateAmount(ActiveRowObj.ClientID, ActiveRowObj.WIPDrID, ActiveRowObj.JobID, dblRateAmt);
                         gridView1.SetRowCellValue ( intActualRow, col_RateAmount, dblEditedRateAmt );
 
-                        // The amount uses only the edited cell's value converted to time units,
-                        // not the row's total units. It is skipped when the edited value is 0.
+                        // The amount uses the row's total units, which getTotalUnits already gives
+                        // in hours. It is skipped when the edited value is 0.
                         if ( e.Value.ToString () != "" )
                             if ( Convert.ToDouble ( e.Value.ToString () ) != 0 )
                             {
-                                double dblAmount = dblEditedRateAmt * RelateFunctions.GetTimeUnits ( RelateSettings.TimeUnitType, Convert.ToDouble ( e.Value.ToString () ) );
+                                double dblAmount = dblEditedRateAmt * getTotalUnits ( intActualRow );
                                 gridView1.SetRowCellValue ( intActualRow, col_Amount, RoundOffCurrency ( dblAmount ) );
                                 gridView1.SetRowCellValue ( intActualRow, col_NetAmount, RoundOffCurrency ( dblAmount ) );
                             }
