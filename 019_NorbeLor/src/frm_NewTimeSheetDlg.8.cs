@@ -121,10 +121,11 @@ namespace NorbeLor
 				
 					ActiveRowObj.WIPDrID= RelateFunctions.GetID( "WIPAnalysis", "Code", gridView1.GetRowCellValue( gridView1.FocusedRowHandle, col_WIPDr ).ToString() );
 				
-					// When the Job cell is blank, JobID keeps whatever value an earlier row left
-					// in ActiveRowObj.
+					// When the Job cell is blank, JobID is set to 0.
 					if ( GetCellValue( rowIndex, col_Job ) != "" )
 						ActiveRowObj.JobID = RelateFunctions.GetJobID( ActiveRowObj.ClientID ,"Code", gridView1.GetRowCellValue( gridView1.FocusedRowHandle, col_Job ).ToString() );
+					else
+						ActiveRowObj.JobID = 0;
 					
 					int rateID = 0;
 					if (e.NewValue.ToString() == "" || e.NewValue == null)
@@ -283,6 +284,8 @@ namespace NorbeLor
 				
 				if ( GetCellValue( rowIndex, col_Job ) != "" )
 					ActiveRowObj.JobID = RelateFunctions.GetJobID( ActiveRowObj.ClientID ,"Code", gridView1.GetRowCellValue( gridView1.FocusedRowHandle, col_Job ).ToString() );
+				else
+					ActiveRowObj.JobID = 0;
 				
 				int rateID = 0;
 				if (strVal == "" || strVal == null)
