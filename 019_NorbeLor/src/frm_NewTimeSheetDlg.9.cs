@@ -70,10 +70,11 @@ namespace NorbeLor
 				if (!BoolMultyUnits(Counter))
 				{
 					// A row with no date, client, job, WIP code or units is skipped entirely.
-					// Because continue also skips Counter++, every later row is then read at a
-					// handle one lower than its own.
+					// Counter is advanced before continue, so every later row is still read at
+					// its own handle.
 					if ((row["TranDate"].ToString() == "" && row["ClientCode"].ToString() == "") && (row["JobCode"].ToString() == "" && row["WIPDrCode"].ToString() == "") && row["Units"].ToString() == "")
 					{
+						Counter++;
 						continue;
 					}
 					
@@ -466,9 +467,9 @@ namespace NorbeLor
 			// are not included.
 			objTotTable = objTotal.GetTotal(intStaffID, GetBatchNumber(cmb_BatchName.Text.Trim()), GetYear(cmb_BatchName.Text.Trim()));
 			
-			dblChargeable = Convert.ToDouble(objTotTable.Rows[0][0].ToString());
-			dblNonChargeable = Convert.ToDouble(objTotTable.Rows[0][1].ToString());
-			dblTotal = Convert.ToDouble(objTotTable.Rows[0][2].ToString());
+			dblChargeable = object.ReferenceEquals(objTotTable.Rows[0][0], System.DBNull.Value) ? 0.00 : Convert.ToDouble(objTotTable.Rows[0][0].ToString());
+			dblNonChargeable = object.ReferenceEquals(objTotTable.Rows[0][1], System.DBNull.Value) ? 0.00 : Convert.ToDouble(objTotTable.Rows[0][1].ToString());
+			dblTotal = object.ReferenceEquals(objTotTable.Rows[0][2], System.DBNull.Value) ? 0.00 : Convert.ToDouble(objTotTable.Rows[0][2].ToString());
 		}
 		
 		// *** Method Name   : frm_NewTimeSheetDlg_Closed
@@ -530,9 +531,12 @@ namespace NorbeLor
 						objTotal.Chargeable = dblChargeable;
 						objTotal.NonChargeable = dblNonChargeable;
 						objTotal.Total = dblTotal;
-						// Here overtime is computed as plain decimal subtraction and is not
-						// rounded, unlike in UpdatePassed.
-						objTotal.OverTime = dblTotal - Convert.ToDouble(lblTotAccHours.Text);
+						// Here overtime follows the same unit handling as CalculateOverTime and is
+						// not rounded, unlike in UpdatePassed.
+						if (RelateSettings.TimeUnitType == "Hours and Minutes")
+							objTotal.OverTime = RelateFunctions.ConvertToHoursMinutes(RelateFunctions.ConvertToDecimalHours(dblTotal) - (RelateFunctions.ConvertToDecimalHours(Convert.ToDouble(lblTotAccHours.Text))));
+						else
+							objTotal.OverTime = dblTotal - Convert.ToDouble(lblTotAccHours.Text);
 						objTotal.UpdatePassed(intStaffID, GetBatchNumber(cmb_BatchName.Text.Trim()), GetYear(cmb_BatchName.Text.Trim()));
 						
 					}
@@ -647,6 +651,7 @@ namespace NorbeLor
 			{
 				boolLookup = false;
 				e.Cancel = true;
+				return;
 			}
 			
 			// Set false by staff validation when the user declines a warned staff member. Closing
@@ -723,8 +728,8 @@ namespace NorbeLor
 						boolControlChanged = true;
 					}
 
-					// Cancel keeps the dialog open, but the lock is still released below even
-					// though the dialog does not close.
+					// Cancel keeps the dialog open, and the lock is then kept as well since the
+					// dialog does not close.
 					if (enmResult == DialogResult.Cancel)
 					{
 						e.Cancel = true;
@@ -732,7 +737,7 @@ namespace NorbeLor
 				}
 				
 				// *** Release The Lock On The Record
-				if (intLockStaffID > 0 && intLockBatchID > 0 && intLockYrPrefix > 0)
+				if (!e.Cancel && intLockStaffID > 0 && intLockBatchID > 0 && intLockYrPrefix > 0)
 					ReleaseLock(intLockStaffID, intLockBatchID, intLockYrPrefix);
 			}
 		}
