@@ -661,6 +661,12 @@ namespace NorbeLor
 				cmb_Activity.ReadOnly = true;
 
 				txt_UnitsMon.ReadOnly = true;
+				txt_UnitsTue.ReadOnly = true;
+				txt_UnitsWed.ReadOnly = true;
+				txt_UnitsThu.ReadOnly = true;
+				txt_UnitsFri.ReadOnly = true;
+				txt_UnitsSat.ReadOnly = true;
+				txt_UnitsSun.ReadOnly = true;
 
 				txt_RateAmount.ReadOnly = true;
 				txt_Amount.ReadOnly = true;
@@ -864,15 +870,16 @@ namespace NorbeLor
                
 			}
 
-            // The client lock is released on every close attempt, even one that was just
-            // cancelled, which leaves the dialog still open.
+            // The client lock is released only when the close goes ahead. A cancelled close
+            // keeps the dialog open and the lock held.
             int intClientID = RelateFunctions.GetCodeDescID("Client", "Code", "Name", cmb_Client.Text.ToString());
 
             VelroZo.TimeSheetData objTS = new VelroZo.TimeSheetData();
             objTS.Connection = RelateVariables.Conn;
             objTS.LogonUser = RelateVariables.LogonUser.StaffID;
 
-            objTS.ReleaseLock(intClientID); 
+            if (!e.Cancel)
+                objTS.ReleaseLock(intClientID); 
 
 		}
         
