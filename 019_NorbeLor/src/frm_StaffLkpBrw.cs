@@ -65,6 +65,7 @@ namespace NorbeLor
 		private Relate.Controls.RelateGridControl rgridctrl_StaffMaster;
 		private DevExpress.XtraGrid.Views.Grid.GridView gridViewStaffMaster;	
 		private string Location = "";
+		private bool boolWorkflow = false;
 		/// <summary>
 		/// Window title without the " [Filtered]" suffix, so the suffix can be removed when the
 		/// grid filter is cleared.
@@ -218,6 +219,7 @@ namespace NorbeLor
 			boolEdit = false;
 			boolDelete = false;
 			Location = strLocation;
+			boolWorkflow = true;
 
 			gridViewStaffMaster.BeginUpdate();
 			FetchWorkflowStaffData();			
@@ -1735,7 +1737,7 @@ namespace NorbeLor
 				if(myReader.Read())
 				{					
 					// Only a positive PartnerId replaces the 0 default.
-					if(Convert.ToInt64(myReader["PartnerId"].ToString()) > 0)
+					if(myReader["PartnerId"] != DBNull.Value && Convert.ToInt64(myReader["PartnerId"].ToString()) > 0)
 					{
 						intPartnerID = Convert.ToInt32(myReader["PartnerId"].ToString());
 					}
@@ -1913,12 +1915,14 @@ namespace NorbeLor
 			{
 				if(boolPartnerManagerStatus) 
 					FetchSelfData();
+				else if(boolWorkflow)
+					FetchWorkflowStaffData();
 				else
 					FetchData();
 			}
 
 			// Clear Find
-			if(txt_Find.Text.Trim() == "") 
+			if(txt_Find.Text.Trim() == "" || dtSet.Tables.Count == 0) 
 			{
 				gridViewStaffMaster.EndUpdate();
 			}
@@ -2088,6 +2092,8 @@ namespace NorbeLor
 			{
 				if(boolPartnerManagerStatus) 
 					FetchSelfData();
+				else if(boolWorkflow)
+					FetchWorkflowStaffData();
 				else
 					FetchData();
 			}
