@@ -1203,6 +1203,8 @@ namespace NorbeLor
                         // The chargeable and non-chargeable totals are rebuilt from the grid's
                         // DataTable. Only rows with a positive ID and non-null Units are counted,
                         // so unsaved rows and week lines with ID -1 are left out.
+                        dblChargeable = 0;
+                        dblNonChargeable = 0;
                         DataTable dt = grd_TimeSheet.DataSource as DataTable;
                         foreach (DataRow dr in dt.Rows)
                         {
@@ -1224,8 +1226,8 @@ namespace NorbeLor
                                     {
                                         if (dr["ClientCode"].ToString().Trim() == "")
                                         {
-                                            // The units are added onto the values these fields
-                                            // already hold.
+                                            // The units are added onto the totals, which start
+                                            // from zero before the loop.
                                             dblNonChargeable += Convert.ToDouble(dr["Units"].ToString());
                                         }
                                         else
