@@ -58,7 +58,7 @@ namespace Garrirel.Integration.Server.WebServices
 		{
 			bool site;
 			site = CheckSOAPMessage();
-			if(site)
+			if(site || RequestSoapContext.Current.Security.Tokens.Count == 0)
 			{
 				if(WindowsAuthenticationToken != null)
 				{
