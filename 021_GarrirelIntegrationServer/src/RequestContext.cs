@@ -1,3 +1,4 @@
+using System;
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Base.Messages;
 
@@ -13,6 +14,7 @@ namespace Garrirel.Integration.Server
         /// <summary>
         /// The message that is being processed.
         /// </summary>
+        [ThreadStatic]
         public static MessageBase Message;
 
         /// <summary>
