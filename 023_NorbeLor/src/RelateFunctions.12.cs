@@ -294,14 +294,16 @@ namespace NorbeLor
                 // When TranType matches none of the branches, no reader was opened, so
                 // myDataReader is still null here.
                 tmpCommand.Dispose();
-                myDataReader.Close();
+                if (myDataReader != null)
+                    myDataReader.Close();
                 tmpConnection.Close();
                 tmpConnection.Dispose();
                 return Locked;
             }
             catch 
             {
-                myDataReader.Close();
+                if (myDataReader != null)
+                    myDataReader.Close();
                 tmpCommand.Dispose();
                 tmpConnection.Close();
                 tmpConnection.Dispose();
@@ -351,8 +353,10 @@ namespace NorbeLor
             {
                 string strError = ex.Message;
                 tmpConnection.Dispose();
-                myDataReader.Close();
-                tmpCommand.Dispose();
+                if (myDataReader != null)
+                    myDataReader.Close();
+                if (tmpCommand != null)
+                    tmpCommand.Dispose();
                 return false;
             }
         }
@@ -457,7 +461,7 @@ namespace NorbeLor
             }
             catch
             {
-                if (!PReader.IsClosed)
+                if (PReader != null && !PReader.IsClosed)
                 {
                     PReader.Close();
                 }
@@ -520,7 +524,8 @@ namespace NorbeLor
                     if (StaffName == "")
                     {
                         StaffName = Convert.ToString(PReader["CreaterStaffName"]);
-                        DT = Convert.ToDateTime(PReader["CreatedOn"]);
+                        if (PReader["CreatedOn"] != DBNull.Value)
+                            DT = Convert.ToDateTime(PReader["CreatedOn"]);
                     }
                 }
                 PReader.Close();
@@ -554,7 +559,7 @@ namespace NorbeLor
             catch (Exception ex)
             {
                 string strError = ex.Message;
-                if (!PReader.IsClosed)
+                if (PReader != null && !PReader.IsClosed)
                 {
                     PReader.Close();
                 }
@@ -877,7 +882,8 @@ namespace NorbeLor
             }
             catch (Exception)
             {
-                myDataReader.Close();
+                if (myDataReader != null)
+                    myDataReader.Close();
                 tmpCommand.Dispose();
                 tmpCommand = null;
                 tmpConnection.Close();
@@ -931,7 +937,8 @@ namespace NorbeLor
             }
             catch (Exception)
             {
-                myDataReader.Close();
+                if (myDataReader != null)
+                    myDataReader.Close();
                 tmpCommand.Dispose();
                 tmpCommand = null;
                 tmpConnection.Close();
