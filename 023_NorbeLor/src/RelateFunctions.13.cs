@@ -68,7 +68,7 @@ namespace NorbeLor
 				RegistryKey objRelateKey = objLocalMachine.OpenSubKey(@"Software\Relate Software\RAP\Application");    
 								
 				if (objRelateKey != null)
-					strDataPath = objRelateKey.GetValue("Application").ToString();
+					strDataPath = Convert.ToString(objRelateKey.GetValue("Application"));
 								
 				strDataPath = strDataPath.Trim();
 				
@@ -136,7 +136,7 @@ namespace NorbeLor
 				RegistryKey objRelateKey = objLocalMachine.OpenSubKey(@"Software\Relate Software\Personal Tax\Application");    
 								
 				if (objRelateKey != null)
-					strDataPath = objRelateKey.GetValue("ApplicationPath").ToString();
+					strDataPath = Convert.ToString(objRelateKey.GetValue("ApplicationPath"));
 								
 				strDataPath = strDataPath.Trim();
 				
@@ -417,7 +417,7 @@ namespace NorbeLor
 			}
 			catch(Exception e)
 			{
-				objReader.Close();
+				if(objReader != null) objReader.Close();
 				objCommand.Dispose();
 				objCommand = null;
 
@@ -1042,7 +1042,7 @@ namespace NorbeLor
 			}
 			catch(Exception e)
 			{
-				objReader.Close();
+				if(objReader != null) objReader.Close();
 				objCommand.Dispose();
 				objCommand = null;
 				objConnection.Close();
