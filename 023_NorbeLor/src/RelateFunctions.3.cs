@@ -735,6 +735,7 @@ namespace NorbeLor
 
             try
             {
+                objCommand.CommandText = strMyCmdText;
                 SqlDataReader objReader = null;
                 objReader = objCommand.ExecuteReader();
                 if (objReader.Read())
@@ -918,7 +919,7 @@ namespace NorbeLor
                     nextDate = dtInputDate.AddDays(7);
                     break;
                 case "Fortnightly":
-                    nextDate = dtInputDate.AddDays(15);
+                    nextDate = dtInputDate.AddDays(14);
                     break;
                 case "Monthly":
                     nextDate = IncreaseMonth(dtInputDate, 1, dtFirstEntry);
