@@ -137,7 +137,10 @@ namespace NorbeLor
                 }
             }
 
-            return dtWeekStart;
+            if (boolStart)
+                return dtWeekStart;
+            else
+                return dtWeekStart.AddDays(6);
         }
         public static void LoadWeekComboItems(int intBatchSlab, DateTime dtStartDate, DateTime dtEndDate, ComboBoxEdit cmb_Batch)
         {
@@ -150,7 +153,7 @@ namespace NorbeLor
             }
             else
             {
-                if (dtStartDate.DayOfWeek != DayOfWeek.Monday)
+                if (dtStartDate.DayOfWeek < DayOfWeek.Monday)
                 {
                     dtFirstYearWeekStart = dtStartDate.AddDays(Math.Abs((int)dtStartDate.DayOfWeek - 1));
                 }
