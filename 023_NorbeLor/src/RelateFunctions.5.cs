@@ -29,7 +29,7 @@ namespace NorbeLor
             SqlCommand myCommand = new SqlCommand(tStr, myConnection);
             SqlDataReader myReader;
 
-            // Any failure here is swallowed, and the code below then runs with an empty access
+            // Any failure here is reported, and the code below then runs with an empty access
             // type and group 0.
             try
             {
@@ -42,9 +42,10 @@ namespace NorbeLor
                 if (myReader.Read())
                 {
                     accRight = myReader["AccessType"].ToString();
-                    // Convert.ToInt32 throws on a DBNull AccessGrpID. The empty catch below then
-                    // discards the AccessType that was already read.
-                    accGroupID = Convert.ToInt32(myReader["AccessGrpID"]);
+                    // A DBNull AccessGrpID leaves the group at 0 and keeps the AccessType already
+                    // read.
+                    if (myReader["AccessGrpID"] != DBNull.Value)
+                        accGroupID = Convert.ToInt32(myReader["AccessGrpID"]);
                 }
 
                 myReader.Close();
@@ -52,8 +53,9 @@ namespace NorbeLor
                 myConnection.Dispose();
                 myCommand.Dispose();
             }
-            catch
+            catch (Exception ex)
             {
+                RelateMessage.ShowException("Read Access Right", ex.Message);
             }
 
             VelroZo.AccessRight theRight = new VelroZo.AccessRight();
@@ -565,7 +567,7 @@ namespace NorbeLor
                     sqlReadConn.Close();
                 }
                 sqlReadConn.Dispose();
-                oSqlReader.Close();
+                if (oSqlReader != null) oSqlReader.Close();
                 oSqlCmd.Dispose();
                 return false;
             }
@@ -635,7 +637,7 @@ namespace NorbeLor
                     sqlReadConn.Close();
                 }
                 sqlReadConn.Dispose();
-                oSqlReader.Close();
+                if (oSqlReader != null) oSqlReader.Close();
                 oSqlCmd.Dispose();
                 return false;
             }
@@ -732,7 +734,7 @@ namespace NorbeLor
                 }
 
                 sqlReadConn.Dispose();
-                oSqlReader.Close();
+                if (oSqlReader != null) oSqlReader.Close();
                 oSqlCmd.Dispose();
                 return "";
             }
@@ -800,7 +802,7 @@ namespace NorbeLor
                     sqlReadConn.Close();
                 }
                 sqlReadConn.Dispose();
-                oSqlReader.Close();
+                if (oSqlReader != null) oSqlReader.Close();
                 oSqlCmd.Dispose();
                 return 0;
             }
@@ -868,7 +870,7 @@ namespace NorbeLor
                     sqlReadConn.Close();
                 }
                 sqlReadConn.Dispose();
-                oSqlReader.Close();
+                if (oSqlReader != null) oSqlReader.Close();
                 oSqlCmd.Dispose();
                 return 0;
             }
