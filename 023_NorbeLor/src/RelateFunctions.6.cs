@@ -141,10 +141,10 @@ namespace NorbeLor
                 if (iIndex > 0 && iEndIndex > 0)
                     strEmailAdd = strEmail.Substring(iIndex, iEndIndex - iIndex);
 
-                // These positions are taken from the full input string but applied to strEmailAdd.
+                // These positions are taken from strEmailAdd, the address extracted so far.
                 // A "(" at position 0 is not treated as found.
-                iIndex = strEmail.IndexOf("(");
-                iEndIndex = strEmail.IndexOf(")");
+                iIndex = strEmailAdd.IndexOf("(");
+                iEndIndex = strEmailAdd.IndexOf(")");
 
                 if (iIndex > 0 && iEndIndex > 0)
                 {
