@@ -456,7 +456,7 @@ namespace NorbeLor
             }
             else
             {
-                strSQL = "SELECT " + strCodeFieldName + "," + strDescFieldName + "," + strCodeFieldName + "+'    '+" + strDescFieldName + " As DisplayText FROM " + strTableName + " " + strCondition + strAccessGrpSQL + " ORDER BY " + strCodeFieldName + "," + strDescFieldName;
+                strSQL = "SELECT " + strCodeFieldName + " as Code," + strDescFieldName + " as Name," + strCodeFieldName + "+'    '+" + strDescFieldName + " As DisplayText FROM " + strTableName + " " + strCondition + strAccessGrpSQL + " ORDER BY " + strCodeFieldName + "," + strDescFieldName;
             }
 
             System.Data.SqlClient.SqlConnection mySqlConnection = new System.Data.SqlClient.SqlConnection(NorbeLor.RelateVariables.ConnectionString);
