@@ -232,6 +232,7 @@ namespace NorbeLor
 				objLookUpCombo.Properties.Columns[strCodeFieldName].Width = SW_SHOWDEFAULT;
 				objLookUpCombo.Properties.PopupFormMinSize = new System.Drawing.Size(250, 0);
 				objLookUpCombo.Properties.DataSource = dsComboData.Tables[0];
+				blnComboItemExist = dsComboData.Tables[0].Rows.Count > 0;
 				dsComboData.Dispose();
 
 				objLookUpCombo.Text = strTmpText;
