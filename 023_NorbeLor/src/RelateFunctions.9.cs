@@ -337,9 +337,12 @@ namespace NorbeLor
                 strTable = "VATOffice";
 
             // Must run before the parameters are built. It fills the shared strPhone1 to strOther2
-            // fields that the UPDATE writes. If it finds no row or hits an error, the fields keep
-            // whatever an earlier call left in them.
+            // fields that the UPDATE writes. If it finds no row or hits an error, strPhone1 stays
+            // null and no update is run.
+            strPhone1 = null;
             GetCommunicationDetail(strTable, intRefID);
+            if (strPhone1 == null)
+                return false;
 
             // The WHERE clause matches on ContactType and ContactID, not on the contact's own ID,
             // so every contact row linked to that source record is updated.
