@@ -179,11 +179,11 @@ namespace NorbeLor
             Relate.Collection.AddressCollection objAddCol;
             Relate.Collection.CommunicationCollection objCommCol;
             System.Windows.Forms.RichTextBox objRichText;
-            Relate.Controls.RelateCheckList objChkLst;
+            System.Windows.Forms.CheckedListBox objChkLst;
             Relate.Controls.RelateComboBox objCombo;
             Relate.Controls.RelateLookUpCombo objLookUpCombo;
             Relate.Controls.RelateLabel objLabel;
-            Relate.Controls.RelateCheckEdit objCheck;
+            System.Windows.Forms.CheckBox objCheck;
 
             // In self-only mode, children are not visited; only ParentControl itself is changed.
             if (boolSelfOnly)
@@ -256,7 +256,7 @@ namespace NorbeLor
 
                         if (strType == "CheckedListBox")
                         {
-                            objChkLst = ParentControl as Relate.Controls.RelateCheckList;
+                            objChkLst = ParentControl as System.Windows.Forms.CheckedListBox;
                             objChkLst.SelectionMode = System.Windows.Forms.SelectionMode.None;
                             objChkLst.BackColor = System.Drawing.SystemColors.Control;
                             ParentControl = objChkLst;
@@ -285,7 +285,7 @@ namespace NorbeLor
 
                         if (strType == "CheckBox")
                         {
-                            objCheck = ParentControl as Relate.Controls.RelateCheckEdit;
+                            objCheck = ParentControl as System.Windows.Forms.CheckBox;
                             objCheck.Enabled = false;
                             ParentControl = objCheck;
                         }
@@ -364,7 +364,7 @@ namespace NorbeLor
                             }
                             if (strType == "CheckedListBox")
                             {
-                                objChkLst = objControl as Relate.Controls.RelateCheckList;
+                                objChkLst = objControl as System.Windows.Forms.CheckedListBox;
                                 objChkLst.SelectionMode = System.Windows.Forms.SelectionMode.None;
                                 objChkLst.BackColor = System.Drawing.SystemColors.Control;
                                 objControl = objChkLst;
@@ -390,7 +390,7 @@ namespace NorbeLor
 
                             if (strType == "CheckBox")
                             {
-                                objCheck = objControl as Relate.Controls.RelateCheckEdit;
+                                objCheck = objControl as System.Windows.Forms.CheckBox;
                                 objCheck.Enabled = false;
                                 objControl = objCheck;
                             }
@@ -425,11 +425,11 @@ namespace NorbeLor
             Relate.Collection.AddressCollection objAddCol;
             Relate.Collection.CommunicationCollection objCommCol;
             System.Windows.Forms.RichTextBox objRichText;
-            Relate.Controls.RelateCheckList objChkLst;
+            System.Windows.Forms.CheckedListBox objChkLst;
             Relate.Controls.RelateComboBox objCombo;
             Relate.Controls.RelateLookUpCombo objLookUpCombo;
             Relate.Controls.RelateLabel objLabel;
-            Relate.Controls.RelateCheckEdit objCheck;
+            System.Windows.Forms.CheckBox objCheck;
 
             if (boolSelfOnly)
             {
@@ -501,7 +501,7 @@ namespace NorbeLor
 
                     if (strType == "CheckedListBox")
                     {
-                        objChkLst = ParentControl as Relate.Controls.RelateCheckList;
+                        objChkLst = ParentControl as System.Windows.Forms.CheckedListBox;
                         // SelectionMode.None set by MakeReadOnly is undone as single selection,
                         // whatever mode the list had before.
                         objChkLst.SelectionMode = System.Windows.Forms.SelectionMode.One;
@@ -533,7 +533,7 @@ namespace NorbeLor
 
                     if (strType == "CheckBox")
                     {
-                        objCheck = ParentControl as Relate.Controls.RelateCheckEdit;
+                        objCheck = ParentControl as System.Windows.Forms.CheckBox;
                         objCheck.Enabled = true;
                         ParentControl = objCheck;
                     }
@@ -605,7 +605,7 @@ namespace NorbeLor
                         }
                         if (strType == "CheckedListBox")
                         {
-                            objChkLst = objControl as Relate.Controls.RelateCheckList;
+                            objChkLst = objControl as System.Windows.Forms.CheckedListBox;
                             objChkLst.SelectionMode = System.Windows.Forms.SelectionMode.One;
                             objChkLst.BackColor = System.Drawing.SystemColors.Window;
                             objControl = objChkLst;
@@ -636,7 +636,7 @@ namespace NorbeLor
 
                         if (strType == "CheckBox")
                         {
-                            objCheck = objControl as Relate.Controls.RelateCheckEdit;
+                            objCheck = objControl as System.Windows.Forms.CheckBox;
                             objCheck.Enabled = true;
                             objControl = objCheck;
                         }
@@ -754,7 +754,7 @@ namespace NorbeLor
         {
             boolIsReadOnly = boolReadOnly;
             boolIsEnabled = boolEnabled;
-            objBackClr = System.Drawing.SystemColors.Window;
+            objBackClr = objBackColor;
 
             SetControlProperties(objControl);
         }
@@ -1071,6 +1071,7 @@ namespace NorbeLor
                 objLookUpCombo.Properties.PopupFormMinSize = new System.Drawing.Size(200, 0);
 
                 objLookUpCombo.Properties.DataSource = objDataSet.Tables[0];
+                boolFilled = objDataSet.Tables[0].Rows.Count > 0;
                 // The DataTable stays the editor's DataSource after the DataSet is disposed and is
                 // still used for display.
                 objDataSet.Dispose();
