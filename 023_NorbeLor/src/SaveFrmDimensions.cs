@@ -70,23 +70,26 @@ namespace NorbeLor
                 }
             }
 
+            // For a minimised or maximised form the restore bounds are stored instead of the
+            // current bounds.
+            System.Drawing.Rectangle rcBounds = frm_Client.WindowState == FormWindowState.Normal ? frm_Client.Bounds : frm_Client.RestoreBounds;
+
             HKPSub = HKPKey.CreateSubKey("Top");
             // A negative Top is stored as 0, which keeps the title bar on screen next time. For
             // example, Top = -8 is saved as "0".
-            if (frm_Client.Top >= 0) HKPSub.SetValue("Top", frm_Client.Top.ToString()); else HKPSub.SetValue("Top", "0");
+            if (rcBounds.Top >= 0) HKPSub.SetValue("Top", rcBounds.Top.ToString()); else HKPSub.SetValue("Top", "0");
 
             // Left is clamped the same way, so a form dragged partly off the left edge reopens at
             // the edge.
             HKPSub = HKPKey.CreateSubKey("Left");
-            if (frm_Client.Left >= 0) HKPSub.SetValue("Left", frm_Client.Left.ToString()); else HKPSub.SetValue("Left", "0");
+            if (rcBounds.Left >= 0) HKPSub.SetValue("Left", rcBounds.Left.ToString()); else HKPSub.SetValue("Left", "0");
 
-            // Height and Width are stored as they are, with no clamping. For a minimised or
-            // maximised form these are the current bounds, not the restore size.
+            // Height and Width are stored as they are, with no clamping.
             HKPSub = HKPKey.CreateSubKey("Height");
-            HKPSub.SetValue("Height", frm_Client.Height.ToString());
+            HKPSub.SetValue("Height", rcBounds.Height.ToString());
 
             HKPSub = HKPKey.CreateSubKey("Width");
-            HKPSub.SetValue("Width", frm_Client.Width.ToString());
+            HKPSub.SetValue("Width", rcBounds.Width.ToString());
 
             HKPSub = HKPKey.CreateSubKey("WindowState");
             // Only one of the three branches can match, so WindowState is always written as one of
