@@ -734,7 +734,7 @@ namespace NorbeLor
                         if (strControlType1 == "CheckedListBox")
                         {
                             // SelectionMode None stops item selection.
-                            Relate.Controls.RelateCheckList chkList = ParentControl as Relate.Controls.RelateCheckList;
+                            CheckedListBox chkList = ParentControl as CheckedListBox;
                             chkList.SelectionMode = System.Windows.Forms.SelectionMode.None;
                             chkList.BackColor = System.Drawing.SystemColors.Control;
                             ParentControl = chkList;
@@ -759,7 +759,7 @@ namespace NorbeLor
                         }
                         if (strControlType1 == "CheckBox")
                         {
-                            Relate.Controls.RelateCheckEdit chkEdit = ParentControl as Relate.Controls.RelateCheckEdit;
+                            CheckBox chkEdit = ParentControl as CheckBox;
                             chkEdit.Enabled = false;
                             ParentControl = chkEdit;
                         }
@@ -835,7 +835,7 @@ namespace NorbeLor
                             }
                             if (strControlType == "CheckedListBox")
                             {
-                                Relate.Controls.RelateCheckList chkList = ctrlMaster as Relate.Controls.RelateCheckList;
+                                CheckedListBox chkList = ctrlMaster as CheckedListBox;
                                 chkList.SelectionMode = System.Windows.Forms.SelectionMode.None;
                                 chkList.BackColor = System.Drawing.SystemColors.Control;
                                 ctrlMaster = chkList;
@@ -860,7 +860,7 @@ namespace NorbeLor
                             }
                             if (strControlType == "CheckBox")
                             {
-                                Relate.Controls.RelateCheckEdit chkEdit = ctrlMaster as Relate.Controls.RelateCheckEdit;
+                                CheckBox chkEdit = ctrlMaster as CheckBox;
                                 chkEdit.Enabled = false;
                                 ctrlMaster = chkEdit;
                             }
