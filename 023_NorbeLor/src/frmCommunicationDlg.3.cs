@@ -517,12 +517,15 @@ namespace NorbeLor
                 cmb_EndDate.Enabled = true;
                 cmb_EndTime.Enabled = true;
 
-                // For a completed message, the stored end date and time are shown first and are
-                // then overwritten with the current date and time.
+                // For a completed message, the stored end date and time are shown. The current
+                // date and time are used only when no end date is stored.
                 cmb_EndDate.Date = objCommData.EndDate;
                 cmb_EndTime.Text = objCommData.EndTime.ToString();
-                cmb_EndDate.Date = System.DateTime.Today;
-                cmb_EndTime.Text = RelateFunctions.GetTime(System.DateTime.Now);
+                if (RelateFunctions.IsBlankDate(objCommData.EndDate))
+                {
+                    cmb_EndDate.Date = System.DateTime.Today;
+                    cmb_EndTime.Text = RelateFunctions.GetTime(System.DateTime.Now);
+                }
             }
             else
             {
