@@ -717,9 +717,11 @@ namespace NorbeLor
                 {
                     if (this.cmb_Job.ReadOnly == false)
                         objCommData.JobID = RelateFunctions.GetJobCodeDescID(cmb_Job.Text.Trim(), objCommData.ClientID);
-                    // This union assumes a client query was built just above; the job branch runs
-                    // only when ClientID > 0.
-                    strSQLContact += " Union " +
+                    // The union is added only when a client query was built just above; the job
+                    // branch runs only when ClientID > 0.
+                    if (strSQLContact.Length > 0)
+                        strSQLContact += " Union ";
+                    strSQLContact +=
                     "SELECT N.Name as Name,C.CPosition as Position,DisplayText=N.Name FROM Contact C " +
                     "INNER Join Name N On C.NameID=N.ID Where C.Type = 'Job' And C.RefID = " + objCommData.JobID.ToString();
                 }
@@ -1092,9 +1094,10 @@ namespace NorbeLor
                 }
             }
 
+            SqlConnection cnnSave = null;
             try
             {
-                SqlConnection cnnSave = new SqlConnection(RelateVariables.ConnectionString);
+                cnnSave = new SqlConnection(RelateVariables.ConnectionString);
                 if (cnnSave.State == System.Data.ConnectionState.Open)
                     cnnSave.Close();
                 cnnSave.Open();
@@ -1116,6 +1119,11 @@ namespace NorbeLor
             {
                 // A failed save shows the exception and still closes the dialog.
                 MessageBox.Show(ex.ToString());
+            }
+            finally
+            {
+                if (cnnSave != null)
+                    cnnSave.Dispose();
             }
             this.Close();
         }
