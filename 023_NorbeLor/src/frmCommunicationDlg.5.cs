@@ -25,6 +25,7 @@ namespace NorbeLor
             this.GetAttachments();
             bool lblnOpen=false;
             string lstrID,lstrPath;
+            if(this.lvw_Attachments.FocusedItem == null) return;
             int lintIndex=this.lvw_Attachments.FocusedItem.Index;
             lstrID=this.lvw_Attachments.Items[lintIndex].SubItems[0].Text.Trim();
             lstrPath=this.lvw_Attachments.Items[lintIndex].SubItems[1].Text.Trim();					
