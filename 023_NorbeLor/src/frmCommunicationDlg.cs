@@ -439,10 +439,11 @@ namespace NorbeLor
 		{
 			string strReturn = "";
 			string strClientName = "";
+			SqlConnection cnnDetails = null;
 			try
 			{
         // Each call opens its own connection instead of using the form's shared sqlConn.
-        SqlConnection cnnDetails = new SqlConnection(RelateVariables.ConnectionString);
+        cnnDetails = new SqlConnection(RelateVariables.ConnectionString);
 				if(cnnDetails.State == ConnectionState.Open) cnnDetails.Close();
 				cnnDetails.Open();
 
@@ -470,6 +471,10 @@ namespace NorbeLor
 				cmdDetails.Dispose();
 			}
 			catch (System.Exception){}
+			finally
+			{
+				if (cnnDetails != null) cnnDetails.Dispose();
+			}
 
 			return strReturn.Trim();
 		}
