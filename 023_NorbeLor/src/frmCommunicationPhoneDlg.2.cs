@@ -215,10 +215,12 @@ namespace NorbeLor
                                 }
 
                                 foundNode = tvw_Generic.Nodes.Find(strDefFolder, true);
-                                // foundNode[0] assumes the default folder id is a key in the tree.
-                                // If Find returns an empty array this throws, and the outer catch
-                                // shows the error with the later fields left unset.
-                                tvw_Generic.SelectedNode = foundNode[0];
+                                // If the default folder id is not a key in the tree, it is treated
+                                // like "0" so the tree is disabled and the footer hidden.
+                                if (foundNode.Length > 0)
+                                    tvw_Generic.SelectedNode = foundNode[0];
+                                else
+                                    strDefFolder = "0";
 
                                 // The "0" here is the same value the catch block falls back to.
                                 if (strDefFolder == "0")
