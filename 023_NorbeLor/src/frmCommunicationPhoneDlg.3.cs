@@ -36,11 +36,11 @@ namespace NorbeLor
             AddressCollection obj_AddressCollection;
             CommunicationCollection obj_CommunicationCollection;
             RichTextBox obj_RichTextBox;
-            Relate.Controls.RelateCheckList obj_RelateCheckList;
+            System.Windows.Forms.CheckedListBox obj_RelateCheckList;
             Relate.Controls.RelateComboBox obj_RelateComboBox;
             Relate.Controls.RelateLookUpCombo obj_RelateLookUpCombo;
             Relate.Controls.RelateLabel obj_RelateLabel;
-            Relate.Controls.RelateCheckEdit obj_RelateCheckEdit;
+            System.Windows.Forms.CheckBox obj_RelateCheckEdit;
 
             // In self-only mode just ParentControl is changed, with no recursion into its
             // children.
@@ -107,7 +107,7 @@ namespace NorbeLor
                     }
                     if (strControlType == "CheckedListBox")
                     {
-                        obj_RelateCheckList = ParentControl as Relate.Controls.RelateCheckList;
+                        obj_RelateCheckList = ParentControl as System.Windows.Forms.CheckedListBox;
                         obj_RelateCheckList.SelectionMode = SelectionMode.None;
                         obj_RelateCheckList.BackColor = System.Drawing.SystemColors.Control;
                         ParentControl = (Control)obj_RelateCheckList;
@@ -132,7 +132,7 @@ namespace NorbeLor
                     }
                     if (strControlType == "CheckBox")
                     {
-                        obj_RelateCheckEdit = ParentControl as Relate.Controls.RelateCheckEdit;
+                        obj_RelateCheckEdit = ParentControl as System.Windows.Forms.CheckBox;
                         obj_RelateCheckEdit.Enabled = false;
                         ParentControl = (Control)obj_RelateCheckEdit;
                     }
@@ -208,7 +208,7 @@ namespace NorbeLor
                         }
                         if (strControlType == "CheckedListBox")
                         {
-                            obj_RelateCheckList = obj_control as Relate.Controls.RelateCheckList;
+                            obj_RelateCheckList = obj_control as System.Windows.Forms.CheckedListBox;
                             obj_RelateCheckList.SelectionMode = SelectionMode.None;
                             obj_RelateCheckList.BackColor = System.Drawing.SystemColors.Control;
                             obj_control = (Control)obj_RelateCheckList;
@@ -233,7 +233,7 @@ namespace NorbeLor
                         }
                         if (strControlType == "CheckBox")
                         {
-                            obj_RelateCheckEdit = obj_control as Relate.Controls.RelateCheckEdit;
+                            obj_RelateCheckEdit = obj_control as System.Windows.Forms.CheckBox;
                             obj_RelateCheckEdit.Enabled = false;
                             obj_control = (Control)obj_RelateCheckEdit;
                         }
