@@ -267,11 +267,17 @@ namespace NorbeLor
                             if(!(dtReminderTime.Year==System.DateTime.Now.Year && dtReminderTime.Month==System.DateTime.Now.Month && dtReminderTime.Day==System.DateTime.Now.Day && dtReminderTime.Hour==System.DateTime.Now.Hour && dtReminderTime.Minute==System.DateTime.Now.Minute))
                                 continue;
                             gRemMessageOccurance++;
-                            frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtReminderTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,false);
-                            objReminderDlg.chkForMultiple=false;
-                            objReminderDlg.ShowDialog(this);
-                            objReminderDlg.Dispose();
-                            gRemMessageOccurance--;
+                            try
+                            {
+                                frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtReminderTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,false);
+                                objReminderDlg.chkForMultiple=false;
+                                objReminderDlg.ShowDialog(this);
+                                objReminderDlg.Dispose();
+                            }
+                            finally
+                            {
+                                gRemMessageOccurance--;
+                            }
                         }
                         else
                         {
@@ -281,11 +287,17 @@ namespace NorbeLor
                             if(dtSnoozeDateTime<=System.DateTime.Now)
                             {
                                 gRemMessageOccurance++;
-                                frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtSnoozeDateTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,false);
-                                objReminderDlg.chkForMultiple=false;
-                                objReminderDlg.ShowDialog(this);
-                                objReminderDlg.Dispose();
-                                gRemMessageOccurance--;
+                                try
+                                {
+                                    frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtSnoozeDateTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,false);
+                                    objReminderDlg.chkForMultiple=false;
+                                    objReminderDlg.ShowDialog(this);
+                                    objReminderDlg.Dispose();
+                                }
+                                finally
+                                {
+                                    gRemMessageOccurance--;
+                                }
                             }
                         }
                     }
@@ -353,24 +365,36 @@ namespace NorbeLor
                             if(!(dtReminderTime.Year==System.DateTime.Now.Year && dtReminderTime.Month==System.DateTime.Now.Month && dtReminderTime.Day==System.DateTime.Now.Day && dtReminderTime.Hour==System.DateTime.Now.Hour && dtReminderTime.Minute==System.DateTime.Now.Minute))
                                 continue;
                             gRemMessageOccuranceForMultiple++;
-                            frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtReminderTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,true);
-                            objReminderDlg.chkForMultiple=true;
-                            objReminderDlg.ShowDialog(this);
-                            objReminderDlg.Dispose();
-                            objReminderDlg.chkForMultiple=false;
-                            gRemMessageOccuranceForMultiple--;
+                            try
+                            {
+                                frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtReminderTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,true);
+                                objReminderDlg.chkForMultiple=true;
+                                objReminderDlg.ShowDialog(this);
+                                objReminderDlg.Dispose();
+                                objReminderDlg.chkForMultiple=false;
+                            }
+                            finally
+                            {
+                                gRemMessageOccuranceForMultiple--;
+                            }
                         }
                         else
                         {
                             if(dtSnoozeDateTime<=System.DateTime.Now)
                             {
                                 gRemMessageOccuranceForMultiple++;
-                                frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtSnoozeDateTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,true);
-                                objReminderDlg.chkForMultiple=true;
-                                objReminderDlg.ShowDialog(this);
-                                objReminderDlg.Dispose();
-                                objReminderDlg.chkForMultiple=false;
-                                gRemMessageOccuranceForMultiple--;
+                                try
+                                {
+                                    frm_ReminderDlg objReminderDlg = new frm_ReminderDlg(dtSnoozeDateTime, dtStartDate, dtEndDate, strTaskDesc,intReminderID,strClient,strJob,true,strTaskType,intStaffID, intTaskID, strConnectionString,objSettings,true);
+                                    objReminderDlg.chkForMultiple=true;
+                                    objReminderDlg.ShowDialog(this);
+                                    objReminderDlg.Dispose();
+                                    objReminderDlg.chkForMultiple=false;
+                                }
+                                finally
+                                {
+                                    gRemMessageOccuranceForMultiple--;
+                                }
                             }
                         }
                     }
@@ -432,10 +456,16 @@ namespace NorbeLor
                 if(countReturn<1)
                     return;
                 gRemMessageOccuranceForFollwUp++;
-                frmFollowUpBrw frmFollowUpBrw = new frmFollowUpBrw(strConnectionString, intDRIVEStaffID);
-                frmFollowUpBrw.ShowDialog(this);
-                frmFollowUpBrw.Dispose();
-                gRemMessageOccuranceForFollwUp--;
+                try
+                {
+                    frmFollowUpBrw frmFollowUpBrw = new frmFollowUpBrw(strConnectionString, intDRIVEStaffID);
+                    frmFollowUpBrw.ShowDialog(this);
+                    frmFollowUpBrw.Dispose();
+                }
+                finally
+                {
+                    gRemMessageOccuranceForFollwUp--;
+                }
             }
             catch
             {
