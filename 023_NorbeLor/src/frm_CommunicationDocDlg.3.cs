@@ -309,12 +309,11 @@ namespace NorbeLor
 						objText.BackColor = SystemColors.Control;
 						ParentControl = objText;
 					}
-					// The type name matched here is "CheckedListBox" but the cast is to
-					// RelateCheckList; an 'as' cast to a type the control does not derive from
-					// gives null.
+					// The type name matched here is "CheckedListBox" and the cast is to the same
+					// type.
 					if (strControlType == "CheckedListBox")
 					{
-						RelateCheckList objText = ParentControl as RelateCheckList;
+						System.Windows.Forms.CheckedListBox objText = ParentControl as System.Windows.Forms.CheckedListBox;
 						objText.SelectionMode = System.Windows.Forms.SelectionMode.None;
 						objText.BackColor = SystemColors.Control;
 						ParentControl = objText;
@@ -339,11 +338,11 @@ namespace NorbeLor
 						ParentControl = objCombo;					
 					}				
 
-					// The type name matched here is "CheckBox" while the cast is to
-					// RelateCheckEdit; this control is disabled rather than made read-only.
+					// The type name matched here is "CheckBox" and the cast is to the same
+					// type; this control is disabled rather than made read-only.
 					if (strControlType == "CheckBox")
 					{
-						RelateCheckEdit objCheck = ParentControl as RelateCheckEdit;
+						System.Windows.Forms.CheckBox objCheck = ParentControl as System.Windows.Forms.CheckBox;
 						objCheck.Enabled = false;
 						ParentControl = objCheck;					
 					}				
@@ -417,7 +416,7 @@ namespace NorbeLor
 						}
 						if (strControlType == "CheckedListBox")
 						{
-							RelateCheckList objText = frm_Control as RelateCheckList;
+							System.Windows.Forms.CheckedListBox objText = frm_Control as System.Windows.Forms.CheckedListBox;
 							objText.SelectionMode = System.Windows.Forms.SelectionMode.None;
 							objText.BackColor = SystemColors.Control;
 							frm_Control = objText;
@@ -442,7 +441,7 @@ namespace NorbeLor
 						}				
 						if (strControlType == "CheckBox")
 						{
-							RelateCheckEdit objCheck = frm_Control as RelateCheckEdit;
+							System.Windows.Forms.CheckBox objCheck = frm_Control as System.Windows.Forms.CheckBox;
 							objCheck.Enabled = false;
 							frm_Control = objCheck;					
 						}				
@@ -626,9 +625,10 @@ namespace NorbeLor
 					catch { dtFollow = cmb_EndDate.Date; }
 				}
 
+				SqlConnection con = null;
+				SqlCommand cmd = null;
 				try
 				{
-					SqlConnection con;
 					con = new SqlConnection(RelateVariables.ConnectionString);
 					// The connection has just been created, so it is not open yet; the check has
 					// no effect.
@@ -637,7 +637,7 @@ namespace NorbeLor
 
 					string strSql = "";
 					strSql = "update Communication set FollowupDate = @FollowupDate ,EndDate =@EndDate,Completed =@Completed,StatusID=@StatusId where ID =@ID ";
-					SqlCommand cmd = new SqlCommand(strSql, con);
+					cmd = new SqlCommand(strSql, con);
 
 					this.AddIntParameter(cmd, "@ID", intUniqueID);
 					this.AddIntParameter(cmd, "@StatusID", intStatus);
@@ -648,6 +648,11 @@ namespace NorbeLor
 					cmd.Dispose();
 				}
 				catch (Exception ex) { MessageBox.Show(ex.ToString()); }
+				finally
+				{
+					if (cmd != null) cmd.Dispose();
+					if (con != null) con.Dispose();
+				}
 				this.Close();
 			}
 		}
@@ -657,6 +662,7 @@ namespace NorbeLor
 			string strFileName;
 			// FocusedItem can be null when the selection is cleared, and this handler runs both
 			// when an item is selected and when it is deselected.
+			if (lvw_Attachments.FocusedItem == null || !lvw_Attachments.FocusedItem.Selected) return;
 			int intSelectedRow = lvw_Attachments.FocusedItem.Index;
 			// The second column holds the file path. It is opened with the shell, which uses the
 			// program associated with the file.
