@@ -671,7 +671,10 @@ namespace NorbeLor
           if (strMailMargeType == "Supplier")
           {
             if (strType == "Supplier")
-              cmb_Supplier.Text = objCommData.GetClientNameWithCode();
+            {
+              objCommData.SupplierID = intTypeID;
+              cmb_Supplier.Text = objCommData.GetSupplierNameWithCode();
+            }
             else
               cmb_Supplier.Text = "Multiple Supplier";
             RelateFunctions.MakeReadOnly(cmb_Supplier, true);
