@@ -359,7 +359,7 @@ namespace NorbeLor
                }
                if (strControlType == "CheckedListBox")
                {
-                  Relate.Controls.RelateCheckList clb_Temp = ParentControl as Relate.Controls.RelateCheckList;
+                  System.Windows.Forms.CheckedListBox clb_Temp = ParentControl as System.Windows.Forms.CheckedListBox;
                   clb_Temp.SelectionMode = SelectionMode.None;
                   clb_Temp.BackColor = SystemColors.Control;
                   ParentControl = clb_Temp;
@@ -384,7 +384,7 @@ namespace NorbeLor
                }
                if (strControlType == "CheckBox")
                {
-                  Relate.Controls.RelateCheckEdit chk_Temp = ParentControl as Relate.Controls.RelateCheckEdit;
+                  System.Windows.Forms.CheckBox chk_Temp = ParentControl as System.Windows.Forms.CheckBox;
                   chk_Temp.Enabled = false;
                   ParentControl = chk_Temp;
                }
@@ -460,11 +460,11 @@ namespace NorbeLor
                      rtb_Temp.BackColor = SystemColors.Control;
                      ControlInfo = rtb_Temp;
                   }
-                  // The name tested is "CheckedListBox" but the cast is to RelateCheckList; the
-                  // cast yields null whenever the control is not that type.
+                  // The name tested is "CheckedListBox" and the cast is to that same type, so
+                  // every control reaching this branch matches it.
                   if (strControlType == "CheckedListBox")
                   {
-                     Relate.Controls.RelateCheckList clb_Temp = ControlInfo as Relate.Controls.RelateCheckList;
+                     System.Windows.Forms.CheckedListBox clb_Temp = ControlInfo as System.Windows.Forms.CheckedListBox;
                      // SelectionMode None stops ticking and selection, since this list has no
                      // ReadOnly switch here.
                      clb_Temp.SelectionMode = SelectionMode.None;
@@ -489,11 +489,11 @@ namespace NorbeLor
                      lbl_Temp.ReadOnly = true;
                      ControlInfo = lbl_Temp;
                   }
-                  // The name tested is "CheckBox" but the cast is to RelateCheckEdit; the cast
-                  // yields null whenever the control is not that type.
+                  // The name tested is "CheckBox" and the cast is to that same type, so every
+                  // control reaching this branch matches it.
                   if (strControlType == "CheckBox")
                   {
-                     Relate.Controls.RelateCheckEdit chk_Temp = ControlInfo as Relate.Controls.RelateCheckEdit;
+                     System.Windows.Forms.CheckBox chk_Temp = ControlInfo as System.Windows.Forms.CheckBox;
                      chk_Temp.Enabled = false;
                      ControlInfo = chk_Temp;
                   }
