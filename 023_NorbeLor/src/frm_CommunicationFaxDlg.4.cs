@@ -505,7 +505,8 @@ namespace NorbeLor
 
                 try
                 {
-                    SqlConnection Conn = new SqlConnection(RelateVariables.ConnectionString);
+                    using (SqlConnection Conn = new SqlConnection(RelateVariables.ConnectionString))
+                    {
                     if (Conn.State == ConnectionState.Open) Conn.Close();
                     Conn.Open();
 
@@ -514,7 +515,8 @@ namespace NorbeLor
                     // field on the form is saved here.
                     strSQL = "update Communication set FollowupDate = @FollowupDate ,EndDate =@EndDate,Completed =@Completed,StatusID=@StatusId where ID =@ID ";
 
-                    SqlCommand objCmd = new SqlCommand(strSQL, Conn);
+                    using (SqlCommand objCmd = new SqlCommand(strSQL, Conn))
+                    {
                     AddIntParameter(objCmd, "@ID", intUniqueID);
                     AddIntParameter(objCmd, "@StatusID", statusID);
                     AddCharParameter(objCmd, "@Completed", completed);
@@ -522,6 +524,8 @@ namespace NorbeLor
                     AddDateParameter(objCmd, "@EndDate", datEndDate);
                     objCmd.ExecuteNonQuery();
                     objCmd.Dispose();
+                    }
+                    }
                 }
                 catch (Exception error)
                 {
