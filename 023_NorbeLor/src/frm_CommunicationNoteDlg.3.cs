@@ -633,7 +633,8 @@ namespace NorbeLor
 			// The update is not retried, and the user's edits are lost.
 			try
 			{
-                SqlConnection cnnRelate = new SqlConnection(RelateVariables.ConnectionString);
+                using (SqlConnection cnnRelate = new SqlConnection(RelateVariables.ConnectionString))
+                {
 				if(cnnRelate.State == System.Data.ConnectionState.Open)
 					cnnRelate.Close();
 				cnnRelate.Open();
@@ -653,6 +654,7 @@ namespace NorbeLor
 				
 				objCmd.ExecuteNonQuery();
 				objCmd.Dispose();
+                }
 			}
 			catch(Exception ex)
 			{
