@@ -313,12 +313,10 @@ namespace NorbeLor
 	    {
 		    int rtn;
 		    int rtn1;
-		    // IndexOf with count str.Length - 1 never examines the final character, so a tag
-		    // ending exactly at the end of the string is not found. An empty string gives a
-		    // negative count, which throws ArgumentOutOfRangeException; the caller in
-		    // SetValueToControls swallows it in its catch.
-		    rtn = str.IndexOf("<HTML>", 0, str.Length - 1);
-		    rtn1 = str.IndexOf("<BODY>", 0, str.Length - 1);
+		    // IndexOf searches the whole string, so a tag ending at the end of the string is
+		    // found and an empty string simply gives no match.
+		    rtn = str.IndexOf("<HTML>");
+		    rtn1 = str.IndexOf("<BODY>");
 		    if ((rtn == -1) && (rtn1 == -1)){
 			    return false;
 		    }
@@ -630,12 +628,11 @@ namespace NorbeLor
                             try { strDefFolderID = Convert.ToString(RelateVariables.DefClientFolderID); }
                             catch { strDefFolderID = "0"; }
                             nodes = tvw_Generic.Nodes.Find(strDefFolderID, true);
-                            // nodes[0] is taken without a length check, so if the default folder
-                            // ID is not in the tree this throws IndexOutOfRangeException out of
-                            // SetValueToControls. The same holds for the supplier and
-                            // contact/prospect branches below.
-                            this.tvw_Generic.SelectedNode = nodes[0];
-                            if (strDefFolderID == "0"){
+                            // If the default folder ID is not in the tree, nothing is selected and
+                            // the tree is disabled as for the root key. The same holds for the
+                            // supplier and contact/prospect branches below.
+                            if (nodes.Length > 0) this.tvw_Generic.SelectedNode = nodes[0];
+                            if (strDefFolderID == "0" || nodes.Length == 0){
                                 this.tvw_Generic.Enabled = false;
                                 this.pnl_FolderFooter.Visible = false;
                             }
@@ -671,8 +668,8 @@ namespace NorbeLor
                             try { strDefFolderID = Convert.ToString(RelateVariables.DefSupplierFolderID); }
                             catch { strDefFolderID = "0"; }
                             nodes = tvw_Generic.Nodes.Find(strDefFolderID, true);
-                            this.tvw_Generic.SelectedNode = nodes[0];
-                            if (strDefFolderID == "0"){
+                            if (nodes.Length > 0) this.tvw_Generic.SelectedNode = nodes[0];
+                            if (strDefFolderID == "0" || nodes.Length == 0){
                                 this.tvw_Generic.Enabled = false;
                                 this.pnl_FolderFooter.Visible = false;
                             }else{
@@ -713,8 +710,8 @@ namespace NorbeLor
                             try { strDefFolderID = Convert.ToString(RelateVariables.DefClientFolderID); }
                             catch { strDefFolderID = "0"; }
                             nodes = tvw_Generic.Nodes.Find(strDefFolderID, true);
-                            this.tvw_Generic.SelectedNode = nodes[0];
-                            if (strDefFolderID == "0"){
+                            if (nodes.Length > 0) this.tvw_Generic.SelectedNode = nodes[0];
+                            if (strDefFolderID == "0" || nodes.Length == 0){
                                 this.tvw_Generic.Enabled = false;
                                 this.pnl_FolderFooter.Visible = false;
                             }else{
