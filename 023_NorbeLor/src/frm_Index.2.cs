@@ -741,9 +741,10 @@ namespace NorbeLor
 				string strSql = "";
 
 				
+				SqlConnection conn = null;
 				try
 				{
-					SqlConnection conn = new SqlConnection(RelateVariables.ConnectionString);
+					conn = new SqlConnection(RelateVariables.ConnectionString);
 					if (conn.State == ConnectionState.Open)
 						conn.Close();
 					conn.Open();
@@ -762,6 +763,11 @@ namespace NorbeLor
 				catch(Exception x)
 				{
 					MessageBox.Show(x.ToString()); 
+				}
+				finally
+				{
+					if (conn != null)
+						conn.Dispose();
 				}
 				// The form closes even when the update failed, after the error has been shown.
 				this.Close();	
