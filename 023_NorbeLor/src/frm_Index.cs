@@ -734,6 +734,8 @@ namespace NorbeLor
                             }
 
                             nodes = tvw_Generic.Nodes.Find(strDefFolderID, true);
+                            if (nodes.Length == 0)
+                                nodes = tvw_Generic.Nodes.Find(strDefFolderID = "0", true);
                             tvw_Generic.SelectedNode = nodes[0];
 
                             // A default folder of "0" is the root. The tree is then disabled and
@@ -790,6 +792,8 @@ namespace NorbeLor
                             }
 
                             nodes = tvw_Generic.Nodes.Find(strDefFolderID, true);
+                            if (nodes.Length == 0)
+                                nodes = tvw_Generic.Nodes.Find(strDefFolderID = "0", true);
                             tvw_Generic.SelectedNode = nodes[0];
 
                             if (strDefFolderID == "0")
@@ -854,6 +858,8 @@ namespace NorbeLor
                             }
 
                             nodes = tvw_Generic.Nodes.Find(strDefFolderID, true);
+                            if (nodes.Length == 0)
+                                nodes = tvw_Generic.Nodes.Find(strDefFolderID = "0", true);
                             tvw_Generic.SelectedNode = nodes[0];
 
                             if (strDefFolderID == "0")
