@@ -264,8 +264,8 @@ namespace NorbeLor
             {
                 if (strNextSerialNo == "") strNextSerialNo = "1";
                 string strError = exRef.ToString();
-                drRef.Close();
-                cmdRef.Dispose();
+                if (drRef != null) drRef.Close();
+                if (cmdRef != null) cmdRef.Dispose();
                 return strNextSerialNo.Trim();
             }
         }
@@ -282,6 +282,8 @@ namespace NorbeLor
            if (intClientID > 0)
            {
                RelateFunctions.PopulateDescLookUpCombo(cmb_Job, "Job", "Code", "Name", "Where ClientID = " + intClientID.ToString() + " ");
+               cmb_Job.ReadOnly = false;
+               lbl_Job.ReadOnly = false;
 
            }
            else
@@ -750,7 +752,7 @@ namespace NorbeLor
                 }
                 catch (SqlException)
                 {
-                    dr.Close();
+                    if (dr != null) dr.Close();
                     objMySqlCommand.Dispose();
                     return false;
                 }
@@ -912,6 +914,10 @@ namespace NorbeLor
             else
                 objTrans.Accepted = "No";
 
+            if (chk_EngagementLetterAccepted.Checked)
+                objTrans.EngagementLetterAccepted = "Yes";
+            else
+                objTrans.EngagementLetterAccepted = "No";
 
             // Same joining rule as in AddData, so a list that is saved and reloaded round-trips.
             string strAttachment = "";
