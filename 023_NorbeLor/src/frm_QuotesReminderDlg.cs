@@ -17,11 +17,16 @@ namespace NorbeLor
 	public class frm_QuotesReminderDlg : frm_Master
 	{
 		/// <summary>
-		/// Declared with long parameters and return, which are 64-bit in C#, against a Windows API
-		/// taking pointer and 32-bit arguments.
+		/// Takes long parameters and return, and passes them on to the Windows API with its
+		/// pointer and 32-bit argument types.
 		/// </summary>
-		[DllImport("winmm.dll")]
-		public static extern long PlaySound(string lpszName,long hModule,long dwFlags);
+		public static long PlaySound(string lpszName,long hModule,long dwFlags)
+		{
+			return PlaySoundNative(lpszName, new IntPtr(hModule), unchecked((uint)dwFlags)) ? 1 : 0;
+		}
+
+		[DllImport("winmm.dll", EntryPoint = "PlaySound")]
+		private static extern bool PlaySoundNative(string lpszName, IntPtr hModule, uint dwFlags);
 
 		#region Class Variable Declaration
 
