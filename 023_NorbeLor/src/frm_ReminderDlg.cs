@@ -24,8 +24,13 @@ namespace NorbeLor
 		private Relate.Collection.RelateGroupHeader relateGroupHeader1;
 		private VelroZo.clsSettings objSettings;
 
-		[DllImport("winmm.dll")]
-		public static extern long PlaySound(string lpszName, long hModule, long dwFlags); 
+		[DllImport("winmm.dll", EntryPoint = "PlaySound")]
+		private static extern bool PlaySoundNative(string lpszName, IntPtr hModule, uint dwFlags);
+
+		public static long PlaySound(string lpszName, long hModule, long dwFlags)
+		{
+			return PlaySoundNative(lpszName, new IntPtr(hModule), (uint)dwFlags) ? 1 : 0;
+		}
 		private Relate.Controls.RelateCheckEdit chk_Alert;
 		private System.Windows.Forms.Label Client;
 		private System.Windows.Forms.Label lbl_Client;
