@@ -802,9 +802,14 @@ namespace NorbeLor
                             {
                                 strDefPath = "0";
                             }
-                            // The default folder must exist in the loaded tree. Find returning
-                            // nothing here would make treeNode[0] throw.
+                            // When the default folder is not in the loaded tree, the root
+                            // (unfiled) is used instead.
                             treeNode = tvw_Generic.Nodes.Find(strDefPath, true);
+                            if (treeNode.Length == 0)
+                            {
+                                strDefPath = "0";
+                                treeNode = tvw_Generic.Nodes.Find(strDefPath, true);
+                            }
                             tvw_Generic.SelectedNode = treeNode[0];
                             if (strDefPath == "0")
                             {
@@ -867,6 +872,11 @@ namespace NorbeLor
                                 strDefPath = "0";
                             }
                             treeNode = tvw_Generic.Nodes.Find(strDefPath, true);
+                            if (treeNode.Length == 0)
+                            {
+                                strDefPath = "0";
+                                treeNode = tvw_Generic.Nodes.Find(strDefPath, true);
+                            }
                             tvw_Generic.SelectedNode = treeNode[0];
                             if (strDefPath == "0")
                             {
@@ -938,6 +948,11 @@ namespace NorbeLor
                                 strDefPath = "0";
                             }
                             treeNode = tvw_Generic.Nodes.Find(strDefPath, true);
+                            if (treeNode.Length == 0)
+                            {
+                                strDefPath = "0";
+                                treeNode = tvw_Generic.Nodes.Find(strDefPath, true);
+                            }
                             tvw_Generic.SelectedNode = treeNode[0];
                             if (strDefPath == "0")
                             {
