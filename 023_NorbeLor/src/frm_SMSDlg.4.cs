@@ -119,7 +119,8 @@ namespace NorbeLor
 
 				try
 				{
-					SqlConnection myConnection = new SqlConnection(RelateVariables.ConnectionString);
+					using (SqlConnection myConnection = new SqlConnection(RelateVariables.ConnectionString))
+					{
 
 					// Check for an open connection and close it if one is found!
 					if(myConnection.State == System.Data.ConnectionState.Open) myConnection.Close();
@@ -139,6 +140,7 @@ namespace NorbeLor
 					objCmd.ExecuteNonQuery();
 
 					objCmd.Dispose();
+					}
 
 				}
 				catch (Exception error)
