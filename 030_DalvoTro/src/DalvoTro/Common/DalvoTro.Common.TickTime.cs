@@ -81,9 +81,9 @@ namespace DalvoTro.Common
 		public static bool operator>(TickTime Time, TickTime TimeIn)
 		{
 			if (Time.m_bNULLTime)
-				return(false);
+				return(!TimeIn.m_bNULLTime);
 			if (TimeIn.m_bNULLTime)
-				return(true);
+				return(false);
 
 			// Comparisons treat the tick counter as circular. A time is later if it lies less than
 			// half the int range ahead. For example, 100 counts as later than int.MaxValue - 50
@@ -118,12 +118,12 @@ namespace DalvoTro.Common
 		public static bool operator<(TickTime Time, TickTime TimeIn)
 		{
 
-			// A NULL (infinite) time is treated as less than everything here, which does not
-			// mirror how operator> handles it.
+			// A NULL (infinite) time is never less than anything, and any set time is less
+			// than it, mirroring how operator> handles it.
 			if (Time.m_bNULLTime)
-				return(true);
-			if (TimeIn.m_bNULLTime)
 				return(false);
+			if (TimeIn.m_bNULLTime)
+				return(true);
 
 			if (Time.m_TickCount < 0)	// Time.m_TickCount is negative
 			{
