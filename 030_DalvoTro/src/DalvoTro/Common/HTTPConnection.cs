@@ -176,11 +176,9 @@ namespace DalvoTro.Common
 			if ((sFormData != null) && (sFormData != ""))
 			{
 				// Add content post data
-				byte[] jsonDataBytes = System.Text.Encoding.ASCII.GetBytes(sFormData);
-				// ContentLength uses the string's character count, which equals the byte count
-				// only while every character is ASCII; ASCII encoding turns any other character
-				// into a single '?' byte.
-				objRequest.ContentLength = sFormData.Length;
+				byte[] jsonDataBytes = System.Text.Encoding.UTF8.GetBytes(sFormData);
+				// ContentLength uses the encoded byte count, so every character is sent intact.
+				objRequest.ContentLength = jsonDataBytes.Length;
 				objRequest.GetRequestStream().Write(jsonDataBytes, 0, jsonDataBytes.Length);
 				// The stream is fetched a second time here; closing it finishes the body before
 				// GetResponse is called.
@@ -512,8 +510,6 @@ namespace DalvoTro.Common
 		{
 			if (bLastField)
 				sw.Write("--{0}--{1}", boundary, newLine);
-			else
-				sw.Write("--{0}{1}", boundary, newLine);
 		}
 	}
 }
