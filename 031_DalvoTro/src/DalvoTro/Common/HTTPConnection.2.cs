@@ -113,6 +113,8 @@ namespace DalvoTro.Common
             {
                 Request.ContentType = sContentType;
             }
+			// The user agent is set before the body is written.
+			Request.UserAgent = UserAgent;
 			// With null or empty data no body is written, so a POST without data goes out with no
 			// ContentLength set.
 			if (sFormData != null && sFormData != "")
@@ -125,8 +127,6 @@ namespace DalvoTro.Common
 				Request.ContentLength = sFormData.Length;
 				Request.GetRequestStream().Write(Buffer, 0, Buffer.Length);
 			}
-			// The user agent is set after the body has been written.
-			Request.UserAgent = UserAgent;
             // GetResponse throws WebException on HTTP errors and timeouts, and that exception
             // reaches the caller unchanged.
             System.Net.HttpWebResponse Response =
@@ -185,13 +185,13 @@ namespace DalvoTro.Common
             {
                 Request.ContentType = sContentType;
             }
+            Request.UserAgent = UserAgent;
             // The request stream must be disposed before GetResponse is called, otherwise the body
             // is not completed.
             using (System.IO.Stream StreamOut = Request.GetRequestStream())
             {
                 TxDataStream.WriteTo(StreamOut);
             }
-            Request.UserAgent = UserAgent;
             System.Net.HttpWebResponse Response =
                 (System.Net.HttpWebResponse)Request.GetResponse();
             System.IO.Stream ResponseStream = Response.GetResponseStream();
@@ -303,7 +303,8 @@ namespace DalvoTro.Common
 			pw.Write(FieldValue);
 			pw.Write(newLine);
 
-			AddMimePartEnd(pw, boundary, bLastField);
+			if (bLastField)
+				AddMimePartEnd(pw, boundary, bLastField);
 			pw.Flush();
 		}
 
@@ -396,7 +397,8 @@ namespace DalvoTro.Common
 			// The CRLF before the boundary line belongs to the delimiter, not to the part's
 			// content.
 			pw.Write(newLine);
-			AddMimePartEnd(pw, boundary, bLastField);
+			if (bLastField)
+				AddMimePartEnd(pw, boundary, bLastField);
 			pw.Flush();
 		}
 
