@@ -88,13 +88,12 @@ namespace DalvoTro.Common
             }
             
             
-            // The subtraction overflows for most values, so this test does not reliably detect
-            // wrap-around.
-            if ((Time.m_TickCount - int.MinValue) < TimeIn.m_TickCount)
+            // The difference wraps in the same way as the tick counter, so its sign gives the
+            // order across wrap-around.
+            if (unchecked(Time.m_TickCount - TimeIn.m_TickCount) > 0)
             {
-                // checked for values near int.Min. not wrapped around then 
-                // carry on as normal.
-                return (Time.m_TickCount > TimeIn.m_TickCount);	
+                // the left time is later, allowing for wrap-around.
+                return true;
             }
             else
             {
@@ -134,11 +133,10 @@ namespace DalvoTro.Common
                 }
             }
                         
-            if ((Time.m_TickCount - int.MinValue) < TimeIn.m_TickCount)
+            if (unchecked(Time.m_TickCount - TimeIn.m_TickCount) >= 0)
             {
-                // checked for values near int.Min. not wrapped around then 
-                // carry on as normal.
-                return (Time.m_TickCount < TimeIn.m_TickCount);	
+                // the left time is not earlier, allowing for wrap-around.
+                return false;
             }
             else
             {
