@@ -268,7 +268,7 @@ namespace drive
                     
                     // Die benötigten Werte aus der Datenbank 
                     string kennung = reader.GetString("Kennung"); 
-                    int highscore = reader.GetInt32("Highscore"); 
+                    int highscore = reader.IsDBNull(reader.GetOrdinal("Highscore")) ? 0 : reader.GetInt32("Highscore"); 
                     int gesspiele = reader.GetInt32("GesSpiele"); 
                     long gespunkte = reader.GetInt64("GesPunkte");
                     long aktPunkte = reader.GetInt64("AktPunkte");
