@@ -920,6 +920,7 @@ namespace drive
         {
             int changewegbreite = wegbreite;
             LaeuftSpiel = true;
+            punkte = 0;
             Position = breite / 2;
             Geschwindigkeit = 0;
 
@@ -1036,10 +1037,13 @@ namespace drive
             Console.WriteLine("Game Over");
             Console.WriteLine($"Score: {punkte}");
             Console.WriteLine("Play Again (Y/N)?");
-            int highscoreDB = _db.Highscoreauslesen(username);
-            if (punkte > highscoreDB)
+            if (username != null || passwort != null)
             {
-                _db.Highscoreeintragen(username, punkte);
+                int highscoreDB = _db.Highscoreauslesen(username);
+                if (punkte > highscoreDB)
+                {
+                    _db.Highscoreeintragen(username, punkte);
+                }
             }
             // Reset here so the next round starts from zero.
             punkte = 0;
