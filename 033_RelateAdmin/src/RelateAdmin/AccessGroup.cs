@@ -160,8 +160,10 @@ namespace RelateAdmin
 			catch(SqlException er)
 			{
 				strErrMsg = er.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Connection.Close ();
 
 				Cursor.Current = Cursors.Default;
@@ -226,8 +228,10 @@ namespace RelateAdmin
 			catch (Exception er)
 			{
 				strErrMsg = er.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Connection.Close ();
 
 				Cursor.Current = Cursors.Default;
