@@ -368,9 +368,11 @@ namespace RelateAdmin
 			catch (Exception exc)
 			{
 				ErrorMsg = exc.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				Connection.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 
 				Cursor.Current = Cursors.Default;
 				return false;
@@ -447,9 +449,11 @@ namespace RelateAdmin
 			catch (Exception exc)
 			{
 				ErrorMsg = exc.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				Connection.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 
 				Cursor.Current = Cursors.Default;
 				return false;
@@ -606,9 +610,11 @@ namespace RelateAdmin
 			catch (Exception exc)
 			{
 				ErrorMsg = exc.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				Connection.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 
 				Cursor.Current = Cursors.Default;
 				return false;
@@ -1461,7 +1467,8 @@ namespace RelateAdmin
 			catch (Exception exc)
 			{
 				strErrMsg = exc.ToString();
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 			}
 
 			// On error the table is still returned, holding whatever rows were read before the
@@ -1512,11 +1519,16 @@ namespace RelateAdmin
 					else
 						arBoolResult[1] = true;
 				}
+
+				dr.Close();
+				sqlComm.Dispose();
 			}
 
 			catch (Exception exc)
 			{
 				strErrMsg = exc.ToString();
+				if (dr != null)
+					dr.Close();
 				arBoolResult[0] = false;
 				arBoolResult[1] = false;
 			}
