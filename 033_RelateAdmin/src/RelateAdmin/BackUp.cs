@@ -157,9 +157,9 @@ namespace RelateAdmin
 				// The timeout is in seconds, so the backup gets 1200 / 60 = 20 minutes before the
 				// command is abandoned.
 				this.objCommand.CommandTimeout=1200;
-				// INIT overwrites any backup sets already in the target file, so the file ends up
-				// holding only this backup. DESCRIPTION is filled from BackupSetName.
-				objCommand.CommandText="BACKUP DATABASE @Database TO DISK=@Files WITH DESCRIPTION=@BackupSetName, INIT " +
+				// When Initialize is set, INIT overwrites any backup sets already in the target file;
+				// otherwise NOINIT appends this backup. DESCRIPTION is filled from BackupSetName.
+				objCommand.CommandText="BACKUP DATABASE @Database TO DISK=@Files WITH DESCRIPTION=@BackupSetName, " + (this.boolInitialize ? "INIT " : "NOINIT ") +
 					",MEDIADESCRIPTION=@MediaDescription " +
 					",MEDIANAME=@MediaName";
 						
