@@ -567,6 +567,10 @@ namespace RelateAdmin
 			catch(Exception e) 
 			{
 				strErrMsg = e.ToString();
+				if (objReader != null && !objReader.IsClosed)
+					objReader.Close();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
 				objCommand.Dispose();
 				return 0;
 			}
@@ -636,8 +640,10 @@ namespace RelateAdmin
 			catch(Exception e) 
 			{
 				strErrMsg = e.ToString();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
+				if (objCommand != null)
+					objCommand.Dispose();
 				return false;
 			}
 		}		
