@@ -365,7 +365,12 @@ namespace RelateAdmin
 			catch (Exception e)
 			{
 				strErrMsg = e.ToString();
-				objCommand.Dispose();
+				if (objReader != null && !objReader.IsClosed)
+					objReader.Close();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
+				if (objCommand != null)
+					objCommand.Dispose();
 				return 0;
 			}
 		}
@@ -415,8 +420,10 @@ namespace RelateAdmin
 			catch (Exception e)
 			{				
 				strErrMsg = e.ToString();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
+				if (objCommand != null)
+					objCommand.Dispose();
 				return false;
 			}
 		}
@@ -448,8 +455,10 @@ namespace RelateAdmin
 			catch (Exception e)
 			{
 				strErrMsg = e.ToString();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
+				if (objCommand != null)
+					objCommand.Dispose();
 				return false;
 			}
 		}
