@@ -45,7 +45,7 @@ namespace RelateAdmin
 		private void AddImageParameter(SqlCommand objCmd, string strParameterName, Image imgValue)
 		{
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.Image));
-			objCmd.Parameters[strParameterName].Value = imgValue != null ? (object)imgValue : Convert.DBNull;
+			objCmd.Parameters[strParameterName].Value = imgValue != null ? new ImageConverter().ConvertTo(imgValue, typeof(byte[])) : Convert.DBNull;
 		}
 
 		/// <summary>
