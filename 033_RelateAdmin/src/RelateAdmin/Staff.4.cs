@@ -207,10 +207,10 @@ namespace RelateAdmin
 					strTSTolerance = objReader["TSTolerance"].ToString().Trim();
 					strSysadm = objReader["Sysadm"].ToString().Trim();
 					strLastTen	= objReader["ShowTenClients"].ToString().Trim();
-					// This conversion has no empty check, unlike the ID conversions below. A null
-					// CallTypeID gives an empty string, Convert.ToInt32 throws, and the whole
-					// fetch returns false.
-					intCallTypeID = Convert.ToInt32(objReader["CallTypeID"].ToString().Trim());
+					// As with the ID conversions below, a null CallTypeID gives an empty string,
+					// so the conversion is skipped and the field keeps its earlier value.
+					if( objReader["CallTypeID"].ToString().Trim().Length > 0 )
+						intCallTypeID = Convert.ToInt32(objReader["CallTypeID"].ToString().Trim());
 					// The length test skips null dates, because a null becomes an empty string and
 					// Convert.ToDateTime would throw on it. In that case the field keeps its
 					// previous value.
