@@ -470,9 +470,12 @@ namespace RelateAdmin
                         // current culture's number format. For example, 1234.5 becomes "1234,5"
                         // and parses back correctly under a culture that uses a comma as the
                         // decimal separator.
-                        dblBudgetCh = System.Convert.ToDouble(objReader["BudgetCh"].ToString());
-                        dblBudgetNonCh = System.Convert.ToDouble(objReader["BudgetNonCh"].ToString());
-                        dblAccUnits = System.Convert.ToDouble(objReader["AccUnits"].ToString());
+                        if (objReader["BudgetCh"].ToString().Length > 0)
+                            dblBudgetCh = System.Convert.ToDouble(objReader["BudgetCh"].ToString());
+                        if (objReader["BudgetNonCh"].ToString().Length > 0)
+                            dblBudgetNonCh = System.Convert.ToDouble(objReader["BudgetNonCh"].ToString());
+                        if (objReader["AccUnits"].ToString().Length > 0)
+                            dblAccUnits = System.Convert.ToDouble(objReader["AccUnits"].ToString());
                         strAddr11 = objReader["Addr11"].ToString().Trim();
                         strAddr12 = objReader["Addr12"].ToString().Trim();
                         strAddr13 = objReader["Addr13"].ToString().Trim();
