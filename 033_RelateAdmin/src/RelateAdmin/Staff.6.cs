@@ -307,8 +307,10 @@ namespace RelateAdmin
 			{
 				strErrMsg = exc.ToString();
 				strErrType = "System";
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
+				if (objCommand != null)
+					objCommand.Dispose();
 				return (0);
 			}
 		}
