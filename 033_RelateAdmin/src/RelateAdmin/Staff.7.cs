@@ -722,6 +722,8 @@ namespace RelateAdmin
 			{
 				strErrMsg = err.ToString();
 				strErrType = "System";
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
 				objCommand.Dispose();
 				return false;
 			}
