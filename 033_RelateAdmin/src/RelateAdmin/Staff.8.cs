@@ -73,6 +73,8 @@ namespace RelateAdmin
                     // them untouched.
                     if (DeleteStaff(blnDelAddrID1, blnDelAddrID2))
                         DeleteContacts("Staff", ID);
+                    else
+                        return false;
                     return true;
                 }
             }
