@@ -319,8 +319,8 @@ namespace RelateAdmin
 				strErrMsg=err.ToString();
 				strErrType="System";
 				// A failure in any step rolls back every reassignment done so far in this call.
-				this.objTransaction.Rollback();
-				this.objCommand.Dispose();
+				if (this.objTransaction!=null && this.objTransaction.Connection!=null) this.objTransaction.Rollback();
+				if (this.objCommand!=null) this.objCommand.Dispose();
 				return false;
 			}
 
@@ -1030,7 +1030,6 @@ namespace RelateAdmin
 			catch
 			{
 				this.objConnection.Close();
-				this.objConnection.Dispose();
 				this.objCommand.Dispose();
 				return 0;
 			}
