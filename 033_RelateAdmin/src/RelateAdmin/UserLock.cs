@@ -280,7 +280,7 @@ namespace RelateAdmin
 			{
 				ErrorMsg = exp.ToString();
 				selectCommand.Dispose();
-				return true;
+				return false;
 			}
 		}
 		/// <summary> 
@@ -925,10 +925,11 @@ namespace RelateAdmin
 						// whole batch counts as in use and true is returned. This overwrites
 						// LockCode and LockUNO, so a caller holding its own lock must set them
 						// again before calling Releaselock.
+						bool bolHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
 						bolValue = Insertlock();
 						if(bolValue)
 						{
-							Releaselock();
+							if(!bolHeld) Releaselock();
 						}
 						else
 						{
@@ -1011,10 +1012,11 @@ namespace RelateAdmin
 						intClientID = Convert.ToInt32(sqlReader["ClientID"]);
 						LockCode = "CA";
 						LockUNO = intClientID;
+						bool bolHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
 						bolValue = Insertlock();
 						if(bolValue)
 						{
-							Releaselock();
+							if(!bolHeld) Releaselock();
 						}
 						else
 						{
@@ -1099,10 +1101,11 @@ namespace RelateAdmin
 							// which GetActivityDesc cannot match to a description.
 							LockCode = "TS" + intStaffID.ToString() + intYrPrefix.ToString();
 							LockUNO  = intBatchID;
+							bool bolHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
 							bolValue = Insertlock();
 							if(bolValue)
 							{
-								Releaselock();
+								if(!bolHeld) Releaselock();
 							}
 							else
 							{
@@ -1119,10 +1122,11 @@ namespace RelateAdmin
 						{
 							LockCode = "OL" + intStaffID.ToString() + intYrPrefix.ToString();
 							LockUNO  = intBatchID;
+							bool bolHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
 							bolValue = Insertlock();
 							if(bolValue)
 							{
-								Releaselock();
+								if(!bolHeld) Releaselock();
 							}
 							else
 							{
@@ -1137,10 +1141,11 @@ namespace RelateAdmin
 						{
 							LockCode = "WJ";
 							LockUNO  = intBatchID;
+							bool bolHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
 							bolValue = Insertlock();
 							if(bolValue)
 							{
-								Releaselock();
+								if(!bolHeld) Releaselock();
 							}
 							else
 							{
