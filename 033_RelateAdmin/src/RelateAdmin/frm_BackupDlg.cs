@@ -239,7 +239,7 @@ namespace RelateAdmin
 			{
 				try
 				{
-					SetConnection(strServer,strUser,strPassword);
+					SetConnection(txt_Server.Text.Trim(),strUser,strPassword);
 					System.Windows.Forms.Cursor.Current =Cursors.WaitCursor;
 					objBackUp.SkipTapeHeader =true;
 					objBackUp.Database =cmb_Database.Text;
