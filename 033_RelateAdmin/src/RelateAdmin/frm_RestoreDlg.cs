@@ -263,7 +263,11 @@ namespace RelateAdmin
         /// </summary>
         private void btn_OK_Click(object sender, System.EventArgs e)
         {
- 			SetConnection (txt_Server.Text.Trim (),strUser ,strPassword );
+ 			if (!SetConnection (txt_Server.Text.Trim (),strUser ,strPassword ))
+            {
+                RelateMessage.MsgInformation ("Could not connect to server " + txt_Server.Text.Trim ());
+                return;
+            }
 
             if (RestoreData() )
             {
@@ -296,7 +300,8 @@ namespace RelateAdmin
         }
 
         /// <summary>
-        /// Returns false when either field is empty, and the validator has already shown a message.
+        /// Returns false when either field is empty, and the validator has already shown a message,
+        /// or when the restore fails.
         /// The wait cursor is reset on every path that leaves the try.
         /// </summary>
         private bool RestoreData()
@@ -314,7 +319,12 @@ namespace RelateAdmin
                     objRestore.Files  = memo_Location.Text ;
                     try
                     {
-                        objRestore.SQLRestore ();
+                        if (!objRestore.SQLRestore ())
+                        {
+                            Cursor.Current = Cursors.Default;
+                            RelateMessage.MsgInformation ("Could not restore database " + cmb_Database.Text.Trim ());
+                            return false;
+                        }
                     }
                     catch
                     {
