@@ -63,7 +63,7 @@ namespace RelateAdmin
 			dtStaff				= objStaff.FetchGridData();
 			iRows				= dtStaff.Rows.Count;
 			
-			if(iRows > 1)
+			if(iRows > 0)
 			{
 				for (int i = 0; i < iRows; i++)
 				{
@@ -95,9 +95,9 @@ namespace RelateAdmin
 			// Lists versions from the current one downward in steps of 0.001, each padded or cut
 			// to five characters. For example, 2 becomes "2.000" and 1.25 becomes "1.250". The
 			// padding assumes a single integer digit.
-			for(double i = dblDBVersion; i > 0.001; i -= 0.001)
+			for(int n = (int)Math.Round(dblDBVersion * 1000); n > 1; n--)
 			{
-				strDBVersion = i.ToString();
+				strDBVersion = (n / 1000.0).ToString();
 				if(strDBVersion.Length == 1) strDBVersion += ".000";
 				if(strDBVersion.Length == 3) strDBVersion += "00";
 				if(strDBVersion.Length == 4) strDBVersion += "0";
