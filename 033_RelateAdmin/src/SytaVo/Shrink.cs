@@ -145,7 +145,7 @@ namespace SytaVo
           }
           catch (Exception )
           {
-             objCommand.Dispose();
+             if (objCommand != null) objCommand.Dispose();
              return false;
           }
         }
