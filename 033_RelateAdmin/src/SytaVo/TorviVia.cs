@@ -292,7 +292,7 @@ namespace SytaVo
                     // Try SQL security 
                     strConnection = "data source = " + strDatabaseServerName + @"; initial catalog=" + strDatabaseName;
                     strConnection += ";persist security info=False;";
-                    strConnection += "user id=sa";
+                    strConnection += "user id=" + GetDatabaseUserName() + ";password=" + RelateAdmin.EncryptionHelper.Decrypt(GetDatabasePassword());
 
                     objConnection = new SqlConnection(strConnection);
                     objConnection.Open();
@@ -352,17 +352,15 @@ namespace SytaVo
                     intCount = Convert.ToInt32(objReader["RECCOUNT"].ToString());
                 }
                 objReader.Close();
-                // The shared DataConnection is closed and disposed here, on success and on failure
+                // The shared DataConnection is closed here, on success and on failure
                 // alike.
                 objConnection.Close();
-                objConnection.Dispose();
                 objCommand.Dispose();
                 return intCount;
             }
             catch
             {
                 objConnection.Close();
-                objConnection.Dispose();
                 objCommand.Dispose();
                 return 0;
             }
