@@ -912,7 +912,7 @@ namespace SytaVo
 				// Unlike UpdateData and DeleteData, this path does not call Rollback. The
 				// transaction is left uncommitted until the connection is closed or reopened.
 				strErrMsg = e.ToString ();
-				objCommand.Dispose();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
@@ -955,8 +955,8 @@ namespace SytaVo
 			catch(Exception e)
 			{
 				strErrMsg = e.ToString ();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 
