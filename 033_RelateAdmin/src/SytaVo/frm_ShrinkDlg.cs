@@ -402,6 +402,8 @@ namespace SytaVo
           TorviVia.SetFocus(cmb_Database);
           return false;
       }
+      strServer = txt_Server.Text.Trim();
+      strDatabase = cmb_Database.Text.Trim();
       if (!SetConnection())
       {
           TorviVia.SetFocus(txt_Server);
@@ -411,7 +413,7 @@ namespace SytaVo
     }
 
     /// <summary>
-    /// Tests the server and database read from the registry in the constructor, not the text boxes.
+    /// Tests the server and database taken from the text boxes by IsValidData.
     /// The connection is only tested and never kept.
     /// </summary>
     private bool SetConnection()
@@ -450,7 +452,7 @@ namespace SytaVo
         if (IsValidData())
         {
             Cursor.Current = Cursors.WaitCursor;
-            // Connects to master on the registry server, using the three-argument overload below.
+            // Connects to master on the server entered in the dialog, using the three-argument overload below.
             if (SetConnection(strServer, strUser, strPassword)) 
             {
                 try
