@@ -216,8 +216,8 @@ namespace RelateAdmin
 			catch(SqlException e)
 			{
 				ErrorMsg= e.ToString();
-				sqlReader.Close();
-				dtbl.Dispose();
+				if (sqlReader != null) sqlReader.Close();
+				if (dtbl != null) dtbl.Dispose();
 				Connection.Close();
 				sqlComm.Dispose();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -295,9 +295,9 @@ namespace RelateAdmin
 			{
 				ErrorMsg = e.ToString();
 				// On failure the insert is rolled back and false is returned with ErrorMsg set.
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				Connection.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return false;
 			}
@@ -369,9 +369,9 @@ namespace RelateAdmin
 			catch(Exception e)
 			{
 				ErrorMsg = e.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				Connection.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return false;
 			}
@@ -515,9 +515,9 @@ namespace RelateAdmin
 			catch(Exception e)
 			{
 				ErrorMsg= e.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				Connection.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return false;
 			}
@@ -1171,7 +1171,7 @@ namespace RelateAdmin
 			catch(SqlException e)
 			{
 				ErrorMsg= e.ToString();
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				Connection.Close();
 				sqlComm.Dispose();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -1264,7 +1264,7 @@ namespace RelateAdmin
 			catch(SqlException e)
 			{
 				ErrorMsg= e.ToString();
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				Connection.Close();
 				sqlComm.Dispose();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -1418,6 +1418,9 @@ namespace RelateAdmin
 						boolArResult[1] = true;
 				}
 
+				sqlReader.Close();
+				sqlComm.Dispose();
+				Connection.Close();
 			}
 			catch (Exception ex)
 			{
