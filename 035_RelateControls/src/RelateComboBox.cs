@@ -114,6 +114,10 @@ namespace Relate.Controls
 				// No item matched, so the key is swallowed.
 				e.Handled = true;
 			}
+			else
+			{
+				base.OnKeyPress(e);
+			}
 		}
 		protected override void OnClick(System.EventArgs e)		
 		{
