@@ -197,6 +197,7 @@ namespace Relate.Controls
 			  this.EnterMoveNextControl = true;
 			  this.Spin+= new SpinEventHandler(RelateFloatEdit_Spin);
 			  ((System.ComponentModel.ISupportInitialize)(this.fProperties)).EndInit();
+			  this.Properties.Assign(this.fProperties);
 			  this.ResumeLayout(false);
 
 		  }

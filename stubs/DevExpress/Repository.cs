@@ -345,6 +345,15 @@ namespace DevExpress.XtraEditors.Repository
         public void BeginUpdate() { BeginInit(); }
         public void EndUpdate() { EndInit(); }
         public virtual string GetDisplayText(object editValue) { return DisplayFormat.GetDisplayText(editValue); }
+        /// <summary>Takes the settings of another item, as an editor does from one made by its designer.</summary>
+        public virtual void Assign(RepositoryItem item)
+        {
+            BeginUpdate();
+            ReadOnly = item.ReadOnly; AllowFocused = item.AllowFocused; AutoHeight = item.AutoHeight;
+            NullText = item.NullText; BorderStyle = item.BorderStyle;
+            DisplayFormat.Assign(item.DisplayFormat); EditFormat.Assign(item.EditFormat);
+            EndUpdate();
+        }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
@@ -357,6 +366,17 @@ namespace DevExpress.XtraEditors.Repository
         public MaskProperties Mask { get; } = new MaskProperties();
         public bool HideSelection { get; set; } = true;
         public bool ValidateOnEnterKey { get; set; }
+        public override void Assign(RepositoryItem item)
+        {
+            RepositoryItemTextEdit text = item as RepositoryItemTextEdit;
+            if (text != null)
+            {
+                MaxLength = text.MaxLength; PasswordChar = text.PasswordChar; CharacterCasing = text.CharacterCasing;
+                Mask.MaskType = text.Mask.MaskType; Mask.EditMask = text.Mask.EditMask;
+                Mask.UseMaskAsDisplayFormat = text.Mask.UseMaskAsDisplayFormat; Mask.ShowPlaceHolders = text.Mask.ShowPlaceHolders;
+            }
+            base.Assign(item);
+        }
         public override string GetDisplayText(object editValue)
         {
             if (Mask.UseMaskAsDisplayFormat && Mask.IsNumeric && editValue is IFormattable f)
