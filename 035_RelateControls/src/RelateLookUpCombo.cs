@@ -25,10 +25,14 @@ namespace Relate.Controls
             if (Properties.Buttons.Count == 0)
                 Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] { new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo) });
 
-            // Starts with no row selected. The empty NullText set below means nothing is shown.
-            EditValue = null;
+            // Starts with no row selected unless a value or text was set before creation.
+            // The empty NullText set below means nothing is shown.
+            if (EditValue == null && strText == "")
+            {
+                EditValue = null;
 
-            Properties.NullText = "";
+                Properties.NullText = "";
+            }
             Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.Standard;
             LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Office2003;
             LookAndFeel.UseDefaultLookAndFeel = true;
