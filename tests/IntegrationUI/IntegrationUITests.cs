@@ -4,6 +4,9 @@ using System.Windows.Forms;
 using Garrirel.Integration.Client;
 using Garrirel.Integration.Client.UI;
 using Garrirel.Integration.Common;
+using Garrirel.Integration.Common.Messages;
+using Garrirel.Integration.Common.Metadata;
+using Garrirel.Integration.Common.Xps.DomainModel;
 using Garrirel.Integration.Framework;
 using Garrirel.Integration.Framework.Base;
 using Garrirel.Integration.Framework.Interfaces;
@@ -162,6 +165,27 @@ namespace Tests.IntegrationUI
                 Assert.Null(item.ResolvedMatch);
                 Assert.False(item.Resolved);
                 Assert.Equal(2, changes);
+            }
+        }
+
+        /// <summary>A low-relevance item does not hold back OK, so OK must take it while it is unresolved.</summary>
+        [Fact]
+        public void ResolveListOkTakesAnItemTickedAndUntickedAgainAsUnresolved()
+        {
+            HelpFile.Initialize();
+            Garrirel.Integration.Core.IntegrationManager.Instance.SetUserContextProvider(new Tests.IntegrationJobs.IntegrationFixture.Caller());
+            EntitySynchronizationDataMessage message = new EntitySynchronizationDataMessage();
+            message.ChangeList.Add(new MetadataItem("", DomainEntityType.Person, "P-1", EntityRelationship.None, DomainEntityType.BusinessEntity, "C-1", true, DateTime.Now, DateTime.Now, "usage", "Ann", Relevance.Low), DataChangedState.New, UsageChangedState.Added);
+            using (ResolveList form = new ResolveList(ref message))
+            {
+                form.Show();
+                ResolutionListItem item = ((ResolutionList)Find(form, "Resolutions")).Items[0];
+                item.ResolvedMatch = item.Matches[0];
+                item.ResolvedMatch = null;
+                ((Button)Find(form, "okButton")).PerformClick();
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal(EntityResolution.Unresolved, message.ChangeList[0].Resolution);
             }
         }
 
