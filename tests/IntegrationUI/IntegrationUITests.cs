@@ -189,6 +189,37 @@ namespace Tests.IntegrationUI
             }
         }
 
+        private class KeyedAeroButton : AeroButton
+        {
+            public bool Press(char key)
+            {
+                return ProcessMnemonic(key);
+            }
+        }
+
+        [Fact]
+        public void AeroButtonAnswersOnlyTheShortcutMarkedInItsTextWhileEnabled()
+        {
+            using (Form form = new Form())
+            {
+                KeyedAeroButton apply = new KeyedAeroButton { Text = "Apply" };
+                KeyedAeroButton save = new KeyedAeroButton { Text = "&Save", Top = 40 };
+                form.Controls.Add(apply);
+                form.Controls.Add(save);
+                int clicks = 0;
+                apply.Click += (s, e) => clicks++;
+                save.Click += (s, e) => clicks++;
+                form.Show();
+                form.Refresh();
+                Application.DoEvents();
+
+                apply.Press('a');
+                save.Enabled = false;
+                save.Press('S');
+                Assert.Equal(0, clicks);
+            }
+        }
+
         private class ClickableDiffList : DiffList
         {
             public void Click(Point p)
