@@ -104,9 +104,9 @@ namespace Garrirel.Integration.Common.Xps.DataSetFramework.BO
 		public void CopyTo(System.Array array, int index)
 		{
 			IEnumerator ienum = this.GetEnumerator();
-			// As in the child collection, index bounds the count copied, and writing begins at
-			// position 0.
-			for (int i = 0; i < index && ienum.MoveNext(); i++)
+			// As in the child collection, elements are written in enumeration order starting at
+			// array position index.
+			for (int i = index; ienum.MoveNext(); i++)
 			{
 				array.SetValue(ienum.Current, i);
 			}
