@@ -8,6 +8,7 @@ using Garrirel.Integration.Common.Xps.DataSets;
 using Garrirel.Integration.Common.Xps.DomainModel;
 using Garrirel.Integration.Common.Xps.DomainModel.Activity;
 using Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company;
+using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership;
 using Garrirel.Integration.Common.Xps.DomainModel.Activity.UnincorporatedBody.SoleTrade;
 using Garrirel.Integration.Common.Xps.DomainModel.Contacts;
 using Garrirel.Integration.Common.Xps.DomainModel.People;
@@ -82,6 +83,46 @@ namespace Tests.Integration
             IGarrirelAccountingPeriod readPeriod = Assert.Single(readTrade.AccountingPeriods);
             Assert.Equal(new DateTime(2024, 4, 6), readPeriod.StartDate);
             Assert.Equal("Bakery", readPeriod.Trade.TradingName);
+        }
+
+        [Fact]
+        public void DomainCollectionsCopyAndLinkTheirRows()
+        {
+            PracticeDomain domain = new PracticeDomain();
+            ICompany company = domain.CreateCompany();
+            domain.CreateTrade("Widgets").Activity = company;
+
+            // CopyTo writes every row from the given array position on, for parented and whole-table collections.
+            object[] copied = new object[2];
+            ((System.Collections.ICollection)company.Trades).CopyTo(copied, 0);
+            ((System.Collections.ICollection)domain.Trades).CopyTo(copied, 1);
+            Assert.Equal(new[] { "Widgets", "Widgets" }, Array.ConvertAll(copied, t => ((ITrade)t).TradingName));
+
+            // A partnership can itself be a partner: it becomes the partner's non-legal owner.
+            IPartnership partner = domain.CreatePartnership();
+            PracticeDataSet.GeneralPartnerRow row = domain.DomainDataSet.GeneralPartner.NewGeneralPartnerRow();
+            row.DataSetID = "GP-1";
+            domain.DomainDataSet.GeneralPartner.AddGeneralPartnerRow(row);
+            GeneralPartner generalPartner = new GeneralPartner(row);
+            ((GeneralPartnerOwnerChildCollection)partner.Partnerships).Add((IGeneralPartner)generalPartner);
+            Assert.Equal(((IDataSetEntity)partner).DataSetID, ((IDataSetEntity)generalPartner.NonLegalOwner).DataSetID);
+            Assert.Null(generalPartner.Owner);
+
+            // With neither figure stored, the number authorised for issue reads as zero.
+            Assert.Equal(0, new ShareCapital(domain).NumberAuthorisedForIssue);
+        }
+
+        [Fact]
+        public void AddressLabelTakesOnlyAPostcodeAsItsLastLine()
+        {
+            PracticeDomain domain = new PracticeDomain();
+            IPostalContact withPostCode = domain.CreatePostalContact("1 High Street\r\nLeeds\r\nLS1 4AB");
+            Assert.Equal("LS1 4AB", withPostCode.PostCode);
+            Assert.Equal(new[] { "1 High Street", "Leeds" }, Array.ConvertAll(withPostCode.AddressLines, l => l.Trim()));
+
+            IPostalContact withoutPostCode = domain.CreatePostalContact("1 High Street\r\nLeeds");
+            Assert.Equal(string.Empty, withoutPostCode.PostCode);
+            Assert.Equal(new[] { "1 High Street", "Leeds" }, Array.ConvertAll(withoutPostCode.AddressLines, l => l.Trim()));
         }
 
         [Fact]
