@@ -35,5 +35,34 @@ namespace Tests.Integration
             }
             Directory.Delete(root, true);
         }
+
+        [Fact]
+        public void TheLocalConfigurationFollowsItsFileWhenAnotherProviderStoresIt()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "LocalConfigurationTests-" + Guid.NewGuid().ToString("N"));
+            StorageLocations.UserApplicationData = Path.Combine(root, "user");
+            StorageLocations.CommonApplicationData = Path.Combine(root, "common");
+            string state = Guid.NewGuid().ToString();
+            using (LocalConfigurationProvider local = new LocalConfigurationProvider())
+            {
+                local.GetSystemConfiguration(true);
+                // Past the quarter second in which the provider's own write of its default is ignored.
+                System.Threading.Thread.Sleep(500);
+                using (LocalConfigurationProvider other = new LocalConfigurationProvider())
+                {
+                    SystemConfiguration changed = (SystemConfiguration)other.GetSystemConfiguration(true);
+                    changed.Synchronization.Behaviour.LastKnownStateIdentifier = state;
+                    other.SetSystemConfiguration(changed);
+                }
+                SystemConfiguration configuration = (SystemConfiguration)local.GetSystemConfiguration();
+                for (int wait = 0; wait < 100 && configuration.Synchronization.Behaviour.LastKnownStateIdentifier != state; wait++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    configuration = (SystemConfiguration)local.GetSystemConfiguration();
+                }
+                Assert.Equal(state, configuration.Synchronization.Behaviour.LastKnownStateIdentifier);
+            }
+            Directory.Delete(root, true);
+        }
     }
 }
