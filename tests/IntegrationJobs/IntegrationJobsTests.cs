@@ -227,6 +227,22 @@ namespace Tests.IntegrationJobs
 		}
 
 		[Fact]
+		public void CredentialsGivenBeforeAConnectionAreKeptForIt()
+		{
+			IProxyManager tracker = (IProxyManager)IntegrationManager.Instance.GetProxyManager(IntegrationService.Tracker);
+			tracker.ClearProxy();
+			try
+			{
+				tracker.UserCredentials = new Garrirel.Integration.Common.UserToken("jsmith", "secret", false, false);
+				Assert.Equal(MessageResult.Success, ((MessageBase)Integration.TrackerServiceManager.GetTemplates(new TrackerMessage())).Result);
+			}
+			finally
+			{
+				tracker.UserCredentials = null;
+			}
+		}
+
+		[Fact]
 		public void AccountsDataGivesThePeriodsAndThePeriodWithItsPriorOnes()
 		{
 			AccountsData accounts = new AccountsData();
