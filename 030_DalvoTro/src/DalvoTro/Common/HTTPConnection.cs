@@ -171,6 +171,8 @@ namespace DalvoTro.Common
 			objRequest.Method = sMethod;
 			if (sContentType != null)
 				objRequest.ContentType = sContentType;
+			// Set User Agent
+			objRequest.UserAgent = UserAgent;
 			// GET passes an empty body, so no request stream is opened and no ContentLength is
 			// sent.
 			if ((sFormData != null) && (sFormData != ""))
@@ -185,8 +187,6 @@ namespace DalvoTro.Common
 				objRequest.GetRequestStream().Close();
 			}
 
-			// Set User Agent
-			objRequest.UserAgent = UserAgent;
 			// GetResponse throws WebException for error status codes, so the reads below run only
 			// on success.
 			objResponse = (HttpWebResponse)objRequest.GetResponse();
@@ -247,14 +247,13 @@ namespace DalvoTro.Common
 			objRequest.Method = sHTTPMethod;
 			if (sContentType != null)
 				objRequest.ContentType = sContentType;
+			// Set User Agent
+			objRequest.UserAgent = UserAgent;
 
 			HttpWebRequest objWebRequest = (HttpWebRequest)objRequest;
 			// Disposing the request stream ends the body before the response is requested.
 			using(Stream stream = objWebRequest.GetRequestStream())
 				PostData.WriteTo(stream);
-
-			// Set User Agent
-			objRequest.UserAgent = UserAgent;
 			objResponse = (HttpWebResponse)objRequest.GetResponse();
 			Stream objResponseStream = objResponse.GetResponseStream();
 			StreamReader objStreamReader = new StreamReader(objResponseStream);  
