@@ -1594,7 +1594,7 @@ namespace WelreTor
                                     intHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strBillingCountry);
                                     StandardLookup country = new StandardLookup();
-                                    if (intHcountry <= 0)
+                                    if (boolInsert && intHcountry <= 0)
                                     {
                                         country.Connection = RelateVariables.Conn;
                                         country.TableName = "Country";
@@ -1625,7 +1625,7 @@ namespace WelreTor
                                         county.CountryID = intHcountry;
                                         county.Description = strBillingCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             intHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strBillingCounty);
@@ -1656,7 +1656,7 @@ namespace WelreTor
                                         city.CountyID = intHcounty;
                                         city.Description = strBillingCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             intHcity = RelateFunctions.GetID("City", "Description", strBillingCity);
                                         }
@@ -1756,7 +1756,7 @@ namespace WelreTor
                                     regintHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strRegisteredCountry);
                                     StandardLookup lookupcountry = new StandardLookup();
-                                    if (regintHcountry <= 0)
+                                    if (boolInsert && regintHcountry <= 0)
                                     {
                                         lookupcountry.Connection = RelateVariables.Conn;
                                         lookupcountry.TableName = "Country";
@@ -1787,7 +1787,7 @@ namespace WelreTor
                                         county.CountryID = regintHcountry;
                                         county.Description = strRegisteredCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             regintHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strRegisteredCounty);
@@ -1818,7 +1818,7 @@ namespace WelreTor
                                         city.CountyID = regintHcounty;
                                         city.Description = strRegisteredCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             regintHcity = RelateFunctions.GetID("City", "Description", strRegisteredCity);
                                         }
@@ -1914,7 +1914,7 @@ namespace WelreTor
                                     statementintHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strStatementCountry);
                                     StandardLookup lookupcountry = new StandardLookup();
-                                    if (statementintHcountry <= 0)
+                                    if (boolInsert && statementintHcountry <= 0)
                                     {
                                         lookupcountry.Connection = RelateVariables.Conn;
                                         lookupcountry.TableName = "Country";
@@ -1945,7 +1945,7 @@ namespace WelreTor
                                         county.CountryID = statementintHcountry;
                                         county.Description = strStatementCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             statementintHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strStatementCounty);
@@ -1977,7 +1977,7 @@ namespace WelreTor
                                         city.CountyID = statementintHcounty;
                                         city.Description = strStatementCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             statementintHcity = RelateFunctions.GetID("City", "Description", strStatementCity);
                                         }
@@ -2080,7 +2080,7 @@ namespace WelreTor
                                     otherintHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strOtherCountry);
                                     StandardLookup lookupcountry = new StandardLookup();
-                                    if (otherintHcountry <= 0)
+                                    if (boolInsert && otherintHcountry <= 0)
                                     {
                                         lookupcountry.Connection = RelateVariables.Conn;
                                         lookupcountry.TableName = "Country";
@@ -2111,7 +2111,7 @@ namespace WelreTor
                                         county.CountryID = otherintHcountry;
                                         county.Description = strOtherCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             otherintHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strOtherCounty);
@@ -2142,7 +2142,7 @@ namespace WelreTor
                                         city.CountyID = otherintHcounty;
                                         city.Description = strOtherCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             otherintHcity = RelateFunctions.GetID("City", "Description", strOtherCity);
                                         }
@@ -3291,7 +3291,7 @@ namespace WelreTor
                                         intIndex18 = RelateFunctions.GetID("Country", "Description",
                                                                               strBillingCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex18 <= 0)
+                                        if (boolInsert && intIndex18 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3326,7 +3326,7 @@ namespace WelreTor
                                             county.CountryID = intIndex18;
                                             county.Description = strBillingCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex19 = RelateFunctions.GetID("County", "Description",
                                                                                  strBillingCounty);
@@ -3363,7 +3363,7 @@ namespace WelreTor
                                             city.CountyID = intIndex19;
                                             city.Description = strBillingCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex20 = RelateFunctions.GetID("City", "Description", strBillingCity);
                                             }
@@ -3407,7 +3407,7 @@ namespace WelreTor
                                     strMessage = strMessage + " Home address 4 should not exceed 50 character "
                                                       + "," + '\n';
                                 intHID = clientaddress.GetDuplicateAddressID();
-                                if (intHID <= 0)
+                                if (boolInsert && intHID <= 0)
                                 {
                                     if (clientaddress.InsertData())
                                     {
@@ -3491,7 +3491,7 @@ namespace WelreTor
                                         intIndex21 = RelateFunctions.GetID("Country", "Description",
                                                                               strRegisteredCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex21 <= 0)
+                                        if (boolInsert && intIndex21 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3526,7 +3526,7 @@ namespace WelreTor
                                             county.CountryID = intIndex21;
                                             county.Description = strRegisteredCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex8 = RelateFunctions.GetID("County", "Description",
                                                                                  strRegisteredCounty);
@@ -3563,7 +3563,7 @@ namespace WelreTor
                                             city.CountyID = intIndex8;
                                             city.Description = strRegisteredCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex1 = RelateFunctions.GetID("City", "Description", strRegisteredCity);
                                             }
@@ -3613,7 +3613,7 @@ namespace WelreTor
                                                       + "," + '\n';
                                 // Registered, statement and other addresses are inserted only for
                                 // type Client. For other types the slot keeps its stored ID.
-                                if (intRID <= 0)
+                                if (boolInsert && intRID <= 0)
                                 {
                                     if (strClientType == "Client" || strClientType == "client")
                                     {
@@ -3704,7 +3704,7 @@ namespace WelreTor
                                         intIndex2 = RelateFunctions.GetID("Country", "Description",
                                                                               strStatementCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex2 <= 0)
+                                        if (boolInsert && intIndex2 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3738,7 +3738,7 @@ namespace WelreTor
                                             county.CountryID = intIndex2;
                                             county.Description = strStatementCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex3 = RelateFunctions.GetID("County", "Description",
                                                                                  strStatementCounty);
@@ -3776,7 +3776,7 @@ namespace WelreTor
                                             city.CountyID = intIndex3;
                                             city.Description = strStatementCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex4 = RelateFunctions.GetID("City", "Description", strStatementCity);
                                             }
@@ -3823,7 +3823,7 @@ namespace WelreTor
                                 if (strStatementAddress4.Length > 50)
                                     strMessage = strMessage + " Statement address 4 should not exceed 50 character "
                                                       + "," + '\n';
-                                else if (intSID <= 0)
+                                else if (boolInsert && intSID <= 0)
                                 {
                                     if (strClientType == "Client" || strClientType == "client")
                                     {
@@ -3913,7 +3913,7 @@ namespace WelreTor
                                         intIndex5 = RelateFunctions.GetID("Country", "Description",
                                                                               strOtherCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex5 <= 0)
+                                        if (boolInsert && intIndex5 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3948,7 +3948,7 @@ namespace WelreTor
                                             county.CountryID = intIndex5;
                                             county.Description = strOtherCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex6 = RelateFunctions.GetID("County", "Description",
                                                                                  strOtherCounty);
@@ -3985,7 +3985,7 @@ namespace WelreTor
                                             city.CountyID = intIndex6;
                                             city.Description = strOtherCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex7 = RelateFunctions.GetID("City", "Description", strOtherCity);
                                             }
@@ -4038,7 +4038,7 @@ namespace WelreTor
                                     strMessage = strMessage + " Others Address 4 should not exceed 50 character "
                                                       + "," + '\n';
                                 }
-                                if (intOID <= 0)
+                                if (boolInsert && intOID <= 0)
                                 {
                                     if (strClientType == "Client" || strClientType == "client")
                                     {
