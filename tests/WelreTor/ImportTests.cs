@@ -159,6 +159,16 @@ namespace Tests.WelreTor
             Assert.Contains("Client code", log);
         }
         [Fact]
+        public void ReimportedClientContactTakesTheNewPosition()
+        {
+            var t = Template("Client");
+            Import("rbtn_ClientWithoutjob", "Client", Row(t, "NAME", "Kappa Ltd", "CODE", "KAP01", "CLIENTTYPE", "Client", "AccountStatus", "Active", "CONTACT1", "Kim Lee", "Contact1_Position", "Director"));
+            Import("rbtn_ClientWithoutjob", "Client", Row(t, "NAME", "Kappa Ltd", "CODE", "KAP01", "CLIENTTYPE", "Client", "AccountStatus", "Active", "CONTACT1", "Kim Lee", "Contact1_Position", "Partner"));
+
+            Assert.Equal("Partner", db.Scalar("SELECT Position1 FROM Client WHERE Code = 'KAP01'"));
+            Assert.Equal(1, db.Count("SELECT COUNT(*) FROM Contact T JOIN Client C ON C.ID = T.RefID AND C.Contact1ID = T.ID WHERE T.Type = 'Client' AND C.Code = 'KAP01'"));
+        }
+        [Fact]
         public void ClientsWithoutJobsGetNoDefaultJobAndAClientWithoutNameIsRefused()
         {
             var t = Template("Client");
