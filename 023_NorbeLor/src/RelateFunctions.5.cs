@@ -1013,7 +1013,7 @@ namespace NorbeLor
             {
                 // Only outside View mode: when the job list has exactly one entry and nothing is
                 // typed, that entry is selected.
-                if (cmbJob.Properties.LinkCount == 1 && cmbJob.Text.Length == 0)
+                if (cmbJob.Properties.GetDataSourceRowCount() == 1 && cmbJob.Text.Length == 0)
                 {
                     cmbJob.ItemIndex = 0;
                 }

@@ -493,6 +493,7 @@ namespace DevExpress.XtraEditors.Repository
                 if (Same(FieldValue(rows[i], fieldName), value)) return i;
             return -1;
         }
+        public int GetDataSourceRowCount() { return Rows.Count; }
         public object GetDataSourceValue(string fieldName, int rowIndex)
         {
             IList rows = Rows;
