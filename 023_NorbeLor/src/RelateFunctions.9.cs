@@ -142,10 +142,11 @@ namespace NorbeLor
             if (IsNameExists(strSourceTable, "Supplier", intSourceID, iNameID))
                 return true;
 
-            // strSourceTable is passed as the contact type here. Contact rows whose ContactType
-            // equals the source table name are ignored whatever their ID, and all other contact
-            // rows count if NameID, Contact1ID or Contact2ID matches.
-            if (IsContactNameExists(strSourceTable, iNameID))
+            // The source table is passed as the contact type here, with TaxOffice and VATOffice
+            // mapped to the stored types "Tax Office" and "VAT Office". Contact rows of that type
+            // are ignored whatever their ID, and all other contact rows count if NameID,
+            // Contact1ID or Contact2ID matches.
+            if (IsContactNameExists(strSourceTable == "TaxOffice" ? "Tax Office" : strSourceTable == "VATOffice" ? "VAT Office" : strSourceTable, iNameID))
                 return true;
 
             if (IsNameExists(strSourceTable, "Banker", intSourceID, iNameID))
