@@ -273,6 +273,7 @@ namespace NorbeLor
                 // The DataTable itself is the data source. The Dispose calls that follow don't
                 // unbind it.
                 objLookUpCombo.Properties.DataSource = DS.Tables[0];
+                blnRecordFound = DS.Tables[0].Rows.Count > 0;
 
                 System.Data.DataTable tabletitle; // just for testing in debug mode. It just gets the table from the lookupcombo to display for testing purposes
                 tabletitle = (System.Data.DataTable)objLookUpCombo.Properties.DataSource;
@@ -368,6 +369,7 @@ namespace NorbeLor
                 }
 
                 objLookUpCombo.Properties.DataSource = DS.Tables[0];
+                blnRecordFound = DS.Tables[0].Rows.Count > 0;
 
                 System.Data.DataTable tabletitle; // just for testing in debug mode. It just gets the table from the lookupcombo to display for testing purposes
                 tabletitle = (System.Data.DataTable)objLookUpCombo.Properties.DataSource;
@@ -551,6 +553,7 @@ namespace NorbeLor
                 objLookUpCombo.Properties.PopupFormMinSize = new System.Drawing.Size(250, 0);
 
                 objLookUpCombo.Properties.DataSource = DS.Tables[0];
+                blnRecordFound = DS.Tables[0].Rows.Count > 0;
 
 				DS.Dispose();
 
@@ -654,6 +657,7 @@ namespace NorbeLor
                 objLookUpCombo.Properties.PopupFormMinSize = new System.Drawing.Size(250, 0);
 
                 objLookUpCombo.Properties.DataSource = DS.Tables[0];
+                blnRecordFound = DS.Tables[0].Rows.Count > 0;
 
                 DS.Dispose();
 
