@@ -57,6 +57,7 @@ namespace NorbeLor
                 objLookUpCombo.Properties.Columns["Code"].Width = 10;
                 objLookUpCombo.Properties.PopupFormMinSize = new Size(250, 0);
                 objLookUpCombo.Properties.DataSource = myDataSetSQL.Tables[0];
+                blnAction = myDataSetSQL.Tables[0].Rows.Count > 0;
                 myDataSetSQL.Dispose();
                 objLookUpCombo.Text = strSelected;
                 return blnAction;
@@ -482,6 +483,7 @@ namespace NorbeLor
                 objLookUpCombo.Properties.Columns["Code"].Width = 10;
                 objLookUpCombo.Properties.PopupFormMinSize = new Size(250, 0);
                 objLookUpCombo.Properties.DataSource = myDataSetSQL.Tables[0];
+                blnAction = myDataSetSQL.Tables[0].Rows.Count > 0;
 
                 myDataSetSQL.Dispose();
                 objLookUpCombo.Text = strSelected;
