@@ -992,7 +992,7 @@ namespace NorbeLor
 			}
 			catch(Exception e)
 			{
-				objReader.Close();
+				if(objReader != null) objReader.Close();
 				objCommand.Dispose();
 				objCommand = null;
 				objConnection.Close();
@@ -1093,7 +1093,7 @@ namespace NorbeLor
 			}
 			catch(Exception e)
 			{
-				objReader.Close();
+				if(objReader != null) objReader.Close();
 				objCommand.Dispose();
 				objCommand = null;
 
