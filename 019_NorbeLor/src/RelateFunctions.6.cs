@@ -147,7 +147,7 @@ namespace NorbeLor
             }
             catch (Exception)
             {
-                objReader.Close();
+                if (objReader != null) objReader.Close();
                 objCommand.Dispose();
                 objCommand = null;
                 objConnection.Close();
