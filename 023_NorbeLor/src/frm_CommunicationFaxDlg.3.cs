@@ -244,7 +244,11 @@ namespace NorbeLor
                     if (strMailMargeType == "Supplier")
                     {
                         if (strType == "Supplier")
+                        {
+                            objCommData.SupplierID = intTypeID;
                             this.cmb_Supplier.Text = objCommData.GetSupplierNameWithCode();
+                            objCommData.SupplierID = 0;
+                        }
                         else
                             this.cmb_Supplier.Text = "Multiple Supplier";
                         RelateFunctions.MakeReadOnly(cmb_Supplier, true);
