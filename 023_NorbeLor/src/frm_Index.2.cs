@@ -404,7 +404,7 @@ namespace NorbeLor
 					}
 					if (strType == "CheckedListBox")
 					{
-						RelateCheckList relateCheckList = ParentControl as RelateCheckList;
+						System.Windows.Forms.CheckedListBox relateCheckList = ParentControl as System.Windows.Forms.CheckedListBox;
 						relateCheckList.SelectionMode = SelectionMode.None;
 						relateCheckList.BackColor = SystemColors.Control;
 						ParentControl = (Control) relateCheckList;							
@@ -430,7 +430,7 @@ namespace NorbeLor
 					// Check boxes are disabled rather than made read-only.
 					if (strType == "CheckBox")
 					{
-						RelateCheckEdit relateCheckBox = ParentControl as RelateCheckEdit ;
+						System.Windows.Forms.CheckBox relateCheckBox = ParentControl as System.Windows.Forms.CheckBox;
 						relateCheckBox.Enabled = false;
 						ParentControl = (Control) relateCheckBox;							
 					}
@@ -503,7 +503,7 @@ namespace NorbeLor
 						}
 						if (strType == "CheckedListBox")
 						{
-							RelateCheckList relateCheckList = childControl as RelateCheckList ;
+							System.Windows.Forms.CheckedListBox relateCheckList = childControl as System.Windows.Forms.CheckedListBox;
 							relateCheckList.SelectionMode = SelectionMode.None;
 							relateCheckList.BackColor = SystemColors.Control;
 							childControl = (Control) relateCheckList;							
@@ -528,7 +528,7 @@ namespace NorbeLor
 						}
 						if (strType == "CheckBox")
 						{
-							RelateCheckEdit relateCheckBox = childControl as RelateCheckEdit ;
+							System.Windows.Forms.CheckBox relateCheckBox = childControl as System.Windows.Forms.CheckBox;
 							relateCheckBox.Enabled = false;
 							childControl = (Control) relateCheckBox;							
 						}
