@@ -365,7 +365,7 @@ namespace NorbeLor
 
                     if (strRootType == "CheckedListBox")
                     {
-                        RelateCheckList checklist = ParentControl as RelateCheckList;
+                        System.Windows.Forms.CheckedListBox checklist = ParentControl as System.Windows.Forms.CheckedListBox;
                         checklist.SelectionMode = System.Windows.Forms.SelectionMode.None;
                         checklist.BackColor = System.Drawing.SystemColors.Control;
                         ParentControl = checklist;
@@ -392,11 +392,9 @@ namespace NorbeLor
                         ParentControl = label;
                     }
 
-                    // The type name checked is "CheckBox", but the cast is to RelateCheckEdit. A
-                    // matching control that is not a RelateCheckEdit gives null from the cast.
                     if (strRootType == "CheckBox")
                     {
-                        RelateCheckEdit rchk = ParentControl as RelateCheckEdit;
+                        System.Windows.Forms.CheckBox rchk = ParentControl as System.Windows.Forms.CheckBox;
                         rchk.Enabled = false;
                         ParentControl = rchk;
                     }
@@ -493,7 +491,7 @@ namespace NorbeLor
 
                         if (strRootType == "CheckedListBox")
                         {
-                            RelateCheckList checklist = childC as RelateCheckList;
+                            System.Windows.Forms.CheckedListBox checklist = childC as System.Windows.Forms.CheckedListBox;
                             checklist.SelectionMode = System.Windows.Forms.SelectionMode.None;
                             checklist.BackColor = System.Drawing.SystemColors.Control;
                             childC = checklist;
@@ -522,7 +520,7 @@ namespace NorbeLor
 
                         if (strRootType == "CheckBox")
                         {
-                            RelateCheckEdit rchk = childC as RelateCheckEdit;
+                            System.Windows.Forms.CheckBox rchk = childC as System.Windows.Forms.CheckBox;
                             rchk.Enabled = false;
                             childC = rchk;
                         }
