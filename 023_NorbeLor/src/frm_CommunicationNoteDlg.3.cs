@@ -363,11 +363,9 @@ namespace NorbeLor
 							cCtl.BackColor = SystemColors.Control;
 							ParentControl = cCtl;
 						}
-						// The type name "CheckedListBox" is cast to RelateCheckList. A plain
-						// CheckedListBox makes the cast return null, and the next line throws.
 						if(strControlType == "CheckedListBox")
 						{
-							Relate.Controls.RelateCheckList cCtl = ParentControl as Relate.Controls.RelateCheckList;
+							System.Windows.Forms.CheckedListBox cCtl = ParentControl as System.Windows.Forms.CheckedListBox;
 							cCtl.SelectionMode = SelectionMode.None;
 							cCtl.BackColor = SystemColors.Control;
 							ParentControl = cCtl;
@@ -390,11 +388,9 @@ namespace NorbeLor
 							cCtl.ReadOnly = true;
 							ParentControl = cCtl;
 						}
-						// The same applies here: a plain CheckBox, not a RelateCheckEdit, casts to
-						// null.
 						if(strControlType == "CheckBox")
 						{
-							Relate.Controls.RelateCheckEdit cCtl = ParentControl as Relate.Controls.RelateCheckEdit;
+							System.Windows.Forms.CheckBox cCtl = ParentControl as System.Windows.Forms.CheckBox;
 							cCtl.Enabled = false;
 							ParentControl = cCtl;
 						}
@@ -469,7 +465,7 @@ namespace NorbeLor
 							}
 							if(strControlType == "CheckedListBox")
 							{
-								Relate.Controls.RelateCheckList cCtl = ctrlObject as Relate.Controls.RelateCheckList;
+								System.Windows.Forms.CheckedListBox cCtl = ctrlObject as System.Windows.Forms.CheckedListBox;
 								cCtl.SelectionMode = SelectionMode.None;
 								cCtl.BackColor = SystemColors.Control;
 								ctrlObject = cCtl;
@@ -494,7 +490,7 @@ namespace NorbeLor
 							}
 							if(strControlType == "CheckBox")
 							{
-								Relate.Controls.RelateCheckEdit cCtl = ctrlObject as Relate.Controls.RelateCheckEdit;
+								System.Windows.Forms.CheckBox cCtl = ctrlObject as System.Windows.Forms.CheckBox;
 								cCtl.Enabled = false;
 								ctrlObject = cCtl;
 							}
