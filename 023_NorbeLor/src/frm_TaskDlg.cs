@@ -2002,7 +2002,7 @@ namespace NorbeLor
 					rtb.BackColor = SystemColors.Control;
 					break;
 				case "CheckedListBox":
-					RelateCheckList checkList = ctl as RelateCheckList;
+					System.Windows.Forms.CheckedListBox checkList = ctl as System.Windows.Forms.CheckedListBox;
 					checkList.SelectionMode = SelectionMode.None;
 					checkList.BackColor = SystemColors.Control;
 					break;
@@ -2016,7 +2016,7 @@ namespace NorbeLor
 					(ctl as RelateLabel).ReadOnly = true;
 					break;
 				case "CheckBox":
-					(ctl as RelateCheckEdit).Enabled = false;
+					(ctl as System.Windows.Forms.CheckBox).Enabled = false;
 					break;
 				case "RelatePictureBox":
 					ctl.Enabled = false;
