@@ -119,6 +119,42 @@ namespace Tests.NorbeLor
             }
         }
 
+        /// <summary>
+        /// A completed e-mail shows the end date it was completed on, not today's.
+        /// </summary>
+        [Fact]
+        public void CompletedEMailShowsItsStoredEndDate()
+        {
+            int intStatusID = Convert.ToInt32(db.Scalar("INSERT INTO CommStatus (Description) VALUES ('Completed') SELECT @@IDENTITY AS ID"));
+            int intCommID = AddCommunication("E-Mail");
+            db.Scalar("UPDATE Communication SET StatusID = " + intStatusID + ", Completed = 'Yes', EndDate = '2020-03-02 10:00' WHERE ID = " + intCommID);
+            RelateVariables.AttachmentStore = System.IO.Path.GetTempPath();
+            using (var frmDlg = new frmCommunicationDlg(db.StaffID, "Edit", "Staff", db.StaffID, intCommID, Data(), 0, "Out"))
+            {
+                frmDlg.Show();
+                Assert.Equal(new DateTime(2020, 3, 2), Field<Relate.Controls.RelateDateEdit>(frmDlg, "cmb_EndDate").Date.Date);
+                frmDlg.Close();
+            }
+        }
+
+        /// <summary>
+        /// A document sent to suppliers by mail merge, opened from one supplier, shows that supplier.
+        /// </summary>
+        [Fact]
+        public void SupplierMailMergeDocumentShowsItsSupplier()
+        {
+            int intSupplierID = Convert.ToInt32(db.Scalar("INSERT INTO Supplier (Code, NameID) VALUES ('SUP1', "
+                + db.Scalar("INSERT INTO Name (Name) VALUES ('Parts Ltd') SELECT @@IDENTITY AS ID") + ") SELECT @@IDENTITY AS ID"));
+            int intCommID = AddCommunication("Document");
+            db.Scalar("INSERT INTO CommunicationDtl (CommID, LinkID, LinkType) VALUES (" + intCommID + ", " + intSupplierID + ", 'Supplier')");
+            using (var frmDlg = new frm_CommunicationDocDlg(db.StaffID, "Edit", "Supplier", intSupplierID, intCommID, Data(), "Out"))
+            {
+                frmDlg.Show();
+                Assert.Equal("Parts Ltd [SUP1]", Field<Control>(frmDlg, "cmb_Supplier").Text);
+                frmDlg.Close();
+            }
+        }
+
         [Fact]
         public void DocumentSavesItsNewStatus()
         {
