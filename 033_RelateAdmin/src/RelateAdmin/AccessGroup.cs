@@ -516,8 +516,10 @@ namespace RelateAdmin
 			catch (SqlException er)
 			{
 				ErrorMsg = er.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
@@ -564,8 +566,10 @@ namespace RelateAdmin
 			catch (SqlException er)
 			{
 				ErrorMsg = er.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
@@ -632,9 +636,11 @@ namespace RelateAdmin
 			}
 			catch (SqlException er)
 			{
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				ErrorMsg = er.ToString();
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Connection.Close ();
 
 				Cursor.Current = Cursors.Default;
