@@ -490,8 +490,10 @@ namespace RelateAdmin
 			catch (Exception e)
 			{
 				strErrMsg = e.ToString();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
+				if (objCommand != null)
+					objCommand.Dispose();
 				return false;
 			}
 		}
