@@ -387,6 +387,8 @@ namespace RelateAdmin
 			{
 				strErrMsg = err.ToString();
 				strErrType = "System";
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
 				objCommand.Dispose();
 				return false;
 			}
@@ -430,6 +432,8 @@ namespace RelateAdmin
 			{
 				strErrMsg = err.ToString();
 				strErrType = "System";
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
 				objCommand.Dispose();
 				return false;
 			}
@@ -526,6 +530,8 @@ namespace RelateAdmin
 			{
 				strErrMsg = err.ToString();
 				strErrType = "System";
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
 				objCommand.Dispose();
 				return false;
 			}
@@ -581,6 +587,8 @@ namespace RelateAdmin
             {
                 strErrMsg = err.ToString();
                 strErrType = "System";
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
                 objCommand.Dispose();
                 return false;
             }
@@ -626,6 +634,8 @@ namespace RelateAdmin
 			{
 				strErrMsg = err.ToString();
 				strErrType = "System";
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
 				objCommand.Dispose();
 				return false;
 			}
@@ -669,6 +679,8 @@ namespace RelateAdmin
 			{
 				strErrMsg = err.ToString();
 				strErrType = "System";
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
 				objCommand.Dispose();
 				return false;
 			}
