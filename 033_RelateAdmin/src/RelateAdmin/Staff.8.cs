@@ -38,6 +38,8 @@ namespace RelateAdmin
             {
                 strErrMsg = Ex.ToString();
                 strErrType = "System";
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
                 objCommand.Dispose();
                 return false;
             }
@@ -312,7 +314,8 @@ namespace RelateAdmin
                 catch (Exception Ex)
                 {
                     strErrMsg = Ex.ToString();
-                    objTransaction.Rollback();
+                    if (objTransaction != null && objTransaction.Connection != null)
+                        objTransaction.Rollback();
                     objCommand.Dispose();
                     return false;
                 }
@@ -516,7 +519,8 @@ namespace RelateAdmin
             {
                 strErrMsg = Ex.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
                 objCommand.Dispose();
                 return false;
             }
