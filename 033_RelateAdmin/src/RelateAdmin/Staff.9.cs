@@ -494,8 +494,8 @@ namespace RelateAdmin
 			{
 				strErrMsg=err.ToString();
 				strErrType="System";
-				this.objTransaction.Rollback();
-				this.objCommand.Dispose();
+				if (this.objTransaction!=null && this.objTransaction.Connection!=null) this.objTransaction.Rollback();
+				if (this.objCommand!=null) this.objCommand.Dispose();
 				return false;
 			}
 		}
