@@ -909,9 +909,8 @@ namespace SytaVo
 			}
 			catch(Exception e)
 			{
-				// Unlike UpdateData and DeleteData, this path does not call Rollback. The
-				// transaction is left uncommitted until the connection is closed or reopened.
 				strErrMsg = e.ToString ();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
 				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
@@ -982,8 +981,8 @@ namespace SytaVo
 			catch(Exception e)
 			{
 				strErrMsg = e.ToString ();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
