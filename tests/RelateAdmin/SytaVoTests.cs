@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using RelateAdmin;
 using SytaVo;
+using Tests.VelroZo;
 using Xunit;
 
 namespace Tests.RelateAdmin
@@ -52,6 +53,33 @@ namespace Tests.RelateAdmin
                 TorviVia.SetServerName(strServer);
                 TorviVia.SetDatabaseName(strDatabase);
             }
+        }
+    }
+
+    /// <summary>The RelateAdmin data classes against a practice database.</summary>
+    [Collection("VelroZo")]
+    public class RelateAdminDataTests
+    {
+        readonly VelroZoDatabase db;
+        public RelateAdminDataTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void StaffWithoutCallTypeIsFetched()
+        {
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('RA1', 'No Call Type') SELECT @@IDENTITY AS ID"));
+            Staff staff = new Staff { Connection = db.Connection(), ID = id };
+            Assert.True(staff.FetchData(), staff.ErrorMsg);
+            Assert.Equal("No Call Type", staff.Name);
+        }
+
+        [Fact]
+        public void ProbingABatchKeepsTheUsersOwnClientLock()
+        {
+            db.Scalar("INSERT INTO WIP (BatchID, TranType, ClientID) VALUES (9901, 'Journal', 9902)");
+            UserLock objLock = new UserLock { Connection = db.Connection(), UserID = 1, LockCode = "CA", LockUNO = 9902 };
+            Assert.True(objLock.Insertlock(), objLock.ErrorMsg);
+            Assert.False(objLock.IsWIPBatchLockedForAlloc("Journal", 9901), objLock.ErrorMsg);
+            Assert.NotEqual(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM UserLock WHERE LockItem = 'CA:9902'")));
         }
     }
 }
