@@ -430,6 +430,7 @@ namespace NorbeLor
                 
                 //Job
                 if (GetCellValue(intRowNum, col_Job) != "") ActiveRowObj.JobID = RelateFunctions.GetJobID(ActiveRowObj.ClientID, "Code", GetCellValue(intRowNum, col_Job));
+                else ActiveRowObj.JobID = 0;
                 double chargeout = 0;
                 chargeout = ActiveRowObj.GetRateAmout(false);
                 // The charge-out from the rate table is adjusted for the client, the WIP account
@@ -740,9 +741,12 @@ namespace NorbeLor
                     objTS.Chargeable = dblChargeable;
                     objTS.NonChargeable = dblNonChargeable;
                     objTS.Total = dblTotal;
-                    // Overtime is the batch total minus the hours in lblTotAccHours. That label
-                    // must hold a number or Convert throws.
-                    objTS.OverTime = dblTotal - Convert.ToDouble(lblTotAccHours.Text);
+                    // Overtime is the batch total minus the hours in lblTotAccHours, in the same
+                    // units as CalculateOverTime. That label must hold a number or Convert throws.
+                    if (RelateSettings.TimeUnitType == "Hours and Minutes")
+                        objTS.OverTime = RelateFunctions.ConvertToHoursMinutes(RelateFunctions.ConvertToDecimalHours(dblTotal) - (RelateFunctions.ConvertToDecimalHours(Convert.ToDouble(lblTotAccHours.Text))));
+                    else
+                        objTS.OverTime = dblTotal - Convert.ToDouble(lblTotAccHours.Text);
                     objTS.UpdatePassed(this.intStaffID, this.GetBatchNumber(cmb_BatchName.Text.Trim()), this.GetYear(cmb_BatchName.Text.Trim()));
 
                     
