@@ -381,6 +381,7 @@ namespace NorbeLor
                 else return;
                 ActiveRowObj.RateID = Convert.ToInt32(GetCellValue(intFocusedRowHandle, col_Rate));
                 if (GetCellValue(intFocusedRowHandle, col_Job).ToString() != "") ActiveRowObj.JobID = RelateFunctions.GetJobID(ActiveRowObj.ClientID, "Code", GetCellValue(intFocusedRowHandle, col_Job).ToString());
+                else ActiveRowObj.JobID = 0;
 
                 double dblTempRateAmount = 0;
                 // The base rate comes first and is then adjusted for the client, WIP code and job.
