@@ -341,6 +341,8 @@ namespace NorbeLor
                         if ( GetCellValue ( intActualRow, col_Job ) != "" )
                             ActiveRowObj.JobID =
                                 RelateFunctions.GetJobID (ActiveRowObj.ClientID, "Code", GetCellValue(intActualRow, col_Job));
+                        else
+                            ActiveRowObj.JobID = 0;
                         // Each nonzero day overwrites TranDate, so the last nonzero day from
                         // Monday to Sunday decides the date used for the rate lookup.
                         if ( gridView1.GetRowCellValue ( intActualRow, col_Mon ) != null )
