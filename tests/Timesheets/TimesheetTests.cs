@@ -236,6 +236,26 @@ namespace Tests.Timesheets
         }
 
         [Fact]
+        public void TheWeeksChargeableShareIsShownAsAPercentage()
+        {
+            string strShares = null;
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    // 2.30 for the client and 1.30 of own time: 2 hours 30 of 4 hours.
+                    EnterMondayForClientAndJob(frm);
+                    Field<GridView>(frm, "gridView1").FocusedRowHandle = 1;
+                    Type(frm, "col_WIPDr", "N01");
+                    Type(frm, "col_Mon", "1.30");
+                    Edit(frm, "col_Narration");
+                    strShares = Field<Control>(frm, "lblChrPer").Text + "|" + Field<Control>(frm, "lblNonChrPer").Text;
+                }
+            });
+            Assert.Equal("62.50%|37.50%", strShares);
+        }
+
+        [Fact]
         public void EachRowIsPricedAtItsOwnRateNumber()
         {
             db.Scalar("UPDATE Staff SET Rate12 = 60, Cost12 = 20 WHERE ID = " + db.StaffID);
@@ -390,6 +410,23 @@ namespace Tests.Timesheets
             }));
             Assert.Equal(new[] { "frm_JobLkpBrw", "frm_ActivityLkpBrw", "frm_CostCentreLkpBrw" }, messages.SkipWhile(m => m != "frm_SingleLineTimeSheetEditDlg").Skip(1));
             Assert.Equal("J2|A01|CC1", db.Scalar("SELECT J.Code + '|' + A.Code + '|' + C.Code FROM WIP W INNER JOIN Job J ON W.JobID = J.ID INNER JOIN Activity A ON W.ActivityID = A.ID INNER JOIN CostCentre C ON W.CostCentreID = C.ID WHERE W.TranType = 'Time'"));
+        }
+
+        [Fact]
+        public void ACloseCancelledAtTheSavePromptKeepsTheWeeksLock()
+        {
+            WithDialogs(() =>
+            {
+                using (var frm = OpenTimesheet("Add"))
+                {
+                    EnterMondayForClientAndJob(frm);
+                    Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM UserLock")));
+                    // The save prompt is answered Cancel: the week stays open, and locked.
+                    frm.Close();
+                    Assert.True(frm.Visible);
+                    Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM UserLock")));
+                }
+            });
         }
 
         [Fact]
