@@ -257,8 +257,8 @@ namespace VelroZo
             {
                 ErrorMsg = exc.ToString();
                 sqlCmd.Dispose();
-                // An exception returns true, with the exception text in ErrorMsg.
-                return true;
+                // An exception returns false, with the exception text in ErrorMsg.
+                return false;
             }
         }
 
@@ -819,9 +819,10 @@ namespace VelroZo
 
                         strLockCode = "CA";
                         lngLockUNO = intClientID;
+                        bool blnHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
                         blnRetValue = Insertlock();
 
-                        if (blnRetValue) { Releaselock(); }
+                        if (blnRetValue) { if (!blnHeld) Releaselock(); }
                         else
                         {
                             ErrorMsg += "a Client of this Batch ";
@@ -889,9 +890,10 @@ namespace VelroZo
 
                         strLockCode = "CA";
                         lngLockUNO = intClients;
+                        bool blnHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
                         blnRetValue = Insertlock();
 
-                        if (blnRetValue) { Releaselock(); }
+                        if (blnRetValue) { if (!blnHeld) Releaselock(); }
 
                         else
                         {
@@ -957,9 +959,10 @@ namespace VelroZo
 
                         strLockCode = "CA";
                         lngLockUNO = intClientID;
+                        bool blnHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
                         blnRetValue = Insertlock();
 
-                        if (blnRetValue) {Releaselock();}
+                        if (blnRetValue) { if (!blnHeld) Releaselock();}
                         else
                         {
                             ErrorMsg += "a Client of this Batch ";
@@ -1032,9 +1035,10 @@ namespace VelroZo
 
                         strLockCode = "CA";
                         lngLockUNO = intClientID;
+                        bool blnHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
                         blnRetValue = Insertlock();
 
-                        if (blnRetValue) { Releaselock(); return false; }
+                        if (blnRetValue) { if (!blnHeld) Releaselock(); return false; }
 
                         else
                         {
@@ -1105,9 +1109,10 @@ namespace VelroZo
                             // 7, year prefix 23 and batch 150 give "TS723:150".
                             strLockCode = "TS" + intStaffID.ToString() + intYearPrefix.ToString();
                             lngLockUNO = intBatchNo;
+                            bool blnHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
                             blnRetValue = Insertlock();
 
-                            if (blnRetValue) { Releaselock(); }
+                            if (blnRetValue) { if (!blnHeld) Releaselock(); }
 
                             else
                             {
@@ -1125,9 +1130,10 @@ namespace VelroZo
                             // "OL723:150".
                             strLockCode = "OL" + intStaffID.ToString() + intYearPrefix.ToString();
                             lngLockUNO = intBatchNo;
+                            bool blnHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
                             blnRetValue = Insertlock();
 
-                            if (blnRetValue) { Releaselock(); }
+                            if (blnRetValue) { if (!blnHeld) Releaselock(); }
 
                             else
                             {
@@ -1143,9 +1149,10 @@ namespace VelroZo
                             // Journal batch keys carry no staff or year, for example "WJ:150".
                             strLockCode = "WJ";
                             lngLockUNO = intBatchNo;
+                            bool blnHeld = CheckIfItemAlreadyLockedBySameUser(GetMachineName());
                             blnRetValue = Insertlock();
 
-                            if (blnRetValue) { Releaselock(); }
+                            if (blnRetValue) { if (!blnHeld) Releaselock(); }
 
                             else
                             {
