@@ -3405,7 +3405,8 @@ CREATE TABLE [UserLock] (
     [LockItem] nvarchar(255) NULL,
     [UserName] nvarchar(255) NULL,
     [LockType] nvarchar(255) NULL,
-    [UserID] int NULL
+    [UserID] int NULL,
+    UNIQUE ([LockItem])
 );
 
 CREATE TABLE [VATOffice] (
