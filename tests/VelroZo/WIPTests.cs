@@ -27,5 +27,16 @@ namespace Tests.VelroZo
             Assert.True(read.UpdateData(), read.ErrorMsg);
             Assert.Equal("More work", db.Scalar("SELECT Narration FROM WIP WHERE ID = " + wip.ID).ToString().Trim());
         }
+
+        [Fact]
+        public void LockingAJournalKeepsTheUsersOwnClientLock()
+        {
+            db.Scalar("INSERT INTO WIP (BatchID, TranType, ClientID) VALUES (9911, 'Journal', 9912)");
+            UserLock clientLock = new UserLock { Connection = db.Connection(), UserID = 1, LockCode = "CA", LockUNO = 9912 };
+            Assert.True(clientLock.Insertlock(), clientLock.ErrorMsg);
+            var wip = new WIPJournal { Connection = db.Connection(), UserID = 1, BatchID = 9911 };
+            Assert.True(wip.SetLock(), wip.ErrorMsg);
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM UserLock WHERE LockItem = 'CA:9912'")));
+        }
     }
 }
