@@ -3309,8 +3309,8 @@ namespace VelroZo
             if ((strSourceTableName == "Banker" || strSourceTableName == "Solicitor" || strSourceTableName == "TaxOffice" || strSourceTableName == "VATOffice") && strObjectTableName == "Contact")
             {
                 // strSourceTableName can only be one of the four fixed names tested just above, so
-                // the literal put into the text is always one of them.
-                strSQLSelect = strSQLSelect + "AND ContactType <> '" + strSourceTableName + "' ";
+                // the literal put into the text is always one of them, as ContactType stores it.
+                strSQLSelect = strSQLSelect + "AND ContactType <> '" + (strSourceTableName == "TaxOffice" ? "Tax Office" : strSourceTableName == "VATOffice" ? "VAT Office" : strSourceTableName) + "' ";
             }
 
             try
