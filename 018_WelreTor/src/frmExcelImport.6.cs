@@ -1258,10 +1258,10 @@ namespace WelreTor
                                     }
                                 }
 
-                                // The client is looked up by code only when the sheet has no
-                                // duplicate codes at all. If it does, intInsertCode stays 0 and
+                                // The client is looked up by code only when this row's code is
+                                // not duplicated in the sheet. If it is, intInsertCode stays 0 and
                                 // the row goes down the new-client path.
-                                if (dupliate.Count == 0 || dupliate[0].Dupcode == null)
+                                if (!dupliate.Any(d => d.Dupcode == strClientcode))
                                 {
                                     intInsertCode = RelateFunctions.GetID("Client", "Code", strClientcode);
                                     clsclient.Code = strClientcode.Trim().ToUpper();
@@ -1415,10 +1415,9 @@ namespace WelreTor
                                     insertintBCountry = RelateFunctions.GetID("Country", "Description",
                                                                               strBusinessCountry);
                                     StandardLookup insertcountry = new StandardLookup();
-                                    // A missing country is added to the Country lookup. This
-                                    // happens in both passes, because it is not guarded by
-                                    // boolInsert.
-                                    if (insertintBCountry <= 0)
+                                    // A missing country is added to the Country lookup, in the
+                                    // insert pass only.
+                                    if (boolInsert && insertintBCountry <= 0)
                                     {
                                         insertcountry.Connection = RelateVariables.Conn;
                                         insertcountry.TableName = "Country";
@@ -1455,7 +1454,7 @@ namespace WelreTor
                                         insertcounty.CountryID = insertintBCountry;
                                         insertcounty.Description = strBusinessCounty;
                                         insertcounty.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (insertcounty.InsertData() == true)
+                                        if (boolInsert && insertcounty.InsertData() == true)
                                         {
                                             insertintBCounty = RelateFunctions.GetID("County", "Description",
                                                                              strBusinessCounty);
@@ -1489,7 +1488,7 @@ namespace WelreTor
                                         insertcity.CountyID = insertintBCounty; ;
                                         insertcity.Description = strBusinessCity;
                                         insertcity.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (insertcity.InsertData() == true)
+                                        if (boolInsert && insertcity.InsertData() == true)
                                         {
                                             insertintBCity = RelateFunctions.GetID("City", "Description", strBusinessCity);
                                         }
@@ -1595,7 +1594,7 @@ namespace WelreTor
                                     intHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strBillingCountry);
                                     StandardLookup country = new StandardLookup();
-                                    if (intHcountry <= 0)
+                                    if (boolInsert && intHcountry <= 0)
                                     {
                                         country.Connection = RelateVariables.Conn;
                                         country.TableName = "Country";
@@ -1626,7 +1625,7 @@ namespace WelreTor
                                         county.CountryID = intHcountry;
                                         county.Description = strBillingCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             intHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strBillingCounty);
@@ -1657,7 +1656,7 @@ namespace WelreTor
                                         city.CountyID = intHcounty;
                                         city.Description = strBillingCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             intHcity = RelateFunctions.GetID("City", "Description", strBillingCity);
                                         }
@@ -1757,7 +1756,7 @@ namespace WelreTor
                                     regintHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strRegisteredCountry);
                                     StandardLookup lookupcountry = new StandardLookup();
-                                    if (regintHcountry <= 0)
+                                    if (boolInsert && regintHcountry <= 0)
                                     {
                                         lookupcountry.Connection = RelateVariables.Conn;
                                         lookupcountry.TableName = "Country";
@@ -1788,7 +1787,7 @@ namespace WelreTor
                                         county.CountryID = regintHcountry;
                                         county.Description = strRegisteredCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             regintHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strRegisteredCounty);
@@ -1819,7 +1818,7 @@ namespace WelreTor
                                         city.CountyID = regintHcounty;
                                         city.Description = strRegisteredCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             regintHcity = RelateFunctions.GetID("City", "Description", strRegisteredCity);
                                         }
@@ -1915,7 +1914,7 @@ namespace WelreTor
                                     statementintHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strStatementCountry);
                                     StandardLookup lookupcountry = new StandardLookup();
-                                    if (statementintHcountry <= 0)
+                                    if (boolInsert && statementintHcountry <= 0)
                                     {
                                         lookupcountry.Connection = RelateVariables.Conn;
                                         lookupcountry.TableName = "Country";
@@ -1946,7 +1945,7 @@ namespace WelreTor
                                         county.CountryID = statementintHcountry;
                                         county.Description = strStatementCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             statementintHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strStatementCounty);
@@ -1978,7 +1977,7 @@ namespace WelreTor
                                         city.CountyID = statementintHcounty;
                                         city.Description = strStatementCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             statementintHcity = RelateFunctions.GetID("City", "Description", strStatementCity);
                                         }
@@ -2081,7 +2080,7 @@ namespace WelreTor
                                     otherintHcountry = RelateFunctions.GetID("Country", "Description",
                                                                               strOtherCountry);
                                     StandardLookup lookupcountry = new StandardLookup();
-                                    if (otherintHcountry <= 0)
+                                    if (boolInsert && otherintHcountry <= 0)
                                     {
                                         lookupcountry.Connection = RelateVariables.Conn;
                                         lookupcountry.TableName = "Country";
@@ -2112,7 +2111,7 @@ namespace WelreTor
                                         county.CountryID = otherintHcountry;
                                         county.Description = strOtherCounty;
                                         county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (county.InsertData() == true)
+                                        if (boolInsert && county.InsertData() == true)
                                         {
                                             otherintHcounty = RelateFunctions.GetID("County", "Description",
                                                                              strOtherCounty);
@@ -2143,7 +2142,7 @@ namespace WelreTor
                                         city.CountyID = otherintHcounty;
                                         city.Description = strOtherCity;
                                         city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                        if (city.InsertData() == true)
+                                        if (boolInsert && city.InsertData() == true)
                                         {
                                             otherintHcity = RelateFunctions.GetID("City", "Description", strOtherCity);
                                         }
@@ -2214,6 +2213,7 @@ namespace WelreTor
                             if (strForename.Trim() != "" || strMiddlename.Trim() != "" || strSurname.Trim() != "")
                             {
 
+                                strClientName = "";
                                 if (strTitle != "")
                                     strClientName = strTitle.Trim();
 
@@ -2276,6 +2276,7 @@ namespace WelreTor
                                     }
                                     // For individuals the title is kept in TitleID, not in the
                                     // name text. "Mr John Smith" is stored as "John Smith".
+                                    strClientName = "";
                                     if (strForename != "")
                                         strClientName = strForename.Trim();
 
@@ -3085,7 +3086,7 @@ namespace WelreTor
                                         intIndex15 = RelateFunctions.GetID("Country", "Description",
                                                                               strBusinessCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex15 <= 0)
+                                        if (boolInsert && intIndex15 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3113,7 +3114,7 @@ namespace WelreTor
                                     {
                                         intIndex16 = RelateFunctions.GetID("County", "Description",
                                                                                  strBusinessCounty);
-                                        if (intIndex16 <= 0)
+                                        if (boolInsert && intIndex16 <= 0)
                                         {
                                             County county = new County();
                                             county.Connection = RelateVariables.Conn;
@@ -3149,7 +3150,7 @@ namespace WelreTor
                                     else
                                     {
                                         intIndex17 = RelateFunctions.GetID("City", "Description", strBusinessCity);
-                                        if (intIndex17 <= 0)
+                                        if (boolInsert && intIndex17 <= 0)
                                         {
                                             City city = new City();
                                             city.Connection = RelateVariables.Conn;
@@ -3203,10 +3204,9 @@ namespace WelreTor
                                 // reused, or a new one is inserted, and the client is pointed at
                                 // it.
                                 intBID = updateaddress.GetDuplicateAddressID();
-                                // Unlike the new-client path, addresses here are inserted without
-                                // checking boolInsert. This happens only when the business-address
-                                // option is ticked.
-                                if (intBID <= 0)
+                                // As on the new-client path, the address is inserted only in the
+                                // insert pass.
+                                if (boolInsert && intBID <= 0)
                                 {
                                     if (updateaddress.InsertData())
                                     {
@@ -3291,7 +3291,7 @@ namespace WelreTor
                                         intIndex18 = RelateFunctions.GetID("Country", "Description",
                                                                               strBillingCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex18 <= 0)
+                                        if (boolInsert && intIndex18 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3326,7 +3326,7 @@ namespace WelreTor
                                             county.CountryID = intIndex18;
                                             county.Description = strBillingCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex19 = RelateFunctions.GetID("County", "Description",
                                                                                  strBillingCounty);
@@ -3363,7 +3363,7 @@ namespace WelreTor
                                             city.CountyID = intIndex19;
                                             city.Description = strBillingCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex20 = RelateFunctions.GetID("City", "Description", strBillingCity);
                                             }
@@ -3407,7 +3407,7 @@ namespace WelreTor
                                     strMessage = strMessage + " Home address 4 should not exceed 50 character "
                                                       + "," + '\n';
                                 intHID = clientaddress.GetDuplicateAddressID();
-                                if (intHID <= 0)
+                                if (boolInsert && intHID <= 0)
                                 {
                                     if (clientaddress.InsertData())
                                     {
@@ -3491,7 +3491,7 @@ namespace WelreTor
                                         intIndex21 = RelateFunctions.GetID("Country", "Description",
                                                                               strRegisteredCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex21 <= 0)
+                                        if (boolInsert && intIndex21 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3526,7 +3526,7 @@ namespace WelreTor
                                             county.CountryID = intIndex21;
                                             county.Description = strRegisteredCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex8 = RelateFunctions.GetID("County", "Description",
                                                                                  strRegisteredCounty);
@@ -3563,7 +3563,7 @@ namespace WelreTor
                                             city.CountyID = intIndex8;
                                             city.Description = strRegisteredCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex1 = RelateFunctions.GetID("City", "Description", strRegisteredCity);
                                             }
@@ -3613,7 +3613,7 @@ namespace WelreTor
                                                       + "," + '\n';
                                 // Registered, statement and other addresses are inserted only for
                                 // type Client. For other types the slot keeps its stored ID.
-                                if (intRID <= 0)
+                                if (boolInsert && intRID <= 0)
                                 {
                                     if (strClientType == "Client" || strClientType == "client")
                                     {
@@ -3704,7 +3704,7 @@ namespace WelreTor
                                         intIndex2 = RelateFunctions.GetID("Country", "Description",
                                                                               strStatementCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex2 <= 0)
+                                        if (boolInsert && intIndex2 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3738,7 +3738,7 @@ namespace WelreTor
                                             county.CountryID = intIndex2;
                                             county.Description = strStatementCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex3 = RelateFunctions.GetID("County", "Description",
                                                                                  strStatementCounty);
@@ -3776,7 +3776,7 @@ namespace WelreTor
                                             city.CountyID = intIndex3;
                                             city.Description = strStatementCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex4 = RelateFunctions.GetID("City", "Description", strStatementCity);
                                             }
@@ -3823,7 +3823,7 @@ namespace WelreTor
                                 if (strStatementAddress4.Length > 50)
                                     strMessage = strMessage + " Statement address 4 should not exceed 50 character "
                                                       + "," + '\n';
-                                else if (intSID <= 0)
+                                else if (boolInsert && intSID <= 0)
                                 {
                                     if (strClientType == "Client" || strClientType == "client")
                                     {
@@ -3913,7 +3913,7 @@ namespace WelreTor
                                         intIndex5 = RelateFunctions.GetID("Country", "Description",
                                                                               strOtherCountry);
                                         StandardLookup country = new StandardLookup();
-                                        if (intIndex5 <= 0)
+                                        if (boolInsert && intIndex5 <= 0)
                                         {
                                             country.Connection = RelateVariables.Conn;
                                             country.TableName = "Country";
@@ -3948,7 +3948,7 @@ namespace WelreTor
                                             county.CountryID = intIndex5;
                                             county.Description = strOtherCounty;
                                             county.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (county.InsertData() == true)
+                                            if (boolInsert && county.InsertData() == true)
                                             {
                                                 intIndex6 = RelateFunctions.GetID("County", "Description",
                                                                                  strOtherCounty);
@@ -3985,7 +3985,7 @@ namespace WelreTor
                                             city.CountyID = intIndex6;
                                             city.Description = strOtherCity;
                                             city.UserID = RelateFunctions.GetID("Staff", "Code", "SYSADM");
-                                            if (city.InsertData() == true)
+                                            if (boolInsert && city.InsertData() == true)
                                             {
                                                 intIndex7 = RelateFunctions.GetID("City", "Description", strOtherCity);
                                             }
@@ -4038,7 +4038,7 @@ namespace WelreTor
                                     strMessage = strMessage + " Others Address 4 should not exceed 50 character "
                                                       + "," + '\n';
                                 }
-                                if (intOID <= 0)
+                                if (boolInsert && intOID <= 0)
                                 {
                                     if (strClientType == "Client" || strClientType == "client")
                                     {

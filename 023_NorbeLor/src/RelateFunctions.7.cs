@@ -57,6 +57,7 @@ namespace NorbeLor
                 objLookUpCombo.Properties.Columns["Code"].Width = 10;
                 objLookUpCombo.Properties.PopupFormMinSize = new Size(250, 0);
                 objLookUpCombo.Properties.DataSource = myDataSetSQL.Tables[0];
+                blnAction = myDataSetSQL.Tables[0].Rows.Count > 0;
                 myDataSetSQL.Dispose();
                 objLookUpCombo.Text = strSelected;
                 return blnAction;
@@ -456,7 +457,7 @@ namespace NorbeLor
             }
             else
             {
-                strSQL = "SELECT " + strCodeFieldName + "," + strDescFieldName + "," + strCodeFieldName + "+'    '+" + strDescFieldName + " As DisplayText FROM " + strTableName + " " + strCondition + strAccessGrpSQL + " ORDER BY " + strCodeFieldName + "," + strDescFieldName;
+                strSQL = "SELECT " + strCodeFieldName + " as Code," + strDescFieldName + " as Name," + strCodeFieldName + "+'    '+" + strDescFieldName + " As DisplayText FROM " + strTableName + " " + strCondition + strAccessGrpSQL + " ORDER BY " + strCodeFieldName + "," + strDescFieldName;
             }
 
             System.Data.SqlClient.SqlConnection mySqlConnection = new System.Data.SqlClient.SqlConnection(NorbeLor.RelateVariables.ConnectionString);
@@ -482,6 +483,7 @@ namespace NorbeLor
                 objLookUpCombo.Properties.Columns["Code"].Width = 10;
                 objLookUpCombo.Properties.PopupFormMinSize = new Size(250, 0);
                 objLookUpCombo.Properties.DataSource = myDataSetSQL.Tables[0];
+                blnAction = myDataSetSQL.Tables[0].Rows.Count > 0;
 
                 myDataSetSQL.Dispose();
                 objLookUpCombo.Text = strSelected;

@@ -142,10 +142,11 @@ namespace NorbeLor
             if (IsNameExists(strSourceTable, "Supplier", intSourceID, iNameID))
                 return true;
 
-            // strSourceTable is passed as the contact type here. Contact rows whose ContactType
-            // equals the source table name are ignored whatever their ID, and all other contact
-            // rows count if NameID, Contact1ID or Contact2ID matches.
-            if (IsContactNameExists(strSourceTable, iNameID))
+            // The source table is passed as the contact type here, with TaxOffice and VATOffice
+            // mapped to the stored types "Tax Office" and "VAT Office". Contact rows of that type
+            // are ignored whatever their ID, and all other contact rows count if NameID,
+            // Contact1ID or Contact2ID matches.
+            if (IsContactNameExists(strSourceTable == "TaxOffice" ? "Tax Office" : strSourceTable == "VATOffice" ? "VAT Office" : strSourceTable, iNameID))
                 return true;
 
             if (IsNameExists(strSourceTable, "Banker", intSourceID, iNameID))
@@ -337,9 +338,12 @@ namespace NorbeLor
                 strTable = "VATOffice";
 
             // Must run before the parameters are built. It fills the shared strPhone1 to strOther2
-            // fields that the UPDATE writes. If it finds no row or hits an error, the fields keep
-            // whatever an earlier call left in them.
+            // fields that the UPDATE writes. If it finds no row or hits an error, strPhone1 stays
+            // null and no update is run.
+            strPhone1 = null;
             GetCommunicationDetail(strTable, intRefID);
+            if (strPhone1 == null)
+                return false;
 
             // The WHERE clause matches on ContactType and ContactID, not on the contact's own ID,
             // so every contact row linked to that source record is updated.

@@ -160,8 +160,10 @@ namespace RelateAdmin
 			catch(SqlException er)
 			{
 				strErrMsg = er.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Connection.Close ();
 
 				Cursor.Current = Cursors.Default;
@@ -226,8 +228,10 @@ namespace RelateAdmin
 			catch (Exception er)
 			{
 				strErrMsg = er.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Connection.Close ();
 
 				Cursor.Current = Cursors.Default;
@@ -512,8 +516,10 @@ namespace RelateAdmin
 			catch (SqlException er)
 			{
 				ErrorMsg = er.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
@@ -560,8 +566,10 @@ namespace RelateAdmin
 			catch (SqlException er)
 			{
 				ErrorMsg = er.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
@@ -628,9 +636,11 @@ namespace RelateAdmin
 			}
 			catch (SqlException er)
 			{
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				ErrorMsg = er.ToString();
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				Connection.Close ();
 
 				Cursor.Current = Cursors.Default;

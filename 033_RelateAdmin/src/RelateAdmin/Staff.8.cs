@@ -38,6 +38,8 @@ namespace RelateAdmin
             {
                 strErrMsg = Ex.ToString();
                 strErrType = "System";
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
                 objCommand.Dispose();
                 return false;
             }
@@ -73,6 +75,8 @@ namespace RelateAdmin
                     // them untouched.
                     if (DeleteStaff(blnDelAddrID1, blnDelAddrID2))
                         DeleteContacts("Staff", ID);
+                    else
+                        return false;
                     return true;
                 }
             }
@@ -310,7 +314,8 @@ namespace RelateAdmin
                 catch (Exception Ex)
                 {
                     strErrMsg = Ex.ToString();
-                    objTransaction.Rollback();
+                    if (objTransaction != null && objTransaction.Connection != null)
+                        objTransaction.Rollback();
                     objCommand.Dispose();
                     return false;
                 }
@@ -514,7 +519,8 @@ namespace RelateAdmin
             {
                 strErrMsg = Ex.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
                 objCommand.Dispose();
                 return false;
             }

@@ -171,24 +171,22 @@ namespace DalvoTro.Common
 			objRequest.Method = sMethod;
 			if (sContentType != null)
 				objRequest.ContentType = sContentType;
+			// Set User Agent
+			objRequest.UserAgent = UserAgent;
 			// GET passes an empty body, so no request stream is opened and no ContentLength is
 			// sent.
 			if ((sFormData != null) && (sFormData != ""))
 			{
 				// Add content post data
-				byte[] jsonDataBytes = System.Text.Encoding.ASCII.GetBytes(sFormData);
-				// ContentLength uses the string's character count, which equals the byte count
-				// only while every character is ASCII; ASCII encoding turns any other character
-				// into a single '?' byte.
-				objRequest.ContentLength = sFormData.Length;
+				byte[] jsonDataBytes = System.Text.Encoding.UTF8.GetBytes(sFormData);
+				// ContentLength uses the encoded byte count, so every character is sent intact.
+				objRequest.ContentLength = jsonDataBytes.Length;
 				objRequest.GetRequestStream().Write(jsonDataBytes, 0, jsonDataBytes.Length);
 				// The stream is fetched a second time here; closing it finishes the body before
 				// GetResponse is called.
 				objRequest.GetRequestStream().Close();
 			}
 
-			// Set User Agent
-			objRequest.UserAgent = UserAgent;
 			// GetResponse throws WebException for error status codes, so the reads below run only
 			// on success.
 			objResponse = (HttpWebResponse)objRequest.GetResponse();
@@ -249,14 +247,13 @@ namespace DalvoTro.Common
 			objRequest.Method = sHTTPMethod;
 			if (sContentType != null)
 				objRequest.ContentType = sContentType;
+			// Set User Agent
+			objRequest.UserAgent = UserAgent;
 
 			HttpWebRequest objWebRequest = (HttpWebRequest)objRequest;
 			// Disposing the request stream ends the body before the response is requested.
 			using(Stream stream = objWebRequest.GetRequestStream())
 				PostData.WriteTo(stream);
-
-			// Set User Agent
-			objRequest.UserAgent = UserAgent;
 			objResponse = (HttpWebResponse)objRequest.GetResponse();
 			Stream objResponseStream = objResponse.GetResponseStream();
 			StreamReader objStreamReader = new StreamReader(objResponseStream);  
@@ -512,8 +509,6 @@ namespace DalvoTro.Common
 		{
 			if (bLastField)
 				sw.Write("--{0}--{1}", boundary, newLine);
-			else
-				sw.Write("--{0}{1}", boundary, newLine);
 		}
 	}
 }
