@@ -274,6 +274,8 @@ namespace Garrirel.Integration.Common.Messages
 						AddItemChange( ref syncMessage, pd, item, false );
 					}
 				}
+				// Entities that the relationship reaches and its metadata doesn't list yet are reported as new.
+				CheckRelationships( ref syncMessage, rel );
 			}
 
 			// This is the same instance that was passed in, now carrying the added changes,
@@ -1007,18 +1009,17 @@ namespace Garrirel.Integration.Common.Messages
 		}
 		internal static void CheckCollectionItems(ref EntitySynchronizationDataMessage message, Common.Xps.DomainModel.Activity.BodyCorporate.Company.IOfficershipOfficerChildCollection col, IMetadataRelationship rel)
 		{
-			// The foreach casts each element to ICompany, and an element of another type throws
-			// InvalidCastException.
-			foreach (Common.Xps.DomainModel.Activity.BodyCorporate.Company.ICompany entity in col)
+			// Each element is an officership; the company it is held in is reported.
+			foreach (Common.Xps.DomainModel.Activity.BodyCorporate.Company.IOfficership officership in col)
 			{
-				UpdateChangeList(ref message, DomainEntityType.BusinessEntity, entity.EntityID, rel, entity);
+				UpdateChangeList(ref message, DomainEntityType.BusinessEntity, officership.Company.EntityID, rel, officership.Company);
 			}
 		}
 		internal static void CheckCollectionItems(ref EntitySynchronizationDataMessage message, Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership.IGeneralPartnerOwnerCollection col, IMetadataRelationship rel)
 		{
-			foreach (Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership.IPartnership entity in col)
+			foreach (Common.Xps.DomainModel.Activity.UnincorporatedBody.Partnership.IGeneralPartner partner in col)
 			{
-				UpdateChangeList(ref message, DomainEntityType.Partnership, entity.EntityID, rel, entity);
+				UpdateChangeList(ref message, DomainEntityType.Partnership, partner.Partnership.EntityID, rel, partner.Partnership);
 			}
 		}
 		internal static void CheckCollectionItems(ref EntitySynchronizationDataMessage message, Common.Xps.DomainModel.Activity.IActivityTradeCollection col, IMetadataRelationship rel)

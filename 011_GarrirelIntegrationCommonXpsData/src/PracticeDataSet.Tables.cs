@@ -240,7 +240,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnPercentageOwned);
                 this.columnUndertakingType = new global::System.Data.DataColumn("UndertakingType", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnUndertakingType);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
                 this.columnEntityID.Namespace = "";
                 this.columnDateModified.Namespace = "";
@@ -718,7 +718,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 this.columnCompanyMember_Id.AutoIncrement = true;
                 this.columnCompanyMember_Id.AllowDBNull = false;
                 this.columnCompanyMember_Id.Unique = true;
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -1646,7 +1646,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnEntity);
                 this.columnGuarantee = new global::System.Data.DataColumn("Guarantee", typeof(decimal), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnGuarantee);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -2574,7 +2574,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnNumberAuthorisedForIssue);
                 this.columnNumberIssued = new global::System.Data.DataColumn("NumberIssued", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnNumberIssued);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -8041,7 +8041,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnPerson);
                 this.columnUsage = new global::System.Data.DataColumn("Usage", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnUsage);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -8452,7 +8452,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnParentRelation);
                 this.columnChildRelation = new global::System.Data.DataColumn("ChildRelation", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnChildRelation);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -8905,7 +8905,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 this.columnGeneralPartner_Id.AutoIncrement = true;
                 this.columnGeneralPartner_Id.AllowDBNull = false;
                 this.columnGeneralPartner_Id.Unique = true;
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -9665,7 +9665,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnIsChiefExecutive);
                 this.columnIsExecutive = new global::System.Data.DataColumn("IsExecutive", typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnIsExecutive);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -10164,7 +10164,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnActivityContact);
                 this.columnAdvisorType = new global::System.Data.DataColumn("AdvisorType", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnAdvisorType);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
             }
 
@@ -10963,7 +10963,7 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
                 base.Columns.Add(this.columnBuildingSocietyReference);
                 this.columnUsage = new global::System.Data.DataColumn("Usage", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnUsage);
-                this.columnDataSetID.AllowDBNull = false;
+                this.columnDataSetID.AllowDBNull = true;
                 this.columnDataSetID.Namespace = "";
                 this.columnEntityID.Namespace = "";
                 this.columnDateModified.Namespace = "";

@@ -99,14 +99,24 @@ namespace Tests.Integration
             Assert.Equal(new[] { "Widgets", "Widgets" }, Array.ConvertAll(copied, t => ((ITrade)t).TradingName));
 
             // A partnership can itself be a partner: it becomes the partner's non-legal owner.
+            IPartnership partnership = domain.CreatePartnership();
             IPartnership partner = domain.CreatePartnership();
-            PracticeDataSet.GeneralPartnerRow row = domain.DomainDataSet.GeneralPartner.NewGeneralPartnerRow();
-            row.DataSetID = "GP-1";
-            domain.DomainDataSet.GeneralPartner.AddGeneralPartnerRow(row);
-            GeneralPartner generalPartner = new GeneralPartner(row);
-            ((GeneralPartnerOwnerChildCollection)partner.Partnerships).Add((IGeneralPartner)generalPartner);
+            partner.Partnerships.Add(partnership);
+            IPerson person = domain.CreatePerson();
+            partnership.Partners.Add(person);
+            GeneralPartner[] partners = partnership.Partners.ToArray();
+            Assert.Equal(2, partners.Length);
+            GeneralPartner generalPartner = Assert.Single(partners, p => p.Owner == null);
             Assert.Equal(((IDataSetEntity)partner).DataSetID, ((IDataSetEntity)generalPartner.NonLegalOwner).DataSetID);
-            Assert.Null(generalPartner.Owner);
+            Assert.Equal(((IDataSetEntity)person).DataSetID, ((IDataSetEntity)Assert.Single(partners, p => p.Owner != null).Owner).DataSetID);
+
+            // An officer and share capital added to the company read back from it.
+            company.Officers.Add(person);
+            Assert.Equal(((IDataSetEntity)person).DataSetID, ((IDataSetEntity)Assert.Single(company.Officers.ToArray()).Officer).DataSetID);
+            IShareCapital capital = domain.CreateShareCapital();
+            capital.NumberIssued = 100;
+            company.ShareCapital.Add(capital);
+            Assert.Equal(100, Assert.Single(company.ShareCapital.ToArray()).NumberIssued);
 
             // With neither figure stored, the number authorised for issue reads as zero.
             Assert.Equal(0, new ShareCapital(domain).NumberAuthorisedForIssue);
@@ -181,6 +191,34 @@ namespace Tests.Integration
             ChangeList same = SynchronizeSubject(new DateTime(2024, 1, 1, 9, 0, 0));
             Assert.Equal(DataChangedState.Unchanged, ((IChangeListItem)same[0]).DataChange);
             Assert.False(same.HasChanges);
+        }
+
+        [Fact]
+        public void ACompanysOfficershipsAndPartnershipsAreReportedAsNewInItsSync()
+        {
+            PracticeDomain domain = new PracticeDomain();
+            ICompany company = domain.CreateCompany();
+            company.EntityID = "C-1";
+            ICompany held = domain.CreateCompany();
+            held.EntityID = "C-2";
+            IPartnership partnership = domain.CreatePartnership();
+            partnership.EntityID = "PS-1";
+            company.Officerships.Add(held);
+            company.Partnerships.Add(partnership);
+
+            EntitySynchronizationDataMessage message = new EntitySynchronizationDataMessage();
+            ((EntitySynchronizationMessage)message).SubjectEntity.XpsDataSet = domain.DomainDataSet;
+            MetadataBundle bundle = new MetadataBundle();
+            bundle.SubjectEntity = new Metadata();
+            bundle.SubjectEntity.SubjectItem = new MetadataItem("L1", DomainEntityType.BusinessEntity, "C-1", EntityRelationship.None, DomainEntityType.BusinessEntity, "C-1", false,
+                DateTime.MinValue, DateTime.MinValue, "usage", "Acme", Relevance.Normal, DateTime.MinValue);
+            bundle.SubjectEntity.SignificantRelationships.Add(new MetadataRelationship(DomainEntityType.BusinessEntity, "C-1", EntityRelationship.Officerships));
+            bundle.SubjectEntity.SignificantRelationships.Add(new MetadataRelationship(DomainEntityType.BusinessEntity, "C-1", EntityRelationship.Partnerships));
+            message.MetadataBundle = bundle;
+
+            Utilities.BuildChangeList(message);
+            Assert.Equal(DataChangedState.New, message.ChangeList[DomainEntityType.BusinessEntity, "C-2"].DataChange);
+            Assert.Equal(DataChangedState.New, message.ChangeList[DomainEntityType.Partnership, "PS-1"].DataChange);
         }
 
         [Fact]
