@@ -295,8 +295,12 @@ namespace WelreTor
         {
             if (rbtn_Client.Checked || rbtn_ClientWithoutjob.Checked)
             {
+                // InsertClient starts its log afresh, so the master-record messages are put back in front of it.
                 InsertMasterrecord(dtbl, boolInsert);
-                return InsertClient(dtbl, boolInsert);
+                string strMasterLog = strNewLogFile;
+                bool boolResult = InsertClient(dtbl, boolInsert);
+                strNewLogFile = strMasterLog + strNewLogFile;
+                return boolResult;
             }
             if (rbtn_Job.Checked) return ImportJob(dtbl, boolInsert);
             if (rbtn_staff.Checked) return InsertStaffimport(dtbl, boolInsert);

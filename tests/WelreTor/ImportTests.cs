@@ -182,6 +182,15 @@ namespace Tests.WelreTor
             Assert.Equal(0, db.Count("SELECT COUNT(*) FROM Client WHERE Code = 'ZET01'"));
             Assert.Equal(0, db.Count("SELECT COUNT(*) FROM Job J JOIN Client C ON C.ID = J.ClientID WHERE C.Code = 'DEL01'"));
             Assert.Contains("Line No: 3", log);
+
+            // The master-record checks refuse a row too: a business type over 30 characters.
+            log = Import("rbtn_ClientWithoutjob", "Client",
+                Row(t, "NAME", "Fox Foods Ltd", "CODE", "FOX01", "CLIENTTYPE", "Client", "AccountStatus", "Active", "BUSINESSTYPE", "Manufacture of speciality foods and preserves"),
+                Row(t, "NAME", "Glen Motors Ltd", "CODE", "GLEN01", "CLIENTTYPE", "Client", "AccountStatus", "Active", "BUSINESSTYPE", "Motor repairs"));
+            Assert.Contains("Line No: 1 following field either blank or invalid Data:", log);
+            Assert.Contains("Business type should not exceed 30 character,Manufacture of speciality foods and preserves", log);
+            Assert.Equal(0, db.Count("SELECT COUNT(*) FROM Client WHERE Code = 'FOX01'"));
+            Assert.Equal("Motor repairs", db.Scalar("SELECT B.Description FROM Client C JOIN BusinessType B ON B.ID = C.BusinessTypeID WHERE C.Code = 'GLEN01'"));
         }
 
         [Fact]
