@@ -954,8 +954,11 @@ namespace Garrirel.Integration.Common.Messages
 		{
 			// For each advisor only one entity is reported: Person before Activity before Contact.
 			// An advisor with none of the three is skipped.
-			foreach ( Common.Xps.DomainModel.Activity.IActivityContact ac in col)
+			foreach ( Common.Xps.DomainModel.Activity.IAdvisor advisor in col)
 			{
+				Common.Xps.DomainModel.Activity.IActivityContact ac = advisor.ActivityContact;
+				if ( ac == null)
+					continue;
 
 				if ( ac.Person != null)
 					UpdateChangeList( ref message, DomainEntityType.Person,ac.Person.EntityID, rel, ac.Person);

@@ -194,7 +194,7 @@ namespace Tests.Integration
         }
 
         [Fact]
-        public void ACompanysOfficershipsAndPartnershipsAreReportedAsNewInItsSync()
+        public void ACompanysOfficershipsPartnershipsAndAdvisorsAreReportedAsNewInItsSync()
         {
             PracticeDomain domain = new PracticeDomain();
             ICompany company = domain.CreateCompany();
@@ -205,6 +205,13 @@ namespace Tests.Integration
             partnership.EntityID = "PS-1";
             company.Officerships.Add(held);
             company.Partnerships.Add(partnership);
+            IPerson adviser = domain.CreatePerson();
+            adviser.EntityID = "P-ADV";
+            IActivityContact adviserContact = domain.CreateActivityContact();
+            adviserContact.Person = adviser;
+            IAdvisor advisor = domain.CreateAdvisor(adviserContact, AdvisorType.Unknown);
+            company.Advisors.Add(advisor);
+            Assert.Equal("P-ADV", advisor.ActivityContact.Person.EntityID);
 
             EntitySynchronizationDataMessage message = new EntitySynchronizationDataMessage();
             ((EntitySynchronizationMessage)message).SubjectEntity.XpsDataSet = domain.DomainDataSet;
@@ -214,11 +221,32 @@ namespace Tests.Integration
                 DateTime.MinValue, DateTime.MinValue, "usage", "Acme", Relevance.Normal, DateTime.MinValue);
             bundle.SubjectEntity.SignificantRelationships.Add(new MetadataRelationship(DomainEntityType.BusinessEntity, "C-1", EntityRelationship.Officerships));
             bundle.SubjectEntity.SignificantRelationships.Add(new MetadataRelationship(DomainEntityType.BusinessEntity, "C-1", EntityRelationship.Partnerships));
+            bundle.SubjectEntity.SignificantRelationships.Add(new MetadataRelationship(DomainEntityType.BusinessEntity, "C-1", EntityRelationship.Advisors));
             message.MetadataBundle = bundle;
 
             Utilities.BuildChangeList(message);
             Assert.Equal(DataChangedState.New, message.ChangeList[DomainEntityType.BusinessEntity, "C-2"].DataChange);
             Assert.Equal(DataChangedState.New, message.ChangeList[DomainEntityType.Partnership, "PS-1"].DataChange);
+            Assert.Equal(DataChangedState.New, message.ChangeList[DomainEntityType.Person, "P-ADV"].DataChange);
+
+            // A sole trade's advisor known only by its e-mail contact is reported by that contact.
+            ISoleTrade trade = domain.CreateSoleTrade();
+            trade.EntityID = "ST-1";
+            IEmailContact email = domain.CreateEmailContact("advice@example.com");
+            email.EntityID = "E-ADV";
+            IActivityContact emailContact = domain.CreateActivityContact();
+            emailContact.Contact = email;
+            trade.Advisors.Add(domain.CreateAdvisor(emailContact, AdvisorType.Unknown));
+            message = new EntitySynchronizationDataMessage();
+            ((EntitySynchronizationMessage)message).SubjectEntity.XpsDataSet = domain.DomainDataSet;
+            bundle = new MetadataBundle();
+            bundle.SubjectEntity = new Metadata();
+            bundle.SubjectEntity.SubjectItem = new MetadataItem("L2", DomainEntityType.SoleTrade, "ST-1", EntityRelationship.None, DomainEntityType.SoleTrade, "ST-1", false,
+                DateTime.MinValue, DateTime.MinValue, "usage", "Trade", Relevance.Normal, DateTime.MinValue);
+            bundle.SubjectEntity.SignificantRelationships.Add(new MetadataRelationship(DomainEntityType.SoleTrade, "ST-1", EntityRelationship.Advisors));
+            message.MetadataBundle = bundle;
+            Utilities.BuildChangeList(message);
+            Assert.Equal(DataChangedState.New, message.ChangeList[DomainEntityType.EmailContact, "E-ADV"].DataChange);
         }
 
         [Fact]

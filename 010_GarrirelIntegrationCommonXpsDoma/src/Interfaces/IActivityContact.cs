@@ -15,13 +15,11 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
 	/// <summary>
 	/// The members its callers use on ActivityContact.
 	/// </summary>
-	public interface IActivityContact
+	public interface IActivityContact : IDataSetEntity
 	{
 		IActivity Activity { get; set; }
 
 		string Position { get; set; }
-
-		string DataSetID { get; set; }
 
 		IPerson Person { get; set; }
 
