@@ -58,6 +58,7 @@ namespace SqlServerStandIn
             c.Open();
             raw.sqlite3_busy_timeout(c.Handle, 10000);
             Exec(c, "PRAGMA journal_mode=WAL");
+            Exec(c, "PRAGMA synchronous=NORMAL");
             Functions.Register(c);
             Exec(c, "CREATE TEMP VIEW sysobjects AS SELECT rowid AS id, name COLLATE NOCASE AS name, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'K' END AS xtype, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'K' END AS type, 1 AS uid FROM main.sqlite_master");
             return c;
