@@ -104,11 +104,10 @@ namespace Relate.Controls
 				if(gColumn.SortOrder == SortOrder.Ascending) cur = 0;
 				if(gColumn.SortOrder == SortOrder.Descending) cur = 1;
 			}
-			// sGridView is read without a null check here, so popup needs a list even when the
-			// column is null.
-			if(sGridView.OptionsView.AutoWidth) itemAutoWidth.Text = "Auto-width Columns - Off"; else itemAutoWidth.Text = "Auto-width Columns - On";
-			if(sGridView.OptionsView.ShowHorzLines) itemHorzLine.Text = "Horizontal Lines - Off"; else itemHorzLine.Text = "Horizontal Lines - On";
-			if(sGridView.OptionsView.ShowVertLines) itemVertLine.Text = "Vertical Lines - Off"; else itemVertLine.Text = "Vertical Lines - On";
+			// Without a list the toggle texts fall back to their "On" form.
+			if(sGridView != null && sGridView.OptionsView.AutoWidth) itemAutoWidth.Text = "Auto-width Columns - Off"; else itemAutoWidth.Text = "Auto-width Columns - On";
+			if(sGridView != null && sGridView.OptionsView.ShowHorzLines) itemHorzLine.Text = "Horizontal Lines - Off"; else itemHorzLine.Text = "Horizontal Lines - On";
+			if(sGridView != null && sGridView.OptionsView.ShowVertLines) itemVertLine.Text = "Vertical Lines - Off"; else itemVertLine.Text = "Vertical Lines - On";
 			if(cur != -1) this.MenuItems[cur].Checked = true;
 		}
 	
