@@ -56,7 +56,7 @@ namespace Relate.Controls
 				// This prevents node expanding on doubleclick
 				TreeNode ln_node = new TreeNode();
 				ln_node = this.SelectedNode;
-				if(ln_node!=null) ln_node.Collapse();
+				if(ln_node!=null && !this.ExpandOnDoubleClick) ln_node.Collapse();
 			}
 
 			/// <summary>
