@@ -160,8 +160,8 @@ namespace VelroZo
                 // Only SqlException is handled here, and ErrorMsg gets just the message text;
                 // other exception types reach the caller.
                 strErrMsg = err.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 Connection.Close();
                 Cursor.Current = Cursors.Default;
                 return false;
@@ -217,8 +217,8 @@ namespace VelroZo
                 // This handler catches every exception type and stores the full ToString text,
                 // stack trace included.
                 strErrMsg = err.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 Connection.Close();
                 Cursor.Current = Cursors.Default;
                 return false;
@@ -454,8 +454,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 Cursor.Current = Cursors.Default;
                 return false;
             }
@@ -494,8 +494,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 Cursor.Current = Cursors.Default;
                 return false;
             }
@@ -549,7 +549,7 @@ namespace VelroZo
             }
             catch (SqlException err)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 ErrorMsg = err.ToString();
                 sqlComm.Dispose();
                 Connection.Close();
