@@ -342,9 +342,11 @@ namespace VelroZo
 			catch(Exception e)
 			{
 				this.ErrorMsg = e.ToString();
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				this.Connection.Close();
-				sqlComm.Dispose();
+				if(sqlComm != null)
+					sqlComm.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
@@ -420,9 +422,11 @@ namespace VelroZo
 			catch(Exception e)
 			{
 				this.ErrorMsg = e.ToString();
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				this.Connection.Close();
-				sqlComm.Dispose();
+				if(sqlComm != null)
+					sqlComm.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
