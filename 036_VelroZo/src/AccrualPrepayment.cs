@@ -693,6 +693,7 @@ namespace VelroZo
 		public bool InsertData()
 		{
 			double debit = 0.00; double credit = 0.00;
+			objTransaction = null;
 			try
 			{
 				if (objConnection.State == ConnectionState.Open) objConnection.Close();
@@ -879,9 +880,9 @@ namespace VelroZo
 				strErrMsg = e.ToString();
 				strErrType = "System";
 				// objTransaction is assigned before any statement can fail inside this try, except
-				// when Open or BeginTransaction themselves throw.
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				// when Open or BeginTransaction themselves throw, and then it is still null.
+				if (objTransaction != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
