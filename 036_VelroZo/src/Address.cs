@@ -3103,7 +3103,7 @@ namespace VelroZo
         }
         /// <summary>
         /// Counts the records of one table that use this address in AddrID1 to AddrID3 (AddrID1 and
-        /// AddrID2 for Staff). Returns 0 on error.
+        /// AddrID2 for Staff, AddrID1 to AddrID6 for Client). Returns 0 on error.
         /// </summary>
         private int GetAddressCount(string strTableName)
         {
@@ -3114,6 +3114,7 @@ namespace VelroZo
             strSQLSelect = "SELECT COUNT(ID) AS RECCOUNT from " + strTableName + " Where " +
                            "AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
             if (strTableName != "Staff") strSQLSelect += "or AddrID3 = @AddressKey";
+            if (strTableName == "Client") strSQLSelect += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 
             try
             {
