@@ -189,20 +189,21 @@ namespace VelroZo
 				oRead = oComm.ExecuteReader();
 				DateTime dt;
 				string strDate="";
-				// Rows are appended to the same AdestData on every call, so calling twice for one
-				// client lists each document twice.
+				// Rows from earlier calls are cleared first, so each call lists only this client's
+				// documents.
+				AdestData.Rows.Clear();
 				while (oRead.Read()) 
 				{
 					strDate="";
 					// A null Date becomes an empty string; any other value must parse as a date in
-					// the current culture or the method throws.
+					// the current culture or the method returns null.
 					if (oRead["Date"] != DBNull.Value) 
 					{
 						dt = System.Convert.ToDateTime(oRead["Date"].ToString());
 						strDate = dt.ToString("dd/MM/yyyy");
 					}
 					// Reference, DocMasterID and LocationID must hold whole numbers; a null or
-					// non-numeric value throws, and only OleDbException is caught below.
+					// non-numeric value ends the read and the method returns null.
 					AdestData.Rows.Add(new object[]{
 													   System.Convert.ToInt32(oRead["DocMasterID"].ToString()),
 													   System.Convert.ToInt32(oRead["LocationID"].ToString()),
@@ -229,7 +230,7 @@ namespace VelroZo
 						strPath = oRead["DocumentPath"].ToString();
 					}
 					oRead.Close();
-					// This loop also overwrites the path of rows left over from earlier calls.
+					// This loop sets the path on every row read above.
 					foreach (DataRow dr in AdestData.Rows)
 					{
 						dr["DocumentPath"] = strPath;
@@ -240,10 +241,12 @@ namespace VelroZo
 				oComm.Dispose();
 				return AdestData;
 			}
-			catch (OleDbException oe)
+			catch (Exception oe)
 			{
-				// Null here means a database error, unlike the empty table returned for an empty
-				// client code.
+				// Null here means a database or data error, unlike the empty table returned for an
+				// empty client code.
+				if (oRead != null) oRead.Close();
+				if (oConn != null) oConn.Close();
 				return null;
 			}
 		}
@@ -291,8 +294,8 @@ namespace VelroZo
 				}
 				catch{}
 
-				// With no AD_CLIENTFILES category the schema entry is skipped and nothing is
-				// reported.
+				// With no AD_CLIENTFILES category the schema entry is skipped and the method
+				// reports an invalid database.
 				if (CatID>0)
 				{
 					try
@@ -302,7 +305,7 @@ namespace VelroZo
 						strSQL="INSERT INTO AD_SCHEMA ( CatId, FieldLabel, MinLen, MaxLen, FieldType, WindowOrder, OptionId, ColumnField, AILink, AILinkOrder, Caps, ClearOnIndex, IsUnique, ComboTable, ReadOnly, GridColumnWidth, Mask, CoolLink, IndexFocus, RetrieveFocus, CounterTable, ComboEdit, IsAppend, RetrieveReadOnly, CustomFieldClass, DefaultValue ) ";
 						strSQL=strSQL +  "VALUES (" + CatID.ToString() + ", 'DRIVE Client Code', 0, 10, 1, 0, 0, 'ClientCode', 0, 0, 0, 0, 0, '', 0, 30, '', 0, 0, 0, '', 0, -1, 0, '', '') ";
 						oComm.CommandText = strSQL; 
-						oComm.ExecuteNonQuery();
+						Cnt = oComm.ExecuteNonQuery();
 					}
 					catch{}
 				}
@@ -310,8 +313,8 @@ namespace VelroZo
 				oConn.Close();
 				oConn.Dispose();
 				oComm.Dispose();
-				// Cnt is never changed in this method, so every path that gets this far returns
-				// "Invalid Adest Database".
+				// Cnt is set only when the schema row is inserted, so any other path that gets this
+				// far returns "Invalid Adest Database".
 				if (Cnt>0)
 				{
 					return "";
