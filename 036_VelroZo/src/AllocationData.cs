@@ -41,6 +41,11 @@ namespace VelroZo
 		/// int
 		/// </summary>
 		private int												j;
+
+		/// <summary>
+		/// Delete commands run by Process inside its transaction
+		/// </summary>
+		private System.Collections.ArrayList					pendingDeletes = new System.Collections.ArrayList();
 		#endregion
 
 		#region Public Declaration
@@ -124,7 +129,7 @@ namespace VelroZo
 		#region Public Module
 
 		/// <summary>
-		/// This function deletes the duplicate allocation and replaces with the updated one
+		/// This function marks the duplicate allocation for deletion and replaces with the updated one
 		/// </summary>
 		public void DeleteDuplicateAllocation()
 		{
@@ -174,8 +179,8 @@ namespace VelroZo
 						dr1[7]							= mDiscount;
 						dr1[15]							= mConvDiscount;
 
-						// The delete runs outside any transaction, so it stays even if Process
-						// later rolls back the insert.
+						// The delete is held until Process, which runs it in the insert's
+						// transaction so a rollback keeps the saved row.
 						SqlCommand SqlCmd				= new SqlCommand("delete allocation where DocId=@DocID and AdjID=@AdjID and ClientID=@ClientID and JobID=@JobID",con);
 
 						SqlCmd.Parameters.Add("@DocID",SqlDbType.Int);
@@ -188,7 +193,7 @@ namespace VelroZo
 						SqlCmd.Parameters["@ClientID"].Value	= Convert.ToInt32(dr1[8]);
 						SqlCmd.Parameters["@JobId"].Value		= Convert.ToInt32(dr1[9]);
 
-						SqlCmd.ExecuteNonQuery();
+						pendingDeletes.Add(SqlCmd);
 
 					}
 				}	
@@ -293,8 +298,8 @@ namespace VelroZo
         
 			SqlTransaction SqlTran						= null;
 
-			// The transaction is given only to the insert command, so every inserted row is
-			// committed or rolled back together.
+			// The transaction is given to the insert command and the held deletes, so every
+			// change is committed or rolled back together.
 			SqlTran										= MyAdapter.InsertCommand.Connection.BeginTransaction();
 
 			MyAdapter.InsertCommand.Transaction			= SqlTran;
@@ -302,9 +307,16 @@ namespace VelroZo
 			try
 			{	
 
+				foreach(SqlCommand delCmd in pendingDeletes)
+				{
+					delCmd.Transaction					= SqlTran;
+					delCmd.ExecuteNonQuery();
+				}
+
 				// Only rows in the Added state are sent; rows loaded as unchanged are skipped.
 				MyAdapter.Update(dtblInput);
 				SqlTran.Commit();
+				pendingDeletes.Clear();
 				return true;
 			}
 			catch (SqlException e)
@@ -313,6 +325,7 @@ namespace VelroZo
                 
 				MessageBox.Show(sMsg);
 				SqlTran.Rollback();
+				pendingDeletes.Clear();
 				return false;
 			}
 		}
