@@ -1201,6 +1201,8 @@ namespace VelroZo
 
 
                 SqlDataReader objReader = null;
+                sqlTran = null;
+                sqlComm = null;
                 // An open connection is closed and reopened, so this call never joins a
                 // transaction or reader left open on it by earlier work.
                 if (sqlConn.State == System.Data.ConnectionState.Open) sqlConn.Close();
@@ -1374,8 +1376,8 @@ namespace VelroZo
             {
                 // Undoes the insert, so a failed save leaves no partial row. ID keeps its value
                 // from before the call.
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -1393,6 +1395,8 @@ namespace VelroZo
             try
             {
                 // The connection is closed and reopened for the same reason as in InsertData.
+                sqlTran = null;
+                sqlComm = null;
                 if (sqlConn.State == System.Data.ConnectionState.Open) sqlConn.Close();
                 sqlConn.Open();
                 sqlTran = sqlConn.BeginTransaction();
@@ -1539,8 +1543,8 @@ namespace VelroZo
             {
 
                 // Rolls back, so a failed update leaves the stored row as it was.
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -1558,6 +1562,8 @@ namespace VelroZo
             // This method deletes a record from the database.
             try
             {
+                sqlTran = null;
+                sqlComm = null;
                 if (sqlConn.State == System.Data.ConnectionState.Open) sqlConn.Close();
                 sqlConn.Open();
 
@@ -1583,8 +1589,8 @@ namespace VelroZo
 
             catch (SqlException)
             {
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
