@@ -91,9 +91,9 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.Message.ToString(); 
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if (objSQlComm != null) objSQlComm.Dispose();
 				return false;
 			}
 			finally{}
@@ -145,9 +145,9 @@ namespace VelroZo
 			catch(Exception ex)
 			{
 				ErrorMsg = ex.Message.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if (objSQlComm != null) objSQlComm.Dispose();
 				return false;
 			}
 			finally{}
@@ -192,9 +192,9 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.Message.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if (objSQlComm != null) objSQlComm.Dispose();
 				return false;
 			}
 			finally{}
@@ -239,9 +239,9 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.Message.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if (objSQlComm != null) objSQlComm.Dispose();
 				return false;
 			}
 			finally{}
