@@ -279,8 +279,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 this.ErrorMsg = e.Message;
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -323,8 +325,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 this.ErrorMsg = e.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
 
                 return false;
@@ -361,9 +365,11 @@ namespace VelroZo
             catch (Exception e)
             {
                 strErrMsg = e.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 return false;
             }
         }
@@ -396,8 +402,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 this.ErrorMsg = e.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -441,8 +449,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 this.ErrorMsg = e.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -569,6 +579,7 @@ namespace VelroZo
                 sql = "Select Count(*) as Cnt from ClientReceipt where BankID=@BankID ";
                 sqlComm.CommandText = sql;
                 sqlComm.Connection = this.sqlConn;
+                sqlComm.Parameters.Clear();
                 AddIntParameter(sqlComm, "@BankID", ID);
                 try
                 {
@@ -602,6 +613,7 @@ namespace VelroZo
                     sql = "Select Count(*) as Cnt from ClientPayments where BankID=@BankID ";
                     sqlComm.CommandText = sql;
                     sqlComm.Connection = this.sqlConn;
+                    sqlComm.Parameters.Clear();
                     AddIntParameter(sqlComm, "@BankID", ID);
                     try
                     {
@@ -635,6 +647,7 @@ namespace VelroZo
                         sql = "Select Count(*) as Cnt from ClientTransfers where FromBankID=@BankID ";
                         sqlComm.CommandText = sql;
                         sqlComm.Connection = this.sqlConn;
+                        sqlComm.Parameters.Clear();
                         AddIntParameter(sqlComm, "@BankID", ID);
                         try
                         {
@@ -670,6 +683,7 @@ namespace VelroZo
                             }
                             sqlComm.CommandText = sql;
                             sqlComm.Connection = this.sqlConn;
+                            sqlComm.Parameters.Clear();
                             AddIntParameter(sqlComm, "@BankID", ID);
                             try
                             {
