@@ -97,8 +97,8 @@ public Boolean InsertData()
 		sqlComm.Connection = sqlConn;
 		sqlComm.Transaction = sqlTran;
 // A non-zero SameCurrencyFromAmount replaces Amount in the journal Credit and Debit and in the
-// From row's ConvGrossAmount1. Zero means use Amount. The balance calls further down always pass
-// Amount.
+// From row's ConvGrossAmount1. Zero means use Amount. The balance calls further down pass the
+// same amount.
 if( SameCurrencyFromAmount != 0)
 dblSameCurrAmount = SameCurrencyFromAmount;
 else
@@ -203,9 +203,9 @@ else
 		sqlComm.ExecuteNonQuery();
 		//Update the period balance only for the transactions in the current year periods
 		if (intPeriodNo != 9999)
-		Functions.UpdateNomAnalBalance(sqlComm, intFromBankID, dblAmount, 0);
+		Functions.UpdateNomAnalBalance(sqlComm, intFromBankID, dblSameCurrAmount, 0);
 		if (intPeriodNo != 9999)
-		Functions.UpdateNomAnalBalance(sqlComm, intToBankID, 0, dblAmount);
+		Functions.UpdateNomAnalBalance(sqlComm, intToBankID, 0, dblSameCurrAmount);
 		sqlTran.Commit();
 		sqlComm.Dispose();
 		sqlConn.Close();
@@ -216,9 +216,11 @@ else
 	{
 		strErrMsg = e.ToString();
 		// Rollback discards both journal rows and any balance change made in this transaction.
+		if (sqlTran != null && sqlTran.Connection != null)
 		sqlTran.Rollback();
 		if (dr != null)
 		dr.Close();
+		if (sqlComm != null)
 		sqlComm.Dispose();
 		sqlConn.Close();
 		Cursor.Current = Cursors.Default;
@@ -375,9 +377,9 @@ public Boolean UpdateData()
 		sqlComm.ExecuteNonQuery();
 		//Update the period balance only for the transactions in the current year periods
 		if (intPeriodNo != 9999)
-		Functions.UpdateNomAnalBalance(sqlComm, intFromBankID, dblAmount, 0);
+		Functions.UpdateNomAnalBalance(sqlComm, intFromBankID, dblSameCurrAmount, 0);
 		if (intPeriodNo != 9999)
-		Functions.UpdateNomAnalBalance(sqlComm, intToBankID, 0, dblAmount);
+		Functions.UpdateNomAnalBalance(sqlComm, intToBankID, 0, dblSameCurrAmount);
 		sqlTran.Commit();
 		sqlComm.Dispose();
 		sqlConn.Close();
@@ -387,7 +389,9 @@ public Boolean UpdateData()
 	catch (Exception e)
 	{
 		strErrMsg = e.ToString();
+		if (sqlTran != null && sqlTran.Connection != null)
 		sqlTran.Rollback();
+		if (sqlComm != null)
 		sqlComm.Dispose();
 		sqlConn.Close();
 		Cursor.Current = Cursors.Default;
@@ -484,7 +488,7 @@ else
 
 			// Values must follow the order of the 13 columns added above.
 			dtTransaction.Rows.Add(new object[]{Convert.ToInt32(dr["ID"]),
-                            Convert.ToInt32(dr["TranID"]), Convert.ToDateTime(dr["TranDate"]), 
+                            Convert.ToInt32(dr["TranID"]), dr["TranDate"] == DBNull.Value ? (object)DBNull.Value : Convert.ToDateTime(dr["TranDate"]), 
                             Convert.ToString(dr["RefNo"]), Convert.ToString(dr["FromBankCode"]) + 
                             "    " + Convert.ToString(dr["FromBankDesc"]), Convert.ToString(dr["ToBankCode"]) +
                             "    " + Convert.ToString(dr["ToBankDesc"]), dblAmt, Convert.ToInt32(dr["PeriodNo"]), 
@@ -545,7 +549,7 @@ public Boolean FetchData()
 		{
 			intID = Convert.ToInt32(dr["ID"]);
 			intTranID = Convert.ToInt32(dr["TranID"]);
-			dtTranDate = Convert.ToDateTime(dr["TranDate"]);
+			dtTranDate = dr["TranDate"] == DBNull.Value ? Convert.ToDateTime(null) : Convert.ToDateTime(dr["TranDate"]);
 			intPeriodNo = Convert.ToInt32(dr["PeriodNo"]);
 			if (Convert.ToString(dr["YearFlag"]) == "C")
 			{
@@ -656,6 +660,7 @@ dblConvAmount = Convert.ToDouble(dr["ConvCredit"]);
 		catch (SqlException e)
 		{
 			ErrorMsg = e.ToString();
+			if (sqlTran != null && sqlTran.Connection != null)
 			sqlTran.Rollback();
 			sqlComm.Dispose();
 			sqlConn.Close();
