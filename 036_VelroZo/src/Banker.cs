@@ -198,8 +198,10 @@ namespace VelroZo
 			catch (SqlException ex)
 			{
 				this.ErrorMsg = ex.Message.ToString();
-				this.sqlTran.Rollback();
-				this.objSQlComm.Dispose();
+				if (this.sqlTran != null && this.sqlTran.Connection != null)
+					this.sqlTran.Rollback();
+				if (this.objSQlComm != null)
+					this.objSQlComm.Dispose();
 				this.sqlConn.Close();
 				return false;
 			}
@@ -420,8 +422,10 @@ namespace VelroZo
 			catch (SqlException ex)
 			{
 				this.ErrorMsg = ex.Message.ToString();
-				this.sqlTran.Rollback();
-				this.objSQlComm.Dispose();
+				if (this.sqlTran != null && this.sqlTran.Connection != null)
+					this.sqlTran.Rollback();
+				if (this.objSQlComm != null)
+					this.objSQlComm.Dispose();
 				this.sqlConn.Close();
 				return false;
 			}
@@ -460,8 +464,10 @@ namespace VelroZo
 			catch (SqlException ex)
 			{
 				this.ErrorMsg = ex.Message.ToString();
-				this.sqlTran.Rollback();
-				this.objSQlComm.Dispose();
+				if (this.sqlTran != null && this.sqlTran.Connection != null)
+					this.sqlTran.Rollback();
+				if (this.objSQlComm != null)
+					this.objSQlComm.Dispose();
 				this.sqlConn.Close();
 				return false;
 			}
