@@ -725,7 +725,8 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				this.ErrorMsg = ex.ToString();
-				sqlRead.Close();
+				if (sqlRead != null)
+					sqlRead.Close();
 				sqlComm.Dispose();
 				sqlConn.Close();
 				Cursor.Current = Cursors.Default;
@@ -925,7 +926,8 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				this.ErrorMsg = ex.ToString();
-				sqlRead.Close();
+				if (sqlRead != null)
+					sqlRead.Close();
 				sqlComm.Dispose();
 				sqlConn.Close();
 				Cursor.Current = Cursors.Default;
