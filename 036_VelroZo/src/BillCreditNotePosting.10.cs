@@ -89,6 +89,8 @@ namespace VelroZo
                 cmd.ExecuteNonQuery();
             }
             catch { }
+            con.Close();
+            con.Dispose();
             cmd.Dispose();
 
         }
@@ -348,6 +350,8 @@ namespace VelroZo
             strSQL = "UPDATE Allocation SET DocTranDate = TranDate FROM Journal WHERE Journal.ID = Allocation.DocID AND DocTranDate <> TranDate ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
+            con.Close();
+            con.Dispose();
             cmd.Dispose();
         }
         /// <summary>
