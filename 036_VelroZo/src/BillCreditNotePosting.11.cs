@@ -90,18 +90,17 @@ namespace VelroZo
 
             // adjust for user entered changed amount
             strSQL = "update " + TempWipTable.Trim() + " set " + TempWipTable.Trim() +
-                ".allocamount =  " + TempWipTable.Trim() + ".allocamount - @allocamount from " + TempWipTable.Trim() + ", wipallocation ";
-            // Joins on wipallocation again, so the user's amount is applied only when this journal
-            // already has an allocation row for the WIP. With no such row, the amount stays at the
-            // stored figure.
-            strSQL = strSQL + "where " + TempWipTable.Trim() + ".id = wipallocation.wipid and wipallocation.adjid = " + intJournalID.ToString();
+                ".allocamount =  " + TempWipTable.Trim() + ".allocamount + @allocamount ";
+            // Applies the user's amount to the WIP row whether or not this journal already has an
+            // allocation row for it.
+            strSQL = strSQL + "where " + TempWipTable.Trim() + ".id = " + intWIPID.ToString();
 
             PostCommand.CommandText = strSQL;
             PostCommand.Parameters.Add(new SqlParameter("@allocamount", SqlDbType.Decimal));
             PostCommand.Parameters["@allocamount"].Value = dblAllocAmt;
             // Example: AllocAmount -300 including -100 from this journal gives -200 after the
-            // first update. A user amount of -350 then gives -200 - (-350) = 150, and abs(150) <=
-            // abs(500) keeps it editable.
+            // first update. A user amount of -350 then gives -200 + (-350) = -550, and abs(-550) >
+            // abs(500) makes it not editable.
             PostCommand.ExecuteNonQuery();
 
             // now check if there are allocations that exceed net amount
@@ -163,7 +162,7 @@ namespace VelroZo
             {
                 SqlDataReader rdr = null;
                 getCurrentStatus.Parameters.Add(new SqlParameter("@TRANID", SqlDbType.Int));
-                getCurrentStatus.Parameters["@TRANID"].Value = intTranID;
+                getCurrentStatus.Parameters["@TRANID"].Value = TranID;
                 rdr = getCurrentStatus.ExecuteReader();
                 while (rdr.Read())
                 {
@@ -284,6 +283,11 @@ namespace VelroZo
                 notypecmd = null;
                 return false;
 
+            }
+            finally
+            {
+                conn.Close();
+                conn.Dispose();
             }
         }
 
