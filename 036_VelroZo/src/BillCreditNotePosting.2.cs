@@ -178,23 +178,19 @@ namespace VelroZo
                 {
                     Cmd.Parameters["@VATDATE"].Value = VATDate;
                 }
-                Cmd.ExecuteNonQuery();
 
 
-                // The new VAT line's ID is recovered as the highest ID among Sales Credit Note VAT
-                // lines. The query runs on the same transaction, so it sees the row just inserted.
-                // It must run after the VAT insert and before the analysis insert, which stores
-                // the ID in VATREFID.
+                // The VAT line is inserted and its new ID read back with SCOPE_IDENTITY() in the
+                // same batch, so only the row inserted by this statement is returned. This must
+                // run before the analysis insert, which stores the ID in VATREFID.
                 int VATRefID = 0;
-                string strVATRef = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
-                strVATRef += "TRANTYPE = 'Sales Credit Note' AND TRANSUBTYPE='VAT'";
+                string strVATRef = strInsert + "; SELECT CAST(SCOPE_IDENTITY() AS INT) AS MAXID";
 
-                // The parameters stay attached while this SELECT runs, but the query text
-                // references none of them.
+                // The parameters stay attached while this batch runs; its insert part uses them.
                 Cmd.CommandText = strVATRef;
                 SqlDataReader rsRefId = null;
                 rsRefId = Cmd.ExecuteReader();
-                // A MAX over an empty set yields NULL, which reads back as an empty string, so
+                // A NULL result reads back as an empty string, so
                 // int.Parse throws a FormatException here rather than leaving VATRefID at 0.
                 while (rsRefId.Read())
                     VATRefID = int.Parse(rsRefId["MAXID"].ToString());
