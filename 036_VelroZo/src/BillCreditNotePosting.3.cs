@@ -264,7 +264,7 @@ namespace VelroZo
             catch (SqlException Ex)
             {
                 ErrorMsg = Ex.ToString();
-                dr.Close();
+                if (dr != null) dr.Close();
                 com.Dispose();
                 Connection.Close();
             }
@@ -442,7 +442,7 @@ namespace VelroZo
             catch (SqlException Ex)
             {
                 ErrorMsg = Ex.ToString();
-                dr.Close();
+                if (dr != null) dr.Close();
                 com.Dispose();
                 Connection.Close();
                 return 0;
@@ -492,7 +492,7 @@ namespace VelroZo
             catch (SqlException Ex)
             {
                 ErrorMsg = Ex.ToString();
-                dr.Close();
+                if (dr != null) dr.Close();
                 com.Dispose();
                 Connection.Close();
             }
@@ -560,7 +560,7 @@ namespace VelroZo
             catch (SqlException Ex)
             {
                 ErrorMsg = Ex.ToString();
-                dr.Close();
+                if (dr != null) dr.Close();
                 com.Dispose();
                 Connection.Close();
                 // On a database error this returns false, "not a duplicate", so callers must also
@@ -692,13 +692,16 @@ namespace VelroZo
                 com.Parameters.Add(new SqlParameter("@ID", SqlDbType.Int));
                 com.Parameters["@AllocAmt"].Value = Convert.ToDouble(dRow["Amount"]);
                 com.Parameters["@ID"].Value = Convert.ToInt32(dRow["DOCID"].ToString());
-                // Each update's errors are swallowed. A failure on one document leaves it
-                // unchanged while the others are still updated in the same transaction.
+                // A failed update is recorded in ErrorMsg and passed on to the caller.
                 try
                 {
                     com.ExecuteNonQuery();
                 }
-                catch { }
+                catch (SqlException Ex)
+                {
+                    ErrorMsg = Ex.ToString();
+                    throw;
+                }
             }             
         }
 
@@ -751,7 +754,11 @@ namespace VelroZo
                 {
                     com.ExecuteNonQuery();
                 }
-                catch { }
+                catch (SqlException Ex)
+                {
+                    ErrorMsg = Ex.ToString();
+                    throw;
+                }
             } 
         }
 
@@ -802,10 +809,10 @@ namespace VelroZo
                 {
                     string s = "UPDATE WIP SET AllocAmount = (AllocAmount-@AllocAmt), ";
                     // Column references on the right of SET use the values from before the update,
-                    // so Balance is GrossAmount minus the old AllocAmount, not the reduced one.
-                    // For example, gross 500, alloc 200 and amount 50 give alloc 150 but balance
-                    // 300.
-                    s += "Balance = (GrossAmount-AllocAmount),";
+                    // so Balance subtracts the reduced AllocAmount explicitly.
+                    // For example, gross 500, alloc 200 and amount 50 give alloc 150 and balance
+                    // 350.
+                    s += "Balance = (GrossAmount-(AllocAmount-@AllocAmt)),";
                     s += "AllocDisc = (AllocDisc-@Discount) Where JournalID = @ID ";
                     s += "AND ClientID = @ClientID AND JobID = @JobID AND ";
                     s += "TranSubType = 'Bills Raised' ";
@@ -828,7 +835,11 @@ namespace VelroZo
                     {
                         com.ExecuteNonQuery();
                     }
-                    catch { }
+                    catch (SqlException Ex)
+                    {
+                        ErrorMsg = Ex.ToString();
+                        throw;
+                    }
                 } 
             }
             com.Parameters.Clear();
