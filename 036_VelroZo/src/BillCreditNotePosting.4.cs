@@ -455,8 +455,7 @@ namespace VelroZo {
             }
             catch (Exception)
             {
-                SQLTran.Rollback();
-                return intTmpClientID;
+                throw;
             }
         }
 
