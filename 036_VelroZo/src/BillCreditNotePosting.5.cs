@@ -316,7 +316,7 @@ namespace VelroZo
                 }
                 SQLCmd.ExecuteNonQuery();
 
-                // This delete reuses the parameters of the update and only sets @AMOUNT to 0. It
+                // This delete reuses the parameters of the update, adds @AMOUNT if absent and sets it to 0. It
                 // removes accrued rows that have been fully reversed: a row at 150 updated with
                 // AMT -150 reaches 0 and is deleted. Unlike the update, it does not filter on
                 // WIPDRID.
@@ -324,6 +324,8 @@ namespace VelroZo
                 {
                     SQLString = "DELETE FROM WIP WHERE TRANSUBTYPE=@TRANSUBTYPE AND JOURNALID=@JOURNALID AND CLIENTID=@CLIENTID AND JOBID=@JOBID AND NETAMOUNT=@AMOUNT";
                     SQLCmd.CommandText = SQLString;
+                    if (!SQLCmd.Parameters.Contains("@AMOUNT"))
+                        SQLCmd.Parameters.Add(new SqlParameter("@AMOUNT", SqlDbType.Decimal));
                     SQLCmd.Parameters["@AMOUNT"].Value = 0;
                     SQLCmd.ExecuteNonQuery();
                 }
