@@ -278,7 +278,11 @@ namespace VelroZo
 				dRead.Close();
 				dCmd.Dispose();
 				if(intCnt>0)
+				{
+					DbConn.Close();
+					DbConn.Dispose();
 					return true;
+				}
 				intCnt = 0;
 				strSQL = "";
 				strSQL = "SELECT COUNT(*) AS TCNT FROM ALLOCATION WHERE ADJID=@ADJID ";
@@ -619,8 +623,10 @@ namespace VelroZo
 			}
 			catch
 			{				
-				objDataReader.Close();
+				if(objDataReader != null)
+					objDataReader.Close();
 				cmd.Dispose();
+				throw;
 			}
 		}
 		
@@ -667,8 +673,10 @@ namespace VelroZo
 			}
 			catch
 			{
-				objDataReader.Close();
+				if(objDataReader != null)
+					objDataReader.Close();
 				cmd.Dispose();
+				throw;
 			}
 		}
 		
@@ -715,8 +723,10 @@ namespace VelroZo
 			}
 			catch
 			{				
-				objDataReader.Close();
+				if(objDataReader != null)
+					objDataReader.Close();
 				cmd.Dispose();
+				throw;
 			}
 		}
 		
@@ -760,8 +770,10 @@ namespace VelroZo
 			}
 			catch
 			{
-				objDataReader.Close();
+				if(objDataReader != null)
+					objDataReader.Close();
 				cmd.Dispose();
+				throw;
 			}
 		}
 		
@@ -839,8 +851,10 @@ namespace VelroZo
 			}
 			catch
 			{
-				objDataReader.Close();
+				if(objDataReader != null)
+					objDataReader.Close();
 				cmd.Dispose();
+				throw;
 			}
 		}
 		
@@ -900,8 +914,10 @@ namespace VelroZo
 			}
 			catch
 			{
-				objDataReader.Close();
+				if(objDataReader != null)
+					objDataReader.Close();
 				cmd.Dispose();
+				throw;
 			}
 		}
 		/// <summary>
