@@ -25,8 +25,8 @@ public partial class BillCreditNotePosting
               + "J.ProformaBill,J.IgnoreWIP,CL.NameID, NM.Name as ClientName, JB.Name As JobName,"
               + "J.AllocAmount, J.Purpose, CL.Code as ClientCode, JB.Code as JobCode, J.YearFlag,J.ReviewedByID,J.ApprovedByID,J.SignOffByID,"
               + "S.Name as CreatedBy, J.CreatedOn, S1.Name as LastChangedBy, J.LastChangedOn,S2.Name as Partner,"
-              + "CurrentStatus=CASE WHEN  J.CurrentStatus is null or J.CurrentStatus='' THEN 'Signed Off' ELSE J.CurrentStatus END,S3.Code as DraftStaff, "
-			  + "J.DraftDate,S4.Code as ReviewStaff,J.ReviewDate,S5.Code as ApproveStaff,J.ApproveDate,S6.Code as SignOffStaff,J.SignOffDate,J.PartnerID,J.ManagerID,J.LeadStaffID,J.OriginalDate,  "
+              + "CurrentStatus=CASE WHEN  J.CurrentStatus is null or J.CurrentStatus='' THEN 'Signed Off' ELSE J.CurrentStatus END,S3.Code as DraftedBy, "
+			  + "J.DraftDate,S4.Code as ReviewedBy,J.ReviewDate,S5.Code as ApprovedBy,J.ApproveDate,S6.Code as SignedOffBy,J.SignOffDate,J.PartnerID,J.ManagerID,J.LeadStaffID,J.OriginalDate,  "
               + (strDraftBilling=="No" ? "ColorCode='Approved' " : strDraftBilling=="Yes" ? "ColorCode=CASE WHEN J.CurrentStatus='Signed Off' or J.CurrentStatus is null or J.CurrentStatus='' THEN 'Approved' ELSE 'Draft' END " : "")
               + "From Journal J "
               + "Inner Join Client CL ON J.ClientID = CL.ID "
