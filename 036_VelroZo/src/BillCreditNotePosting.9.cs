@@ -601,6 +601,7 @@ namespace VelroZo
             }
             catch
             {
+                throw;
             }
         }
 
