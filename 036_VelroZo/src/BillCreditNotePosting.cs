@@ -28,6 +28,7 @@ namespace VelroZo {
                 VATControlID = 0;
             }
             SqlCommand objCommand = default(SqlCommand);
+            int intControlID = 0;
             try {
                 string strSQL = "INSERT INTO JOURNAL(TRANID, CLIENTID, JOBID, DocNO,";
                 strSQL = (strSQL + "REFNO, TRANDATE, PERIODNO, TRANTYPE, TRANSUBTYPE,");
@@ -207,7 +208,9 @@ namespace VelroZo {
                     objCommand.Parameters["@TEMPLATEID"].Value = TemplateID;
                     objCommand.Parameters["@YEARFLAG"].Value = YearFlag;
                     objCommand.Parameters["@CONVERSIONRATE"].Value = ConversionRate;
-                    objCommand.ExecuteNonQuery();
+                    objCommand.CommandText = (strSQL + "; SELECT CAST(SCOPE_IDENTITY() AS INT)");
+                    intControlID = System.Convert.ToInt32(objCommand.ExecuteScalar());
+                    objCommand.CommandText = strSQL;
                 }
                 if ((bolSplit == false)) {
                     objCommand.Parameters["@TRANID"].Value = TranID;
@@ -302,17 +305,18 @@ namespace VelroZo {
                     }
                     objCommand.ExecuteNonQuery();
                 }
-                // The new control line's ID is recovered as the highest ID among all Sales Credit
-                // Note control rows. That is the row just inserted only when no other session has
-                // added one since this insert.
+                // The new control line's ID is recovered from the identity produced by this
+                // command's own control insert, so rows added by other sessions are not picked up.
                 if ((strAddEditMode == "Add")) {
-                    // The insert parameters are cleared because the SELECT that follows takes
-                    // none.
+                    // The insert parameters are cleared and replaced by the single one the SELECT
+                    // that follows takes.
                     objCommand.Parameters.Clear();
+                    objCommand.Parameters.Add(new SqlParameter("@CONTROLID", System.Data.SqlDbType.Int));
+                    objCommand.Parameters["@CONTROLID"].Value = intControlID;
                     int intMax = 0;
                     strSQL = "";
                     strSQL = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
-                    strSQL = (strSQL + "TRANTYPE = \'Sales Credit Note\' AND TRANSUBTYPE=\'Master Control\'");
+                    strSQL = (strSQL + "TRANTYPE = \'Sales Credit Note\' AND TRANSUBTYPE=\'Master Control\' AND ID = @CONTROLID");
                     objCommand.CommandText = strSQL;
                     SqlDataReader objReader = null;
                     objReader = objCommand.ExecuteReader();
