@@ -96,9 +96,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 
@@ -150,9 +153,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 		
@@ -205,9 +211,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 
@@ -258,9 +267,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 		
@@ -387,9 +399,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 		
@@ -447,9 +462,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 		
@@ -508,9 +526,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 		
@@ -568,9 +589,12 @@ namespace VelroZo
 			}
 			catch
 			{
-				oRead.Close();
-				cmd.Dispose();
+				if(oRead != null)
+					oRead.Close();
+				if(cmd != null)
+					cmd.Dispose();
 				cmd = null;
+				throw;
 			}
 		}
 		
