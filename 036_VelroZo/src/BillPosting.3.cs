@@ -33,6 +33,7 @@ namespace VelroZo
             try
             {
                 String strSQL;
+                int intNewID = 0;
                 strSQL = "INSERT INTO JOURNAL(TRANID, CLIENTID, JOBID, DocNO,";
                 strSQL = strSQL + "REFNO, TRANDATE, PERIODNO, TRANTYPE, TRANSUBTYPE,";
                 strSQL = strSQL + "NOMINALID, ANALYSISID, DEBIT, CREDIT, VATAMOUNT,";
@@ -210,7 +211,9 @@ namespace VelroZo
                     cmd.Parameters["@FIXEDBILL"].Value = FixedBill;
                     cmd.Parameters["@TEMPLATEID"].Value = TemplateID;
                     cmd.Parameters["@CONVERSIONRATE"].Value = ConversionRate;
-                    cmd.ExecuteNonQuery();
+                    cmd.CommandText = strSQL + "; SELECT CAST(SCOPE_IDENTITY() AS INT)";
+                    intNewID = Convert.ToInt32(cmd.ExecuteScalar());
+                    cmd.CommandText = strSQL;
                 }
 
                 if (bolSplit == false)
@@ -353,15 +356,17 @@ namespace VelroZo
 
                 }
 
-                // The new entry's identifier is the largest ID among all Sales Invoice master
-                // control lines, read inside the same transaction. The loop keeps the last value
+                // The new entry's identifier is the ID of the master control line inserted
+                // above, read inside the same transaction. The loop keeps the last value
                 // read, and an aggregate query yields a single row.
                 if (Mode == "Add")
                 {
                     int I = 0;
-                    strSQL = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
+                    strSQL = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ID = @NEWID AND ";
                     strSQL = strSQL + "TRANTYPE = 'Sales Invoice' AND TRANSUBTYPE='Master Control'";
                     cmd.CommandText = strSQL;
+                    cmd.Parameters.Add(new SqlParameter("@NEWID", SqlDbType.Int));
+                    cmd.Parameters["@NEWID"].Value = intNewID;
                     SqlDataReader dtrMAXID = null;
                     dtrMAXID = cmd.ExecuteReader();
                     while (dtrMAXID.Read())
