@@ -197,20 +197,18 @@ namespace VelroZo
                 {
                     myCommand.Parameters["@VATDATE"].Value=VATDate;
                 }   
-                myCommand.ExecuteNonQuery();
-
-                //VAT row added above
+                //VAT row is added by the batch below
                 //Add Analysis
                 int vatRef=0;
                 string mSql;
-                mSql="SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
+                mSql=myInsertSQL + " SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ID = SCOPE_IDENTITY() AND ";
                 mSql+="TRANTYPE = 'Sales Invoice' AND TRANSUBTYPE='VAT'";
                 myCommand.CommandText =mSql;
                 SqlDataReader myReader=null;  
-                // The new VAT row's ID is not returned by the insert, so it is read back as the
-                // highest ID among Sales Invoice VAT rows. This runs on the same command, so it
-                // sees the uncommitted row inside the caller's transaction. The parameters still
-                // attached to the command are ignored by this query.
+                // The VAT row is inserted and its ID read back in one batch through
+                // SCOPE_IDENTITY, so only the row this batch wrote can be returned. This runs on
+                // the same command inside the caller's transaction. The parameters attached to
+                // the command supply the VAT row's values.
                 myReader = myCommand.ExecuteReader();
                 while (myReader.Read())
                     vatRef = int.Parse(myReader["MAXID"].ToString());
