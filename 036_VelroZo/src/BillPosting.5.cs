@@ -13,7 +13,7 @@ namespace VelroZo
         /// <returns></returns>
         public bool FetchData()
         {
-            // The wait cursor is only reset to the default on the success path.
+            // The wait cursor is reset to the default when the method ends.
             Cursor.Current = Cursors.WaitCursor;
             boolIsSplitted = false;
             VATAmount = 0;
@@ -232,6 +232,12 @@ namespace VelroZo
                 ErrorMsg = e.ToString();
                 objCmd.Dispose();
                 return false;
+            }
+            finally
+            {
+                if (dr != null)
+                    dr.Close();
+                Cursor.Current = Cursors.Default;
             }
         }
         #endregion
@@ -832,6 +838,10 @@ namespace VelroZo
                 objCmd = null;
                 return false;
             }
+            finally
+            {
+                objConn1.Close();
+            }
         }
         #endregion
 
@@ -886,6 +896,10 @@ namespace VelroZo
                 objCmd = null;
                 return false;
             }
+            finally
+            {
+                objConn1.Close();
+            }
         }
         #endregion
         #region Function To Check Whether The Bill Has No Allocated Amount
@@ -896,6 +910,7 @@ namespace VelroZo
         public bool IsAdjusted()
         {
             SqlCommand objSQLCmd = null;
+            SqlConnection objConn1 = null;
             try
             {
                 int intCnt = 0;
@@ -908,7 +923,7 @@ namespace VelroZo
                       "FROM JOURNAL " +
                       "WHERE ALLOCAMOUNT<>0 " +
                       "AND ID=@JOURNALID";
-                SqlConnection objConn1 = new SqlConnection(Connection.ConnectionString);
+                objConn1 = new SqlConnection(Connection.ConnectionString);
                 if (objConn1.State == ConnectionState.Closed)
                 {
                     objConn1.Open();
@@ -938,6 +953,11 @@ namespace VelroZo
                 objSQLCmd.Dispose();
                 objSQLCmd = null;
                 return false;
+            }
+            finally
+            {
+                if (objConn1 != null)
+                    objConn1.Close();
             }
 
         }
@@ -951,6 +971,7 @@ namespace VelroZo
         public bool IsBillPaid()
         {
             SqlCommand objSQLCmd = null;
+            SqlConnection objConn1 = null;
             try
             {
                 int intCnt = 0;
@@ -959,7 +980,7 @@ namespace VelroZo
                 // Paid means a receipt allocation exists and the journal still shows a non-zero
                 // allocated amount. A SqlException gives false, the same as "not paid".
                 str = "select count(DocID) as TCNT from Journal J, Allocation A Where A.DocID=J.ID and A.AdjTranType='Receipt' and J.AllocAmount<>0 and J.ID=@JOURNALID";
-                SqlConnection objConn1 = new SqlConnection(Connection.ConnectionString);
+                objConn1 = new SqlConnection(Connection.ConnectionString);
                 if (objConn1.State == ConnectionState.Closed)
                 {
                     objConn1.Open();
@@ -989,6 +1010,11 @@ namespace VelroZo
                 objSQLCmd.Dispose();
                 objSQLCmd = null;
                 return false;
+            }
+            finally
+            {
+                if (objConn1 != null)
+                    objConn1.Close();
             }
 
         }
@@ -1041,6 +1067,10 @@ namespace VelroZo
                 objSQLCmd.Dispose();
                 objSQLCmd = null;
                 return false;
+            }
+            finally
+            {
+                objConn1.Close();
             }
         }
         #endregion
