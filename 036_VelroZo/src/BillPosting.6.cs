@@ -69,6 +69,10 @@ namespace VelroZo
                 command = null;
                 return false;
             }
+            finally
+            {
+                tempConnection.Close();
+            }
         }
 
         /// <summary>
@@ -782,6 +786,10 @@ namespace VelroZo
                 ErrorMsg = er.ToString();
                 command.Dispose();
                 return false;
+            }
+            finally
+            {
+                tempConnection.Close();
             }
         }
     }
