@@ -249,10 +249,10 @@ namespace VelroZo
                 dr.Close();
                 if (dblDebit != dblCredit)
                 {
-                    // A positive dblDiff means credits exceed debits, and it is added to
-                    // ConvCredit. Example: debit 100.00 and credit 100.02 give +0.02, so the
-                    // Analysis credit grows by 0.02. Also see the note on line 241.
-                    dblDiff = dblCredit - dblDebit;
+                    // A positive dblDiff means debits exceed credits, and it is added to
+                    // ConvCredit. Example: debit 100.00 and credit 100.02 give -0.02, so the
+                    // Analysis credit shrinks by 0.02. Also see the note on line 241.
+                    dblDiff = dblDebit - dblCredit;
                     dblDiff = Round(dblDiff, 2);
 
                     strQry = "";
