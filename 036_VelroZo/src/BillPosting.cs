@@ -660,20 +660,23 @@ namespace VelroZo
 		}
 		/// <summary>
 		/// Loads this bill's WIP allocations per job into dtblAdjustedAllocation. DiscPercent ends
-		/// up as the value of the last row read. This runs on a separate connection that is never
-		/// closed, and attaching SQLTran, which belongs to another connection, makes ExecuteReader
-		/// fail. Any exception is swallowed, leaving the table unset or partly filled.
+		/// up as the value of the last row read. This runs on SQLTran's connection while that
+		/// transaction is open, and otherwise on a separate connection that is closed afterwards.
+		/// Any exception is swallowed, leaving the table unset or partly filled.
 		/// </summary>
 		public void GetAdjustedAlloc()
 		{
 			SqlCommand cmdSave = null;
 			SqlDataReader objReader = null;
+			SqlConnection cnn = null;
+			bool boolOwnCnn = false;
 			try 
 			{
 				string strSQL = "Select JobID, AllocAmount,AllocDisc, DiscPercent From WIP Where TranType='Bill' And ";
 				strSQL += "TranSubType='Bills Raised' And JournalID = @JournalID";
 
-				SqlConnection cnn = new SqlConnection(this.Connection.ConnectionString);
+				boolOwnCnn = (SQLTran == null || SQLTran.Connection == null);
+				cnn = boolOwnCnn ? new SqlConnection(this.Connection.ConnectionString) : SQLTran.Connection;
 				if (cnn.State == ConnectionState.Closed) 
 				{
 					cnn.Open();
@@ -704,6 +707,8 @@ namespace VelroZo
 				objReader.Close();
 				cmdSave.Dispose();
 				cmdSave = null;
+				if (boolOwnCnn)
+					cnn.Dispose();
 			}
 			catch
 			{
@@ -711,6 +716,8 @@ namespace VelroZo
 					objReader.Close();
 				if (cmdSave != null)
 					cmdSave.Dispose();
+				if (boolOwnCnn && cnn != null)
+					cnn.Dispose();
 				cmdSave = null;				
 			}			
 		}
