@@ -727,6 +727,14 @@ namespace VelroZo
 						DateIn = Convert.ToDateTime(oReader["DateIn"].ToString());
 					}
 					ClientID = Convert.ToInt32(oReader["ClientID"].ToString());
+					if(oReader["JobID"].ToString().Length > 0)
+					{
+						JobID = Convert.ToInt32(oReader["JobID"].ToString());
+					}
+					if(oReader["StaffID"].ToString().Length > 0)
+					{
+						StaffID = Convert.ToInt32(oReader["StaffID"].ToString());
+					}
 					ReceivedByID = Convert.ToInt32(oReader["ReceivedByID"].ToString().Trim());
 					DeliveredBy = oReader["DeliveredBy"].ToString().Trim();
 					DocReceived = oReader["DocReceived"].ToString().Trim();
