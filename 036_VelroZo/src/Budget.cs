@@ -268,7 +268,7 @@ namespace VelroZo //To make namespace refer to following compiled module
 			{
 				ErrorMsg=Sql_Exc.Message.ToString();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if(sqlComm!=null)sqlComm.Dispose();
 				return false;
 			}
 		}
@@ -363,10 +363,10 @@ namespace VelroZo //To make namespace refer to following compiled module
 			catch(SqlException Sql_Exc)
 			{
 				ErrorMsg=Sql_Exc.Message;
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran!=null && sqlTran.Connection!=null)sqlTran.Rollback();
+				if(sqlComm!=null)sqlComm.Dispose();
 				sqlConn.Close();
-				return true;
+				return false;
 			}
 		}
 
@@ -417,8 +417,8 @@ namespace VelroZo //To make namespace refer to following compiled module
 			catch(SqlException Sql_Exc)
 			{
 				ErrorMsg=Sql_Exc.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran!=null && sqlTran.Connection!=null)sqlTran.Rollback();
+				if(sqlComm!=null)sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
