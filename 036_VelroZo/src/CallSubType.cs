@@ -147,9 +147,10 @@ namespace VelroZo
 			}
 			catch
 			{
-				// If the SqlCommand constructor is never reached, objSQlComm still holds the
-				// previous method's command, which is disposed again here.
-				objSQlComm.Dispose();
+				// If the SqlCommand constructor is never reached, objSQlComm is still null or holds
+				// the previous method's command, which is disposed again here.
+				if (objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally
