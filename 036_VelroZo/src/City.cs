@@ -114,8 +114,14 @@ namespace VelroZo
 					{
 						// Any failure rolls back the whole insert and reports false without an
 						// error message.
-						sqlTran.Rollback();
-						objSQlComm.Dispose();
+						if ( sqlTran != null && sqlTran.Connection != null )
+						{
+							sqlTran.Rollback();
+						}
+						if ( objSQlComm != null )
+						{
+							objSQlComm.Dispose();
+						}
 						//*** ERROR *** 
 						return false;
 					}
