@@ -510,7 +510,7 @@ namespace VelroZo
             bool boolClientType = false;
 
             strSQL = "SELECT C.ID, C.RefID, C.AddrID1, C.Code, BN.Name, C.ClientType, C.FileAs, " +
-                    "PN.ParentName, C.OtherRef, NCON1.Name as Contact1, C.TakeOnDate, C.BusinessTypeID, " +
+                    "PN.Name as ParentName, C.OtherRef, NCON1.Name as Contact1, C.TakeOnDate, C.BusinessTypeID, " +
                     "C.YearEnd, C.ARDate, C.FeesBalance, C.WIPBalance, ET.Description as EntityType, " +
                     "LTRIM(RTRIM(A.Addr11 + ' ' + A.Addr12 + ' ' + A.Addr13 + ' ' + A.Addr14)) as Addr1, " +
                     "A.City1, A.County1, A.PostCode1, A.Country1, C.Phone1, C.Mobile1, C.Fax, C.SkypeID, " +
