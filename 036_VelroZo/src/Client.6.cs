@@ -246,8 +246,8 @@ namespace VelroZo
                 ErrorMsg = e.Message.ToString();
                 // Undoes the update so that a failed save leaves the row exactly as it was before
                 // the call.
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 // Closes the connection after the rollback so the next call starts from a closed
                 // state.
                 sqlConn.Close();
@@ -431,8 +431,8 @@ namespace VelroZo
                 // ErrorMsg keeps the server message, because the caller only sees false.
                 ErrorMsg = e.Message.ToString();
                 // Rolls back the uncommitted update so the row keeps its earlier values.
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
