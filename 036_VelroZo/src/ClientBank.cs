@@ -193,7 +193,7 @@ namespace VelroZo
             {
                 ErrorMsg = ex1.Message.ToString();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
                 return false;
             }
             finally
@@ -290,8 +290,8 @@ namespace VelroZo
             {
                 ErrorMsg = ex.Message;
 
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -343,8 +343,8 @@ namespace VelroZo
             {
                 ErrorMsg = ex.Message.ToString();
 
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -383,9 +383,9 @@ namespace VelroZo
             catch (Exception ex)
             {
                 strErrMsg = ex.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
                 return false;
             }
         }
@@ -424,8 +424,8 @@ namespace VelroZo
             {
                 ErrorMsg = ex.Message.ToString();
 
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
