@@ -147,6 +147,7 @@ namespace VelroZo
         {
             try
             {
+                sqlTran = null;
                 if (sqlConn.State == System.Data.ConnectionState.Open) sqlConn.Close();
                 sqlConn.Open();
                 sqlTran = sqlConn.BeginTransaction();
@@ -175,8 +176,8 @@ namespace VelroZo
             {
                 ErrorMsg = ex.Message;
 
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -236,6 +237,7 @@ namespace VelroZo
         {
             try
             {
+                sqlTran = null;
                 if (sqlConn.State == System.Data.ConnectionState.Open) sqlConn.Close();
                 sqlConn.Open();
                 sqlTran = sqlConn.BeginTransaction();
@@ -259,9 +261,9 @@ namespace VelroZo
             catch (Exception ex)
             {
                 strErrMsg = ex.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null) sqlTran.Rollback();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
                 return false;
             }
         }
