@@ -268,10 +268,9 @@ namespace VelroZo
                     this.DeadlineDescDate = oReader["DescriptionDate"].ToString();
                     this.Status = oReader["Status"].ToString();
                     if (oReader["CompletedOn"].ToString().Length > 0) { this.CompletedOn = Convert.ToDateTime(oReader["CompletedOn"].ToString()); }
-                    // This throws FormatException when Duration is NULL, because the empty string
-                    // cannot be parsed. Only SqlException is caught here, so that error reaches
-                    // the caller.
-                    this.Duration = Convert.ToDouble(oReader["Duration"].ToString());
+                    // A NULL Duration converts to an empty string and leaves the current value as
+                    // it was.
+                    if (oReader["Duration"].ToString().Length > 0) { this.Duration = Convert.ToDouble(oReader["Duration"].ToString()); }
                     this.Note = oReader["Notes"].ToString();
                 }
                 oReader.Close();
@@ -321,7 +320,7 @@ namespace VelroZo
                     this.DeadlineDescDate = oReader["DescriptionDate"].ToString();
                     this.Status = oReader["Status"].ToString();
                     if (oReader["CompletedOn"].ToString().Length > 0) { this.CompletedOn = Convert.ToDateTime(oReader["CompletedOn"].ToString()); }
-                    this.Duration = Convert.ToDouble(oReader["Duration"].ToString());
+                    if (oReader["Duration"].ToString().Length > 0) { this.Duration = Convert.ToDouble(oReader["Duration"].ToString()); }
                     this.Note = oReader["Notes"].ToString();
                 }
                 oReader.Close();
@@ -389,8 +388,10 @@ namespace VelroZo
             catch (SqlException SQLexc)
             {
                 System.Windows.Forms.MessageBox.Show(SQLexc.Message.ToString());
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -519,9 +520,11 @@ namespace VelroZo
             catch (Exception e)
             {
                 strErrMsg = e.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 return false;
             }
         }
