@@ -300,7 +300,8 @@ namespace VelroZo
             {
                 ErrorMsg =  sqe.Message.ToString();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
 				return false;
             }
             finally
@@ -320,6 +321,7 @@ namespace VelroZo
                 if (sqlConn.State == System.Data.ConnectionState.Open)
                     sqlConn.Close();
 
+                sqlTran = null;
                 sqlConn.Open();
                 // The insert and the identity read-back run in one transaction, so a failure rolls
                 // back both.
@@ -375,8 +377,10 @@ namespace VelroZo
             catch ( System.Data.SqlClient.SqlException sqe)
             {
                 ErrorMsg =  sqe.Message;
-               sqlTran.Rollback();
-                sqlComm.Dispose();
+               if (sqlTran != null)
+                   sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -403,7 +407,7 @@ namespace VelroZo
                 sqlComm = new SqlCommand();
                 sqlComm.Transaction = sqlTran;
                 sqlComm.Connection = sqlConn;
-                sqlComm.CommandText = "UPDATE ClientFund Set FundTypeID=@FundTypeID,FundName=@FundName,SubFund=@SubFund,InitialSubcription=@InitialSubcription,AdditionalSubscrition=@AdditionalSubscrition, SedolCode=@SedolCode,ISINCode=@ISINCode,BloombergTicker=@BloombergTicker,VauationDeadline=@VauationDeadline,RedemptionNoticePeriod=@RedemptionNoticePeriod,SuscriptionNoticePeriod=@SuscriptionNoticePeriod, YearEndDate=@YearEndDate,YearEndFilling=@YearEndFilling,InterimFilling=@InterimFilling,JurisdictionID=@JurisdictionID,LocationID=@LocationID, CreatedBy=@CreatedBy,CreatedOn=@CreatedOn,LastChangedBy=@LastChangedBy,LastChangedOn=@LastChangedOn Where ID = @ID";
+                sqlComm.CommandText = "UPDATE ClientFund Set FundTypeID=@FundTypeID,FundName=@FundName,SubFund=@SubFund,InitialSubcription=@InitialSubcription,AdditionalSubscrition=@AdditionalSubscrition, SedolCode=@SedolCode,ISINCode=@ISINCode,BloombergTicker=@BloombergTicker,VauationDeadline=@VauationDeadline,RedemptionNoticePeriod=@RedemptionNoticePeriod,SuscriptionNoticePeriod=@SuscriptionNoticePeriod, YearEndDate=@YearEndDate,YearEndFilling=@YearEndFilling,InterimFilling=@InterimFilling,JurisdictionID=@JurisdictionID,LocationID=@LocationID, LastChangedBy=@LastChangedBy,LastChangedOn=@LastChangedOn Where ID = @ID";
 				AddIntParameter(sqlComm, "@ID", ID);
 				AddIntParameter(sqlComm, "@ClientID", ClientID);
 				AddIntParameter(sqlComm, "@FundTypeID", FundTypeID);
@@ -423,8 +427,8 @@ namespace VelroZo
 				AddDateParameter(sqlComm, "@InterimFilling", InterimFilling);
 				AddIntParameter(sqlComm, "@JurisdictionID", JurisdictionID);
 				AddIntParameter(sqlComm, "@LocationID", LocationID);
-				// Both the created and the last-changed columns are set to UserID and the current
-				// time, with the same parameters as on insert.
+				// Only the last-changed columns are set to UserID and the current time; the
+				// created parameters are added as on insert but the statement does not use them.
 				AddIntParameter(sqlComm, "@CreatedBy", UserID);
 				AddDateParameter(sqlComm, "@CreatedOn", System.DateTime.Now);
 				AddIntParameter(sqlComm, "@LastChangedBy", UserID);
