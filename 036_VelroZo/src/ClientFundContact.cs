@@ -359,6 +359,8 @@ namespace VelroZo
 					if(oReader["AddrID1"].ToString().Length > 0) AddrID1 = int.Parse(oReader["AddrID1"].ToString());
 					if(oReader["AddrID2"].ToString().Length > 0) AddrID2 = int.Parse(oReader["AddrID2"].ToString());
 					if(oReader["AddrID3"].ToString().Length > 0) AddrID3 = int.Parse(oReader["AddrID3"].ToString());
+					if(oReader["FundID"].ToString().Length > 0) FundID = int.Parse(oReader["FundID"].ToString());
+					if(oReader["ClientID"].ToString().Length > 0) ClientID = int.Parse(oReader["ClientID"].ToString());
 					
 					// NameID is parsed without a length check, so a NULL here raises
 					// FormatException. Only SqlException is caught below, so that exception
@@ -385,7 +387,7 @@ namespace VelroZo
 			{
 				ErrorMsg = e.Message.ToString();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
 				return false;
 			}
 			finally
@@ -458,10 +460,10 @@ namespace VelroZo
 			catch (SqlException e)
 			{
 				ErrorMsg = e.Message ;
-				// Rollback assumes BeginTransaction was reached. If Open fails first, sqlTran is
-				// whatever the previous call left there.
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				// Rollback runs only while a transaction is still active. If Open fails first,
+				// there is nothing to roll back.
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if (sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -484,7 +486,7 @@ namespace VelroZo
 
 				sqlComm.Transaction = sqlTran;
 				sqlComm.Connection = sqlConn;
-				sqlComm.CommandText = "UPDATE ClientFundContact Set NameID=@NameID,Name=@Name,FileAs=@FileAs,Position=@Position,Appointed=@Appointed,Resigned=@Resigned,FundID=@FundID,ClientID=@ClientID,AddrID1=@AddrId1,AddrID2=@AddrID2,AddrID3=@AddrID3, Phone1=@Phone1,Phone2=@Phone2,Mobile1=@Mobile1,Mobile2=@Mobile2,Fax=@Fax,Email1=@Email1,Email2=@Email2,Web=@Web,Other1=@Other1,Other2=@Other2, CreatedBy=@CreatedBy,CreatedOn=@CreatedOn,LastChangedBy=@LastChangedBy,LastChangedOn=@LastChangedOn Where ID = @ID";
+				sqlComm.CommandText = "UPDATE ClientFundContact Set NameID=@NameID,Name=@Name,FileAs=@FileAs,Position=@Position,Appointed=@Appointed,Resigned=@Resigned,FundID=@FundID,ClientID=@ClientID,AddrID1=@AddrId1,AddrID2=@AddrID2,AddrID3=@AddrID3, Phone1=@Phone1,Phone2=@Phone2,Mobile1=@Mobile1,Mobile2=@Mobile2,Fax=@Fax,Email1=@Email1,Email2=@Email2,Web=@Web,Other1=@Other1,Other2=@Other2, LastChangedBy=@LastChangedBy,LastChangedOn=@LastChangedOn Where ID = @ID";
 
 				// Only the row whose ID equals this ID is changed. If no row matches, nothing is
 				// written and the method still returns true.
@@ -534,8 +536,8 @@ namespace VelroZo
 			catch (SqlException e)
 			{
 				ErrorMsg = e.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if (sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();	
 				return false;			
 			
@@ -582,9 +584,9 @@ namespace VelroZo
 			catch (Exception e)
 			{
 				strErrMsg = e.ToString();
-				sqlTran.Rollback();			
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				sqlComm.Dispose();				
+				if (sqlComm != null) sqlComm.Dispose();
 				return false;
 			}
 		}
