@@ -528,7 +528,7 @@ namespace VelroZo
 			{
 				ErrorMsg=sqlExc.Message.ToString();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if(sqlComm!=null) sqlComm.Dispose();
 				return false;
 			}
 			finally
@@ -571,7 +571,7 @@ namespace VelroZo
 			{
 				ErrorMsg=sqlExc.Message.ToString();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if(sqlComm!=null) sqlComm.Dispose();
 				return 0;
 			}
 			finally
@@ -645,8 +645,8 @@ namespace VelroZo
 				ErrorMsg=sqlExc.Message;
 				// If the failure came from Open or BeginTransaction, sqlTran is null or left over
 				// from an earlier call.
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran!=null && sqlTran.Connection!=null) sqlTran.Rollback();
+				if(sqlComm!=null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -701,8 +701,8 @@ namespace VelroZo
 			catch(SqlException sqlExc)
 			{
 				ErrorMsg=sqlExc.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran!=null && sqlTran.Connection!=null) sqlTran.Rollback();
+				if(sqlComm!=null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -739,9 +739,9 @@ namespace VelroZo
 			catch(Exception ex)
 			{
 				strErrMsg=ex.ToString();
-				sqlTran.Rollback();
-				sqlConn.Close();
-				sqlComm.Dispose();
+				if(sqlTran!=null && sqlTran.Connection!=null) sqlTran.Rollback();
+				if(sqlConn!=null) sqlConn.Close();
+				if(sqlComm!=null) sqlComm.Dispose();
 				return  false;
 			}
 		}
