@@ -352,6 +352,7 @@ namespace VelroZo
         {
             try
             {
+                sqlTran = null;
                 //check if connection is open
                 if (sqlConn.State == ConnectionState.Open)
                     sqlConn.Close();
@@ -392,8 +393,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message;
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -405,6 +408,7 @@ namespace VelroZo
         {
             try
             {
+                sqlTran = null;
                 //check if connection is open
                 if (sqlConn.State == ConnectionState.Open)
                     sqlConn.Close();
@@ -441,8 +445,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -454,6 +460,7 @@ namespace VelroZo
         {
             try
             {
+                sqlTran = null;
                 if (sqlConn.State == ConnectionState.Open)
                     sqlConn.Close();
                 sqlConn.Open();
@@ -475,9 +482,11 @@ namespace VelroZo
             catch (Exception e)
             {
                 strErrMsg = e.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 return false;
             }
         }
