@@ -76,6 +76,7 @@ namespace VelroZo
             {
                 try
                 {
+                    sqlTran = null;
                     if (sqlConn.State == ConnectionState.Closed)
                     {
                         sqlConn.Open();
@@ -120,8 +121,8 @@ namespace VelroZo
                     }
                     objSQlComm.Parameters["@Description"].Value = Description;
                    // Only the first character is stored, so "Yes" becomes "Y". An empty or null
-                   // PostFlag throws here, which is not a SqlException, and the transaction is
-                   // left open.
+                   // PostFlag throws here, which is not a SqlException; the transaction is rolled
+                   // back and the exception is passed on.
                    if (strTableName != "EntityType")
                        objSQlComm.Parameters["@PostFlag"].Value = PostFlag.Substring(0, 1);
                     objSQlComm.Parameters["@CreatedBy"].Value = UserID;
@@ -137,12 +138,23 @@ namespace VelroZo
                 catch (SqlException sqlError)
                 {
                     ErrorMsg = sqlError.Message.ToString();
-                    // sqlTran is null if the error came from Open or BeginTransaction, so this
-                    // Rollback would then throw.
-                    sqlTran.Rollback();
+                    // sqlTran is null if the error came from Open or BeginTransaction, so the
+                    // Rollback is skipped then.
+                    if (sqlTran != null)
+                        sqlTran.Rollback();
                     sqlConn.Close();
-                    objSQlComm.Dispose();
+                    if (objSQlComm != null)
+                        objSQlComm.Dispose();
                     return false;
+                }
+                catch (Exception)
+                {
+                    if (sqlTran != null)
+                        sqlTran.Rollback();
+                    sqlConn.Close();
+                    if (objSQlComm != null)
+                        objSQlComm.Dispose();
+                    throw;
                 }
                 finally
                 {
@@ -170,6 +182,7 @@ namespace VelroZo
                 //Open the connection if it is not opened
                 try
                 {
+                    sqlTran = null;
                     if (sqlConn.State == ConnectionState.Closed)
                     {
                         sqlConn.Open();
@@ -231,10 +244,21 @@ namespace VelroZo
                 catch (SqlException sqlErr)
                 {
                     ErrorMsg = sqlErr.Message.ToString();
-                    sqlTran.Rollback();
+                    if (sqlTran != null)
+                        sqlTran.Rollback();
                     sqlConn.Close();
-                    objSQlComm.Dispose();
+                    if (objSQlComm != null)
+                        objSQlComm.Dispose();
                     return false;
+                }
+                catch (Exception)
+                {
+                    if (sqlTran != null)
+                        sqlTran.Rollback();
+                    sqlConn.Close();
+                    if (objSQlComm != null)
+                        objSQlComm.Dispose();
+                    throw;
                 }
                 finally
                 {
