@@ -793,8 +793,10 @@ using System; using System.Data; using System.Data.SqlClient;using System.Window
             catch (SqlException sqlex)
             {
                 ErrorMsg = sqlex.Message;
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -851,8 +853,10 @@ using System; using System.Data; using System.Data.SqlClient;using System.Window
             catch (SqlException sqlex)
             {
                 ErrorMsg = sqlex.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -891,9 +895,11 @@ using System; using System.Data; using System.Data.SqlClient;using System.Window
 				// This writes the backing field directly, which has the same effect as setting
 				// ErrorMsg.
 				strErrMsg=ex.ToString();	
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 				return false;
 			}
 		}
