@@ -57,9 +57,9 @@ namespace VelroZo
                         // open by a failed earlier pass does not block the next command.
                         objConnection.Open();
                         strEmail = GetEmailAddressOnly(strEmail.ToString().Trim());
-                        // If the cleaned address is empty, the method returns at once, so
-                        // addresses later in the list are never examined.
-                        if (strEmail.Length == 0) return objCommData;
+                        // If the cleaned address is empty, this address is skipped and the
+                        // next one in the list is examined.
+                        if (strEmail.Length == 0) continue;
                         // 1. Check Existing Job IDs from EMail Address in Communication record
                         if (objCommData.JobID == 0)
                         {
@@ -482,8 +482,8 @@ namespace VelroZo
                         if (objConnection.State == System.Data.ConnectionState.Open) objConnection.Close();
                         objConnection.Open();
                         strEmail = GetEmailAddressOnly(strEmail.ToString().Trim());
-                        // An empty cleaned address ends the whole method, not just this address.
-                        if (strEmail.Length == 0) return objCommData;
+                        // An empty cleaned address skips only this address.
+                        if (strEmail.Length == 0) continue;
                         // 1. Check Existing Job IDs from EMail Address in Communication record
                         if (objCommData.JobID == 0)
                         {
