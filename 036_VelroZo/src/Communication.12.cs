@@ -187,7 +187,7 @@ namespace VelroZo
 									strSQL = strSQL + "Client.ClientType='Contact' ";
 								if (strIndexOn == "Prospect")
 									strSQL = strSQL + "Client.ClientType='Prospect' ";
-								strSQL = strSQL + "Where (Contact.EMail1 = @EMail1 or Contact.EMail2 = @EMail2)";
+								strSQL = strSQL + "Where Contact.Type = 'Client' and (Contact.EMail1 = @EMail1 or Contact.EMail2 = @EMail2)";
 								objCommand = new SqlCommand(strSQL, objConnection);
 
 								AddCharParameter(objCommand, "@EMail1", strEMailAddress);
@@ -487,7 +487,7 @@ namespace VelroZo
 									strSQL = strSQL + "Client.ClientType='Client' ";
 								if (strIndexOn == "Prospect")
 									strSQL = strSQL + "Client.ClientType='Prospect' ";
-								strSQL = strSQL + "Where  (Contact.EMail1 = @EMail1 or Contact.EMail2 = @EMail2)";
+								strSQL = strSQL + "Where Contact.Type = 'Client' and (Contact.EMail1 = @EMail1 or Contact.EMail2 = @EMail2)";
 								objCommand = new SqlCommand(strSQL, objConnection);
 
 								AddCharParameter(objCommand, "@EMail1", strEMailAddress);
