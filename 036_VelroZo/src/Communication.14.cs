@@ -29,6 +29,7 @@ namespace VelroZo
 				if (objConnection.State == ConnectionState.Open)
 					objConnection.Close();
 
+				objTransaction = null;
 				objConnection.Open();
 				//********************calling BeginTransaction() method to the SqlConnection object.
 				objTransaction = objConnection.BeginTransaction();
@@ -51,7 +52,7 @@ namespace VelroZo
 					+ "CampaignID = @CampaignID, Stage = @Stage, Weighting = @Weighting, "
 					+ "CallTypeID = @CallTypeID, SendToHistory = @SendToHistory,StatusID = @StatusID,AssignToID = @AssignToID, "
 					+ "Status = @Status, ClientID = @ClientID, JobID = @JobID, SupplierID = @SupplierID, "
-					+ "Contact = @Contact, Interest = @Interest, Completed = @Completed, "
+					+ "Contact = @Contact, Interest = @Interest, Completed = @Completed, CompletedOn = @CompletedOn, "
 					+ " LastChangedBy = @LastChangedBy, CampaignValue = @CampaignValue, "
 					+ "LastChangedOn = @LastChangedOn, WipID=@WipID,ActivityID=@ActivityID,CostID=@CostID,Amount=@Amount,Unit=@Unit,RateID=@RateID,RateAmount=@RateAmount, FollowupDate = @FollowupDate,Recipients=@Recipients,FolderID=@FolderID,Notes=@Notes,IncidentNo=@IncidentNo,GDPRRelevant=@GDPRRelevant,IncidentDescription=@IncidentDescription,CallSubTypeID=@CallSubTypeID,Issue=@Issue,TaskID=@TaskID,Query=@Query,Solution=@Solution,Description=@Description,AddToKB=@AddToKB"
 					+ " Where ID = @ID";
@@ -111,6 +112,7 @@ namespace VelroZo
 				AddCharParameter(objCommand, "@Contact", GetFieldValue(strContact, 50));
 				AddCharParameter(objCommand, "@Interest", GetFieldValue(strInterest, 50));
 				AddCharParameter(objCommand, "@Completed", strCompleted);
+				AddDateParameter(objCommand, "@CompletedOn", dtCompletedOn);
 				AddIntParameter(objCommand, "@LastChangedBy", intLastChangedBy);
 				AddFloatParameter(objCommand, "@CampaignValue", dblCampaignValue);
 				AddDateParameter(objCommand, "@LastChangedOn", dtLastChangedOn);
@@ -152,8 +154,10 @@ namespace VelroZo
 				strErrMsg = sysEx.ToString();
 				strErrType = "System";
 				//************rollback the transaction
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null)
+					objTransaction.Rollback();
+				if (objCommand != null)
+					objCommand.Dispose();
 				return false;
 			}
 
@@ -174,6 +178,7 @@ namespace VelroZo
 			if (objConnection.State == ConnectionState.Open)
 				objConnection.Close();
 
+			objTransaction = null;
 			objConnection.Open();
 			//********************calling BeginTransaction() method to the SqlConnection object.
 			objTransaction = objConnection.BeginTransaction();
@@ -224,8 +229,10 @@ namespace VelroZo
 			strErrMsg = sysEx.ToString();
 			strErrType = "System";
 			//************rollback the transaction
-			objTransaction.Rollback();
-			objCommand.Dispose();
+			if (objTransaction != null && objTransaction.Connection != null)
+				objTransaction.Rollback();
+			if (objCommand != null)
+				objCommand.Dispose();
 			return false;
 		}
 
