@@ -70,7 +70,7 @@ namespace VelroZo
                     strSQLSnippet3 = " UNION Select T.ID, T.StaffID, T.ClientID, T.JobID,  0 as CampaignID, 0 as CampaignValue,T.StartDateTime as SDate,T.SupplierID, '' as MessageID, ";
                     strSQLSnippet3 = strSQLSnippet3 + "'' as Direction, T.TaskPriority as Priority, 'N' as HasAttachment, T.TaskType as CommType, ";
                     strSQLSnippet3 = strSQLSnippet3 + "Completed1 = CASE WHEN T.TaskStatus = 'Completed' THEN 'Yes' ELSE 'No' END, ";
-                    strSQLSnippet3 = strSQLSnippet3 + "'Y' as ReadFlag1, '' as ToAddress1, T.DraftActual Status, ";
+                    strSQLSnippet3 = strSQLSnippet3 + "'' as ToAddress1, T.DraftActual Status, 'Y' as ReadFlag1, ";
                     if (arrColumns.IndexOf("CommType1") >= 0)
                     {
                         strSQLSnippet3 = strSQLSnippet3 + "T.TaskType as CommType1, ";
@@ -122,7 +122,7 @@ namespace VelroZo
                     }
                     if (arrColumns.IndexOf("ReadFlag") >= 0)
                     {
-                        strSQLSnippet3 = strSQLSnippet3 + "'Y' as ReadFlag ";
+                        strSQLSnippet3 = strSQLSnippet3 + "'Y' as ReadFlag, ";
                     }
                     if (arrColumns.IndexOf("DocumentFile") >= 0)
                     {
@@ -346,7 +346,7 @@ namespace VelroZo
                 }
                 if (arrColumns.IndexOf("ReadFlag") >= 0)
                 {
-                    strSQLSnippet3 = strSQLSnippet3 + "'Y' as ReadFlag ";
+                    strSQLSnippet3 = strSQLSnippet3 + "'Y' as ReadFlag, ";
                 }
                 if (arrColumns.IndexOf("DocumentFile") >= 0)
                 {
@@ -633,7 +633,7 @@ namespace VelroZo
                     }
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        if (strSQLSnippet10.Length > 0) strSQLSnippet10 = strSQLSnippet10 + " Order By C.StartDate Desc ";
+                        if (strSQLSnippet10.Length > 0) strSQLSnippet10 = strSQLSnippet10 + " Order By T.StartDateTime Desc ";
                     }
 
                     if (strSQLSnippet4.Length > 0)
@@ -700,7 +700,7 @@ namespace VelroZo
                     }
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        if (strSQLSnippet10.Length > 0) strSQLSnippet10 = strSQLSnippet10 + " Order By C.StartDate Desc ";
+                        if (strSQLSnippet10.Length > 0) strSQLSnippet10 = strSQLSnippet10 + " Order By T.StartDateTime Desc ";
                     }
                     if (strSQLSnippet4.Length > 0)
                     {
@@ -759,7 +759,7 @@ namespace VelroZo
                     }
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        if (strSQLSnippet10.Length > 0) strSQLSnippet10 = strSQLSnippet10 + " Order By C.StartDate Desc ";
+                        if (strSQLSnippet10.Length > 0) strSQLSnippet10 = strSQLSnippet10 + " Order By T.StartDateTime Desc ";
                     }
                     if (strSQLSnippet4.Length > 0)
                     {
@@ -865,7 +865,7 @@ namespace VelroZo
             }
             if (arrColumns.IndexOf("ReadFlag") >= 0)
             {
-                strSQLSnippet3 = strSQLSnippet3 + "C.ReadFlag ";
+                strSQLSnippet3 = strSQLSnippet3 + "C.ReadFlag, ";
             }
             if (arrColumns.IndexOf("DocumentFile") >= 0)
             {
