@@ -53,7 +53,7 @@ namespace VelroZo
 
                 // Other children of this client's master, which can include the client itself. IDs
                 // across the six queries are not de-duplicated.
-                strWhereClause = "SELECT ChildID AS ClientID FROM ClientLink WHERE MasterID = "
+                strWhereClause = "SELECT ChildID AS ClientID FROM ClientLink WHERE MasterID IN "
                 + "(SELECT MasterID from ClientLink WHERE ChildID=@ID) ";
                 objCommand = new SqlCommand(strWhereClause, objConnection);
                 objCommand.Parameters.Clear();
