@@ -26,6 +26,7 @@ namespace VelroZo
             string strPhoneOrderBy = "";
             string strOtherOrderBy = "";
             string strTaskOrderBy = "";
+            string strCommOrder = "";
             List<string> lstCommTypes = new List<string>();
             strSQL = "";
             intOwnerID = intSelectionID;
@@ -119,9 +120,8 @@ namespace VelroZo
                     }
                     if (arrColumns.IndexOf("ReadFlag") >= 0)
                     {
-                        // This column has no trailing comma, unlike the others. It relies on the
-                        // next column or the final comma trim to produce valid SQL.
-                        strOtherOrderBy = strOtherOrderBy + "'Y' as ReadFlag ";
+                        // Like the others, this column ends with a trailing comma.
+                        strOtherOrderBy = strOtherOrderBy + "'Y' as ReadFlag, ";
                     }
                     if (arrColumns.IndexOf("DocumentFile") >= 0)
                     {
@@ -237,7 +237,8 @@ namespace VelroZo
                 }
             }
             // When a task-like type is chosen, the query is built from the Task table alone.
-            // strFaxOrderBy holds it, and it replaces the communication SQL entirely near the end.
+            // strFaxOrderBy holds it, and in the Client, Job and Supplier views it replaces the
+            // communication SQL entirely near the end.
             if (strCommType == "Task" ||
                 strCommType == "Event" ||
                 strCommType == "Meeting")
@@ -298,7 +299,7 @@ namespace VelroZo
                 }
                 if (arrColumns.IndexOf("ReadFlag") >= 0)
                 {
-                    strOtherOrderBy = strOtherOrderBy + "'Y' as ReadFlag ";
+                    strOtherOrderBy = strOtherOrderBy + "'Y' as ReadFlag, ";
                 }
                 if (arrColumns.IndexOf("DocumentFile") >= 0)
                 {
@@ -468,27 +469,27 @@ namespace VelroZo
                     strMailOrderBy = "";
                 }
             }
-            // In every mode except "All Communications", the last fragment here has no trailing
-            // "and", so the WHERE ends cleanly or with ORDER BY.
+            // The scope fragment here also ends in "and", because the campaign filter follows it.
+            // The ORDER BY is kept in strCommOrder and put after the whole WHERE.
             if (strIDType != "All Communications")
             {
                 if (strIDType == "Staff")
                 {
                     if (boolHistory)
                         strWhere = strWhere + " ((C.StaffID = @SelectionID and C.History='Yes') or (C.AssignToID = "
-                            + intSelectionID.ToString() + "  and C.AssignToHistory='Yes')) ";
+                            + intSelectionID.ToString() + "  and C.AssignToHistory='Yes')) and ";
 
                     else
                         strWhere = strWhere + " ((C.StaffID = @SelectionID and (C.History <> 'Yes' or C.History is null)) or (C.AssignToID = "
-                            + intSelectionID.ToString() + " and C.StaffId<>C.AssignToID and C.AssignToID<>0 and (C.AssignToHistory <> 'Yes' or C.AssignToHistory is null))) ";
+                            + intSelectionID.ToString() + " and C.StaffId<>C.AssignToID and C.AssignToID<>0 and (C.AssignToHistory <> 'Yes' or C.AssignToHistory is null))) and ";
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        strWhere = strWhere + " Order By C.StartDate Desc ";
+                        strCommOrder = " Order By C.StartDate Desc ";
                     }
                 }
-                if (strIDType == "Client")
+                else if (strIDType == "Client")
                 {
-                    strWhere = strWhere + " (CDtl.LinkID = @SelectionID or C.ClientID = @SelectionID) ";
+                    strWhere = strWhere + " (CDtl.LinkID = @SelectionID or C.ClientID = @SelectionID) and ";
                     // CLID reports which linked record a row matched: the link from
                     // CommunicationDtl when there is one, otherwise the communication's own
                     // ClientID.
@@ -517,14 +518,14 @@ namespace VelroZo
                     }
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        // The ORDER BY here uses the C alias, but the task-only query selects from
-                        // Task T only.
+                        // The task-only query selects from Task T only, so it orders by the task
+                        // column.
                         if (strFaxOrderBy.Length > 0)
-                            strFaxOrderBy = strFaxOrderBy + " Order By C.StartDate Desc ";
+                            strFaxOrderBy = strFaxOrderBy + " Order By T.StartDateTime Desc ";
                     }
                     // When tasks are unioned in, the ORDER BY goes on the task half at the very
-                    // end, because it must follow the whole UNION. When they are not, it goes on
-                    // the communication WHERE.
+                    // end, because it must follow the whole UNION. When they are not, it goes at
+                    // the end of the communication query.
                     if (strEmailOrderBy.Length > 0)
                     {
                         strEmailOrderBy = strEmailOrderBy + " Where T.ClientID =  " + intSelectionID.ToString();
@@ -549,13 +550,13 @@ namespace VelroZo
                     {
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strWhere = strWhere + " Order By C.StartDate Desc ";
+                            strCommOrder = " Order By C.StartDate Desc ";
                         }
                     }
                 }
-                if (strIDType == "Job")
+                else if (strIDType == "Job")
                 {
-                    strWhere = strWhere + " (CDtl.LinkID = @SelectionID or C.JobID = @SelectionID or CDtl.JobID = @SelectionID) ";
+                    strWhere = strWhere + " (CDtl.LinkID = @SelectionID or C.JobID = @SelectionID or CDtl.JobID = @SelectionID) and ";
                     strGroup = ",CLID = CASE WHEN CDtl.LinkID <> 0 THEN CDtl.LinkID ELSE C.JobID END";
                     // A job view includes links made directly to the job and its contacts, and
                     // client links tagged with this job.
@@ -580,7 +581,7 @@ namespace VelroZo
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
                         if (strFaxOrderBy.Length > 0)
-                            strFaxOrderBy = strFaxOrderBy + " Order By C.StartDate Desc ";
+                            strFaxOrderBy = strFaxOrderBy + " Order By T.StartDateTime Desc ";
                     }
 
                     if (strEmailOrderBy.Length > 0)
@@ -605,13 +606,13 @@ namespace VelroZo
                     {
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strWhere = strWhere + " Order By C.StartDate Desc ";
+                            strCommOrder = " Order By C.StartDate Desc ";
                         }
                     }
                 }
-                if (strIDType == "Supplier")
+                else if (strIDType == "Supplier")
                 {
-                    strWhere = strWhere + " (CDtl.LinkID = @SelectionID or C.SupplierID = @SelectionID) ";
+                    strWhere = strWhere + " (CDtl.LinkID = @SelectionID or C.SupplierID = @SelectionID) and ";
                     strGroup = ",CLID = CASE WHEN CDtl.LinkID <> 0 THEN CDtl.LinkID ELSE C.SupplierID END";
                     strMailOrderBy = " Left Join CommunicationDtl CDtl on C.ID = CDtl.CommID and (CDtl.LinkType = 'Supplier' or CDtl.LinkType = 'Supplier Contact') ";
                     if (strFaxOrderBy.Length > 0)
@@ -633,7 +634,7 @@ namespace VelroZo
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
                         if (strFaxOrderBy.Length > 0)
-                            strFaxOrderBy = strFaxOrderBy + " Order By C.StartDate Desc ";
+                            strFaxOrderBy = strFaxOrderBy + " Order By T.StartDateTime Desc ";
                     }
 
                     if (strEmailOrderBy.Length > 0)
@@ -659,7 +660,7 @@ namespace VelroZo
                     {
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strWhere = strWhere + " Order By C.StartDate Desc ";
+                            strCommOrder = " Order By C.StartDate Desc ";
                         }
                     }
                 }
@@ -667,7 +668,7 @@ namespace VelroZo
                 {
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        strWhere = strWhere + " Order By C.StartDate Desc ";
+                        strCommOrder = " Order By C.StartDate Desc ";
                     }
                 }
             }
@@ -740,7 +741,7 @@ namespace VelroZo
             }
             if (arrColumns.IndexOf("ReadFlag") >= 0)
             {
-                strOtherOrderBy = strOtherOrderBy + "C.ReadFlag ";
+                strOtherOrderBy = strOtherOrderBy + "C.ReadFlag, ";
             }
             if (arrColumns.IndexOf("DocumentFile") >= 0)
             {
@@ -829,9 +830,10 @@ namespace VelroZo
             strOtherOrderBy = strOtherOrderBy + "D.Description as Department, ";
             strTaskOrderBy = strTaskOrderBy + " Left Join Department D on S.DeptID = D.ID ";
 
-            // The campaign filter always closes the WHERE. The data-mine page shows campaign
-            // communications that have detail links, and other pages show those without links. A
-            // campaign ID of 0 therefore returns no communications.
+            // The campaign filter always closes the WHERE, and strCommOrder follows it at the end.
+            // The data-mine page shows campaign communications that have detail links, and other
+            // pages show those without links. A campaign ID of 0 therefore returns no
+            // communications.
             if (boolDataMinePage)
                 strWhere += " (C.ID in (Select Distinct CommID from CommunicationDtl) and (C.CampaignID=@CampID)and (C.CampaignID<> 0)) ";
             else
@@ -856,9 +858,10 @@ namespace VelroZo
             if (strSQL.Substring(intStrSQLLen - 3, 3) == "and")
                 strSQL = strSQL.Substring(0, strSQL.Length - 3);
 
-            // The task-only query, when present, replaces the communication query. Otherwise the
+            // The task-only query, when present in the Client, Job or Supplier view, replaces the
+            // communication query. Otherwise the
             // task UNION is appended, which is why it begins with " UNION".
-            if (strFaxOrderBy.Length > 0)
+            if (strFaxOrderBy.Length > 0 && (strIDType == "Client" || strIDType == "Job" || strIDType == "Supplier"))
             {
                 strSQL = strFaxOrderBy;
             }
@@ -866,6 +869,7 @@ namespace VelroZo
             {
                 if(strEmailOrderBy.Length > 0)
                     strSQL +=  strEmailOrderBy;
+                strSQL += strCommOrder;
             }
             try
             {
