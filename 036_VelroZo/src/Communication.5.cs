@@ -26,6 +26,7 @@ namespace VelroZo
             string strTaskFromLeftJoin = "";
             string strAnd = "";
             string strOrder = "";
+            string strCommOrder = "";
             strSQL = "";
             // Records the selected ID as the owner for use outside this method.
             intOwnerID = intSelectionID;
@@ -160,6 +161,10 @@ namespace VelroZo
                     if (strCommType == "")
                         strWhere = strWhere + "D.Description=@CommDept and ";
                 }
+                if ((strFromTask.Length > 0) && (strAccessSQL.Length > 0))
+                    strFromTask = strFromTask + " AND (" + strAccessSQL + ")";
+                if ((strOrder.Length > 0) && (strAccessSQL.Length > 0))
+                    strOrder = strOrder + " Where " + strAccessSQL;
             }
 
             if ((strIDType == "Campaign") || (strIDType == "Client") || (strIDType == "Job") ||
@@ -209,20 +214,32 @@ namespace VelroZo
                 {
                     if (boolHistory == true)
                         strWhere = strWhere + " ((C.StaffID = @SelectionID and C.History='Yes') or (C.AssignToID = " +
-                                   intSelectionID.ToString() + "  and C.AssignToHistory='Yes')) ";
+                                   intSelectionID.ToString() + "  and C.AssignToHistory='Yes')) and ";
                     else
                         strWhere = strWhere + " ((C.StaffID = @SelectionID and (C.History <> 'Yes' or C.History is null)) or (C.AssignToID = " +
                                    intSelectionID.ToString() +
-                                   " and C.StaffId<>C.AssignToID and C.AssignToID<>0 and (C.AssignToHistory <> 'Yes' or C.AssignToHistory is null))) ";
+                                   " and C.StaffId<>C.AssignToID and C.AssignToID<>0 and (C.AssignToHistory <> 'Yes' or C.AssignToHistory is null))) and ";
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        strWhere += " Order By C.StartDate Desc ";
+                        strCommOrder = " Order By C.StartDate Desc ";
+                    }
+                    if (strFromTask.Length > 0)
+                    {
+                        strFromTask = strFromTask + " AND (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
+                        if ((strAccessSQL.Length > 0) && (intSelectionID != intLogonUserID))
+                            strFromTask = strFromTask + " AND (" + strAccessSQL + ")";
+                    }
+                    if (strOrder.Length > 0)
+                    {
+                        strOrder = strOrder + " Where (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
+                        if ((strAccessSQL.Length > 0) && (intSelectionID != intLogonUserID))
+                            strOrder = strOrder + " AND " + strAccessSQL;
                     }
                 }
-                if (strIDType == "Client")
+                else if (strIDType == "Client")
                 {
                     // Added to include client with contact link
-                    strWhere += " (CDtl.LinkID = @SelectionID or C.ClientID = @SelectionID) ";
+                    strWhere += " (CDtl.LinkID = @SelectionID or C.ClientID = @SelectionID) and ";
                     // strAnd now carries the detail join. Line 415 puts it between the joins and
                     // the Where, so a communication linked to the client through a contact is also
                     // listed.
@@ -248,10 +265,10 @@ namespace VelroZo
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
                         if (strFromTask.Length > 0)
-                            strFromTask += " Order By C.StartDate Desc ";
+                            strFromTask += " Order By T.StartDateTime Desc ";
                     }
                     // When tasks are unioned, the ordering goes at the end of the task part so it
-                    // comes after the UNION. Otherwise it goes on the communication Where.
+                    // comes after the UNION. Otherwise it goes at the end of the communication query.
                     if (strOrder.Length > 0)
                     {
                         // strOrder has no Where of its own yet, so the first task condition opens
@@ -279,14 +296,14 @@ namespace VelroZo
                     {
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strWhere += " Order By C.StartDate Desc ";
+                            strCommOrder = " Order By C.StartDate Desc ";
                         }
                     }
                 }
-                if (strIDType == "Job")
+                else if (strIDType == "Job")
                 {
                     // Added to include job with contact link
-                    strWhere += " (CDtl.LinkID = @SelectionID or C.JobID = @SelectionID or CDtl.JobID = @SelectionID) ";
+                    strWhere += " (CDtl.LinkID = @SelectionID or C.JobID = @SelectionID or CDtl.JobID = @SelectionID) and ";
                     // Job scope also matches client or contact detail links that carry this job's
                     // ID, besides direct job links.
                     strAnd = " Left Join CommunicationDtl CDtl on C.ID = CDtl.CommID and ((CDtl.LinkType = 'Job' or CDtl.LinkType = 'Job Contact') or ((CDtl.LinkType = 'Client/Prospects/Contacts' or CDtl.LinkType = 'Client Contact') and CDtl.JobID = " +
@@ -310,7 +327,7 @@ namespace VelroZo
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
                         if (strFromTask.Length > 0)
-                            strFromTask += " Order By C.StartDate Desc ";
+                            strFromTask += " Order By T.StartDateTime Desc ";
                     }
                     if (strOrder.Length > 0)
                     {
@@ -336,14 +353,14 @@ namespace VelroZo
                     {
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strWhere += " Order By C.StartDate Desc ";
+                            strCommOrder = " Order By C.StartDate Desc ";
                         }
                     }
                 }
-                if (strIDType == "Supplier")
+                else if (strIDType == "Supplier")
                 {
                     // Added to include Supplier with contact link
-                    strWhere += " (CDtl.LinkID = @SelectionID or C.SupplierID = @SelectionID) ";
+                    strWhere += " (CDtl.LinkID = @SelectionID or C.SupplierID = @SelectionID) and ";
                     strAnd = " Left Join CommunicationDtl CDtl on C.ID = CDtl.CommID and (CDtl.LinkType = 'Supplier' or CDtl.LinkType = 'Supplier Contact') ";
                     if (strFromTask.Length > 0)
                     {
@@ -364,7 +381,7 @@ namespace VelroZo
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
                         if (strFromTask.Length > 0)
-                            strFromTask += " Order By C.StartDate Desc ";
+                            strFromTask += " Order By T.StartDateTime Desc ";
                     }
                     if (strOrder.Length > 0)
                     {
@@ -390,7 +407,7 @@ namespace VelroZo
                     {
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strWhere += " Order By C.StartDate Desc ";
+                            strCommOrder = " Order By C.StartDate Desc ";
                         }
                     }
 
@@ -399,7 +416,7 @@ namespace VelroZo
                 {
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        strWhere += " Order By C.StartDate Desc ";
+                        strCommOrder = " Order By C.StartDate Desc ";
                     }
                 }
 
@@ -482,6 +499,7 @@ namespace VelroZo
                 // order for the UNION to work.
                 if (strOrder.Length > 0)
                     strSQL += strOrder;
+                strSQL += strCommOrder;
             }
 
             try
