@@ -120,6 +120,8 @@ namespace VelroZo
 
             if (strSQLtemp.Trim().Length > 0)
             {
+                if (strIDType != "Staff")
+                    strSQLtemp = strSQLtemp.Substring(3);
                 strSQLwhere += strSQLtemp;
                 strSQLtemp = "";
             }
@@ -451,6 +453,8 @@ namespace VelroZo
 
             if (strSQLtemp.Trim().Length > 0)
             {
+                if (strIDType != "Staff")
+                    strSQLtemp = strSQLtemp.Substring(3);
                 strSQLwhere += strSQLtemp;
                 strSQLtemp = "";
             }
