@@ -90,6 +90,8 @@ namespace VelroZo
             }
             if (strWhereDynSQL.Trim().Length > 0)
             {
+                if (strWhereClause.Trim().Length == 0 || strWhereClause.TrimEnd().EndsWith(" and"))
+                    strWhereDynSQL = strWhereDynSQL.Trim().Substring(3);
                 // The dynamic part is moved into the WHERE text and cleared, so it is not added a
                 // second time at line 254.
                 strWhereClause = strWhereClause + strWhereDynSQL;
@@ -416,6 +418,8 @@ namespace VelroZo
 
             if (strWhereDynSQL.Trim().Length > 0)
             {
+                if (strWhereClause.Trim().Length == 0 || strWhereClause.TrimEnd().EndsWith(" and"))
+                    strWhereDynSQL = strWhereDynSQL.Trim().Substring(3);
                 strWhereClause = strWhereClause + strWhereDynSQL;
                 strWhereDynSQL = "";
             }
@@ -695,12 +699,16 @@ namespace VelroZo
             // strWhereDynSQL starting with "and".
             if (intClientIID > 0)
             {
+                if (strIDType == "Staff")
+                    strWhereClause = strWhereClause + " and ";
                 // The "<>" test drops rows whose status description is NULL.
                 strWhereClause = strWhereClause + " CS.Description <> 'Completed' and ClientID=" + intClientIID.ToString();
             }
 
             if (strWhereDynSQL.Trim().Length > 0)
             {
+                if (strWhereClause.Trim().Length == 0 || strWhereClause.TrimEnd().EndsWith(" and"))
+                    strWhereDynSQL = strWhereDynSQL.Trim().Substring(3);
                 strWhereClause = strWhereClause + strWhereDynSQL;
                 strWhereDynSQL = "";
             }
