@@ -124,10 +124,12 @@ namespace VelroZo
                     else
                         boolSendToHistory = false;
 
-                    // The ID fields are only assigned when the column is non-empty, so a NULL
-                    // leaves the previous value in place rather than resetting it to zero. Reusing
+                    // Apart from JobID, which is reset to zero first, the ID fields are only
+                    // assigned when the column is non-empty, so a NULL leaves the previous value in
+                    // place rather than resetting it to zero. Reusing
                     // one object for several records can therefore carry IDs over from an earlier
                     // fetch, which then also affects strCommunicationFor below.
+                    intJobID = 0;
                     if (objReader["CallTypeID"].ToString().Length > 0)
                     {
                         intCallTypeID = Convert.ToInt32(objReader["CallTypeID"].ToString());
