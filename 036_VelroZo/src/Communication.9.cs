@@ -132,8 +132,8 @@ namespace VelroZo
                 // with strErrType "System", and the method returns false.
                 strErrMsg = eUpdate.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try { if (objTransaction != null) objTransaction.Rollback(); } catch { }
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
