@@ -8,7 +8,7 @@ namespace VelroZo
 	#region ConnectionInformation
 	/// <summary>
 	/// Builds a SQL Server or OLE DB Oracle connection string from type, server and credentials and
-	/// owns one SqlConnection. The OleDbConnection field is never created in this class.
+	/// owns one SqlConnection. The OleDbConnection field is created for the Oracle type.
 	/// </summary>
 	public class Connection
 	{
@@ -51,7 +51,9 @@ namespace VelroZo
                 strPassword = PassWord;
 
                 CreateConnString();
-                sqlConn = new SqlConnection(strConn);
+                if (strDBType == "ORACLE")
+                    oleConn = new OleDbConnection(strConn);
+                sqlConn = new SqlConnection(strDBType == "ORACLE" ? "" : strConn);
                 sqlConn.Close();			
 		}
 		#endregion
@@ -118,6 +120,18 @@ namespace VelroZo
 		/// </summary>
 		public void Open()
 		{
+			if (strDBType == "ORACLE")
+			{
+				if (oleConn == null)
+					oleConn = new OleDbConnection();
+				if (oleConn.State == ConnectionState.Closed)
+				{
+					this.CreateConnString();
+					oleConn.ConnectionString = strConn;
+					oleConn.Open();
+				}
+				return;
+			}
 			if (sqlConn != null
 				&& sqlConn.State == ConnectionState.Closed)
 			{
@@ -137,6 +151,11 @@ namespace VelroZo
 			{
 				sqlConn.Close();
 			}
+			if (oleConn != null
+				&& oleConn.State != ConnectionState.Closed)
+			{
+				oleConn.Close();
+			}
 		}
 		#endregion
 
@@ -145,6 +164,8 @@ namespace VelroZo
 		{
 			// Throws NullReferenceException if sqlConn is null.
 			sqlConn.Dispose();
+			if (oleConn != null)
+				oleConn.Dispose();
 		}
 		#endregion
 
