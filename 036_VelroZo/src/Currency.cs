@@ -136,11 +136,12 @@ namespace VelroZo
 						strCurrencySymbol = "";
 					}
 
-					// A currency with no rate row yields a NULL Rate; in that case dblRate keeps
-					// whatever value it held before this call, so a reused instance can show a
-					// stale rate.
+					// A currency with no rate row yields a NULL Rate; in that case dblRate is
+					// reset to its initial value of zero.
 					if (!dtrTemp.IsDBNull(dtrTemp.GetOrdinal("Rate")))
 						dblRate			= Convert.ToDouble(dtrTemp["Rate"]);
+					else
+						dblRate			= 0d;
 
 				}
 				else
