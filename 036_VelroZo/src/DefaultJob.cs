@@ -655,7 +655,7 @@ namespace VelroZo
 			objCommand.Connection.Open();
 			oReader = objCommand.ExecuteReader();
 			while(oReader.Read())
-			{ iStaffID =  Convert.ToInt32(oReader["PartnerID"].ToString()); }
+			{ if(oReader["PartnerID"].ToString().Length > 0) iStaffID =  Convert.ToInt32(oReader["PartnerID"].ToString()); }
 			oReader.Close();
 			objCommand.Connection.Close();
 			objCommand.Dispose();
@@ -760,7 +760,7 @@ namespace VelroZo
 				{
 					Connection.Close();
 				}
-				strSQL = "SELECT COUNT(Code) AS CNT FROM Job WHERE Description = @JobName ";
+				strSQL = "SELECT COUNT(Code) AS CNT FROM DefaultJob WHERE Description = @JobName ";
 				// Same rule as the code check: a positive ID excludes that record from the count.
 				if(iJobID>0) 
 				{
