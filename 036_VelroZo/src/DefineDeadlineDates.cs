@@ -418,7 +418,7 @@ namespace VelroZo
                 sqlComm = new SqlCommand();
                 sqlComm.Connection = sqlConn;
                 sqlComm.CommandText = "SELECT DescriptionDate,ShortDescription,UnderGroup,EntityTypes,TypeOfDate," +
-                                      "Fixed_DD_MM,Var_No,Var_DD_MM_WK,Var_Before_After,Var_DateStatus, Rec_Frequency,GenerateOnce ,StaffID,CountryID,Duration " +
+                                      "Fixed_DD_MM,Var_No,Var_DD_MM_WK,Var_Before_After,Var_DateStatus,Rec_First_DD_MM, Rec_Frequency,GenerateOnce ,StaffID,CountryID,Duration " +
                                       "FROM DefineDeadlineDates where ID=@ID ";
 
                 sqlComm.Parameters.Add(new SqlParameter("@ID", SqlDbType.Int));
@@ -439,6 +439,7 @@ namespace VelroZo
                     VarDDMMWK = oReader["Var_DD_MM_WK"].ToString();
                     VarBeforeAfter = oReader["Var_Before_After"].ToString();
                     VarDateStatus = oReader["Var_DateStatus"].ToString();
+                    RecFirstDDMM = oReader["Rec_First_DD_MM"].ToString();
                     RecFrequency = oReader["Rec_Frequency"].ToString();
                     GenerateOnce = oReader["GenerateOnce"].ToString();
                     // A NULL StaffID leaves StaffID unchanged instead of resetting it to 0.
@@ -480,10 +481,10 @@ namespace VelroZo
                 sqlComm.Transaction = sqlTran;
                 sqlComm.Connection = sqlConn;
                 sqlComm.CommandText = "INSERT INTO DefineDeadlineDates(DescriptionDate,ShortDescription,UnderGroup,EntityTypes,TypeOfDate," +
-                                      "Fixed_DD_MM,Var_NO,Var_DD_MM_WK,Var_Before_After,Rec_Frequency,CountryID,FieldType," +
+                                      "Fixed_DD_MM,Var_NO,Var_DD_MM_WK,Var_Before_After,Rec_First_DD_MM,Rec_Frequency,CountryID,FieldType," +
                                       "StaffID,Var_DateStatus,CreatedBy,CreatedOn,LastChangedBy,LastChangedOn,Duration,GenerateOnce) " +
                                       "VALUES(@DescriptionDate,@ShortDescription,@UnderGroup,@EntityTypes,@TypeOfDate," +
-                                      "@Fixed_DD_MM,@Var_NO,@Var_DD_MM_WK,@Var_Before_After,@Rec_Frequency," +
+                                      "@Fixed_DD_MM,@Var_NO,@Var_DD_MM_WK,@Var_Before_After,@Rec_First_DD_MM,@Rec_Frequency," +
                                       "@CountryID,@FieldType,@StaffID,@Var_DateStatus,@CreatedBy,@CreatedOn,@LastChangedBy,@LastChangedOn,@Duration,@GenerateOnce) SELECT @@IDENTITY AS ID";
 
                 AddCharParameter(sqlComm, "@DescriptionDate", DescriptionDate);
@@ -502,6 +503,7 @@ namespace VelroZo
                 AddIntParameter(sqlComm, "@Var_NO", VarNo);
                 AddCharParameter(sqlComm, "@Var_DD_MM_WK", VarDDMMWK);
                 AddCharParameter(sqlComm, "@Var_Before_After", VarBeforeAfter);
+                AddCharParameter(sqlComm, "@Rec_First_DD_MM", RecFirstDDMM);
                 AddCharParameter(sqlComm, "@Rec_Frequency", RecFrequency);
                 AddIntParameter(sqlComm, "@CountryID", CountryID);
                 AddCharParameter(sqlComm, "@FieldType", FieldType);
@@ -574,7 +576,7 @@ namespace VelroZo
                 sqlComm.Connection = sqlConn;
                 sqlComm.CommandText = "UPDATE DefineDeadlineDates Set DescriptionDate=@DescriptionDate,ShortDescription=@ShortDescription,UnderGroup=@UnderGroup," +
                                       "EntityTypes=@EntityTypes,TypeOfDate=@TypeOfDate,Fixed_DD_MM=@Fixed_DD_MM,Var_NO=@Var_NO,Var_DD_MM_WK=@Var_DD_MM_WK," +
-                                      "Var_Before_After=@Var_Before_After,Var_DateStatus=@Var_DateStatus,Rec_Frequency=@Rec_Frequency,CountryID=@CountryID," +
+                                      "Var_Before_After=@Var_Before_After,Var_DateStatus=@Var_DateStatus,Rec_First_DD_MM=@Rec_First_DD_MM,Rec_Frequency=@Rec_Frequency,CountryID=@CountryID," +
                                       "LastChangedBy=@LastChangedBy,LastChangedOn=@LastChangedOn , StaffID=@StaffID,Duration=@Duration,GenerateOnce=@GenerateOnce " +
                                       "Where ID = @ID";
                
@@ -589,6 +591,7 @@ namespace VelroZo
                 AddCharParameter(sqlComm, "@Var_DD_MM_WK", VarDDMMWK);
                 AddCharParameter(sqlComm, "@Var_Before_After", VarBeforeAfter);
                 AddCharParameter(sqlComm, "@Var_DateStatus", VarDateStatus);
+                AddCharParameter(sqlComm, "@Rec_First_DD_MM", RecFirstDDMM);
                 AddCharParameter(sqlComm, "@Rec_Frequency", RecFrequency);
                 AddIntParameter(sqlComm, "@CountryID", CountryID);
                 AddIntParameter(sqlComm, "@StaffID", StaffID);
@@ -766,11 +769,12 @@ namespace VelroZo
                 sqlComm.Transaction = sqlTran;
                 sqlComm.Connection = sqlConn;
                 sqlComm.CommandText = "UPDATE DefineDeadlineDates Set EntityTypes=@EntityTypes " +                                      
-                                      "Where DescriptionDate=@DescriptionDate and FieldType = @FieldType ";
+                                      "Where DescriptionDate=@DescriptionDate and FieldType = @FieldType and CountryID=@CountryID ";
                 sqlComm.Parameters.Add(new SqlParameter("@DescriptionDate", SqlDbType.VarChar));
                 sqlComm.Parameters["@DescriptionDate"].Value = strDescription;
                 sqlComm.Parameters.Add(new SqlParameter("@FieldType", SqlDbType.VarChar));
                 sqlComm.Parameters["@FieldType"].Value = strFieldType;
+                AddIntParameter(sqlComm, "@CountryID", CountryID);
                 AddCharParameter(sqlComm, "@EntityTypes", GetEntityTypesID(strEntity));
 
                 sqlComm.ExecuteNonQuery();
@@ -965,9 +969,8 @@ namespace VelroZo
                 }
                 else
                 {
-                    // UpdateEntity matches rows by description and FieldType, not by country. A
-                    // "System" row with the same description in another country gets the same
-                    // entity types.
+                    // UpdateEntity matches rows by description, FieldType and the current
+                    // CountryID, so rows in other countries keep their own entity types.
                     UpdateEntity(EntityTypes, DescriptionDate, FieldType);
                 }
             }
@@ -983,9 +986,9 @@ namespace VelroZo
             int intCntr = -1;
             if (strCountry == "United Kingdom" || strCountry == "Northern Ireland" || strCountry == "Both")
             {                
-                // The UK block uses the country ID of the name passed in, so "Both" looks up a
-                // country called "Both".
-                int intCountry = GetID("Country", "Description", strCountry);
+                // The UK block uses the country ID of the name passed in, and "Both" uses the
+                // United Kingdom.
+                int intCountry = GetID("Country", "Description", strCountry == "Both" ? "United Kingdom" : strCountry);
                 intCntr++;
                 // Argument order: description, short code, group, date type, fixed dd/MM, offset
                 // number, offset unit, before or after, first recurring dd/MM, frequency,
@@ -1874,8 +1877,7 @@ namespace VelroZo
         /// cannot be parameters, so they go into the SQL text only after IsSafeIdentifier accepts
         /// them; the value itself is passed as a parameter. Returns -1 for a rejected name or a
         /// SqlException. This overload writes the found value into the ID property, so calling it
-        /// changes the current deadline's ID. When no row matches it returns whatever ID already
-        /// held.
+        /// changes the current deadline's ID. When no row matches it sets ID to 0 and returns 0.
         /// </summary>
         public int GetID(string strTableName, string strFieldName, string strFieldValue)
         {
@@ -1902,9 +1904,11 @@ namespace VelroZo
                     if (oReader.Read())
                     {
                         // Only the first matching row is read. When the value is not found, ID
-                        // keeps its previous value, and that value is returned.
+                        // is set to 0, and that value is returned.
                         ID = Convert.ToInt32(oReader["ID"].ToString());
                     }
+                    else
+                        ID = 0;
 
                 oReader.Close();
                 this.Connection.Close();
