@@ -168,9 +168,11 @@ namespace VelroZo
                 // whatever boolHist is. It also drops tasks assigned to this staff member, which
                 // the first half already returns.
                 SQLString = SQLString + "WHERE (TT.History <> 'Yes' or TT.History is null) and (TT.RefID=0 or TT.RefID IS Null) and TT.AssignToID <>" + intStaffID.ToString();
+                if (strTaskStatus.Trim().Length > 0 && strTaskStatus.Trim() != "All") SQLString += " and TT.TASKSTATUS = @TASKSTATUS ";
                 // The second half's select list, and the Partner and Manager columns for "Task",
                 // must match the first half column for column, or the UNION ALL fails.
-                if (TaskType != "All") SQLString += " AND Tasktype = @TASKTYPE";
+                if (TaskType == "Job Plan") SQLString += " AND TT.PlanID>0";
+                else if (TaskType != "All") SQLString += " AND Tasktype = @TASKTYPE";
             }
           
             SqlCommand SQLComm = new SqlCommand(SQLString, this.Connection);
@@ -196,8 +198,8 @@ namespace VelroZo
                     SQLComm.Parameters.Add(new SqlParameter("@TASKTYPE", SqlDbType.VarChar));
                     // The display type loses its last character before it is compared with
                     // TASKTYPE. For example "Calls" is sent as "Call". This parameter is added
-                    // only for the client and supplier filters and for the staff branch below, and
-                    // the type clause in the WHERE reads @TaskType.
+                    // for the client and supplier filters, the staff branch and when no filter is
+                    // set, and the type clause in the WHERE reads @TaskType.
                     SQLComm.Parameters["@TASKTYPE"].Value = TaskType.Substring(0, TaskType.Length - 1);
                 }
             }
@@ -282,6 +284,11 @@ namespace VelroZo
                         }
                     }
                 }
+            }
+            else if (TaskType != "All")
+            {
+                SQLComm.Parameters.Add(new SqlParameter("@TASKTYPE", SqlDbType.VarChar));
+                SQLComm.Parameters["@TASKTYPE"].Value = TaskType.Substring(0, TaskType.Length - 1);
             }
 
             SqlDataReader SQLReader = null;
