@@ -207,7 +207,10 @@ namespace VelroZo
                     // A changed reminder restarts the snooze at the new reminder time and clears
                     // SnoozeStatus to "No". For example, moving RemindTime from 09:00 to 14:00
                     // sets SnoozeDateTime to 14:00.
-                    MyCommand.Parameters["@SnoozeDateTime"].Value = RemindTime;
+                    if (IsBlankDate(RemindTime))
+                        MyCommand.Parameters["@SnoozeDateTime"].Value = System.DBNull.Value;
+                    else
+                        MyCommand.Parameters["@SnoozeDateTime"].Value = RemindTime;
                     MyCommand.Parameters["@SnoozeStatus"].Value = "No";
                 }				
 				MyCommand.Parameters["@TaskNotes"].Value = TaskNotes;
@@ -319,7 +322,7 @@ namespace VelroZo
 		/// <summary>
 		/// This overload saves the same task fields plus GDPRRelevant, but never touches the
 		/// repeat-schedule or RefID columns. Its snooze reset behaves the same as in the other
-		/// overload, except that a blank reminder gives a NULL snooze time.
+		/// overload, where a blank reminder gives a NULL snooze time.
 		/// </summary>
 		public bool UpdateData(DateTime dtOldRemindTime)
 		{
