@@ -179,9 +179,11 @@ namespace VelroZo
 				// not snoozed. This makes it due again at RemindTime.
 				if (dtOldRemindTime != RemindTime)
 				{
-					// This takes RemindTime as it stands, with no blank-date check. A blank
-					// RemindTime here would reach SQL as year 1.
-					cmd.Parameters["@SnoozeDateTime"].Value = RemindTime;
+					// A blank RemindTime is stored as NULL, as for @RemindTime above.
+					if (IsBlankDate(RemindTime))
+						cmd.Parameters["@SnoozeDateTime"].Value = System.DBNull.Value;
+					else
+						cmd.Parameters["@SnoozeDateTime"].Value = RemindTime;
 					cmd.Parameters["@SnoozeStatus"].Value = "No";
 				}
 				
@@ -706,7 +708,7 @@ namespace VelroZo
 				" Left Join CommType CT on T.CallTypeID = CT.ID"+
 				
 				" WHERE T.Status=@Status and T.TaskRemind=@TaskRemind and StaffID = @StaffID and TASKTYPE = @TASKTYPE " +
-				" and (SnoozeStatus <>'Yes' or SnoozeStatus is null) "+
+				" and ((SnoozeStatus <>'Yes' or SnoozeStatus is null) or T.SnoozeDateTime<getdate()) "+
 				" and ((T.RemindTime<getdate()and T.Status='Yes') or (T.SnoozeDateTime<getdate()and T.SnoozeStatus='Yes'))" 
 					+ " AND TASKSTATUS <> 'Completed' ";
 			
