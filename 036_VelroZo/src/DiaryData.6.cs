@@ -40,18 +40,21 @@ namespace VelroZo
 			{
 				// Rollback is reached only when the SqlException comes after BeginTransaction; the
 				// finally block below still runs after this return.
-				myTransaction.Rollback();
+				if (myTransaction != null)
+					myTransaction.Rollback();
 				ErrorMsg = SQLexc.Message;
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 				return false;
 			}
 			finally
 			{
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 			}
 
 			return true;
@@ -85,18 +88,21 @@ namespace VelroZo
 			}
 			catch (SqlException SQLexc)
 			{
-				myTransaction.Rollback();
+				if (myTransaction != null)
+					myTransaction.Rollback();
 				ErrorMsg = SQLexc.Message;
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 				return false;
 			}
 			finally
 			{
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 			}
 
 			return true;
@@ -156,7 +162,8 @@ namespace VelroZo
 				Cursor.Current = Cursors.Default;
 				ErrorMsg = theException.Message;
 				Connection.Close();
-				myReader.Close();
+				if (myReader != null)
+					myReader.Close();
 				myCommand.Dispose();
 			}
 		}
@@ -192,7 +199,8 @@ namespace VelroZo
 				Cursor.Current = Cursors.Default;
 				ErrorMsg = theException.Message;
 				Connection.Close();
-				myReader.Close();
+				if (myReader != null)
+					myReader.Close();
 				myCommand.Dispose();
 			}
 		}
@@ -437,7 +445,8 @@ namespace VelroZo
 			catch(SqlException SQLexc)
 			{
 				ErrorMsg = SQLexc.Message;
-				myReader.Close();
+				if (myReader != null)
+					myReader.Close();
 				myCommand.Dispose();
 				return false;
 			}
@@ -723,11 +732,13 @@ namespace VelroZo
 			
 			catch(SqlException SQLexc)
 			{
-				myTransaction.Rollback();
+				if (myTransaction != null)
+					myTransaction.Rollback();
 				ErrorMsg = SQLexc.Message;
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 				Cursor.Current=Cursors.Default;
 				return false;
 			}
@@ -736,7 +747,8 @@ namespace VelroZo
 			{
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 				Cursor.Current=Cursors.Default;
 			}
 
@@ -772,11 +784,13 @@ namespace VelroZo
 				
 			catch(SqlException SQlexc)
 			{
-				myTransaction.Rollback();
+				if (myTransaction != null)
+					myTransaction.Rollback();
 				ErrorMsg = SQlexc.Message;
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
@@ -785,7 +799,8 @@ namespace VelroZo
 			{
 				Connection.Close();
 				myCommand.Dispose();
-				myTransaction.Dispose();
+				if (myTransaction != null)
+					myTransaction.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 
