@@ -177,7 +177,7 @@ namespace VelroZo
                 objDBCommand.Parameters["@NoEndDate"].Value = "";
                 objDBCommand.Parameters["@AllDay"].Value = "Yes";
 				
-                objDBCommand.Parameters["@HalfDay"].Value = "Yes";
+                objDBCommand.Parameters["@HalfDay"].Value = "No";
                 objDBCommand.Parameters["@OffSite"].Value = "No";
 				objDBCommand.Parameters["@Attachment"].Value = "";
 				objDBCommand.Parameters["@HasAttachment"].Value = "";
