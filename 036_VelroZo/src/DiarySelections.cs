@@ -331,8 +331,13 @@ namespace VelroZo
 				strErrMsg = e.ToString();
 				// If Open or BeginTransaction throws, the transaction and command may still be
 				// null here.
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objTransaction != null)
+				{
+					try { objTransaction.Rollback(); }
+					catch(Exception) { }
+				}
+				if(objCommand != null)
+					objCommand.Dispose();
 				return false;
 			}
 		}
