@@ -346,7 +346,7 @@ namespace VelroZo
 			catch (SqlException er)
 			{
 				ErrorMsg = er.ToString();
-				trans.Rollback();
+				if (trans != null) trans.Rollback();
 				cmd.Dispose();
 				return false;
 			}
@@ -355,7 +355,7 @@ namespace VelroZo
 				// Dispose runs again here after the catch block; disposing a command twice has no
 				// further effect.
 				cmd.Dispose();
-				trans.Dispose();
+				if (trans != null) trans.Dispose();
 
 				Cursor.Current = Cursors.Default;
 			}
@@ -458,14 +458,14 @@ namespace VelroZo
 			catch (SqlException er)
 			{
 				ErrorMsg = er.ToString();
-				trans.Rollback();
+				if (trans != null) trans.Rollback();
 				cmd.Dispose();
 				return false;
 			}
 			finally
 			{
 				cmd.Dispose();
-				trans.Dispose();
+				if (trans != null) trans.Dispose();
 
 				Cursor.Current = Cursors.Default;
 			}
