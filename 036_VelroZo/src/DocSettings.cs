@@ -901,7 +901,8 @@ namespace VelroZo
                 // The catch does not roll back. The open transaction ends when the connection is
                 // next closed or reopened.
                 strErrMsg=ex.ToString();
-                objCommand.Dispose();
+                if (objCommand != null)
+                    objCommand.Dispose();
                 return false;
             }
         }
@@ -1012,8 +1013,15 @@ namespace VelroZo
                 strErrMsg=ex.ToString();
                 // If Open or BeginTransaction threw, no new transaction exists here and Rollback
                 // acts on whatever objTransaction last held.
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try
+                {
+                    objTransaction.Rollback();
+                }
+                catch
+                {
+                }
+                if (objCommand != null)
+                    objCommand.Dispose();
                 return false;
             }
 
@@ -1047,8 +1055,15 @@ namespace VelroZo
             catch(Exception ex)
             {
                 strErrMsg=ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try
+                {
+                    objTransaction.Rollback();
+                }
+                catch
+                {
+                }
+                if (objCommand != null)
+                    objCommand.Dispose();
                 return false;
             }
         }
