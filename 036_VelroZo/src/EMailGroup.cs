@@ -276,7 +276,8 @@ namespace VelroZo
                 // There is no rollback here. The open transaction ends when the connection is next
                 // reopened.
                 strErrMsg=ex.ToString();
-                objCommand.Dispose();
+                if (objCommand!=null)
+                    objCommand.Dispose();
                 return false;
             }
         }
@@ -313,8 +314,10 @@ namespace VelroZo
             catch(Exception ex)
             {
                 strErrMsg=ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction!=null && objTransaction.Connection!=null)
+                    objTransaction.Rollback();
+                if (objCommand!=null)
+                    objCommand.Dispose();
                 return false;
             }   
         }
@@ -346,8 +349,10 @@ namespace VelroZo
             catch(Exception ex)
             {
                 strErrMsg=ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction!=null && objTransaction.Connection!=null)
+                    objTransaction.Rollback();
+                if (objCommand!=null)
+                    objCommand.Dispose();
                 return false;
             }
         }
@@ -379,8 +384,10 @@ namespace VelroZo
             catch(Exception ex)
             {
                 strErrMsg=ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction!=null && objTransaction.Connection!=null)
+                    objTransaction.Rollback();
+                if (objCommand!=null)
+                    objCommand.Dispose();
                 return false;
             }
         }
