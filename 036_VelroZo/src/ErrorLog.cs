@@ -10,7 +10,7 @@ namespace VelroZo
         public ErrorLog()
         {
             // The relative path resolves against the process's current working folder.
-            FS = new FileStream("ErrorLog.txt", FileMode.OpenOrCreate, FileAccess.Write);
+            FS = new FileStream("ErrorLog.txt", FileMode.Append, FileAccess.Write);
             SW = new StreamWriter(FS);
             SW.BaseStream.Flush();
         }
