@@ -14,8 +14,8 @@ namespace VelroZo
         /// </summary>
         public void RecalculateJournalAllocAmount(int intPCID,int intCID,int intJID)
         {
-          // Any failure, including a failed DROP after CREATE, is swallowed. The caller cannot
-          // tell whether the recalculation completed. The temp tables may be left behind for the
+          // Any failure, including a failed DROP after CREATE, is passed on to the caller, so it
+          // can tell whether the recalculation completed. The temp tables may be left behind for the
           // next run's leading DROP to remove.
           try
           {
@@ -180,7 +180,7 @@ namespace VelroZo
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 
-          }catch{}
+          }catch{ throw; }
         }
 
         /// <summary>
@@ -352,6 +352,8 @@ namespace VelroZo
             strSQL = strSQL + "and ClientID=" + intClientID.ToString() + " ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
+            cmd.Dispose();
+            conUpdate.Dispose();
             return;
         }
         public void IntialJournalAllocAmount(int intClientID)
@@ -365,6 +367,8 @@ namespace VelroZo
             String strSQL = "UPDATE Journal SET AllocAmount = 0, DiscAmount = 0, Balance = 0 Where ClientID=" + intClientID.ToString() + " ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
+            cmd.Dispose();
+            conUpdate.Dispose();
             return;
         }
         public void IntialLinkJournalAllocAmount(int intJournalID)
@@ -376,6 +380,8 @@ namespace VelroZo
             String strSQL = "UPDATE Journal SET AllocAmount = 0, DiscAmount = 0, Balance = 0 Where ID=" + intJournalID.ToString() + " ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
+            cmd.Dispose();
+            conUpdate.Dispose();
             return;
         }
         /// <summary>
@@ -388,6 +394,8 @@ namespace VelroZo
             SqlCommand cmd = new SqlCommand("", conUpdate);
             cmd.Parameters.Clear();
             if (conUpdate.State == ConnectionState.Closed) conUpdate.Open();
+            try
+            {
             string strSQL = "";
             // The client ID is part of the table name, so recalculations for different clients do
             // not collide on one shared name. Two concurrent runs for the same client still would.
@@ -452,7 +460,12 @@ namespace VelroZo
             }
             catch { }
 
-            cmd.Dispose();
+            }
+            finally
+            {
+                cmd.Dispose();
+                conUpdate.Dispose();
+            }
         }
         /// <summary>
         /// Rolls WIP allocations up to Journal for a parent client, then spreads each master
@@ -605,6 +618,7 @@ namespace VelroZo
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
+            conUpdate.Dispose();
         }
 
 
