@@ -19,6 +19,8 @@ namespace VelroZo
             SqlConnection tmpConn = new SqlConnection(this.Connection.ConnectionString);
             SqlCommand cmdAdd = new SqlCommand("", tmpConn);
             cmdAdd.Parameters.Clear();
+            try
+            {
             if (tmpConn.State == ConnectionState.Closed) tmpConn.Open();
 
             string strsql = "";
@@ -170,7 +172,12 @@ namespace VelroZo
             cmdAdd.CommandText = strsql;
             cmdAdd.ExecuteNonQuery();
 
-            cmdAdd.Dispose();
+            }
+            finally
+            {
+                cmdAdd.Dispose();
+                tmpConn.Dispose();
+            }
         }
         //Update Balance in Client
         public void UpdateClientFeesBalance(int intClientID)
@@ -273,6 +280,7 @@ namespace VelroZo
             catch { }
             cmdAdd.Dispose();
             cmdAdd.Cancel();
+            tmpConn.Dispose();
         }
         /// <summary>
         /// Same rule as the client balance, but grouped per job. Jobs that have no rows in any
@@ -368,6 +376,7 @@ namespace VelroZo
             catch { }
             cmdAdd.Dispose();
             cmdAdd.Cancel();
+            tmpConn.Dispose();
         }
         /// <summary>
         /// These helpers turn any value that fails to convert into the default (0, or 1 January of
