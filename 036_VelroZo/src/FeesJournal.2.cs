@@ -35,6 +35,7 @@ namespace VelroZo
             }
             string strSQL;
             SqlCommand cmd = null;
+            int intMasterID = 0;
             try
             {
                 strSQL = "INSERT INTO JOURNAL(TRANID, CLIENTID, JOBID, DocNO,";
@@ -190,7 +191,9 @@ namespace VelroZo
                     else cmd.Parameters["@CONVGROSSAMOUNT1"].Value = ConvGrossAmount1;
                     cmd.Parameters["@InterestCalc"].Value = InterestCalc;
 
-                    cmd.ExecuteNonQuery();
+                    cmd.CommandText = strSQL + "; SELECT CAST(SCOPE_IDENTITY() AS INT)";
+                    intMasterID = Convert.ToInt32(cmd.ExecuteScalar());
+                    cmd.CommandText = strSQL;
                 }
 
                 // The same command and parameter set is reused for each line. Any parameter not
@@ -308,17 +311,17 @@ namespace VelroZo
                 // Master Control line.
                 if (strAddEditMode == "Add")
                 {
-                    // The lookup has no parameters, so the insert parameters are cleared before
-                    // the command text is replaced. The command stays enlisted in SQLTran and so
-                    // sees this transaction's own uncommitted rows.
+                    // The insert parameters are cleared before the command text is replaced.
+                    // The command stays enlisted in SQLTran and so sees this transaction's own
+                    // uncommitted rows.
                     cmd.Parameters.Clear();
                     int intID = 0;
                     strSQL = "";
                     if (strFromPosting == "Currency Adjustment")
                     {
                         // Currency adjustments and fees journals are kept apart by TRANTYPE. The
-                        // highest Master Control ID of the matching type is taken as this entry's
-                        // ID.
+                        // Master Control ID of the matching type written by this call is taken as
+                        // this entry's ID.
                         strSQL = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
                         strSQL += "TRANTYPE = 'Currency Adjustment' AND TRANSUBTYPE='Master Control'";
                     }
@@ -327,6 +330,9 @@ namespace VelroZo
                         strSQL = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
                         strSQL += "TRANTYPE = 'Fees Journal' AND TRANSUBTYPE='Master Control'";
                     }
+                    strSQL += " AND ID = @MASTERID";
+                    cmd.Parameters.Add(new SqlParameter("@MASTERID", SqlDbType.Int));
+                    cmd.Parameters["@MASTERID"].Value = intMasterID;
 
                     cmd.CommandText = strSQL;
                     SqlDataReader dr = null;
