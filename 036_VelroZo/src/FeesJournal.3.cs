@@ -19,11 +19,11 @@ namespace VelroZo
             if (NET == 0)
                 return true;
 
-            // A zero ConversionRate is treated as 1, so the CONV* columns then equal the raw
-            // amounts rounded to 2 places.
+            // A zero ConversionRate falls back to CurrencyFactor, matching the Control row written
+            // by InsertControlForCostCentre.
             double ConvNET = ConversionRate;
             if (ConvNET == 0)
-                ConvNET = 1;
+                ConvNET = CurrencyFactor;
             double dNET = Round(NET * ConvNET, 2);
             double dVATAMT = Round(VATAmt * ConvNET, 2);
             double dGROSS = dNET + dVATAMT;
@@ -159,7 +159,7 @@ namespace VelroZo
                 command.Parameters["@COSTCENTREID"].Value = intCostCentreID;
                 command.Parameters["@YEARFLAG"].Value = YearFlag;
                 // The raw ConversionRate is stored here, even when it is 0 and the arithmetic
-                // above used 1 instead.
+                // above used CurrencyFactor instead.
                 command.Parameters["@CONVERSIONRATE"].Value = ConversionRate;
 
                 if (strFeesMode == "Debit")
@@ -181,12 +181,12 @@ namespace VelroZo
                 command.ExecuteNonQuery();
 
                 int VatRefID = 0;
-                // The VAT row's ID is read back as the highest ID among all Fees Journal VAT rows,
-                // not only this transaction's. The Analysis row relies on that being the row just
+                // The VAT row's ID is read back as the highest ID among the Fees Journal VAT rows
+                // of this TRANID. The Analysis row relies on that being the row just
                 // inserted, so this select must stay on the same command and transaction, directly
                 // after the insert.
                 string strQry = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
-                strQry += "TRANTYPE = 'Fees Journal' AND TRANSUBTYPE='VAT'";
+                strQry += "TRANTYPE = 'Fees Journal' AND TRANSUBTYPE='VAT' AND TRANID = @TRANID";
                 command.CommandText = strQry;
                 SqlDataReader MyDataReader = null;
                 MyDataReader = command.ExecuteReader();
@@ -288,8 +288,8 @@ namespace VelroZo
             double dVAT = 0;
             double dGROSS = 0;
 
-            // Unlike InsertBillforSplit, a zero ConversionRate falls back to CurrencyFactor rather
-            // than 1. For example, with net 50, VAT 10 and CurrencyFactor 0.8, dNET is 40.00 and
+            // As in InsertBillforSplit, a zero ConversionRate falls back to CurrencyFactor. For
+            // example, with net 50, VAT 10 and CurrencyFactor 0.8, dNET is 40.00 and
             // dVAT is 8.00.
             if (this.ConversionRate == 0)
             {
