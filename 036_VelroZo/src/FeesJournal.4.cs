@@ -126,7 +126,7 @@ namespace VelroZo
             catch (SqlException oExcep)
             {
                 ErrorMsg = oExcep.ToString();
-                dtrdFees.Close();
+                if (dtrdFees != null) dtrdFees.Close();
                 dcmdFees.Dispose();
                 dcmdFees = null;
                 this.Connection.Close();
@@ -161,7 +161,7 @@ namespace VelroZo
             }
             catch (SqlException oExcep)
             {
-                dtrd.Close();
+                if (dtrd != null) dtrd.Close();
                 dcmd.Dispose();
                 ErrorMsg = oExcep.ToString();
             }
@@ -222,7 +222,7 @@ namespace VelroZo
             }
             catch (SqlException oExcep)
             {
-                dtrd.Close();
+                if (dtrd != null) dtrd.Close();
                 dcmd.Dispose();
                 ErrorMsg = oExcep.ToString();
                 return 0;
@@ -293,7 +293,7 @@ namespace VelroZo
             }
             catch (SqlException oExcep)
             {
-                dtrd.Close();
+                if (dtrd != null) dtrd.Close();
                 dcmd.Dispose();
                 ErrorMsg = oExcep.ToString();
                 return 0;
@@ -333,7 +333,7 @@ namespace VelroZo
             }
             catch (SqlException oExcep)
             {
-                dtrd.Close();
+                if (dtrd != null) dtrd.Close();
                 dcmd.Dispose();
                 ErrorMsg = oExcep.ToString();
             }
@@ -379,7 +379,7 @@ namespace VelroZo
             }
             catch (SqlException oExcep)
             {
-                dtrd.Close();
+                if (dtrd != null) dtrd.Close();
                 dcmd.Dispose();
                 ErrorMsg = oExcep.ToString();
                 // If there is an SQL error, this returns false ("not a duplicate"), so callers
@@ -428,7 +428,7 @@ namespace VelroZo
             }
             catch (SqlException oExcep)
             {
-                dtrd.Close();
+                if (dtrd != null) dtrd.Close();
                 dcmd.Dispose();
                 ErrorMsg = oExcep.ToString();
                 return false;
@@ -475,7 +475,7 @@ namespace VelroZo
             catch (SqlException oExcep)
             {
                 Cursor.Current = Cursors.Default;
-                dtrd.Close();
+                if (dtrd != null) dtrd.Close();
                 dcmd.Dispose();
                 ErrorMsg = oExcep.ToString();
                 return false;
