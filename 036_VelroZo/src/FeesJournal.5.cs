@@ -15,10 +15,10 @@ namespace VelroZo
 		/// </summary>
 		private bool InsertToAllocation(int intDocID, double dblAllocationAmt,double dblDiscountAmt, string strDocTranType)
 		{
-			// A zero allocation writes no row and still counts as success.
+			// A zero allocation with a zero discount writes no row and still counts as success.
 			// AdjustAllocationGridRecords then leaves the document with no allocation for this
 			// journal.
-			if(dblAllocationAmt==0) 
+			if(dblAllocationAmt==0 && dblDiscountAmt==0) 
 				return true;
 
 			SqlCommand objSQlComm = new SqlCommand("",Connection);
@@ -312,7 +312,7 @@ namespace VelroZo
 																dr["JOURNALID"], 
 																dr["DOCNO"],
 																dr["REFNO"],
-																dr["DOCNO"],
+																dr["INVNO"],
 																dr["TRANDATE"],
 																dr["TRANTYPE"],
 																dr["TRANSUBTYPE"],
