@@ -59,9 +59,10 @@ namespace VelroZo
 				// client 0 and an amount of 0 are passed.
 				ReverseClientFeesBalance(clientid, -amt);
 			}
-			catch
+			catch (Exception objException)
 			{
-				objDataReader.Close();
+				ErrorMsg = objException.ToString();
+				if (objDataReader != null) objDataReader.Close();
 				objCommand.Dispose();
 			}
 		}
@@ -107,9 +108,10 @@ namespace VelroZo
 				// read is used; with no rows, job 0 and an amount of 0 are passed.
 				ReverseJobFeesBalance(jobid, -gross);
 			}
-			catch
+			catch (Exception objException)
 			{
-				objDataReader.Close();
+				ErrorMsg = objException.ToString();
+				if (objDataReader != null) objDataReader.Close();
 				objCommand.Dispose();
 			}
 		}
@@ -160,7 +162,7 @@ namespace VelroZo
 			catch (SqlException objSQLException)
 			{
 				Cursor.Current = Cursors.Default;
-				objSQLReader.Close();
+				if (objSQLReader != null) objSQLReader.Close();
 				objSQLComm.Dispose();
 				ErrorMsg = objSQLException.ToString();
 				return false;
@@ -180,12 +182,12 @@ namespace VelroZo
 				strSQLComm += strCondition.Trim();
 			}
 
+			SqlDataReader objSQLReader = null;
+
 			try
 			{
 				var objSQLComm = new SqlCommand(strSQLComm, Connection);
 				objSQLComm.Transaction = SQLTran;
-
-				SqlDataReader objSQLReader = null;
 
 				objSQLReader = objSQLComm.ExecuteReader();
 				// Only the first row is read. No rows, or any error, gives 0, so a caller cannot
@@ -198,8 +200,10 @@ namespace VelroZo
 
 				return intFeild;
 			}
-			catch
+			catch (Exception objException)
 			{
+				ErrorMsg = objException.ToString();
+				if (objSQLReader != null) objSQLReader.Close();
 				return 0;
 			}
 		}
@@ -387,18 +391,19 @@ namespace VelroZo
 					intWIPRecID = GetMasterTranID(objSQlComm, Convert.ToInt32(tblRow["JOURNALID"].ToString()));
 					intTranID = GetWIPCostCentre(objSQlComm, Convert.ToInt32(tblRow["JOURNALID"].ToString()), intClientID, Convert.ToInt32(tblRow["JOBID"].ToString()), "Bill");
 																	
-					// dblDiscAmount here is not the per-row dblDisc read above, so the invoice
-					// control discount comes from that field for every row, while the WIP and
-					// journal updates use this row's discount.
-					UpdateInvoiceControl(objSQlComm, intWIPRecID, intTranID, dblDiscAmount + dblAllocation, 0, dblDiscAmount, 0, "Sales Invoice");
+					// The invoice control discount uses this row's dblDisc, the same discount the
+					// WIP and journal updates use.
+					UpdateInvoiceControl(objSQlComm, intWIPRecID, intTranID, dblDisc + dblAllocation, 0, dblDisc, 0, "Sales Invoice");
 				}
 
 				objSQlComm.Dispose();
 				// blnRetVal is never set, so a run that succeeds also returns false.
 				return blnRetVal;
 			}
-			catch
+			catch (Exception objException)
 			{
+				ErrorMsg = objException.ToString();
+				if (SQLTran != null && SQLTran.Connection != null) SQLTran.Rollback();
 				objSQlComm.Dispose();
 				return false;
 			}
@@ -435,6 +440,7 @@ namespace VelroZo
 			catch (SqlException objSQLException)
 			{
 				ErrorMsg = objSQLException.ToString();
+				SQLTran.Rollback();
 				objSQlComm.Dispose();
 				return false;
 			}
@@ -624,7 +630,7 @@ namespace VelroZo
 			{
 				Cursor.Current = Cursors.Default;
 				strErrMsg = objSQLException.Message;
-				objSQLReader.Close();
+				if (objSQLReader != null) objSQLReader.Close();
 				return null;
 			}
 		}
