@@ -363,8 +363,8 @@ namespace VelroZo
                 {
                     commandText = "UPDATE WIP SET AllocAmount = (AllocAmount-@AllocAmt), ";
                     // In SQL Server every right-hand side of an UPDATE SET reads the pre-update
-                    // row, so Balance here uses the AllocAmount from before this subtraction.
-                    commandText += "Balance = (GrossAmount-AllocAmount),";
+                    // row, so Balance here subtracts @AllocAmt itself from the old AllocAmount.
+                    commandText += "Balance = (GrossAmount-(AllocAmount-@AllocAmt)),";
                     commandText += "AllocDisc = (AllocDisc-@Discount) Where JournalID = @ID ";
                     commandText += "AND ClientID = @ClientID AND JobID = @JobID AND ";
                     commandText += "TranSubType = 'Bills Raised' ";
@@ -578,13 +578,12 @@ namespace VelroZo
                     objSQlComm.Parameters["@ID"].Value = intJournalID;
                     SqlDataReader dr1 = null;
                     dr1 = objSQlComm.ExecuteReader();
-                    // If no row matches, SUM returns NULL and the empty-string conversion throws,
-                    // which is not a SqlException and so is not caught here. The values are not
+                    // If no row matches, SUM returns NULL, which is read as zero. The values are not
                     // reset per bill, so a bill with no result would otherwise keep the previous
                     // bill's figures.
                     while (dr1.Read())
                     {
-                        dblMasterAllocAmt = Convert.ToDouble(dr1["TOTALLOC"].ToString());
+                        dblMasterAllocAmt = dr1["TOTALLOC"] == DBNull.Value ? 0 : Convert.ToDouble(dr1["TOTALLOC"].ToString());
                     }
                     dr1.Close();
                     #endregion
@@ -598,7 +597,7 @@ namespace VelroZo
                     dr1 = objSQlComm.ExecuteReader();
                     while (dr1.Read())
                     {
-                        dblMasterGrossAmt = Convert.ToDouble(dr1["TOTGROSS"].ToString());
+                        dblMasterGrossAmt = dr1["TOTGROSS"] == DBNull.Value ? 0 : Convert.ToDouble(dr1["TOTGROSS"].ToString());
                     }
                     dr1.Close();
                     #endregion
