@@ -499,7 +499,7 @@ namespace VelroZo
                     string strPurpose = dr["Purpose"].ToString();
                     // These purposes are stored as positive amounts but are shown negated, so
                     // credits display with a minus sign.
-                    if (strPurpose == "Op. Bal (Cr.)" || strPurpose == "Write-Off Bad Debts" || strPurpose == "Rounding Credit" || strPurpose == "Op. Bal (Cr.) without VAT")
+                    if (strPurpose == "Op. Bal (Cr.)" || strPurpose == "Write-Off Bad Debts" || strPurpose == "Rounding Credit" || strPurpose == "Op. Bal (Cr.) without VAT" || strPurpose == "OpBal(Cr)NoVAT")
                     {
                         NetAmount = NetAmount * -1;
                         VATAmount = VATAmount * -1;
