@@ -936,6 +936,7 @@ namespace VelroZo
             this.ConvDebit = 0;
             this.ConvCredit = 0;
             this.ConvNetAmount = 0;
+            this.ConvVATAmount = 0;
             this.ConvGrossAmount = 0; 
             this.ConvGrossAmount1 = 0;
             this.InterestCalc = "No";
