@@ -542,6 +542,7 @@ namespace VelroZo
     
       strSql = "SELECT WIPDRID, WIPCRID, NETAMOUNT, TRANSUBTYPE FROM WIP ";
       strSql += "WHERE TRANTYPE = @TRANTYPE AND JOURNALID=@ID";
+      objCommand.Parameters.Clear();
       objCommand.CommandText = strSql;
       SqlDataReader objReader = null;
       objCommand.Parameters.Add(new SqlParameter("@TRANTYPE", SqlDbType.VarChar));
@@ -739,6 +740,7 @@ namespace VelroZo
       // lines of its transaction are matched only on TRANID and TRANTYPE.
       strSql += "WHERE TRANTYPE = @TRANTYPE AND TRANID IN (SELECT TRANID FROM JOURNAL WHERE ID = @ID AND PeriodNo <> 9999  and YearFlag<>'L') ";
       strSql += "AND TRANSUBTYPE <> 'Control'";
+      objCommand.Parameters.Clear();
       objCommand.CommandText = strSql;
       SqlDataReader objReader = null;
       objCommand.Parameters.Add(new SqlParameter("@TRANTYPE", SqlDbType.VarChar));
