@@ -633,6 +633,7 @@ namespace VelroZo
             // An empty string here tells ProcessTable that there is no existing document number to
             // keep.
             strTempExitingDocNo = "";
+            strOldInvoiceNumber = "";
             if (boolAutoInvoice == true)
             {
                 if (strInvoiceType == "Overall")
@@ -737,9 +738,9 @@ namespace VelroZo
         /// <summary>
         /// Draft bills use the fixed prefix "DRAFT/" (6 characters), so the number starts at
         /// character 7. The padding width is always 4, whatever PrefixDigit says. Example: top
-        /// draft "DRAFT/0012" gives "DRAFT/0013". With no drafts, or a non-numeric tail, the result
-        /// is "DRAFT/0001". No counter is stored, so the journal alone decides the next draft
-        /// number.
+        /// draft "DRAFT/0012" gives "DRAFT/0013". Drafts with a non-numeric tail are skipped, and
+        /// with no other drafts the result is "DRAFT/0001". No counter is stored, so the journal
+        /// alone decides the next draft number.
         /// </summary>
         public bool GenerateDraftBillNumber()
         {
@@ -747,6 +748,7 @@ namespace VelroZo
 
             strSQL = "SELECT top 1 CAST(SUBSTRING(DocNo,7,20) AS int) as MaxDocNo " +
                 " FROM Journal WHERE LEFT(DocNo, 6)= @InvPrefix " +
+                " AND ISNUMERIC(SUBSTRING(DocNo,7,20))<>0 " +
                 " and (TranType = 'Sales Invoice' or TranType = 'Sales Credit Note') " +
                 " Order By CAST(SUBSTRING(DocNo,7,20) AS int) Desc ";
             try
@@ -969,7 +971,7 @@ namespace VelroZo
                         strTableName == "CostCentre" ||
                         strTableName == "Office" ||
                         strTableName == "Department" ||
-                        strTableName == "Partner")
+                        strTableName == "Staff")
                     )
                 {
                     if (boolIsInvoice == true && boolIsStandard == true)
@@ -983,7 +985,7 @@ namespace VelroZo
                         // An old number of "INV00042" is then kept.
                         if (intTemp > 1)
                         {
-                            if (strOldInvoiceNumber.Trim() == strTmpInvPrefix + (intTemp - 1).ToString().PadLeft(intLen, '0'))
+                            if (strOldInvoiceNumber.Trim() == (boolUseInvoiceGenSuffix == true ? (intTemp - 1).ToString().PadLeft(intLen, '0') + strTmpInvPrefix : strTmpInvPrefix + (intTemp - 1).ToString().PadLeft(intLen, '0')))
                             {
                                 strInvoiceNumber = strOldInvoiceNumber.Trim();
                             }
@@ -1028,7 +1030,7 @@ namespace VelroZo
                         intTemp = SearchJournalForMaxNumber(strTmpInvPrefix);
                         if (intTemp > 1)
                         {
-                            if (strOldInvoiceNumber.Trim() == strTmpInvPrefix + (intTemp - 1).ToString().PadLeft(intLen, '0'))
+                            if (strOldInvoiceNumber.Trim() == (boolUseInvoiceGenSuffix == true ? (intTemp - 1).ToString().PadLeft(intLen, '0') + strTmpInvPrefix : strTmpInvPrefix + (intTemp - 1).ToString().PadLeft(intLen, '0')))
                             {
                                 strInvoiceNumber = strOldInvoiceNumber.Trim();
                             }
