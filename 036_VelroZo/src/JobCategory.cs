@@ -443,12 +443,14 @@ namespace VelroZo
                         sqlConn.Close();
                     }
 
-                    string strSql = "SELECT COUNT(Description) AS CNT FROM Category WHERE Description = @Description AND GroupID = @GroupID";
+                    string strSql = "SELECT COUNT(Description) AS CNT FROM Category WHERE Description = @Description AND Description <> @OldDescription AND GroupID = @GroupID";
                     sqlComm = new SqlCommand(strSql, sqlConn);
                     sqlComm.Parameters.Add(new SqlParameter("@Description", System.Data.SqlDbType.VarChar));
                     // The new name is trimmed for the lookup, the same way the insert check does
                     // it.
                     sqlComm.Parameters["@Description"].Value = strNewCode.Trim();
+                    sqlComm.Parameters.Add(new SqlParameter("@OldDescription", System.Data.SqlDbType.VarChar));
+                    sqlComm.Parameters["@OldDescription"].Value = strOldCode;
                     sqlComm.Parameters.Add(new SqlParameter("@GroupID", System.Data.SqlDbType.VarChar));
                     sqlComm.Parameters["@GroupID"].Value = "JOBS";
                     sqlConn.Open();
