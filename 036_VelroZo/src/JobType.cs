@@ -97,10 +97,12 @@ namespace VelroZo
 				ErrorMsg = sqlex.Message.ToString();
 				// ErrorMsg is set before the rollback, so the SQL message is kept even if Rollback
 				// itself throws.
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if(objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally
@@ -163,10 +165,12 @@ namespace VelroZo
 			catch(SqlException sqlex)
 			{
 				ErrorMsg = sqlex.Message.ToString();
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if(objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally
@@ -212,10 +216,12 @@ namespace VelroZo
 			catch(SqlException sqlex)
 			{
 				ErrorMsg = sqlex.Message.ToString();
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if(objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally
