@@ -336,7 +336,10 @@ namespace VelroZo
             catch (System.Exception ex)
             {
                 strErrMsg = ex.ToString();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
+                if (objCommand != null)
+                    objCommand.Dispose();
                 return false;
             }
         }
@@ -383,8 +386,10 @@ namespace VelroZo
             catch (System.Exception ex)
             {
                 strErrMsg = ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
+                if (objCommand != null)
+                    objCommand.Dispose();
                 return false;
             }
         }
@@ -413,8 +418,10 @@ namespace VelroZo
             catch (System.Exception ex)
             {
                 strErrMsg = ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null)
+                    objTransaction.Rollback();
+                if (objCommand != null)
+                    objCommand.Dispose();
                 return false;
             }
         }
