@@ -1,0 +1,24 @@
+using System;
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class AddressTests
+    {
+        readonly VelroZoDatabase db;
+        public AddressTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void ClientAddressSharedThroughAnotherClientsFourthAddressIsKept()
+        {
+            int address = Convert.ToInt32(db.Scalar("INSERT INTO Address (Addr11) VALUES ('1 Main St') SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO Client (Code, AddrID1) VALUES ('ADR1', " + address + ")");
+            db.Scalar("INSERT INTO Client (Code, AddrID4) VALUES ('ADR2', " + address + ")");
+            var check = new Address { Connection = db.Connection(), ID = address };
+            Assert.False(check.IsAddressDeletable("Client"));
+            Assert.Equal("Address already exists for other Clients, cannot delete", check.ErrorMsg);
+        }
+    }
+}

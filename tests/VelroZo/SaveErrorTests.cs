@@ -1,0 +1,28 @@
+using System.Data.SqlClient;
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class SaveErrorTests
+    {
+        readonly VelroZoDatabase db;
+        public SaveErrorTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void SavesReturnFalseWhenTheDatabaseCannotBeOpened()
+        {
+            // A database that does not exist makes Open fail before any transaction is begun.
+            var missing = new SqlConnectionStringBuilder(db.ConnectionString) { InitialCatalog = "NoSuchPractice" }.ConnectionString;
+            Assert.False(new AccessGroup { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new AccessRight { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new AccrualPrepayment { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new Applicants { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new WorkflowTypeStage { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new BankMaster { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new BankTransfer { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new MailCheckInfo { Connection = new SqlConnection(missing) }.InsertData());
+        }
+    }
+}
