@@ -137,7 +137,7 @@ namespace Relate.Controls
           itemGroup.Text = "Don't Group By this Column";
         // The clear item is offered only while this column has a filter string set.
         itemClearFilter.Enabled = (gColumn.FilterInfo.FilterString != "");
-        if (sGridView.OptionsView.ShowGroupPanel) 
+        if (sGridView != null && sGridView.OptionsView.ShowGroupPanel) 
           itemGroupBox.Text = "Hide Group Panel";
         else
           itemGroupBox.Text = "Show Group Panel";
@@ -151,17 +151,16 @@ namespace Relate.Controls
         else
           itemFilter.Text = "Switch on Filter";
       }
-			// These three blocks read sGridView even when it is null, unlike the guarded checks
-			// below, so InitMenu must be given a view before the menu opens.
-			if (sGridView.OptionsView.ColumnAutoWidth) 
+			// Without a view the toggle texts fall back to their "On" form.
+			if (sGridView != null && sGridView.OptionsView.ColumnAutoWidth) 
 				itemAutoWidth.Text = "Auto-width Columns - Off";
 			else
 				itemAutoWidth.Text = "Auto-width Columns - On";
-			if (sGridView.OptionsView.ShowHorzLines) 
+			if (sGridView != null && sGridView.OptionsView.ShowHorzLines) 
 				itemHorzLine.Text = "Horizontal Lines - Off";
 			else
 				itemHorzLine.Text = "Horizontal Lines - On";
-			if (sGridView.OptionsView.ShowVertLines) 
+			if (sGridView != null && sGridView.OptionsView.ShowVertLines) 
 				itemVertLine.Text = "Vertical Lines - Off";
 			else
 				itemVertLine.Text = "Vertical Lines - On";
