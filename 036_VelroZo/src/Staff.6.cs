@@ -1030,6 +1030,7 @@ namespace VelroZo
             strSQL = "SELECT COUNT(*) AS RECCOUNT from " + strTableName + " Where AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
             // Staff has only two address columns.
             if (strTableName != "Staff") strSQL += " or AddrID3 = @AddressKey";
+            if (strTableName == "Client") strSQL += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 
             try
             {
@@ -1078,6 +1079,7 @@ namespace VelroZo
             string strSQL = "";
             strSQL = "SELECT COUNT(ID) AS RECCOUNT from " + strTableName + " Where AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
             if (strTableName != "Staff") strSQL += "or AddrID3 = @AddressKey";
+            if (strTableName == "Client") strSQL += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 
             try
             {
