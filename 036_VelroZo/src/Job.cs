@@ -4209,6 +4209,7 @@ namespace VelroZo
             strSQL = "SELECT COUNT(*) AS RECCOUNT from " + strTableName + " Where AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
             // Staff has only two address columns, so AddrID3 is left out for that table.
             if (strTableName != "Staff") strSQL += " or AddrID3 = @AddressKey";
+            if (strTableName == "Client") strSQL += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 
             try
             {
@@ -4259,6 +4260,7 @@ namespace VelroZo
             // Without the leading space the text would read "@AddressKey or AddrID3". SQL still
             // accepts this, because the previous fragment ends in a space.
             if (strTableName != "Staff") strSQL += "or AddrID3 = @AddressKey";
+            if (strTableName == "Client") strSQL += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 
             try
             {
