@@ -2963,6 +2963,8 @@ namespace VelroZo
             strSQLSub = "SELECT COUNT(*) AS RECCOUNT from " + strTableName + " Where AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
 			if(strTableName != "Staff")
 				strSQLSub += " or AddrID3 = @AddressKey";
+			if(strTableName == "Client")
+				strSQLSub += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 			try
 			{
 				sqlComm = new SqlCommand(strSQLSub, sqlConn);
@@ -3008,6 +3010,8 @@ namespace VelroZo
             strSQLSub = "SELECT COUNT(ID) AS RECCOUNT from " + strTableName + " Where AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
 			if(strTableName != "Staff")
 				strSQLSub += "or AddrID3 = @AddressKey";	
+			if(strTableName == "Client")
+				strSQLSub += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 			try
 			{
 				sqlComm = new SqlCommand(strSQLSub, sqlConn);
