@@ -733,8 +733,8 @@ namespace RelateAdmin
 
         /// <summary>
         /// Staff rows have only two address columns, so AddrID3 is left out of the query for that
-        /// table. Every other table listed is queried on three. A failed query returns true, so an
-        /// error counts as the address still being in use.
+        /// table. Client is queried on six and every other table listed on three. A failed query
+        /// returns true, so an error counts as the address still being in use.
         /// </summary>
         private bool IsAddressExists(string strTableName, int intAddrID)
         {
@@ -745,6 +745,7 @@ namespace RelateAdmin
             strSQL = "SELECT COUNT(*) AS RECCOUNT from " + strTableName + " Where AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
             // The leading space keeps " or AddrID3" separate from the text before it.
             if (strTableName != "Staff") strSQL += " or AddrID3 = @AddressKey";
+            if (strTableName == "Client") strSQL += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 
             try
             {
@@ -788,6 +789,7 @@ namespace RelateAdmin
             strSQL = "SELECT COUNT(ID) AS RECCOUNT from " + strTableName + " Where AddrID1 = @AddressKey or AddrID2 = @AddressKey ";
             // Staff has no AddrID3, so this branch is skipped for that table.
             if (strTableName != "Staff") strSQL += "or AddrID3 = @AddressKey";
+            if (strTableName == "Client") strSQL += " or AddrID4 = @AddressKey or AddrID5 = @AddressKey or AddrID6 = @AddressKey";
 
             try
             {
