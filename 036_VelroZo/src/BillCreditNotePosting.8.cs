@@ -33,8 +33,8 @@ namespace VelroZo
             sqlSelect = sqlSelect + "S.Name as CreatedBy, J.CreatedOn, S1.Name as LastChangedBy, J.LastChangedOn,S2.Name as Partner,";
             // A journal with a null or empty CurrentStatus is shown as 'Signed Off', so entries
             // without a status are treated as fully approved.
-            sqlSelect = sqlSelect + "CurrentStatus=CASE WHEN  J.CurrentStatus is null or J.CurrentStatus='' THEN 'Signed Off' ELSE J.CurrentStatus END,S3.Code as DraftStaff, ";
-            sqlSelect = sqlSelect + "J.DraftDate,S4.Code as ReviewStaff,J.ReviewDate,S5.Code as ApproveStaff,J.ApproveDate,S6.Code as SignOffStaff,J.SignOffDate,J.PartnerID,J.ManagerID,J.LeadStaffID,J.OriginalDate,  ";
+            sqlSelect = sqlSelect + "CurrentStatus=CASE WHEN  J.CurrentStatus is null or J.CurrentStatus='' THEN 'Signed Off' ELSE J.CurrentStatus END,S3.Code as DraftedBy, ";
+            sqlSelect = sqlSelect + "J.DraftDate,S4.Code as ReviewedBy,J.ReviewDate,S5.Code as ApprovedBy,J.ApproveDate,S6.Code as SignedOffBy,J.SignOffDate,J.PartnerID,J.ManagerID,J.LeadStaffID,J.OriginalDate,  ";
             // ColorCode depends on strDraftBilling. With "No" every row is 'Approved'. With "Yes"
             // only signed-off or status-less rows are 'Approved' and all others are 'Draft'. This
             // fragment ends the select list, so it must stay the last column before "From".
@@ -296,10 +296,8 @@ namespace VelroZo
                 }
 
                 // Columns are defined before Fill so their types and order are fixed. Fill matches
-                // result columns by name and appends any it does not find. The query aliases
-                // DraftStaff, ReviewStaff, ApproveStaff, SignOffStaff and CreatedBy, LastChangedBy
-                // therefore arrive as extra columns beside DraftedBy, ReviewedBy, ApprovedBy and
-                // SignedOffBy.
+                // result columns by name and appends any it does not find, such as CreatedBy and
+                // LastChangedBy.
                 dt.Columns.Add("ID", System.Type.GetType("System.Int32"));
                 dt.Columns.Add("TRANID", System.Type.GetType("System.Int32"));
                 dt.Columns.Add("DOCNO", System.Type.GetType("System.String"));
