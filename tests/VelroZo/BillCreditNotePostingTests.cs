@@ -1,0 +1,41 @@
+using System;
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class BillCreditNotePostingTests
+    {
+        readonly VelroZoDatabase db;
+        public BillCreditNotePostingTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void DeletingACreditNoteGivesItsAllocationBackToTheBillsWIPBalance()
+        {
+            int bill = Convert.ToInt32(db.Scalar("INSERT INTO Journal (TranID, TranType, TranSubType, GrossAmount, AllocAmount) VALUES (8801, 'Sales Invoice', 'Master Control', 500, 200) SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO WIP (TranType, TranSubType, JournalID, ClientID, JobID, GrossAmount, AllocAmount, Balance, AllocDisc) VALUES ('Bill', 'Bills Raised', " + bill + ", 8802, 8803, 500, 200, 300, 0)");
+            db.Scalar("INSERT INTO Allocation (AdjTranType, AdjID, DocTranType, DocID, ClientID, JobID, Amount, Discount) VALUES ('Sales Credit Note', 8804, 'Bill', " + bill + ", 8802, 8803, 50, 0)");
+            var note = new BillCreditNotePosting { Connection = db.Connection() };
+            note.Connection.Open();
+            note.SQLTran = note.Connection.BeginTransaction();
+            note.UpdateBillControl(8804);
+            note.UpdateAllocatedAmount("Delete");
+            note.SQLTran.Commit();
+            note.Connection.Close();
+            Assert.Equal(150.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM WIP WHERE JournalID = " + bill)));
+            Assert.Equal(350.0, Convert.ToDouble(db.Scalar("SELECT Balance FROM WIP WHERE JournalID = " + bill)));
+        }
+
+        [Fact]
+        public void ACreditNoteIsEditableOnlyWhileTheNewAllocationStaysWithinTheWIPNetAmount()
+        {
+            // Bills allocated 500 of the time line and this credit note took back 100 of it.
+            int wip = Convert.ToInt32(db.Scalar("INSERT INTO WIP (TranType, ClientID, JobID, NetAmount, AllocAmount) VALUES ('Time', 8811, 8812, 500, 400) SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO WIPAllocation (WIPID, AdjID, AdjTranType, Amount) VALUES (" + wip + ", 8813, 'Sales Cr. Note', -100)");
+            var note = new BillCreditNotePosting { Connection = db.Connection() };
+            Assert.True(note.IsEditable(8813, wip, -350));
+            Assert.False(note.IsEditable(8813, wip, 50));
+        }
+    }
+}
