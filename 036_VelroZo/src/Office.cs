@@ -146,8 +146,10 @@ namespace VelroZo
             catch (SqlException ErrMsg)
             {
                 strErrMsg = ErrMsg.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return false;
             }
             finally
@@ -294,8 +296,10 @@ namespace VelroZo
             catch (SqlException ErrMsg)
             {
                 strErrMsg = ErrMsg.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return false;
             }
             finally
@@ -331,8 +335,10 @@ namespace VelroZo
             catch (SqlException ErrMsg)
             {
                 strErrMsg = ErrMsg.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return false;
             }
             finally
