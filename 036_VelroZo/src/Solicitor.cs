@@ -212,11 +212,12 @@ namespace VelroZo
             catch(SqlException SQLExc)
             {
                 strErrMsg = SQLExc.Message.ToString();
-                // Rollback is called on the transaction begun above. If Open itself threw, sqlTran
-                // still holds the previous call's transaction or null, so this line can throw in
-                // turn.
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                // If Open itself threw, sqlTran still holds the previous call's finished
+                // transaction or null, so the rollback is skipped.
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return false;
             }
             finally
@@ -429,8 +430,10 @@ namespace VelroZo
             catch(SqlException SQLExc)
             {
                 ErrorMsg = SQLExc.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -481,8 +484,10 @@ namespace VelroZo
             catch(SqlException SQLExc)
             {
                 ErrorMsg = SQLExc.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
