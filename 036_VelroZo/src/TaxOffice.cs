@@ -102,9 +102,8 @@ namespace VelroZo
                     sqlConn.Open();
                 }
                 // The transaction is stored in a field, so the catch block rolls back whatever
-                // BeginTransaction last set. If Open or BeginTransaction itself throws, the catch
-                // still calls Rollback on the field, which may be null or an earlier, finished
-                // transaction.
+                // BeginTransaction last set. If Open or BeginTransaction itself throws, the field
+                // is null or an earlier, finished transaction, and the catch skips the rollback.
                 sqlTran = sqlConn.BeginTransaction();
                 objSQlComm = new SqlCommand();
                 objSQlComm.Connection = sqlConn;
@@ -187,8 +186,10 @@ namespace VelroZo
             catch (SqlException err)
             {
                 strErrMsg = err.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return false;
             }
 
@@ -408,8 +409,10 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return false;
             }
 
@@ -450,8 +453,10 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return false;
             }
 
