@@ -199,8 +199,10 @@ namespace VelroZo
 				ErrorMsg = er.Message.ToString();
 
 				//Incase of any errors, rollback the transaction
-				sqlTran.Rollback();
-				objSQlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally { }
@@ -409,8 +411,10 @@ namespace VelroZo
 				ErrorMsg = er.Message.ToString();
 
 				//Incase of any errors, rollback the transaction
-				sqlTran.Rollback();
-				objSQlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
+				if (objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally { }
@@ -461,10 +465,12 @@ namespace VelroZo
 				strErrMsg = er.Message.ToString();
 
 				//Incase of any errors, rollback the transaction
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 
 				//disposing the variables
-				objSQlComm.Dispose();
+				if (objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally{	}
