@@ -450,9 +450,11 @@ namespace VelroZo
 			{
 				ErrorMsg = sqlerror.Message.ToString();
 
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 
 				sqlConn.Close();
 
@@ -522,11 +524,13 @@ namespace VelroZo
 			{
 				ErrorMsg = sqlerror.Message.ToString();
 
-				// Rollback throws if the error came from Open or BeginTransaction, so that
-				// exception reaches the caller.
-				sqlTran.Rollback();
+				// If the error came from Open or BeginTransaction, sqlTran is null or an earlier,
+				// finished transaction, and the rollback is skipped.
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 
 				sqlConn.Close();
 
@@ -574,9 +578,11 @@ namespace VelroZo
 			{
 				this.ErrorMsg = sqlerror.Message.ToString();
 
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null)
+					sqlTran.Rollback();
 
-				sqlComm.Dispose();
+				if (sqlComm != null)
+					sqlComm.Dispose();
 
 				sqlConn.Close();
 
