@@ -143,9 +143,11 @@ namespace VelroZo
             {
                 ErrorMsg = ex.Message.ToString();
                 //Transaction Control..
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
                 sqlConn.Close();
-                objSQlComm.Dispose();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return (false);
 
             }//End Of Catch
@@ -258,9 +260,11 @@ namespace VelroZo
             {
                 ErrorMsg = ex.Message.ToString();
                 //Transaction Control..
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
                 sqlConn.Close();
-                objSQlComm.Dispose();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return (false);
 
             }//End Of Catch
@@ -759,9 +763,11 @@ namespace VelroZo
             {
                 ErrorMsg = ex.Message.ToString();
                 //Transaction Control..
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
                 sqlConn.Close();
-                objSQlComm.Dispose();
+                if (objSQlComm != null)
+                    objSQlComm.Dispose();
                 return (false);
 
             }//End Of Catch
