@@ -149,7 +149,8 @@ namespace VelroZo
             }
             catch (SqlException ex)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
                 ErrorMsg = ex.ToString();
 
                 sqlComm.Dispose();
