@@ -173,9 +173,8 @@ namespace VelroZo
             catch (SqlException SQLExc)
             {
                 ErrorMsg = SQLExc.ToString();
-                // If the failure came before ExecuteReader, sqlDR is still null here, and this
-                // line would throw from inside the catch.
-                sqlDR.Close();
+                // If the failure came before ExecuteReader, sqlDR is still null here.
+                if (sqlDR != null) sqlDR.Close();
                 sqlComm.Dispose();
                 sqlConn.Close();
                 Cursor.Current = Cursors.Default;
@@ -455,7 +454,7 @@ namespace VelroZo
             catch (SqlException SQLExc)
             {
                 ErrorMsg = SQLExc.ToString();
-                sqlDR.Close();
+                if (sqlDR != null) sqlDR.Close();
                 sqlComm.Dispose();
                 sqlConn.Close();
                 Cursor.Current = Cursors.Default;
@@ -584,7 +583,7 @@ namespace VelroZo
             {
                 //return error information
                 ErrorMsg = SQLExc.ToString();
-                sqlDR.Close();
+                if (sqlDR != null) sqlDR.Close();
                 sqlComm.Dispose();
                 sqlConn.Close();
                 Cursor.Current = Cursors.Default;
