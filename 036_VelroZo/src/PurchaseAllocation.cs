@@ -394,7 +394,7 @@ namespace VelroZo
             {
                 ErrorMsg = SQLex.ToString();
 
-                objSQLReader.Close();
+                if (objSQLReader != null) objSQLReader.Close();
                 sqlComm.Dispose();
                 sqlConn.Close();
 
@@ -648,7 +648,7 @@ namespace VelroZo
             {
                 ErrorMsg = SQLex.ToString();
 
-                objSQLReader.Close();
+                if (objSQLReader != null) objSQLReader.Close();
                 sqlComm.Dispose();
                 sqlConn.Close();
 
