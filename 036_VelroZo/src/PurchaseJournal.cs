@@ -369,7 +369,7 @@ namespace VelroZo
 				if (boolInTran == false)
 				{
 					sqlTran.Rollback();
-					sqlReader.Close();
+					if (sqlReader != null) sqlReader.Close();
 					sqlComm.Dispose();
 					sqlConn.Close();
 				}
@@ -983,7 +983,7 @@ namespace VelroZo
 				{
 					sqlTran.Rollback();
 
-					sqlReader.Close();
+					if (sqlReader != null) sqlReader.Close();
 					sqlComm.Dispose();
 					sqlConn.Close();
 				}
@@ -1393,7 +1393,7 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.ToString();
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				sqlComm.Dispose();
 				sqlConn.Close();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -1609,7 +1609,7 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.ToString();
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				sqlComm.Dispose();
 				sqlConn.Close();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -2973,7 +2973,7 @@ namespace VelroZo
 					sqlComm.Dispose();
 					sqlConn.Close();
 				}
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				sqlComm.Dispose();
 				sqlConn.Close();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -3350,7 +3350,7 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.ToString();
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				comm.Dispose();
 				this.Connection.Close();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -3418,7 +3418,7 @@ namespace VelroZo
 				}
 				catch(SqlException ex)
 				{
-					sqlReader.Close();
+					if (sqlReader != null) sqlReader.Close();
 					comm.Dispose();
 
 					ErrorMsg = ex.ToString();
@@ -3537,7 +3537,7 @@ namespace VelroZo
 			}
 			catch(SqlException ex)
 			{
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				comm.Dispose();
 
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
