@@ -571,7 +571,7 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 strErrMsg = exp.Message;
                 // If ExecuteReader itself failed, objRdr is still null here.
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 return null;
             }
         }
@@ -1025,7 +1025,7 @@ namespace VelroZo
             {
                 Cursor.Current = Cursors.Default;
                 strErrMsg = exp.Message;
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 objSQlComm.Dispose();
                 return null;
             }
@@ -1195,7 +1195,7 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 strErrMsg = exp.Message;                
                 this.Connection.Close();
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 objSQlComm.Dispose();
                 return null;
             }
