@@ -558,7 +558,7 @@ namespace VelroZo
                 strErrMsg = SQLex.Message;
                 CN.Close();
                 CN.Dispose();
-                reader.Close();
+                if (reader != null) reader.Close();
                 comm.Dispose();
                 return intCurrencyID;
             }
