@@ -942,7 +942,7 @@ namespace VelroZo
 			catch(SqlException ex) 
 			{	
 				ErrorMsg=ex.ToString();	
-				objReader.Close();
+				if (objReader != null) objReader.Close();
 				if (!boolInTran)
 				{
 					objSQlComm.Dispose();
@@ -1007,7 +1007,7 @@ namespace VelroZo
 			catch(SqlException ex) 
 			{	
 				ErrorMsg=ex.ToString();	
-				objReader.Close();
+				if (objReader != null) objReader.Close();
 				if (!boolInTran)
 				{
 					objSQlComm.Dispose();
@@ -1098,7 +1098,7 @@ namespace VelroZo
 			catch(SqlException ex) 
 			{	
 				ErrorMsg=ex.ToString();	
-				objReader.Close();
+				if (objReader != null) objReader.Close();
 				if (!boolInTran)
 				{
 					objSQlComm.Dispose();
@@ -2013,7 +2013,7 @@ namespace VelroZo
 			catch(SqlException ex) 
 			{	
 				ErrorMsg=ex.ToString();	
-				objReader.Close();
+				if (objReader != null) objReader.Close();
 				if (!boolInTran)
 				{
 					objSQlComm.Dispose();
@@ -2622,7 +2622,7 @@ namespace VelroZo
 			catch(SqlException ex) 
 			{	
 				ErrorMsg=ex.ToString();	
-				objReader.Close();
+				if (objReader != null) objReader.Close();
 				Cursor.Current = Cursors.Default;  
 			}
 		}      
