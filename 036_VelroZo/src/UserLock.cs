@@ -528,7 +528,7 @@ namespace VelroZo
             catch (SqlException)
             {
                 sqlCmd.Dispose();
-                sqlREd.Close();
+                if (sqlREd != null) sqlREd.Close();
                 return false;
             }
         }
@@ -766,7 +766,7 @@ namespace VelroZo
 
             catch (Exception exc)
             {
-                SQLreader.Close();
+                if (SQLreader != null) SQLreader.Close();
                 sqlCmd.Dispose();
                 ErrorMsg = exc.ToString(); if (this.Connection.State == ConnectionState.Open) { this.Connection.Close(); }
             }
