@@ -711,7 +711,7 @@ namespace VelroZo
             catch (SqlException sqlException)
             {
                 this.ErrorMsg = sqlException.ToString();
-                objReader.Close();
+                if (objReader != null) objReader.Close();
                 sqlComm.Dispose();
                 this.Connection.Close();
                 Cursor.Current = Cursors.Default;
@@ -989,7 +989,7 @@ namespace VelroZo
             }
             catch (Exception err)
             {
-                objReader.Close();
+                if (objReader != null) objReader.Close();
                 if(this.Connection.State == ConnectionState.Open)
                 {
                     this.Connection.Close();
@@ -1065,7 +1065,7 @@ namespace VelroZo
             }
             catch (Exception err)
             {
-                objReader.Close();
+                if (objReader != null) objReader.Close();
                 if(this.Connection.State == ConnectionState.Open)
                 {
                     this.Connection.Close();
@@ -1141,7 +1141,7 @@ namespace VelroZo
             }
             catch (Exception err)
             {
-                objReader.Close();
+                if (objReader != null) objReader.Close();
                 if (this.Connection.State == ConnectionState.Open)
                 {
                     this.Connection.Close();
@@ -1216,7 +1216,7 @@ namespace VelroZo
             }
             catch (Exception err)
             {
-                objReader.Close();
+                if (objReader != null) objReader.Close();
                 if (this.Connection.State == ConnectionState.Open)
                 {
                     this.Connection.Close();
