@@ -216,7 +216,7 @@ namespace VelroZo
 			catch(SqlException err)
 			{
 				ErrorMsg=err.ToString();
-				sqlReader.Close();
+				if (sqlReader != null) sqlReader.Close();
 				sqlComm.Dispose();
 				dtbl.Dispose();
 				this.Connection.Close();
