@@ -703,16 +703,15 @@ namespace VelroZo
             }
             catch
             {
-                // If the error comes before ExecuteReader, objReader is still null and this line
-                // throws out of the catch; the finally then throws again on the same null.
-                objReader.Close();
+                // If the error comes before ExecuteReader, objReader is still null.
+                if (objReader != null) objReader.Close();
             }
             finally
             {
                 sqlComm.Parameters.Clear();
                 // A reader that is already closed can be closed again without error, so this line
                 // runs safely after the catch has closed it.
-                objReader.Close();
+                if (objReader != null) objReader.Close();
                 sqlConn.Close();
                 sqlComm.Dispose();
             }
