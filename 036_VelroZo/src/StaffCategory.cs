@@ -138,9 +138,8 @@ namespace VelroZo
             }
             finally
             {
-                // sqlReader is still null if the failure happens before ExecuteReader, and Close
-                // on it would throw from inside finally.
-                sqlReader.Close();
+                // sqlReader is still null if the failure happens before ExecuteReader.
+                if (sqlReader != null) sqlReader.Close();
                 sqlConn.Close();
                 sqlComm.Dispose();
                 Cursor.Current = Cursors.Default;
@@ -200,7 +199,7 @@ namespace VelroZo
                 }
                 finally
                 {
-                    sqlReader.Close();
+                    if (sqlReader != null) sqlReader.Close();
                     sqlConn.Close();
                     sqlComm.Dispose();
                     Cursor.Current = Cursors.Default;
@@ -264,7 +263,7 @@ namespace VelroZo
                 }
                 finally
                 {
-                    sqlReader.Close();
+                    if (sqlReader != null) sqlReader.Close();
                     sqlConn.Close();
                     sqlComm.Dispose();
                     Cursor.Current = Cursors.Default;
@@ -310,7 +309,7 @@ namespace VelroZo
                     }
                     finally
                     {
-                        sqlReader.Close();
+                        if (sqlReader != null) sqlReader.Close();
                         sqlConn.Close();
                         sqlComm.Dispose();
                         Cursor.Current = Cursors.Default;
