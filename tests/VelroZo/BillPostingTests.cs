@@ -47,5 +47,37 @@ namespace Tests.VelroZo
             Assert.True(Post(bill, "Edit"), bill.ErrorMsg);
             Assert.Equal(246.0, Convert.ToDouble(db.Scalar("SELECT DEBIT FROM JOURNAL WHERE TRANID = 501 AND TRANSUBTYPE = 'Master Control' AND ID = (SELECT MIN(ID) FROM JOURNAL WHERE TRANID = 501)")));
         }
+
+        [Fact]
+        public void ChecksGiveBackTheConnectionsTheyOpen()
+        {
+            // With one pooled connection, a check that keeps its own connection starves the next.
+            var bill = new BillPosting { Connection = new SqlConnection(db.ConnectionString + ";Max Pool Size=1;Connect Timeout=2"), ID = 601, ClientID = 1, JobID = 1 };
+            for (int round = 0; round < 2; round++)
+            {
+                bill.GetAdjustedAlloc();
+                Assert.True(bill.IsBillDeleteable());
+                Assert.True(bill.IsBillEditable());
+                Assert.True(bill.IsAdjusted());
+                Assert.False(bill.IsBillPaid());
+                Assert.False(bill.IsWIPAllocated());
+                Assert.False(bill.IsAccruedWIPAllocated());
+                Assert.False(bill.IsWriteOff());
+            }
+            Assert.Equal("", bill.ErrorMsg);
+        }
+
+        [Fact]
+        public void AdjustedAllocationIsReadInsideThePostingTransaction()
+        {
+            db.Scalar("INSERT INTO WIP (TranType, TranSubType, JournalID, JobID, AllocAmount, AllocDisc, DiscPercent) VALUES ('Bill', 'Bills Raised', 602, 1, 50, 5, 10)");
+            var bill = new BillPosting { Connection = db.Connection(), ID = 602 };
+            bill.Connection.Open();
+            bill.SQLTran = bill.Connection.BeginTransaction();
+            bill.GetAdjustedAlloc();
+            bill.SQLTran.Rollback();
+            bill.Connection.Close();
+            Assert.Equal(10.0, bill.DiscPercent);
+        }
     }
 }
