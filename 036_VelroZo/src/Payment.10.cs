@@ -178,6 +178,7 @@ public DateTime GetVATDate(int TranID)
                 sCom.Dispose();
                 return dtVatDate;
             }
+            finally { sConn.Close(); }
         }
         
 /// <summary>
@@ -204,7 +205,7 @@ public void UpdateVATDate(DateTime dtVatDate,int TranID)
             try
             {
                 if (sConn.State == ConnectionState.Closed) { sConn.Open(); }
-                // On success the cursor stays as WaitCursor, and sConn is not closed here.
+                // On success the cursor stays as WaitCursor.
                 sCom.ExecuteNonQuery();
             }
             catch (SqlException sqlError)
@@ -215,6 +216,7 @@ public void UpdateVATDate(DateTime dtVatDate,int TranID)
                 sCom.Dispose();
 
             }
+            finally { sConn.Close(); }
 
         }
         
@@ -259,6 +261,7 @@ public DateTime GetReconcileDate(int TranID)
                 sCom.Dispose();
                 return dtReconcileDate;
             }
+            finally { sConn.Close(); }
         }
 
 
@@ -295,6 +298,7 @@ public DateTime GetReconcileDate(int TranID)
                 sCom.Dispose();
 
             }
+            finally { sConn.Close(); }
 
         }
 
