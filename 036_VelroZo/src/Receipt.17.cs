@@ -860,6 +860,10 @@ namespace VelroZo
                 dbcmd.Dispose();
                 return false;
             }
+            finally
+            {
+                Cnn.Close();
+            }
 
         }
 
