@@ -130,7 +130,8 @@ namespace VelroZo
 							objSQlComm.Parameters["@RECONCILEDATE"].Value = ReconcileDate;
 						else
 							objSQlComm.Parameters["@RECONCILEDATE"].Value = System.DBNull.Value;
-						objSQlComm.ExecuteNonQuery();
+						objSQlComm.CommandText = strSQL + "; SELECT CAST(SCOPE_IDENTITY() AS INT)";
+						int intNewVATID = Convert.ToInt32(objSQlComm.ExecuteScalar());
 
 						if (boolRelateUser)
 						{
@@ -142,12 +143,14 @@ namespace VelroZo
 						}
 
 						objSQlComm.Parameters.Clear();
-						// This must run after the VAT INSERT. The highest VAT receipt journal ID
-						// is taken as this line's VAT row and copied into the Analysis row's
+						// This must run after the VAT INSERT. The ID that insert returned is read
+						// back as this line's VAT row and copied into the Analysis row's
 						// VATREFID.
-						string sqlVatRef = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ";
+						string sqlVatRef = "SELECT MAX(ID) AS MAXID FROM JOURNAL WHERE ID = @NEWID AND ";
 						sqlVatRef = sqlVatRef + "TRANTYPE = 'Receipt' AND TRANSUBTYPE='VAT'";
 						objSQlComm.CommandText = sqlVatRef;
+						objSQlComm.Parameters.Add(new SqlParameter("@NEWID", SqlDbType.Int));
+						objSQlComm.Parameters["@NEWID"].Value = intNewVATID;
 						SqlDataReader sqlDataReader = null;
 						sqlDataReader = objSQlComm.ExecuteReader();
 						// MAX always returns one row. If no VAT receipt row exists, MAXID is empty
