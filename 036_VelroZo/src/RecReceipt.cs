@@ -1096,16 +1096,19 @@ namespace VelroZo
                 objSQlComm.Parameters["@GROSSAMOUNT"].Value = GROSS;
                 objSQlComm.Parameters["@BALANCE"].Value = GROSS;
                 objSQlComm.Parameters["@DISCAMOUNT"].Value = 0;
-                objSQlComm.ExecuteNonQuery();
+                objSQlComm.CommandText = strSQL + "; SELECT CAST(SCOPE_IDENTITY() AS INT)";
+                int intNewVATID = Convert.ToInt32(objSQlComm.ExecuteScalar());
 
                 objSQlComm.Parameters.Clear();
 
                 int intVATREFID = 0;
-                // The new VAT line's ID is taken as the highest Receipt VAT ID, and the Analysis
+                // The new VAT line's ID is the one its insert returned, and the Analysis
                 // line stores it in VATREFID to link the pair.
-                string strSQLST = "SELECT MAX(ID) AS MAXID FROM RECURRINGJOURNAL WHERE ";
+                string strSQLST = "SELECT MAX(ID) AS MAXID FROM RECURRINGJOURNAL WHERE ID = @NEWID AND ";
                 strSQLST += "TRANTYPE = 'Receipt' AND TRANSUBTYPE='VAT'";
                 objSQlComm.CommandText = strSQLST;
+                objSQlComm.Parameters.Add(new SqlParameter("@NEWID", SqlDbType.Int));
+                objSQlComm.Parameters["@NEWID"].Value = intNewVATID;
 
                 SqlDataReader drd = null;
                 drd = objSQlComm.ExecuteReader();
