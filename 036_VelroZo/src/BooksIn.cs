@@ -773,7 +773,7 @@ namespace VelroZo
 			{
 				ErrorMsg = er.Message.ToString();
 				sqlConn.Close(); 
-				sqlComm.Dispose();
+				if(sqlComm != null) sqlComm.Dispose();
 				return false;
 			}
 			finally
@@ -837,8 +837,8 @@ namespace VelroZo
 			catch(SqlException er)
 			{
 				ErrorMsg = er.Message;
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -896,8 +896,8 @@ namespace VelroZo
 			catch(SqlException er)
 			{
 				ErrorMsg = er.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -933,9 +933,9 @@ namespace VelroZo
 			catch(Exception e)
 			{
 				strErrMsg = e.ToString();
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if(sqlComm != null) sqlComm.Dispose();
 				return false;
 			}
 		}
