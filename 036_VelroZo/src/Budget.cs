@@ -462,9 +462,9 @@ namespace VelroZo //To make namespace refer to following compiled module
 				// Any exception is caught here, not just SqlException. ErrorMsg receives the full
 				// ToString text, including the stack trace.
 				strErrMsg=Exc.ToString();
-				sqlTran.Rollback();
+				if(sqlTran!=null && sqlTran.Connection!=null)sqlTran.Rollback();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if(sqlComm!=null)sqlComm.Dispose();
 				return false;
 			}
 		}
