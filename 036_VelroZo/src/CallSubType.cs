@@ -195,7 +195,8 @@ namespace VelroZo
 			}
 			catch
 			{
-				objSQlComm.Dispose();
+				if (objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally
@@ -226,7 +227,8 @@ namespace VelroZo
 			}
 			catch
 			{
-				objSQlComm.Dispose();
+				if (objSQlComm != null)
+					objSQlComm.Dispose();
 				return false;
 			}
 			finally
