@@ -228,8 +228,14 @@ namespace VelroZo
 					MessageBox.Show(err.ToString());
 					// Rolling back undoes the city rename together with the address update, so the
 					// two tables stay in step.
-					sqlTran.Rollback();
-					objSQlComm.Dispose();
+					if ( sqlTran != null && sqlTran.Connection != null )
+					{
+						sqlTran.Rollback();
+					}
+					if ( objSQlComm != null )
+					{
+						objSQlComm.Dispose();
+					}
 					//*** ERROR *** 
 					return false;
 				}
