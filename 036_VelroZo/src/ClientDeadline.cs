@@ -282,7 +282,8 @@ namespace VelroZo
             {
                 ErrorMsg = SQLexc.Message.ToString();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 return false;
             }
             finally
@@ -332,7 +333,8 @@ namespace VelroZo
             {
                 ErrorMsg = SQLexc.Message.ToString();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 return false;
             }
             finally
@@ -475,7 +477,8 @@ namespace VelroZo
             {
                 strErrMsg = e.ToString();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 return false;
             }
         }
