@@ -447,8 +447,10 @@ namespace VelroZo
 			catch ( System.Data.SqlClient.SqlException sqe)
             {
                 ErrorMsg =  sqe.Message.ToString();
-    			sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
 				return false;
             }
@@ -489,7 +491,8 @@ namespace VelroZo
             {
                 strErrMsg = excep.ToString();
 				sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
 				return false;
             }
 		}
@@ -527,8 +530,10 @@ namespace VelroZo
 			catch ( System.Data.SqlClient.SqlException sqe)
             {
                 ErrorMsg =  sqe.Message.ToString();
-    			sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
 				return false;
             }
@@ -570,8 +575,10 @@ namespace VelroZo
 			catch ( System.Data.SqlClient.SqlException sqe)
             {
                 ErrorMsg =  sqe.Message.ToString();
-    			sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null)
+                    sqlTran.Rollback();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 sqlConn.Close();
 				return false;
             }
