@@ -341,7 +341,8 @@ namespace VelroZo
             {
                 ErrorMsg = e.Message.ToString();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                    sqlComm.Dispose();
                 return false;
             }
             finally 
