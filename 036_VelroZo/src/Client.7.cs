@@ -171,8 +171,8 @@ namespace VelroZo
                 ErrorMsg = e.Message.ToString();
                 // Rollback is needed here because the connection closes straight after; the update
                 // is undone instead of being left pending.
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -361,8 +361,8 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
