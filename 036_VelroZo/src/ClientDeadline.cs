@@ -317,6 +317,7 @@ namespace VelroZo
                     this.Name = oReader["Name"].ToString();
                     this.StaffCode = oReader["StaffCode"].ToString();
                     this.StaffName = oReader["StaffName"].ToString();
+                    if (oReader["StaffID"].ToString().Length > 0) { this.StaffID = Convert.ToInt32(oReader["StaffID"].ToString()); }
                     if (oReader["DeadlineDate"].ToString().Length > 0) { this.DeadlineDate = Convert.ToDateTime(oReader["DeadlineDate"].ToString()); }
                     this.DeadlineDescDate = oReader["DescriptionDate"].ToString();
                     this.Status = oReader["Status"].ToString();
