@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using VelroZo;
 
@@ -29,6 +30,44 @@ namespace Tests.VelroZo
             read.Phone1 = "01 234567";
             Assert.True(read.UpdateData(), read.ErrorMsg);
             Assert.Equal("01 234567", db.Scalar("SELECT Phone1 FROM Client WHERE ID = " + client.ID).ToString().Trim());
+        }
+
+        [Fact]
+        public void FetchedClientRecordsKeepTheirLinksAndCreatorOnUpdate()
+        {
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO BooksIn (No, TypeID, ClientID, ReceivedByID, StaffID, JobID, StatusID) VALUES ('B1', 1, 3, 4, 5, 6, 1) SELECT @@IDENTITY AS ID"));
+            var books = new BooksIn { Connection = db.Connection(), ID = id };
+            Assert.True(books.FetchData(), books.ErrorMsg);
+            Assert.True(books.UpdateData(), books.ErrorMsg);
+            Assert.Equal("5 6", db.Scalar("SELECT CAST(StaffID AS varchar) + ' ' + CAST(JobID AS varchar) FROM BooksIn WHERE ID = " + id));
+
+            id = Convert.ToInt32(db.Scalar("INSERT INTO ClientFundContact (FundID, ClientID, NameID, Name, CreatedBy) VALUES (8, 3, 2, 'Ann Lee', 7) SELECT @@IDENTITY AS ID"));
+            var contact = new ClientFundContact { Connection = db.Connection(), ID = id, UserID = 9 };
+            Assert.True(contact.FetchData(), contact.ErrorMsg);
+            contact.Phone1 = "01 234";
+            Assert.True(contact.UpdateData(), contact.ErrorMsg);
+            Assert.Equal("8 3 7", db.Scalar("SELECT CAST(FundID AS varchar) + ' ' + CAST(ClientID AS varchar) + ' ' + CAST(CreatedBy AS varchar) FROM ClientFundContact WHERE ID = " + id));
+
+            id = Convert.ToInt32(db.Scalar("INSERT INTO ClientFund (ClientID, FundTypeID, FundName, InitialSubcription, AdditionalSubscrition, VauationDeadline, RedemptionNoticePeriod, SuscriptionNoticePeriod, JurisdictionID, LocationID, CreatedBy) VALUES (3, 1, 'Growth', 0, 0, 0, 0, 0, 0, 0, 7) SELECT @@IDENTITY AS ID"));
+            var fund = new ClientFund { Connection = db.Connection(), ID = id, UserID = 9 };
+            Assert.True(fund.FetchData(), fund.ErrorMsg);
+            Assert.True(fund.UpdateData(), fund.ErrorMsg);
+            Assert.Equal(7, Convert.ToInt32(db.Scalar("SELECT CreatedBy FROM ClientFund WHERE ID = " + id)));
+        }
+
+        [Fact]
+        public void DeadlineWithoutDurationLoadsWithItsStaff()
+        {
+            int name = Convert.ToInt32(db.Scalar("INSERT INTO Name (Name) VALUES ('Dead Line Ltd') SELECT @@IDENTITY AS ID"));
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, NameID) VALUES ('DL01', " + name + ") SELECT @@IDENTITY AS ID"));
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO ClientDeadlineDates (ClientID, StaffID, Notes) VALUES (" + client + ", 5, 'VAT') SELECT @@IDENTITY AS ID"));
+
+            var deadline = new ClientDeadline { Connection = db.Connection(), ID = id };
+            Assert.True(deadline.FetchClientData(), deadline.ErrorMsg);
+            Assert.Equal("DL01", deadline.Code.Trim());
+            Assert.True(deadline.FetchStaffData(), deadline.ErrorMsg);
+            Assert.Equal("VAT", deadline.Note);
+            Assert.Equal(5, deadline.StaffID);
         }
     }
 }
