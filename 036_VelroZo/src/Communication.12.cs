@@ -60,10 +60,10 @@ namespace VelroZo
 							// The plain address is used from here on for every query in this pass.
 							strEMailAddress = GetEmailAddressOnly(strEMailAddress.ToString().Trim());
 							
-							// An address that reduces to nothing ends the whole method, so any
-							// addresses after it in the list are not tried.
+							// An address that reduces to nothing is skipped, and the next address in
+							// the list is tried.
 							if (strEMailAddress.Length == 0) 
-								return objCommData;
+								continue;
 
 							//by supplier-2
 							if (objCommData.SupplierID == 0)
@@ -177,7 +177,7 @@ namespace VelroZo
 							strEMailAddress = GetEmailAddressOnly(strEMailAddress.ToString().Trim());
 							
 							if (strEMailAddress.Length == 0) 
-								return objCommData;
+								continue;
 
 							//by client-2
 							if (objCommData.ClientID == 0)
@@ -306,7 +306,7 @@ namespace VelroZo
 							strEMailAddress = GetEmailAddressOnly(strEMailAddress.ToString().Trim());
 							
 							if (strEMailAddress.Length == 0) 
-								return objCommData;
+								continue;
 
 							
 							//by job-1
