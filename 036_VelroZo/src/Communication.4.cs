@@ -67,7 +67,7 @@ namespace VelroZo
                     strOtherOrderBy = " UNION Select T.ID, T.StaffID, T.ClientID, T.JobID,  0 as CampaignID, 0 as CampaignValue,T.StartDateTime as SDate,T.SupplierID, '' as MessageID, ";
                     strOtherOrderBy = strOtherOrderBy + "'' as Direction, T.TaskPriority as Priority, 'N' as HasAttachment, T.TaskType as CommType, ";
                     strOtherOrderBy = strOtherOrderBy + "Completed1 = CASE WHEN T.TaskStatus = 'Completed' THEN 'Yes' ELSE 'No' END, ";
-                    strOtherOrderBy = strOtherOrderBy + "'Y' as ReadFlag1, '' as ToAddress1, T.DraftActual Status, ";
+                    strOtherOrderBy = strOtherOrderBy + "'' as ToAddress1, T.DraftActual Status, 'Y' as ReadFlag1, ";
 
                     if (arrColumns.IndexOf("CommType1") >= 0)
                     {
