@@ -83,7 +83,7 @@ namespace VelroZo
                     strCompSQL = " UNION Select T.ID, T.StaffID, T.ClientID, T.JobID,  0 as CampaignID, 0 as CampaignValue,T.StartDateTime as SDate,T.SupplierID, '' as MessageID, ";
                     strCompSQL = strCompSQL + "'' as Direction, T.TaskPriority as Priority, 'N' as HasAttachment, T.TaskType as CommType, ";
                     strCompSQL = strCompSQL + "Completed1 = CASE WHEN T.TaskStatus = 'Completed' THEN 'Yes' ELSE 'No' END, ";
-                    strCompSQL = strCompSQL + "'Y' as ReadFlag1, '' as ToAddress1, T.DraftActual Status, ";
+                    strCompSQL = strCompSQL + "'' as ToAddress1, T.DraftActual Status, 'Y' as ReadFlag1, ";
                     if (arrColumns.IndexOf("CommType1") >= 0)
                     {
                         strCompSQL = strCompSQL + "T.TaskType as CommType1, ";
