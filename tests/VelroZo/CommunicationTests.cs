@@ -57,5 +57,27 @@ namespace Tests.VelroZo
             Assert.Contains("Grid Phone", subjects);
             Assert.DoesNotContain("Grid E-Mail", subjects);
         }
+
+        [Fact]
+        public void ClientGridShowsLinkedClientsAndTasksInTheirOwnColumns()
+        {
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code) VALUES ('LNK1') SELECT @@IDENTITY AS ID"));
+            int sibling = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code) VALUES ('LNK2') SELECT @@IDENTITY AS ID"));
+            // The client has two masters; the sibling shares only the second one.
+            db.Scalar("INSERT INTO ClientLink (ChildID, MasterID) VALUES (" + client + ", 9101), (" + client + ", 9102), (" + sibling + ", 9102)");
+            db.Scalar("INSERT INTO Communication (CommType, Subject, StaffID, ClientID, StartDate) VALUES ('E-Mail', 'Sibling mail', 1, " + sibling + ", '2024-06-03')");
+            db.Scalar("INSERT INTO Task (TaskType, TaskDesc, TaskStatus, DraftActual, StaffID, ClientID, StartDateTime) VALUES ('Task', 'Call back', 'Open', 'Actual', 1, "
+                + client + ", '2024-06-04')");
+
+            var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { "Subject" } };
+            DataTable grid = comm.FetchGridData("Client", client, 1, true, true, false, "");
+            Assert.True(grid != null && grid.Columns.Contains("Subject"), comm.ErrorMsg);
+            var subjects = new System.Collections.Generic.List<string>();
+            foreach (DataRow row in grid.Rows) subjects.Add(row["Subject"].ToString().Trim());
+            Assert.Contains("Sibling mail", subjects);
+            DataRow task = grid.Select("Subject = 'Call back'")[0];
+            Assert.Equal("Y", task["ReadFlag1"].ToString());
+            Assert.Equal("Actual", task["Status"].ToString());
+        }
     }
 }
