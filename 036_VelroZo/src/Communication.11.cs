@@ -60,10 +60,9 @@ namespace VelroZo
 							objConnection.Open( );
 							
 							strLmtdWebAddr = GetEmailAddressOnly( strLmtdWebAddr.ToString().Trim() );
-							// This returns from the whole method, not just the current address.
-							// Addresses after the first one with no usable address part are never
-							// looked at.
-							if ( strLmtdWebAddr.Length == 0 ) return objCommData;
+							// An address with no usable address part is skipped, and the next one
+							// is looked at.
+							if ( strLmtdWebAddr.Length == 0 ) continue;
 							// *** GET EMAIL FOR -- JOB'S EMAIL
 							if ( objCommData.JobID == 0 ) {
 								#region -- GET JOB
