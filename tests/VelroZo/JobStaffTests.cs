@@ -50,5 +50,25 @@ namespace Tests.VelroZo
             Assert.Equal("777", db.Scalar("SELECT Phone1 FROM Staff WHERE ID = " + id).ToString().Trim());
             Assert.Equal("/inbox", db.Scalar("SELECT InboxDir FROM Staff WHERE ID = " + id).ToString());
         }
+
+        [Fact]
+        public void JobTemplateNameCheckAndPartnerLookupReadTheirOwnRows()
+        {
+            int template = System.Convert.ToInt32(db.Scalar("INSERT INTO DefaultJob (Code, Description) VALUES ('YE', 'Year end template') SELECT @@IDENTITY AS ID"));
+            var defaults = new DefaultJob { Connection = db.Connection() };
+            Assert.True(defaults.IsDuplicateJobName("Year end template", 0));
+            Assert.False(defaults.IsDuplicateJobName("Year end template", template));
+
+            int id = System.Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('NP', 'No Partner') SELECT @@IDENTITY AS ID"));
+            Assert.Equal("", defaults.GetPartnerCodeAndName(id).Trim());
+        }
+
+        [Fact]
+        public void JobTypeSaveReportsAnUnreachableDatabase()
+        {
+            var type = new JobType { Connection = new System.Data.SqlClient.SqlConnection("data source=127.0.0.1,1;user id=sa;password=relate;Connect Timeout=2"), Description = "Audit" };
+            Assert.False(type.InsertData());
+            Assert.NotEqual("", type.ErrorMsg);
+        }
     }
 }
