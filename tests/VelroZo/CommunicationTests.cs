@@ -79,5 +79,27 @@ namespace Tests.VelroZo
             Assert.Equal("Y", task["ReadFlag1"].ToString());
             Assert.Equal("Actual", task["Status"].ToString());
         }
+
+        [Fact]
+        public void SupportAndBodyTextListsRunOutsideTheStaffScope()
+        {
+            int name = Convert.ToInt32(db.Scalar("INSERT INTO Name (Name) VALUES ('Support Ltd') SELECT @@IDENTITY AS ID"));
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, NameID) VALUES ('SUP1', " + name + ") SELECT @@IDENTITY AS ID"));
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO Communication (CommType, Subject, StaffID, ClientID, CampaignID, StartDate) VALUES ('Phone', 'Support call', 1, "
+                + client + ", 7, '2024-06-03') SELECT @@IDENTITY AS ID"));
+
+            var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { "Subject" } };
+            foreach (DataTable grid in new[] { comm.FetchGridDataX("All Communications", 0, 1, false, 0, false, 0), comm.FetchGridDataX("All Communications", 0, 1, false, 0, "All") })
+                Assert.Contains(grid.Select(), row => row["Subject"].ToString().Trim() == "Support call");
+            Assert.Contains(comm.FetchBodyText("Client", client, 1, false, 7, false).Select(), row => Convert.ToInt32(row["ID"]) == id);
+        }
+
+        [Fact]
+        public void SaveReportsAnUnreachableDatabase()
+        {
+            var comm = new Communication { Connection = new System.Data.SqlClient.SqlConnection("data source=127.0.0.1,1;user id=sa;password=relate;Connect Timeout=2"), ID = 1 };
+            Assert.False(comm.UpdateData());
+            Assert.NotEqual("", comm.ErrorMsg);
+        }
     }
 }
