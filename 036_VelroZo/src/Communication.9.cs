@@ -171,8 +171,8 @@ namespace VelroZo
             {
                 strErrMsg = eUpdate.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try { if (objTransaction != null) objTransaction.Rollback(); } catch { }
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -211,8 +211,8 @@ namespace VelroZo
             {
                 strErrMsg = eUpdate.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try { if (objTransaction != null) objTransaction.Rollback(); } catch { }
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -255,8 +255,8 @@ namespace VelroZo
             {
                 strErrMsg = eUpdate.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try { if (objTransaction != null) objTransaction.Rollback(); } catch { }
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -320,8 +320,8 @@ namespace VelroZo
             {
                 strErrMsg = eDel.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try { if (objTransaction != null) objTransaction.Rollback(); } catch { }
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -376,8 +376,8 @@ namespace VelroZo
             {
                 strErrMsg = eDel.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                try { if (objTransaction != null) objTransaction.Rollback(); } catch { }
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
