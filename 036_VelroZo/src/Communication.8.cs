@@ -499,6 +499,7 @@ namespace VelroZo
                     else
                         boolSendToHistory = false;
 
+                    intJobID = 0;
                     if (objReader["CallTypeID"].ToString().Length > 0)
                     {
                         intCallTypeID = Convert.ToInt32(objReader["CallTypeID"].ToString());
