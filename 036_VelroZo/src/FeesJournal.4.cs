@@ -628,7 +628,7 @@ namespace VelroZo
                     dtrAdjust = sqlComm.ExecuteReader();
                     while (dtrAdjust.Read())
                     {
-                        dblCalAllocAmt = Convert.ToDouble(dtrAdjust["TOTALLOC"].ToString());
+                        dblCalAllocAmt = dtrAdjust["TOTALLOC"] == DBNull.Value ? 0 : Convert.ToDouble(dtrAdjust["TOTALLOC"].ToString());
                     }
                     dtrAdjust.Close();
 
@@ -643,7 +643,7 @@ namespace VelroZo
                     dtrAdjust = sqlComm.ExecuteReader();
                     while (dtrAdjust.Read())
                     {
-                        dblBillTotalGrossAmt = Convert.ToDouble(dtrAdjust["TOTGROSS"].ToString());
+                        dblBillTotalGrossAmt = dtrAdjust["TOTGROSS"] == DBNull.Value ? 0 : Convert.ToDouble(dtrAdjust["TOTGROSS"].ToString());
                     }
                     dtrAdjust.Close();
                     sqlComm.Parameters.Clear();
