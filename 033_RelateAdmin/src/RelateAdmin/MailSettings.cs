@@ -571,7 +571,7 @@ namespace RelateAdmin
 					objReader.Close();
 				if (objTransaction != null && objTransaction.Connection != null)
 					objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objCommand != null) objCommand.Dispose();
 				return 0;
 			}
 		}
