@@ -389,7 +389,7 @@ namespace RelateAdmin
 				strErrType = "System";
 				if (objTransaction != null && objTransaction.Connection != null)
 					objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
@@ -434,7 +434,7 @@ namespace RelateAdmin
 				strErrType = "System";
 				if (objTransaction != null && objTransaction.Connection != null)
 					objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
@@ -532,7 +532,7 @@ namespace RelateAdmin
 				strErrType = "System";
 				if (objTransaction != null && objTransaction.Connection != null)
 					objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
@@ -589,7 +589,7 @@ namespace RelateAdmin
                 strErrType = "System";
                 if (objTransaction != null && objTransaction.Connection != null)
                     objTransaction.Rollback();
-                objCommand.Dispose();
+                if(objCommand != null) objCommand.Dispose();
                 return false;
             }
 		}
@@ -636,7 +636,7 @@ namespace RelateAdmin
 				strErrType = "System";
 				if (objTransaction != null && objTransaction.Connection != null)
 					objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
@@ -681,7 +681,7 @@ namespace RelateAdmin
 				strErrType = "System";
 				if (objTransaction != null && objTransaction.Connection != null)
 					objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
@@ -736,7 +736,7 @@ namespace RelateAdmin
 				strErrType = "System";
 				if (objTransaction != null && objTransaction.Connection != null)
 					objTransaction.Rollback();
-				objCommand.Dispose();
+				if(objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}		
