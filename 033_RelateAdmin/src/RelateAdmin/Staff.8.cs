@@ -40,7 +40,7 @@ namespace RelateAdmin
                 strErrType = "System";
                 if (objTransaction != null && objTransaction.Connection != null)
                     objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -521,7 +521,7 @@ namespace RelateAdmin
                 strErrType = "System";
                 if (objTransaction != null && objTransaction.Connection != null)
                     objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
