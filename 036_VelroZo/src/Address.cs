@@ -922,8 +922,8 @@ namespace VelroZo
 			catch (SqlException sqlexception)
 			{
 				ErrorMsg = sqlexception.Message.ToString();
-				sqlTran.Rollback();
-				objSQlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if (objSQlComm != null) objSQlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -997,8 +997,8 @@ namespace VelroZo
             catch (SqlException sqlexception)
             {
                 ErrorMsg = sqlexception.Message.ToString();
-                sqlTran.Rollback();
-                objSQlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (objSQlComm != null) objSQlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -1038,9 +1038,9 @@ namespace VelroZo
             catch (SqlException sqlexception)
             {
                 ErrorMsg = sqlexception.Message.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 sqlConn.Close();
-                objSQlComm.Dispose();
+                if (objSQlComm != null) objSQlComm.Dispose();
                 return false;
             }
 
@@ -1077,9 +1077,9 @@ namespace VelroZo
             catch (SqlException sqlexception)
             {
                 ErrorMsg = sqlexception.Message.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 sqlConn.Close();
-                objSQlComm.Dispose();
+                if (objSQlComm != null) objSQlComm.Dispose();
                 return false;
             }
 
@@ -2233,9 +2233,9 @@ namespace VelroZo
 			catch (SqlException sqlexception)
 			{
 				ErrorMsg = sqlexception.Message.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if (objSQlComm != null) objSQlComm.Dispose();
 				return false;
 			}
 		}
@@ -2317,9 +2317,9 @@ namespace VelroZo
 			catch (SqlException sqlexception)
 			{
 				ErrorMsg = sqlexception.Message.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				objSQlComm.Dispose();
+				if (objSQlComm != null) objSQlComm.Dispose();
 				return false;
 			}
 		}
