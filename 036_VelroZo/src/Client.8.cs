@@ -780,9 +780,9 @@ namespace VelroZo
 			}
 			catch (Exception objException) {
 				strErrMsg = objException.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
 
 				return false;
 			}
