@@ -350,15 +350,15 @@ namespace VelroZo
 			}
 			catch (SqlException e)
 			{
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = e.Message;
 				blnReturn = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
-				sqlTran.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
+				if (sqlTran != null) sqlTran.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 
@@ -411,15 +411,15 @@ namespace VelroZo
 			}
 			catch (SqlException e)
 			{
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = e.Message;
 				blnReturn = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
-				sqlTran.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
+				if (sqlTran != null) sqlTran.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 
@@ -459,15 +459,15 @@ namespace VelroZo
 			}
 			catch (SqlException e)
 			{
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = e.Message;
 				blnReturn = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
-				sqlTran.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
+				if (sqlTran != null) sqlTran.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 
