@@ -274,15 +274,15 @@ namespace VelroZo
 			}
 			catch(SqlException SqlErr)
 			{
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg	= SqlErr.Message;
 				boolSuccess = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
-				sqlTran.Dispose();
+				if(sqlComm != null) sqlComm.Dispose();
+				if(sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
 			}
 
@@ -466,7 +466,7 @@ namespace VelroZo
 			}
 			catch(SqlException SqlErr)
 			{
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = SqlErr.Message;
 				boolSuccess = false;
 			}
@@ -474,9 +474,9 @@ namespace VelroZo
 			{
 				sqlConn.Close();
 
-				sqlComm.Dispose();
+				if(sqlComm != null) sqlComm.Dispose();
 
-				sqlTran.Dispose();
+				if(sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
             }
 
@@ -666,15 +666,15 @@ namespace VelroZo
 			}
 			catch(SqlException SqlErr)
 			{
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = SqlErr.Message;
 				boolSuccess = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
-				sqlTran.Dispose();
+				if(sqlComm != null) sqlComm.Dispose();
+				if(sqlTran != null) sqlTran.Dispose();
 
                 Cursor.Current = Cursors.Default;
 
