@@ -523,10 +523,10 @@ namespace VelroZo
 				ErrorMsg = objException.Message.ToString();
 				// Only SqlException is caught here. Any other exception leaves the transaction
 				// uncommitted and propagates to the caller.
-				objTransaction.Rollback();
+				if(objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
 				sqlConn.Close();
-				objCommand.Dispose();
-				objTransaction.Dispose();
+				if(objCommand != null) objCommand.Dispose();
+				if(objTransaction != null) objTransaction.Dispose();
 				return false;
 			}
 			finally{}
@@ -579,10 +579,10 @@ namespace VelroZo
 			catch(SqlException objException)
 			{
 				ErrorMsg = objException.Message.ToString();
-				objTransaction.Rollback();
+				if(objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
 				sqlConn.Close();
-				objCommand.Dispose();
-				objTransaction.Dispose();
+				if(objCommand != null) objCommand.Dispose();
+				if(objTransaction != null) objTransaction.Dispose();
 				return false;
 			}
 			finally{}
@@ -614,10 +614,10 @@ namespace VelroZo
 			catch(Exception objException)
 			{
 				strErrMsg = objException.ToString();
-				objTransaction.Rollback();
+				if(objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
 				sqlConn.Close();
-				objCommand.Dispose();
-				objTransaction.Dispose();
+				if(objCommand != null) objCommand.Dispose();
+				if(objTransaction != null) objTransaction.Dispose();
 				return false;
 			}
 		}
