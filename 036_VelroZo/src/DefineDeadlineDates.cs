@@ -546,8 +546,8 @@ namespace VelroZo
             catch (SqlException objDAExc)
             {
                 ErrorMsg = objDAExc.Message;
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -618,8 +618,8 @@ namespace VelroZo
             catch (SqlException objDAExc)
             {
                 ErrorMsg = objDAExc.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -676,8 +676,8 @@ namespace VelroZo
             catch (SqlException objDAExc)
             {
                 ErrorMsg = objDAExc.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 return false;
             }
@@ -790,8 +790,8 @@ namespace VelroZo
             catch (SqlException objDAExc)
             {
                 ErrorMsg = objDAExc.Message.ToString();
-                sqlTran.Rollback();
-                sqlComm.Dispose();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
             }
             finally
@@ -871,9 +871,9 @@ namespace VelroZo
             catch (Exception objEx)
             {
                 strErrMsg = objEx.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 sqlConn.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
                 return false;
             }
         }
