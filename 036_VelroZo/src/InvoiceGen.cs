@@ -1304,8 +1304,8 @@ namespace VelroZo
             catch (Exception ex)
             {
                 strErrMsg = ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -1346,8 +1346,8 @@ namespace VelroZo
             catch (Exception ex)
             {
                 strErrMsg = ex.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
