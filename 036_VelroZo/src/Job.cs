@@ -3193,10 +3193,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message.ToString();
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
                 sqlConn.Close();
-                objCommand.Dispose();
-                objTransaction.Dispose();
+                if (objCommand != null) objCommand.Dispose();
+                if (objTransaction != null) objTransaction.Dispose();
                 return false; // Error ocured
             }
             finally
@@ -3316,10 +3316,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message.ToString();
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
                 sqlConn.Close();
-                objCommand.Dispose();
-                objTransaction.Dispose();
+                if (objCommand != null) objCommand.Dispose();
+                if (objTransaction != null) objTransaction.Dispose();
                 return false; // Error ocured
             }
             finally
@@ -3437,10 +3437,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message.ToString();
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
                 sqlConn.Close();
-                objCommand.Dispose();
-                objTransaction.Dispose();
+                if (objCommand != null) objCommand.Dispose();
+                if (objTransaction != null) objTransaction.Dispose();
                 return false; // Error ocured
             }
             finally
@@ -3486,10 +3486,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message.ToString();
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
                 sqlConn.Close();
-                objCommand.Dispose();
-                objTransaction.Dispose();
+                if (objCommand != null) objCommand.Dispose();
+                if (objTransaction != null) objTransaction.Dispose();
                 return false; // Error ocured
             }
             finally
@@ -3533,10 +3533,10 @@ namespace VelroZo
             catch (SqlException e)
             {
                 ErrorMsg = e.Message.ToString();
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
                 sqlConn.Close();
-                objCommand.Dispose();
-                objTransaction.Dispose();
+                if (objCommand != null) objCommand.Dispose();
+                if (objTransaction != null) objTransaction.Dispose();
                 return false; // Error ocured
             }
             finally
@@ -3966,10 +3966,10 @@ namespace VelroZo
             catch (Exception e)
             {
                 strErrMsg = e.ToString();
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
                 objCommand.Connection.Close();
-                objCommand.Dispose();
-                objTransaction.Dispose();
+                if (objCommand != null) objCommand.Dispose();
+                if (objTransaction != null) objTransaction.Dispose();
                 return false; // Delete failed
             }
 
