@@ -78,7 +78,7 @@ namespace VelroZo
 				// The insert and the commit are the only steps that can fail inside the
 				// transaction, so rolling back leaves the table unchanged. The SQL message is kept
 				// for the caller in ErrorMsg.
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = sqlex.Message ;
 				bSuccess = false;
 			}
@@ -87,8 +87,8 @@ namespace VelroZo
 				// The connection is closed on both paths, even when the caller opened it. Callers
 				// must not expect it to stay open after this method returns.
 				sqlConn.Close();
-				sqlComm.Dispose();
-                sqlTran.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
 				System.Windows.Forms.Cursor.Current = Cursors.Default;
 			}
 
@@ -149,15 +149,15 @@ namespace VelroZo
             catch (SqlException sqlex)
             {
 
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlex.Message;
                 bSuccess = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
             }
 
@@ -205,15 +205,15 @@ namespace VelroZo
             catch (SqlException sqlex)
             {
 
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlex.Message;
                 bSuccess = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
             }
 
