@@ -1081,8 +1081,8 @@ namespace VelroZo
                 strErrMsg = e.ToString();
                 // Rolls back both the clearing of other defaults and the row update together, so a
                 // failed save never leaves the staff member with no default.
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -1126,8 +1126,8 @@ namespace VelroZo
             catch (System.Exception e)
             {
                 strErrMsg = e.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -1198,8 +1198,8 @@ namespace VelroZo
             catch (System.Exception e)
             {
                 strErrMsg = e.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -1231,8 +1231,8 @@ namespace VelroZo
             catch (System.Exception e)
             {
                 strErrMsg = e.ToString();
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
