@@ -650,8 +650,8 @@ namespace VelroZo
 				// transaction started here is rolled back here.
 				if (!boolInTran)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					sqlConn.Close();
 				}
 				Cursor.Current = Cursors.Default;
@@ -706,7 +706,7 @@ namespace VelroZo
 
 				if (!boolInTran)
 				{
-					sqlTran.Rollback();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 					sqlComm.Dispose();
 					sqlConn.Close();
 				}
@@ -743,8 +743,8 @@ namespace VelroZo
 			{				
 				strErrMsg = e.ToString();
 				strErrType = "System";
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if (sqlComm != null) sqlComm.Dispose();
 				return false;
 			}
 		}
