@@ -605,10 +605,10 @@ namespace VelroZo
 			{
 				strErrMsg = myerror.ToString();
 
-                // Rollback fails if the error came before BeginTransaction.
-                objTransaction.Rollback();
+                // Nothing is rolled back if the error came before BeginTransaction.
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
                 
-				objCommand.Dispose();
+				if (objCommand != null) objCommand.Dispose();
 
 				return false;
 			}
@@ -655,9 +655,9 @@ namespace VelroZo
 			{
 				strErrMsg = myerror.ToString();
 
-                objTransaction.Rollback();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
 
-				objCommand.Dispose();
+				if (objCommand != null) objCommand.Dispose();
 
 				return false;
 			}
