@@ -376,11 +376,11 @@ namespace VelroZo
             catch (SqlException ex)
             {
                 Cursor.Current = System.Windows.Forms.Cursors.Default;
-                transRelate.Rollback();
+                if (transRelate != null && transRelate.Connection != null) transRelate.Rollback();
                 ErrorMsg = ex.Message;
                 if (sqlReader != null && !sqlReader.IsClosed) sqlReader.Close();
                 sqlComm.Dispose();
-                transRelate.Dispose();
+                if (transRelate != null) transRelate.Dispose();
                 return false;
             }
         }
@@ -597,16 +597,16 @@ namespace VelroZo
             }
             catch (SqlException ex)
             {
-                transRelate.Rollback();
+                if (transRelate != null && transRelate.Connection != null) transRelate.Rollback();
                 ErrorMsg = ex.Message;
                 sqlComm.Dispose();
-                transRelate.Dispose();
+                if (transRelate != null) transRelate.Dispose();
                 return false;
             }
             finally
             {
                 sqlComm.Dispose();
-                transRelate.Dispose();
+                if (transRelate != null) transRelate.Dispose();
                 Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
             // Reached only after a commit. The catch returns false before this point.
@@ -688,16 +688,16 @@ namespace VelroZo
             }
             catch (SqlException ex)
             {
-                transRelate.Rollback();
+                if (transRelate != null && transRelate.Connection != null) transRelate.Rollback();
                 ErrorMsg = ex.Message;                
                 sqlComm.Dispose();
-                transRelate.Dispose();
+                if (transRelate != null) transRelate.Dispose();
                 return false;
             }
             finally
             {
                 sqlComm.Dispose();
-                transRelate.Dispose();
+                if (transRelate != null) transRelate.Dispose();
                 Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
             UpdateLevel();
@@ -756,17 +756,17 @@ namespace VelroZo
             }
             catch (SqlException ex)
             {
-                transRelate.Rollback();
+                if (transRelate != null && transRelate.Connection != null) transRelate.Rollback();
                 Cursor.Current = System.Windows.Forms.Cursors.Default;
                 ErrorMsg = ex.Message;
                 sqlComm.Dispose();
-                transRelate.Dispose();
+                if (transRelate != null) transRelate.Dispose();
                 return false;
             }
             finally
             {
                 sqlComm.Dispose();
-                transRelate.Dispose();
+                if (transRelate != null) transRelate.Dispose();
             }
             return true;
         }
