@@ -496,10 +496,10 @@ namespace VelroZo
                 {
                     // As on the other failure paths, the rollback and cleanup apply only to a
                     // transaction this method opened.
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (sqlRdr != null)
                         sqlRdr.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
 
