@@ -205,11 +205,11 @@ namespace VelroZo
                 // transaction, the caller has to roll back after a false return.
                 if (boolInTran == false)
                 {   // Sql Transaction not already started
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     // The reader may still be open if the count query threw after ExecuteReader
                     // and before Close.
                     if (sqlDR != null) sqlDR.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
