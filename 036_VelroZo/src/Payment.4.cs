@@ -615,10 +615,10 @@ namespace VelroZo
                 // rows stay pending.
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (sdr != null)
                         sdr.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 
