@@ -197,12 +197,12 @@ namespace VelroZo
                 if (boolInTran == false)
                 {
                     // Roll back transaction
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 
                     // sqlRdr is never opened in this method, so this close has no effect here.
                     if (sqlRdr != null)
                         sqlRdr.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -587,10 +587,10 @@ namespace VelroZo
                 if (boolInTran == false)
                 {
                     // Roll back transaction
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 
                     // Close data connection
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
