@@ -557,8 +557,8 @@ namespace VelroZo
                     sqlDataReader.Close();
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
