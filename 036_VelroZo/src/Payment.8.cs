@@ -529,8 +529,8 @@ namespace VelroZo
                     {
                         sqlReader.Close();
                     }
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();                    
                 }
                 Cursor.Current = Cursors.Default;
