@@ -214,8 +214,8 @@ namespace VelroZo
                 strErrMsg = ex.ToString();
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -269,8 +269,8 @@ namespace VelroZo
                 strErrMsg = ex.ToString();
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -335,8 +335,8 @@ namespace VelroZo
                 strErrMsg = ex.ToString();
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -394,8 +394,8 @@ namespace VelroZo
                 strErrMsg = ex.ToString();
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -503,7 +503,7 @@ namespace VelroZo
             catch (SqlException ex)
             {
                 ErrorMsg = ex.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 sqlComm.Dispose();
                 sqlConn.Close();
                 Cursor.Current = Cursors.Default;
@@ -669,8 +669,8 @@ namespace VelroZo
                 if (sqlDataReader != null && !sqlDataReader.IsClosed) { sqlDataReader.Close(); }
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
