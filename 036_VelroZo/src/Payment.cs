@@ -503,13 +503,13 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
 
-                // A failure before the transaction exists would make sqlTran null here or leave an
-                // earlier one in place, so this rollback can itself throw out of the catch.
+                // A failure before the transaction exists leaves sqlTran null or an earlier, finished
+                // one in place; neither is rolled back.
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (objRd != null) objRd.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
