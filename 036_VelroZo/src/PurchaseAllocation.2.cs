@@ -662,12 +662,12 @@ namespace VelroZo
                 // is left for the caller to roll back.
                 if (boolInTran == false)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     // sqlRead is closed here in case the failure happened while the count reader
                     // was open.
                     if (sqlRead != null)
                         sqlRead.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
