@@ -90,8 +90,8 @@ int AdjID, string AdjTranType, DateTime AdjTranDate, double AllocAmount, int Sus
                 strErrMsg = Excep.ToString();
                 if (!(boolInTran))
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -226,7 +226,7 @@ int AdjID, string AdjTranType, DateTime AdjTranDate, double AllocAmount, int Sus
                     // BeginTransaction still reaches Dispose and Close.
                     if (sqlTran != null)
                         sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -487,10 +487,10 @@ int AdjID, string AdjTranType, DateTime AdjTranDate, double AllocAmount, int Sus
                 strErrMsg = Excep.ToString();
                 if (!(boolInTran))
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (sqlDR != null && !(sqlDR.IsClosed))
                         sqlDR.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
