@@ -910,8 +910,8 @@ namespace VelroZo
                 // back.
                 if (boolInTran == false)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
