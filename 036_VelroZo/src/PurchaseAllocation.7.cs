@@ -1042,9 +1042,9 @@ namespace VelroZo
                 // transaction, the partial writes stay pending and the caller has to roll back.
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
 
