@@ -343,9 +343,9 @@ namespace VelroZo
 
                 if (boolInTran == false)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (dtrTemp != null) dtrTemp.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
 				Cursor.Current = Cursors.Default;
@@ -861,9 +861,9 @@ namespace VelroZo
 
                 if (boolInTran == false)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (dtrTemp != null) dtrTemp.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
 				Cursor.Current = Cursors.Default;
@@ -1079,8 +1079,8 @@ namespace VelroZo
 
                     if (boolInTran == false)
                     {
-                        sqlTran.Rollback();
-                        sqlComm.Dispose();
+                        if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                        if (sqlComm != null) sqlComm.Dispose();
                         sqlConn.Close();
                     }
 				    Cursor.Current = Cursors.Default;
@@ -2059,8 +2059,8 @@ namespace VelroZo
 				strErrMsg = e.ToString();
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					this.Connection.Close();
 				}
 				Cursor.Current = Cursors.Default;
@@ -2290,8 +2290,8 @@ namespace VelroZo
 				strErrMsg = e.ToString();
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					this.Connection.Close();
 				}
 				Cursor.Current = Cursors.Default;
@@ -2348,8 +2348,8 @@ namespace VelroZo
 				strErrMsg = e.ToString();
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					sqlConn.Close();
 				}
 				Cursor.Current = Cursors.Default;
@@ -2454,7 +2454,7 @@ namespace VelroZo
 			catch (SqlException e)
 			{
 				ErrorMsg = e.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlComm.Dispose();
 				sqlConn.Close();
 				Cursor.Current = Cursors.Default;
@@ -3253,12 +3253,12 @@ namespace VelroZo
                 ErrorMsg = e.ToString();
                 if (boolInTran == false)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 if (dtrTemp != null) dtrTemp.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
                 sqlConn.Close();
                 Cursor.Current = Cursors.Default;
             }
