@@ -368,9 +368,9 @@ namespace VelroZo
 				strErrMsg = ex.ToString();			
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 					if (sqlReader != null) sqlReader.Close();
-					sqlComm.Dispose();
+					if (sqlComm != null) sqlComm.Dispose();
 					sqlConn.Close();
 				}
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -981,10 +981,10 @@ namespace VelroZo
 				strErrMsg = ex.ToString();			
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 
 					if (sqlReader != null) sqlReader.Close();
-					sqlComm.Dispose();
+					if (sqlComm != null) sqlComm.Dispose();
 					sqlConn.Close();
 				}
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -1254,18 +1254,18 @@ namespace VelroZo
 			catch(Exception ex)
 			{
 				strErrMsg = ex.ToString();
-				dtDetails.Dispose();
+				if (dtDetails != null) dtDetails.Dispose();
 
 				if(!sqlReader.IsClosed)
 				{
-					sqlReader.Close();
+					if (sqlReader != null) sqlReader.Close();
 				}
 
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlReader.Close();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlReader != null) sqlReader.Close();
+					if (sqlComm != null) sqlComm.Dispose();
 					sqlConn.Close();
 				}
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -1946,8 +1946,8 @@ namespace VelroZo
 
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					this.Connection.Close();
 				}
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -2176,8 +2176,8 @@ namespace VelroZo
 
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					this.Connection.Close();
 				}
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -2301,7 +2301,7 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.ToString();
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				sqlComm.Dispose();
 				sqlConn.Close();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -2460,16 +2460,16 @@ namespace VelroZo
 			catch(SqlException ex)
 			{
 				ErrorMsg = ex.ToString();
-				dtAlloc.Dispose();
-				dtAdjAlloc.Dispose();
+				if (dtAlloc != null) dtAlloc.Dispose();
+				if (dtAdjAlloc != null) dtAdjAlloc.Dispose();
 				if (!sqlReader.IsClosed)
 				{
-					sqlReader.Close();
+					if (sqlReader != null) sqlReader.Close();
 				}
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					this.Connection.Close();
 				}
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -2969,12 +2969,12 @@ namespace VelroZo
 				ErrorMsg = ex.ToString();
 				if (boolInTran == false)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if (sqlComm != null) sqlComm.Dispose();
 					sqlConn.Close();
 				}
 				if (sqlReader != null) sqlReader.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 			}
