@@ -383,15 +383,15 @@ namespace VelroZo
             {
                 // Rollback undoes the uncommitted insert; ErrorMsg then holds the server's
                 // message.
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlErr.Message;
                 success = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
             }
 
@@ -443,15 +443,15 @@ namespace VelroZo
             }
             catch (SqlException sqlErr)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlErr.Message;
                 success = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
             }
 
@@ -491,15 +491,15 @@ namespace VelroZo
             }
             catch (SqlException sqlErr)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlErr.Message;
                 success = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
             }
 
