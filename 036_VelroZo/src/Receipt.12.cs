@@ -436,10 +436,10 @@ namespace VelroZo
             {
                 // If the failure occurred before BeginTransaction, objSQLTransaction is still null
                 // here.
-                objSQLTransaction.Rollback();
+                if (objSQLTransaction != null && objSQLTransaction.Connection != null) objSQLTransaction.Rollback();
                 Connection.Close();
                 objSQlComm.Dispose();
-                objSQLTransaction.Dispose();
+                if (objSQLTransaction != null) objSQLTransaction.Dispose();
                 strErrMsg = Ex.Message;
                 Cursor.Current = Cursors.Default;
                 return false;
@@ -475,10 +475,10 @@ namespace VelroZo
             }
             catch (SqlException Ex)
             {
-                objSQLTransaction.Rollback();
+                if (objSQLTransaction != null && objSQLTransaction.Connection != null) objSQLTransaction.Rollback();
                 Connection.Close();
                 objSQlComm.Dispose();
-                objSQLTransaction.Dispose();
+                if (objSQLTransaction != null) objSQLTransaction.Dispose();
                 strErrMsg = Ex.Message;
                 Cursor.Current = Cursors.Default;
                 return false;
