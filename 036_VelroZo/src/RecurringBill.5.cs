@@ -1548,8 +1548,8 @@ namespace VelroZo
             catch (SqlException SqlExcep)
             {
                 strErrMsg = SqlExcep.ToString();
-                SQLTran.Rollback();
-                objSQlComm.Dispose();
+                if (SQLTran != null && SQLTran.Connection != null) SQLTran.Rollback();
+                if (objSQlComm != null) objSQlComm.Dispose();
                 Connection.Close();
                 return false;
             }
