@@ -1944,8 +1944,8 @@ namespace VelroZo
 			catch(SqlException ex) 
 			{	
 				strErrMsg = ex.ToString();
-				SQLTran.Rollback();
-				objSQlComm.Dispose();
+				if(SQLTran != null && SQLTran.Connection != null) SQLTran.Rollback();
+				if(objSQlComm != null) objSQlComm.Dispose();
 				this.Connection.Close();
 				return false;
 			}
