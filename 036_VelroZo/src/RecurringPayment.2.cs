@@ -367,12 +367,12 @@ namespace VelroZo
                 // means the caller must roll back.
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     // The reader can still be open if the failure happened while it was being
                     // read, and it has to be closed before the connection is.
                     if (dr != null)
                         dr.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 // The cursor is reset on failure as well, so the form is not left showing busy.
