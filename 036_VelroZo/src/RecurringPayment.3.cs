@@ -172,9 +172,9 @@ namespace VelroZo
 				strErrMsg = err.ToString();
 				if (!boolInTran)
 				{
-					sqlTran.Rollback();
+					if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 					if (sqlDR != null) sqlDR.Close();
-					sqlComm.Dispose();
+					if (sqlComm != null) sqlComm.Dispose();
 					sqlConn.Close();
 				}
 				Cursor.Current = Cursors.Default;
