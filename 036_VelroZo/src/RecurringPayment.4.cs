@@ -314,8 +314,8 @@ namespace VelroZo
                 // Clean up
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     Connection.Close();
                 }
 
@@ -510,8 +510,8 @@ namespace VelroZo
                 if (!boolInTran)
                 {
                     // Clean up
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     Connection.Close();
                 }
 
@@ -588,8 +588,8 @@ namespace VelroZo
                 if (!boolInTran)
                 {
                     // Clean up
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
 
@@ -666,7 +666,7 @@ namespace VelroZo
                 ErrorMsg = ex.ToString();
 
                 // Roll back the transaction
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 sqlComm.Dispose();
                 sqlConn.Close();
 
