@@ -785,12 +785,12 @@ namespace VelroZo {
 				if (SqlDataReader != null && SqlDataReader.IsClosed == false) {
 					SqlDataReader.Close();
 				}
-				alldt.Dispose();
+				if (alldt != null) alldt.Dispose();
 				if (redt != null) redt.Dispose();
 				if (lodt != null) lodt.Dispose();
 				if (nadt != null) nadt.Dispose();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if (sqlComm != null) sqlComm.Dispose();
 				this.Connection.Close();
 
 				Cursor.Current = Cursors.Default;
