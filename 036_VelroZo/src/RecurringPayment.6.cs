@@ -623,11 +623,11 @@ namespace VelroZo
                 // transaction the caller must decide whether to roll back.
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     // Any reader still open is closed before the command is disposed and the
                     // connection is closed.
                     if (dcSupp != null && !dcSupp.IsClosed) { dcSupp.Close(); }
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
