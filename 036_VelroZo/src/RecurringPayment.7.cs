@@ -77,8 +77,8 @@ namespace VelroZo
                 // transaction is left for its owner to handle.
                 if (boolInTran == false)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
