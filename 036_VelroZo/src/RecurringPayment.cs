@@ -353,9 +353,9 @@ namespace VelroZo
                 // shared transaction the caller decides, using the error text stored above.
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (sqlRd != null) sqlRd.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
                 }
                 Cursor.Current = Cursors.Default;
