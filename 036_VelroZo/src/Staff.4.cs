@@ -417,8 +417,8 @@ namespace VelroZo
                 strErrType = "System";
                 // Undoes the insert when the exception came after BeginTransaction and before
                 // Commit.
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 // 0 is the failure signal, so a real record with ID 0 could not be told apart from
                 // an error.
                 return 0;
