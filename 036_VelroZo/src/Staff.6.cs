@@ -793,8 +793,8 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
