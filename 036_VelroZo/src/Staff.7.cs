@@ -717,8 +717,8 @@ namespace VelroZo
                 strErrMsg = e.ToString();
                 strErrType = "System";
                 // Undoes every update made so far in this call.
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -907,8 +907,8 @@ namespace VelroZo
             {
                 strErrMsg = e.ToString();
                 strErrType = "System";
-                objTransaction.Rollback();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
