@@ -366,16 +366,16 @@ namespace VelroZo
             catch (SqlException sqlError)
             {
                 // Catches only SqlException; if BeginTransaction is never reached, sqlTran here
-                // refers to a previous call's transaction or is null.
-                sqlTran.Rollback();
+                // refers to a previous call's transaction or is null, and is not rolled back.
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlError.Message;
                 blnTrue = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return blnTrue;
@@ -424,15 +424,15 @@ namespace VelroZo
             }
             catch (SqlException sqlError)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlError.Message;
                 blnTrue = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return blnTrue;
@@ -471,15 +471,15 @@ namespace VelroZo
             }
             catch (SqlException sqlError)
             {
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 strErrMsg = sqlError.Message;
                 blnTrue = false;
             }
             finally
             {
                 sqlConn.Close();
-                sqlComm.Dispose();
-                sqlTran.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
+                if (sqlTran != null) sqlTran.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return blnTrue;
