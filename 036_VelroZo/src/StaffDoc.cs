@@ -487,11 +487,11 @@ namespace VelroZo
 			catch (Exception e)
 			{
 				strErrMsg = e.ToString();
-				// The rollback runs inside the catch, so it assumes BeginTransaction succeeded. If
+				// The rollback runs only for a transaction BeginTransaction gave this call. If
 				// Open or BeginTransaction throws, objTransaction may be null or belong to an
 				// earlier call.
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}	
@@ -525,8 +525,8 @@ namespace VelroZo
 			catch (Exception e)
 			{
 				strErrMsg = e.ToString();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}	
