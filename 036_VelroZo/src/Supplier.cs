@@ -2240,8 +2240,8 @@ namespace VelroZo
 			catch (SqlException errsql)
 			{
 				ErrorMsg = errsql.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -2383,8 +2383,8 @@ namespace VelroZo
 				ErrorMsg = errsql.Message.ToString();
 				// The rollback undoes the whole update. ErrorMsg carries only the SQL message, not
 				// the full exception.
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
@@ -2734,8 +2734,8 @@ namespace VelroZo
 			catch(Exception err)
 			{
 				strErrMsg = err.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				return false;
 			}
 		}
@@ -3484,8 +3484,8 @@ namespace VelroZo
 			catch(Exception err)
 			{
 				strErrMsg = err.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				return false;
 			}
 		}
@@ -3790,8 +3790,8 @@ namespace VelroZo
 			catch (SqlException errsql)
 			{
 				ErrorMsg = errsql.Message.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
 				return false;
 			}
