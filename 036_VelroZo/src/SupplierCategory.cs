@@ -335,17 +335,17 @@ namespace VelroZo
 			{
 				// Only SqlException is caught. Any other exception skips the rollback and the
 				// error message, though the finally block still runs.
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = err.Message;
 				flgReturn = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
 				// Closing the connection before disposing the transaction leaves any uncommitted
 				// work rolled back.
-				sqlTran.Dispose();
+				if (sqlTran != null) sqlTran.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 			return flgReturn;
@@ -390,15 +390,15 @@ namespace VelroZo
 			}
 			catch (SqlException err)
 			{
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = err.Message;
 				flgReturn = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
-				sqlTran.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
+				if (sqlTran != null) sqlTran.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 			return flgReturn;
@@ -433,15 +433,15 @@ namespace VelroZo
 			}
 			catch (SqlException err)
 			{
-				sqlTran.Rollback();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				strErrMsg = err.Message;
 				flgReturn = false;
 			}
 			finally
 			{
 				sqlConn.Close();
-				sqlComm.Dispose();
-				sqlTran.Dispose();
+				if (sqlComm != null) sqlComm.Dispose();
+				if (sqlTran != null) sqlTran.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 			return flgReturn;
