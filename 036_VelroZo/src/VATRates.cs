@@ -130,13 +130,13 @@ namespace VelroZo
             }
             catch (SqlException se)
             {
-                // If Open or BeginTransaction threw, trans is still null, so Rollback here throws
-                // NullReferenceException instead of returning false.
-                trans.Rollback();
+                // If Open or BeginTransaction threw, trans is still null, so nothing is rolled back
+                // and false is returned.
+                if (trans != null && trans.Connection != null) trans.Rollback();
                 ErrorMsg = se.Message;
                 
                 sqlCmd.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 return false;
             }
             finally
@@ -144,7 +144,7 @@ namespace VelroZo
                 sqlCmd.Dispose();
                 // The finally block runs after the catch as well, so the command and transaction
                 // are disposed twice on failure; a second Dispose does nothing.
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return true;
@@ -268,17 +268,17 @@ namespace VelroZo
             }
             catch (SqlException se)
             {
-                trans.Rollback();
+                if (trans != null && trans.Connection != null) trans.Rollback();
                 ErrorMsg = se.Message;
 
                 sqlCmd.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 return false;
             }
             finally
             {
                 sqlCmd.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return true;
@@ -316,18 +316,18 @@ namespace VelroZo
             }
             catch (SqlException se)
             {
-                trans.Rollback();
+                if (trans != null && trans.Connection != null) trans.Rollback();
                 Cursor.Current = Cursors.Default;
                 ErrorMsg = se.Message;
 
                 sqlCmd.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 return false;
             }
             finally 
             {
                 sqlCmd.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
             }
             return true;  
         }
