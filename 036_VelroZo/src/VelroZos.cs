@@ -580,14 +580,14 @@ namespace VelroZo
 			catch (SqlException SQLexc)
 			{
 				ErrorMsg = SQLexc.ToString();
-				sqlTrans.Rollback();
+				if (sqlTrans != null && sqlTrans.Connection != null) sqlTrans.Rollback();
 				sqlCmd.Dispose();
 				return false;
 			}
 			finally
 			{
 				sqlCmd.Dispose();
-				sqlTrans.Dispose();
+				if (sqlTrans != null) sqlTrans.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 
@@ -667,14 +667,14 @@ namespace VelroZo
 			catch (SqlException SQLexc)
 			{
 				ErrorMsg = SQLexc.ToString();
-				sqlTrans.Rollback();
+				if (sqlTrans != null && sqlTrans.Connection != null) sqlTrans.Rollback();
 				sqlCmd.Dispose();
 				return false;
 			}
 			finally
 			{
 				sqlCmd.Dispose();
-				sqlTrans.Dispose();
+				if (sqlTrans != null) sqlTrans.Dispose();
 				Cursor.Current = Cursors.Default;
 			}
 			return true;
@@ -1151,8 +1151,8 @@ namespace VelroZo
 			catch (Exception ex)
 			{
 				strErrMsg = ex.ToString();
-				objTransaction.Rollback();
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 
 				return false;
 			}
@@ -1184,9 +1184,9 @@ namespace VelroZo
 			catch (Exception ex)
 			{
 				strErrMsg = ex.ToString();
-				objTransaction.Rollback();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
 
-				objCommand.Dispose();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
@@ -1222,9 +1222,9 @@ namespace VelroZo
 			catch (Exception ex)
 			{
 				strErrMsg = ex.ToString();
-				objTransaction.Rollback();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
 
-				objCommand.Dispose();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 		}
