@@ -251,12 +251,12 @@ namespace VelroZo
             }
             catch (SqlException SQLExc)
             {
-                // If Open itself throws, trans is still null here and Rollback raises a
-                // NullReferenceException instead of returning false.
-                trans.Rollback();
+                // If Open itself throws, trans is still null here, nothing is rolled back and
+                // false is returned.
+                if (trans != null && trans.Connection != null) trans.Rollback();
                 ErrorMsg = SQLExc.Message;
                 cmdInsert.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 return false;
             }
             finally
@@ -264,7 +264,7 @@ namespace VelroZo
                 // The finally block runs even after the return in the catch, so the command and
                 // transaction are disposed twice on failure; a second Dispose does no harm.
                 cmdInsert.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return true;
@@ -346,16 +346,16 @@ namespace VelroZo
             }
             catch (SqlException SQLExc)
             {
-                trans.Rollback();
+                if (trans != null && trans.Connection != null) trans.Rollback();
                 ErrorMsg = SQLExc.Message;
                 cmdUpdate.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 return false;
             }
             finally
             {
                 cmdUpdate.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return true;
@@ -390,17 +390,17 @@ namespace VelroZo
             }
             catch (SqlException SQLExc)
             {
-                trans.Rollback();
+                if (trans != null && trans.Connection != null) trans.Rollback();
                 Cursor.Current = Cursors.Default;
                 ErrorMsg = SQLExc.Message;
                 cmdDelete.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
                 return false;
             }
             finally
             {
                 cmdDelete.Dispose();
-                trans.Dispose();
+                if (trans != null) trans.Dispose();
             }
             return true;
 
