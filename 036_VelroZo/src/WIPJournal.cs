@@ -314,8 +314,8 @@ namespace VelroZo
                 if (!boolInTran)
                 {
                     if (idr != null)    idr.Close();
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -540,9 +540,9 @@ namespace VelroZo
 				strErrMsg = ex.ToString();
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (idr != null)    idr.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -630,8 +630,8 @@ namespace VelroZo
                 strErrMsg = ex.ToString();
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();                    
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();                    
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -1045,7 +1045,7 @@ namespace VelroZo
 				ErrorMsg = ex.ToString();
                 if (!boolInTran)
                 {
-				    sqlTran.Rollback();
+				    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				    sqlComm.Dispose();
 				    this.Connection.Close();
                 }
