@@ -494,8 +494,8 @@ namespace VelroZo
 				}
 				if(!boolInTran)
 				{
-					sqlTran.Rollback();
-					sqlComm.Dispose();
+					if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if(sqlComm != null) sqlComm.Dispose();
 					this.Connection.Close();
 				}
 				Cursor.Current = Cursors.Default;
@@ -725,8 +725,8 @@ namespace VelroZo
 			catch(Exception err)
 			{
 				ErrorMsg=err.ToString();
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlComm != null) sqlComm.Dispose();
 				this.Connection.Close();
 				Cursor.Current = Cursors.Default;
 				return false;
@@ -859,7 +859,7 @@ namespace VelroZo
 			}
 			catch(SqlException err)
 			{
-				sqlTran.Rollback();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				ErrorMsg=err.ToString();
 				sqlComm.Dispose();
 				sqlConn.Close();
@@ -1207,8 +1207,8 @@ namespace VelroZo
 				ErrorMsg=err.ToString();
 				if(boolLocalTran)
 				{
-					sqlTran.Rollback();
-					sqlTran.Dispose();
+					if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+					if(sqlTran != null) sqlTran.Dispose();
 					sqlConn.Close();
 					sqlComm.Dispose();
 				}
@@ -1372,8 +1372,8 @@ namespace VelroZo
 			}			
 			catch
 			{
-				sqlTran.Rollback();
-				sqlTran.Dispose();
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlTran != null) sqlTran.Dispose();
 				sqlConn.Close();
 				sqlComm.Dispose();
 			}
