@@ -295,10 +295,10 @@ namespace VelroZo
                 //Changing to support Transaction
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                     if (reader != null)
                         reader.Close();
-                    sqlComm.Dispose();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -672,8 +672,8 @@ namespace VelroZo
 
                 if (!boolInTran)
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
+                    if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+                    if (sqlComm != null) sqlComm.Dispose();
                     this.Connection.Close();
                 }
                 Cursor.Current = Cursors.Default;
@@ -1136,7 +1136,7 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
-                sqlTran.Rollback();
+                if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 sqlComm.Dispose();
                 this.Connection.Close();
                 Cursor.Current = Cursors.Default;
