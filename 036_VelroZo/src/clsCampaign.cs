@@ -448,16 +448,16 @@ namespace VelroZo
             {
                 // objTrans is null if Open or BeginTransaction threw, so it is only set when the
                 // failure happened after the transaction began.
-                objTrans.Rollback();
+                if (objTrans != null && objTrans.Connection != null) objTrans.Rollback();
                 this.ErrorMsg = sqlError.ToString();
                 objInsertCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 return false;
             }
             finally
             {                 
                 objInsertCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return true;
@@ -612,16 +612,16 @@ namespace VelroZo
             }
             catch (SqlException sqlError)
             {
-                objTrans.Rollback();
+                if (objTrans != null && objTrans.Connection != null) objTrans.Rollback();
                 this.ErrorMsg = sqlError.ToString();
                 objUpdateCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 return false;
             }
             finally
             {                
                 objUpdateCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 Cursor.Current = Cursors.Default;
             }          
             return true;
@@ -663,11 +663,11 @@ namespace VelroZo
             }
             catch (SqlException sqlError)
             {
-                objTrans.Rollback();
+                if (objTrans != null && objTrans.Connection != null) objTrans.Rollback();
                 Cursor.Current = Cursors.Default;
                 this.ErrorMsg = sqlError.ToString();
                 objCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 return false;
             }
             return true;
@@ -706,11 +706,11 @@ namespace VelroZo
             }
             catch (SqlException sqlError)
             {
-                objTrans.Rollback();
+                if (objTrans != null && objTrans.Connection != null) objTrans.Rollback();
                 Cursor.Current = Cursors.Default;
                 this.ErrorMsg = sqlError.ToString();
                 objCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 return false;
             }
             return true;
@@ -791,22 +791,22 @@ namespace VelroZo
             }
             catch (SqlException sqlError)
             {
-                objTrans.Rollback();
-                objTrans2.Rollback();
+                if (objTrans != null && objTrans.Connection != null) objTrans.Rollback();
+                if (objTrans2 != null && objTrans2.Connection != null) objTrans2.Rollback();
                 Cursor.Current = Cursors.Default;
                 this.ErrorMsg = sqlError.ToString();
                 objDeleteCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 objDeleteCommand2.Dispose();
-                objTrans2.Dispose();
+                if (objTrans2 != null) objTrans2.Dispose();
                 return false;
             }
             finally
             {
                 objDeleteCommand.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 objDeleteCommand2.Dispose();
-                objTrans2.Dispose();
+                if (objTrans2 != null) objTrans2.Dispose();
                
             }
             return true;
@@ -985,16 +985,16 @@ namespace VelroZo
             }
             catch (SqlException sqlError)
             {
-                objTrans.Rollback();
+                if (objTrans != null && objTrans.Connection != null) objTrans.Rollback();
                 this.ErrorMsg = sqlError.ToString();
                 objCommandInc.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 return false;
             }
             finally
             {
                 objCommandInc.Dispose();
-                objTrans.Dispose();
+                if (objTrans != null) objTrans.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             return true;
