@@ -486,7 +486,7 @@ namespace VelroZo
                 // The rollback undoes the uncommitted insert before false is returned. The catch
                 // covers only SqlException. A failure of a different type skips this rollback and
                 // goes straight through the finally block to the caller.
-                transInsert.Rollback();
+                if (transInsert != null && transInsert.Connection != null) transInsert.Rollback();
                 // The finally block also runs after this return, so Dispose is called on the
                 // command a second time. Disposing a SqlCommand again has no further effect.
                 cmdInsert.Dispose();
@@ -500,7 +500,7 @@ namespace VelroZo
                 cmdInsert.Dispose();
                 // Disposing the transaction after a commit or rollback only releases it. It does
                 // not change what has already been committed.
-                transInsert.Dispose();
+                if (transInsert != null) transInsert.Dispose();
                 Cursor.Current = Cursors.Default;
             }
             // Reached only after ExecuteNonQuery and Commit have both completed without throwing.
