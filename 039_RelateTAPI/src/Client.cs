@@ -179,8 +179,8 @@ namespace RelateTAPI
 			catch(SqlException SQLErr)
 			{
 				ErrorMsg  = SQLErr.Message.ToString();				
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if (sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
                 return false;
 			}
@@ -358,8 +358,8 @@ namespace RelateTAPI
 			catch(SqlException SQLErr)
 			{
 				ErrorMsg  = SQLErr.Message.ToString();				
-				sqlTran.Rollback();
-				sqlComm.Dispose();
+				if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if (sqlComm != null) sqlComm.Dispose();
 				sqlConn.Close();
                 return false;
 			}
