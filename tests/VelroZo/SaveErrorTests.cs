@@ -23,6 +23,8 @@ namespace Tests.VelroZo
             Assert.False(new BankMaster { Connection = new SqlConnection(missing) }.InsertData());
             Assert.False(new BankTransfer { Connection = new SqlConnection(missing) }.InsertData());
             Assert.False(new MailCheckInfo { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new Supplier { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new VATRates { Connection = new SqlConnection(missing) }.InsertData());
         }
     }
 }
