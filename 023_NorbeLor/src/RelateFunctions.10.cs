@@ -204,7 +204,7 @@ namespace NorbeLor
             }
             catch (Exception Ex)
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 ObjCommL.Dispose();
                 return false;
             }
@@ -362,7 +362,7 @@ namespace NorbeLor
             }
             catch (Exception Ex)
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 ObjCommL.Dispose();
                 return false;
             }
@@ -427,7 +427,7 @@ namespace NorbeLor
             }
             catch (Exception Ex)
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 ObjCommL.Dispose();
                 return 0;
             }
@@ -486,7 +486,7 @@ namespace NorbeLor
             }
             catch (Exception Ex)
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 ObjCommL.Dispose();
                 return 0;
             }
@@ -532,7 +532,7 @@ namespace NorbeLor
             }
             catch (Exception Ex)
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 ObjCommL.Dispose();
                 return 0;
             }
@@ -697,7 +697,7 @@ namespace NorbeLor
             }
             catch (Exception Ex)
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 ObjCommL.Dispose();
                 return false;
             }
@@ -842,7 +842,7 @@ namespace NorbeLor
             }
             catch (Exception Ex)
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 ObjCommL.Dispose();
                 return false;
             }
