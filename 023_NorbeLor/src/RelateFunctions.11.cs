@@ -84,7 +84,7 @@ namespace NorbeLor
                     strMaxRefNo = "1";
 
                 string strErrMsg = myException.ToString();
-                aReader.Close();
+                if (aReader != null) aReader.Close();
                 cmd.Dispose();
 
                 return strMaxRefNo.Trim();
@@ -148,7 +148,7 @@ namespace NorbeLor
                     strMaxRefNo = "1";
 
                 string strErrMsg = myException.ToString();
-                aReader.Close();
+                if (aReader != null) aReader.Close();
                 cmd.Dispose();
 
                 return strMaxRefNo;
@@ -206,7 +206,7 @@ namespace NorbeLor
             catch (Exception myException)
             {
                 string strErrMsg = myException.ToString();
-                aReader.Close();
+                if (aReader != null) aReader.Close();
                 cmd.Dispose();
 
                 return strMaxRefNo.Trim();
@@ -264,7 +264,7 @@ namespace NorbeLor
             catch (Exception myException)
             {
                 string strErrMsg = myException.ToString();
-                aReader.Close();
+                if (aReader != null) aReader.Close();
                 cmd.Dispose();
 
                 return ReturnRefNo.Trim();
@@ -781,7 +781,7 @@ namespace NorbeLor
             catch (Exception myException)
             {
                 string strErrMsg = myException.Message.ToString();
-                aReader.Close();
+                if (aReader != null) aReader.Close();
                 aCom.Dispose();
                 return null;
             }
