@@ -211,7 +211,7 @@ namespace VelroZo
                 // On failure the cursor is left as the wait cursor. Callers should check the
                 // return value and read ErrorMsg.
                 ErrorMsg = Ex.ToString();
-                dr.Close();
+                if (dr != null) dr.Close();
                 com.Dispose();
                 Connection.Close();
                 return false;
