@@ -475,7 +475,7 @@ namespace VelroZo
                 }
                 finally
                 {
-                    objSQLdr.Close();
+                    if (objSQLdr != null) objSQLdr.Close();
                     sqlConn.Close();
                     sqlComm.Dispose();
                     System.Windows.Forms.Cursor.Current = Cursors.Default;
