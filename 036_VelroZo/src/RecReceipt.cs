@@ -1450,7 +1450,7 @@ namespace VelroZo
             {
                 Cursor.Current = Cursors.Default;
                 strErrMsg = err.Message;
-                drd.Close();
+                if (drd != null) drd.Close();
                 return null;
             }
         }
@@ -1930,7 +1930,7 @@ namespace VelroZo
             {
                 Cursor.Current = Cursors.Default;
                 strErrMsg = err.Message;
-                drd.Close();
+                if (drd != null) drd.Close();
                 objSQlComm.Dispose();
                 return null;
             }
@@ -2020,7 +2020,7 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 strErrMsg = err.Message;
                 this.Connection.Close();
-                drd.Close();
+                if (drd != null) drd.Close();
                 objSQlComm.Dispose();
                 return null;
             }
