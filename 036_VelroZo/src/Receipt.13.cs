@@ -157,7 +157,7 @@ namespace VelroZo
             {
                 Cursor.Current = Cursors.Default;
                 strErrMsg = myException.Message;
-                myReaderCL.Close();
+                if (myReaderCL != null) myReaderCL.Close();
                 objSqlCommandClientLink.Dispose();
                 return null;
             }
