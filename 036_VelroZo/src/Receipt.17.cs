@@ -51,7 +51,7 @@ namespace VelroZo
             }
             catch
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
             }
 
         }
@@ -367,7 +367,7 @@ namespace VelroZo
             }
             catch
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 objSQLComm.Dispose();
             }
 
@@ -426,7 +426,7 @@ namespace VelroZo
             catch (SqlException errinfo)
             {
                 string Err = errinfo.Message;
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 objSQLComm.Dispose();
             }
 
@@ -502,7 +502,7 @@ namespace VelroZo
             }
             catch
             {
-                objRdr.Close();
+                if (objRdr != null) objRdr.Close();
                 objSQLComm.Dispose();
             }
 
@@ -705,7 +705,7 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 strErrMsg = errinfo.Message;
                 this.Connection.Close();
-                dbRdr.Close();
+                if (dbRdr != null) dbRdr.Close();
                 dbcmd.Dispose();
                 return null;
             }
@@ -750,7 +750,7 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 strErrMsg = errinfo.Message;
                 this.Connection.Close();
-                dbRdr.Close();
+                if (dbRdr != null) dbRdr.Close();
                 dbcmd.Dispose();
                 return intClientID;
             }
