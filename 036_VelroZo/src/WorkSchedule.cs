@@ -233,7 +233,7 @@ namespace VelroZo
                 this.sqlTran.Rollback();
                 if (objReader.IsClosed == false)
                 {
-                    objReader.Close();
+                    if (objReader != null) objReader.Close();
                 }
                 sqlComm.Dispose();
                 this.Connection.Close();
