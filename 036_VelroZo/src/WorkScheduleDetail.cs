@@ -1964,7 +1964,7 @@ namespace VelroZo
 				sqlComm.Transaction.Rollback();
 				if(!sqlReader.IsClosed)
 				{
-					sqlReader.Close();
+					if(sqlReader != null) sqlReader.Close();
 				}
 				if(sqlConn.State == ConnectionState.Open)
 				{
