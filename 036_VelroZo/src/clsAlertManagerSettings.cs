@@ -752,9 +752,9 @@ namespace VelroZo
             finally
             {
                 sqlComm.Parameters.Clear();
-                // If opening the connection or the query fails, objReader is null here and this
-                // line throws from the finally, so the caller gets the exception instead of false.
-                objReader.Close();
+                // If opening the connection or the query fails, objReader is null here and is
+                // not closed, so the caller gets false.
+                if (objReader != null) objReader.Close();
                 sqlConn.Close();
                 sqlComm.Dispose();
             }
