@@ -4790,9 +4790,8 @@ namespace VelroZo
 
             while (oReader.Read())
             {
-                 // A NULL PartnerID gives an empty string, which Convert.ToInt32 rejects. A staff
-                 // row with no partner therefore throws here.
-                 intPartner= Convert.ToInt32(oReader["PartnerID"].ToString());
+                 // A NULL PartnerID gives an empty string, which leaves no partner (0).
+                 if (oReader["PartnerID"].ToString().Length > 0) intPartner= Convert.ToInt32(oReader["PartnerID"].ToString());
             }
             oReader.Close();
 
@@ -4824,7 +4823,7 @@ namespace VelroZo
 
             while (oReader.Read())
             {
-                intPartner = Convert.ToInt32(oReader["PartnerID"].ToString());
+                if (oReader["PartnerID"].ToString().Length > 0) intPartner = Convert.ToInt32(oReader["PartnerID"].ToString());
             }
             oReader.Close();
 
