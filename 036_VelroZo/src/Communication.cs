@@ -616,6 +616,12 @@ namespace VelroZo
                         else
                             strWhereSQLComm += " Order By C.StartDate Desc ";
                     }
+                    if (strTaskSQL.Length > 0)
+                    {
+                        strTaskSQL = strTaskSQL + " AND (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
+                        if (strAccessRightWhereSQL.Length > 0 && intSelectionID != intLogonUserID)
+                            strTaskSQL = strTaskSQL + " AND (" + strAccessRightWhereSQL + ")";
+                    }
                 }
                 if (strIDType == "Client")
                 {
@@ -833,6 +839,8 @@ namespace VelroZo
                 }
 
             }
+            else if (strTaskSQL.Length > 0 && strAccessRightWhereSQL.Length > 0)
+                strTaskSQL = strTaskSQL + " AND (" + strAccessRightWhereSQL + ")";
 
             DataTable objDataTable = new DataTable();
             String strWorkComm = "";
