@@ -591,6 +591,11 @@ namespace VelroZo
                     {
                         strSQLSnippet1 = strSQLSnippet1 + " Order By C.StartDate Desc ";
                     }
+                    if (strSQLSnippet10.Length > 0)
+                    {
+                        strSQLSnippet10 = strSQLSnippet10 + " AND (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
+                        if (strSQLSnippet5.Length > 0 && intSelectionID != intLogonUserID) strSQLSnippet10 = strSQLSnippet10 + " AND (" + strSQLSnippet5 + ")";
+                    }
                 }
                 //Select selection based client
                 if (strIDType == "Client")
@@ -791,6 +796,7 @@ namespace VelroZo
                 }
 
             }
+            else if (strSQLSnippet10.Length > 0 && strSQLSnippet5.Length > 0) strSQLSnippet10 = strSQLSnippet10 + " AND (" + strSQLSnippet5 + ")";
             DataTable dtbl = new DataTable();
             strSQLSnippet7 = "";
 
