@@ -237,8 +237,8 @@ namespace VelroZo
                 }
             }
             // When a task-like type is chosen, the query is built from the Task table alone.
-            // strFaxOrderBy holds it, and in the Client, Job and Supplier views it replaces the
-            // communication SQL entirely near the end.
+            // strFaxOrderBy holds it, and in the Staff, Client, Job, Supplier and All
+            // Communications views it replaces the communication SQL entirely near the end.
             if (strCommType == "Task" ||
                 strCommType == "Event" ||
                 strCommType == "Meeting")
@@ -428,6 +428,8 @@ namespace VelroZo
                 {
                     strWhere = strWhere + "D.Description=@CommDept and ";
                 }
+                if (strFaxOrderBy.Length > 0 && strPhoneOrderBy.Length > 0)
+                    strFaxOrderBy = strFaxOrderBy + " AND (" + strPhoneOrderBy + ")";
             }
             if (strIDType == "Campaign" || strIDType == "Client" || strIDType == "Job" || strIDType == "Supplier" || strIDType == "All Communications")
             {
@@ -485,6 +487,12 @@ namespace VelroZo
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
                         strCommOrder = " Order By C.StartDate Desc ";
+                    }
+                    if (strFaxOrderBy.Length > 0)
+                    {
+                        strFaxOrderBy = strFaxOrderBy + " AND (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
+                        if (strPhoneOrderBy.Length > 0 && intSelectionID != intLogonUserID)
+                            strFaxOrderBy = strFaxOrderBy + " AND (" + strPhoneOrderBy + ")";
                     }
                 }
                 else if (strIDType == "Client")
@@ -858,10 +866,10 @@ namespace VelroZo
             if (strSQL.Substring(intStrSQLLen - 3, 3) == "and")
                 strSQL = strSQL.Substring(0, strSQL.Length - 3);
 
-            // The task-only query, when present in the Client, Job or Supplier view, replaces the
-            // communication query. Otherwise the
+            // The task-only query, when present in the Staff, Client, Job, Supplier or All
+            // Communications view, replaces the communication query. Otherwise the
             // task UNION is appended, which is why it begins with " UNION".
-            if (strFaxOrderBy.Length > 0 && (strIDType == "Client" || strIDType == "Job" || strIDType == "Supplier"))
+            if (strFaxOrderBy.Length > 0 && (strIDType == "Staff" || strIDType == "Client" || strIDType == "Job" || strIDType == "Supplier" || strIDType == "All Communications"))
             {
                 strSQL = strFaxOrderBy;
             }
