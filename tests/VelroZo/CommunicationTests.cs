@@ -81,6 +81,22 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void StaffTaskListShowsOnlyTheSelectedStaffMembersTasks()
+        {
+            int[] staff = new int[2];
+            for (int i = 0; i < 2; i++)
+            {
+                staff[i] = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('TK" + i + "', 'Tasker " + i + "') SELECT @@IDENTITY AS ID"));
+                db.Scalar("INSERT INTO Task (TaskType, TaskDesc, TaskStatus, StaffID, StartDateTime) VALUES ('Task', 'Task of " + i + "', 'Open', " + staff[i] + ", '2024-06-04')");
+            }
+
+            var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { "Subject" }, CommType = "Task" };
+            DataTable grid = comm.FetchGridData("Staff", staff[0], 1, false, false, false, "");
+            Assert.Contains(grid.Select(), row => row["Subject"].ToString() == "Task of 0");
+            Assert.DoesNotContain(grid.Select(), row => row["Subject"].ToString() == "Task of 1");
+        }
+
+        [Fact]
         public void SupportAndBodyTextListsRunOutsideTheStaffScope()
         {
             int name = Convert.ToInt32(db.Scalar("INSERT INTO Name (Name) VALUES ('Support Ltd') SELECT @@IDENTITY AS ID"));
