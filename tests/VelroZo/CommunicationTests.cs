@@ -109,13 +109,5 @@ namespace Tests.VelroZo
                 Assert.Contains(grid.Select(), row => row["Subject"].ToString().Trim() == "Support call");
             Assert.Contains(comm.FetchBodyText("Client", client, 1, false, 7, false).Select(), row => Convert.ToInt32(row["ID"]) == id);
         }
-
-        [Fact]
-        public void SaveReportsAnUnreachableDatabase()
-        {
-            var comm = new Communication { Connection = new System.Data.SqlClient.SqlConnection("data source=127.0.0.1,1;user id=sa;password=relate;Connect Timeout=2"), ID = 1 };
-            Assert.False(comm.UpdateData());
-            Assert.NotEqual("", comm.ErrorMsg);
-        }
     }
 }

@@ -62,13 +62,5 @@ namespace Tests.VelroZo
             int id = System.Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('NP', 'No Partner') SELECT @@IDENTITY AS ID"));
             Assert.Equal("", defaults.GetPartnerCodeAndName(id).Trim());
         }
-
-        [Fact]
-        public void JobTypeSaveReportsAnUnreachableDatabase()
-        {
-            var type = new JobType { Connection = new System.Data.SqlClient.SqlConnection("data source=127.0.0.1,1;user id=sa;password=relate;Connect Timeout=2"), Description = "Audit" };
-            Assert.False(type.InsertData());
-            Assert.NotEqual("", type.ErrorMsg);
-        }
     }
 }

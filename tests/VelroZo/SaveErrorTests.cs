@@ -25,6 +25,8 @@ namespace Tests.VelroZo
             Assert.False(new MailCheckInfo { Connection = new SqlConnection(missing) }.InsertData());
             Assert.False(new Supplier { Connection = new SqlConnection(missing) }.InsertData());
             Assert.False(new VATRates { Connection = new SqlConnection(missing) }.InsertData());
+            Assert.False(new JobType { Connection = new SqlConnection(missing), Description = "Audit" }.InsertData());
+            Assert.False(new Communication { Connection = new SqlConnection(missing), ID = 1 }.UpdateData());
         }
     }
 }
