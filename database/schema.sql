@@ -2193,6 +2193,8 @@ CREATE TABLE [Settings] (
     [FeesLedgerCont] int NULL,
     [VATCont] int NULL,
     [AddrID1] int NULL,
+    [AddrID2] int NULL,
+    [AddrID3] int NULL,
     [NominalOutlayCont] int NULL,
     [WIPHours] float NULL,
     [BatchPeriod] nvarchar(255) NULL,
