@@ -166,6 +166,11 @@ namespace VelroZo
 			get { return strErrMsg; }
 			set { strErrMsg = value; }
 		}
+		public double CurrencyFactor
+		{
+			get { return dblCurrencyFactor; }
+			set { dblCurrencyFactor = value; }
+		}
 		public SqlConnection Connection { get; set; }
 		public string ConnStr { get; set; } = "";
 		public SqlTransaction SQLTran { get; set; }

@@ -49,6 +49,19 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void JournalLineIsConvertedWithTheCurrencyFactor()
+        {
+            db.Scalar("INSERT INTO JOURNAL (TRANTYPE, TRANSUBTYPE, TRANID, DEBIT, CREDIT, NETAMOUNT, VATAMOUNT) VALUES ('Sales Invoice', 'Analysis', 503, 0, 120, 100, 20)");
+            var bill = new BillPosting { Connection = db.Connection(), TranID = 503, CurrencyFactor = 0.8 };
+            bill.Connection.Open();
+            bill.RecalculateConvertedAmount();
+            bill.Connection.Close();
+            Assert.Equal("", bill.ErrorMsg);
+            foreach (var converted in new[] { Tuple.Create("CONVNETAMOUNT", 80.0), Tuple.Create("CONVVATAMOUNT", 16.0), Tuple.Create("CONVGROSSAMOUNT", 96.0) })
+                Assert.Equal(converted.Item2, Convert.ToDouble(db.Scalar("SELECT " + converted.Item1 + " FROM JOURNAL WHERE TRANID = 503")));
+        }
+
+        [Fact]
         public void ChecksGiveBackTheConnectionsTheyOpen()
         {
             // With one pooled connection, a check that keeps its own connection starves the next.
