@@ -214,8 +214,9 @@ namespace VelroZo
                         strTaskOrderBy = strTaskOrderBy + " Left Join Department D on S.DeptID = D.ID ";
                     }
                     // CLID pads the column list to match the communication half's CLID column,
-                    // which comes from strGroup in the Client, Job and Supplier views.
-                    strOtherOrderBy = strOtherOrderBy + "0 as CLID, ";
+                    // which comes from strGroup in the Client, Job and Supplier views only.
+                    if (strIDType == "Client" || strIDType == "Job" || strIDType == "Supplier")
+                        strOtherOrderBy = strOtherOrderBy + "0 as CLID, ";
                     strOtherOrderBy = strOtherOrderBy.Trim();
                     // Trim followed by dropping one character removes the trailing comma left by
                     // the last column appended.
@@ -451,6 +452,8 @@ namespace VelroZo
             //If go All Communications  
             if (strIDType == "All Communications" || strIDType == "Communications History")
             {
+                if (strEmailOrderBy.Length > 0 && strPhoneOrderBy.Length > 0)
+                    strEmailOrderBy = strEmailOrderBy + " Where " + strPhoneOrderBy;
                 // History mode shows archived rows, including those assigned to another staff
                 // member only when that assignee has archived them too. Otherwise a row appears
                 // while either the owner or a separate assignee has not archived it.
@@ -493,6 +496,12 @@ namespace VelroZo
                         strFaxOrderBy = strFaxOrderBy + " AND (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
                         if (strPhoneOrderBy.Length > 0 && intSelectionID != intLogonUserID)
                             strFaxOrderBy = strFaxOrderBy + " AND (" + strPhoneOrderBy + ")";
+                    }
+                    if (strEmailOrderBy.Length > 0)
+                    {
+                        strEmailOrderBy = strEmailOrderBy + " Where (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
+                        if (strPhoneOrderBy.Length > 0 && intSelectionID != intLogonUserID)
+                            strEmailOrderBy = strEmailOrderBy + " AND " + strPhoneOrderBy;
                     }
                 }
                 else if (strIDType == "Client")

@@ -84,6 +84,8 @@ namespace VelroZo
                     strCompSQL = strCompSQL + "'' as Direction, T.TaskPriority as Priority, 'N' as HasAttachment, T.TaskType as CommType, ";
                     strCompSQL = strCompSQL + "Completed1 = CASE WHEN T.TaskStatus = 'Completed' THEN 'Yes' ELSE 'No' END, ";
                     strCompSQL = strCompSQL + "'' as ToAddress1, T.DraftActual Status, 'Y' as ReadFlag1, ";
+                    if (strIDType == "Staff" || strIDType == "All Communications" || strIDType == "Communications History")
+                        strCompSQL = strCompSQL + "T.FolderID, ";
                     if (arrColumns.IndexOf("CommType1") >= 0)
                     {
                         strCompSQL = strCompSQL + "T.TaskType as CommType1, ";
@@ -135,7 +137,7 @@ namespace VelroZo
                     }
                     if (arrColumns.IndexOf("ReadFlag") >= 0)
                     {
-                        strCompSQL = strCompSQL + "'Y' as ReadFlag ";
+                        strCompSQL = strCompSQL + "'Y' as ReadFlag, ";
                     }
                     if (arrColumns.IndexOf("DocumentFile") >= 0)
                     {
@@ -282,9 +284,12 @@ namespace VelroZo
                         strCompSQL = strCompSQL + "D.Description as Department, ";
                         strLinkSQL = strLinkSQL + " Left Join Department D on S.DeptID = D.ID ";
                     }
-                    // These placeholders line up with c.Notes and the CLID/FolderID columns that
-                    // the communication side appends through strOtherColumns.
-                    strCompSQL = strCompSQL + "'' As Notes,0 as CLID,T.FolderID, ";
+                    // These placeholders line up with c.Notes and, in the Client, Job and Supplier
+                    // views, the CLID/FolderID columns that the communication side appends through
+                    // strOtherColumns. The other views take FolderID after ReadFlag1 above.
+                    strCompSQL = strCompSQL + "'' As Notes, ";
+                    if (strIDType == "Client" || strIDType == "Job" || strIDType == "Supplier")
+                        strCompSQL = strCompSQL + "0 as CLID,T.FolderID, ";
 
                     // Every fragment ends in ", ". After trimming, the last character is the
                     // comma, and the next line drops it.
@@ -367,7 +372,7 @@ namespace VelroZo
                 }
                 if (arrColumns.IndexOf("ReadFlag") >= 0)
                 {
-                    strCompSQL = strCompSQL + "'Y' as ReadFlag ";
+                    strCompSQL = strCompSQL + "'Y' as ReadFlag, ";
                 }
                 if (arrColumns.IndexOf("DocumentFile") >= 0)
                 {
@@ -607,12 +612,21 @@ namespace VelroZo
                     else
                         strWhereSQLComm = strWhereSQLComm + " ((C.StaffID = @SelectionID and (C.History <> 'Yes' or C.History is null)) or (C.AssignToID = " + intSelectionID.ToString() + " and C.StaffId<>C.AssignToID and C.AssignToID<>0 and (C.AssignToHistory <> 'Yes' or C.AssignToHistory is null))) ";
 
+                    if (strTaskUnionSQL.Length > 0)
+                    {
+                        strTaskUnionSQL = strTaskUnionSQL + " Where (T.StaffID = @SelectionID or T.AssignToID = @SelectionID)";
+                        if (strAccessRightWhereSQL.Length > 0 && intSelectionID != intLogonUserID)
+                            strTaskUnionSQL = strTaskUnionSQL + " AND " + strAccessRightWhereSQL;
+                    }
                     // Order By is appended into the condition text. The "and Order By" left behind
-                    // is rewritten further down so it becomes valid SQL.
+                    // is rewritten further down so it becomes valid SQL. With tasks merged in it
+                    // goes after the union part, as in the Client, Job and Supplier views.
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
                         if (strTaskSQL.Length > 0)
                             strWhereSQLComm += " Order By T.StartDateTime Desc ";
+                        else if (strTaskUnionSQL.Length > 0)
+                            strTaskUnionSQL += " Order By C.StartDate Desc ";
                         else
                             strWhereSQLComm += " Order By C.StartDate Desc ";
                     }
@@ -841,6 +855,8 @@ namespace VelroZo
             }
             else if (strTaskSQL.Length > 0 && strAccessRightWhereSQL.Length > 0)
                 strTaskSQL = strTaskSQL + " AND (" + strAccessRightWhereSQL + ")";
+            if ((strIDType == "All Communications" || strIDType == "Communications History") && strTaskUnionSQL.Length > 0 && strAccessRightWhereSQL.Length > 0)
+                strTaskUnionSQL = strTaskUnionSQL + " Where " + strAccessRightWhereSQL;
 
             DataTable objDataTable = new DataTable();
             String strWorkComm = "";
@@ -936,7 +952,7 @@ namespace VelroZo
             }
             if (arrColumns.IndexOf("ReadFlag") >= 0)
             {
-                strCommSQL = strCommSQL + "C.ReadFlag ";
+                strCommSQL = strCommSQL + "C.ReadFlag, ";
             }
             if (arrColumns.IndexOf("DocumentFile") >= 0)
             {

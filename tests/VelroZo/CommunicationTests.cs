@@ -96,6 +96,46 @@ namespace Tests.VelroZo
             Assert.DoesNotContain(grid.Select(), row => row["Subject"].ToString() == "Task of 1");
         }
 
+        int StaffWithCallAndTask(string code, int campaign)
+        {
+            int staff = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('" + code + "', 'Merger') SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO Communication (CommType, Subject, StaffID, AssignToID, CampaignID, StartDate) VALUES ('Phone', '" + code + " call', " + staff + ", " + staff + ", " + campaign + ", '2024-06-03')");
+            db.Scalar("INSERT INTO Task (TaskType, TaskDesc, TaskStatus, DraftActual, StaffID, AssignToID, StartDateTime) VALUES ('Task', '" + code + " task', 'Open', 'Actual', " + staff + ", " + staff + ", '2024-06-04')");
+            db.Scalar("INSERT INTO Task (TaskType, TaskDesc, TaskStatus, DraftActual, StaffID, AssignToID, StartDateTime) VALUES ('Task', '" + code + " other', 'Open', 'Actual', 1, 1, '2024-06-05')");
+            return staff;
+        }
+
+        static string[] Subjects(DataTable grid, Communication comm)
+        {
+            Assert.True(grid.Columns.Contains("Subject"), comm.ErrorMsg);
+            var subjects = new System.Collections.Generic.List<string>();
+            foreach (DataRow row in grid.Rows) subjects.Add(row["Subject"].ToString().Trim());
+            return subjects.ToArray();
+        }
+
+        [Fact]
+        public void GridMergesTheStaffMembersTasksWithTheirCommunications()
+        {
+            int staff = StaffWithCallAndTask("MRG1", 0);
+            var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { "Subject", "StartDate", "ReadFlag", "StaffName" } };
+            string[] subjects = Subjects(comm.FetchGridData("Staff", staff, staff, true, false, false, ""), comm);
+            Assert.Equal(new[] { "MRG1 task", "MRG1 call" }, subjects);
+            foreach (string view in new[] { "All Communications", "Communications History" })
+            {
+                subjects = Subjects(comm.FetchGridData(view, staff, staff, true, false, false, ""), comm);
+                Assert.Contains("MRG1 call", subjects);
+                Assert.Contains("MRG1 task", subjects);
+            }
+        }
+
+        [Fact]
+        public void CampaignGridMergesTheStaffMembersTasksWithTheirCommunications()
+        {
+            int staff = StaffWithCallAndTask("MRG2", 5);
+            var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { "Subject", "StartDate", "ReadFlag" } };
+            Assert.Equal(new[] { "MRG2 task", "MRG2 call" }, Subjects(comm.FetchGridData("Staff", staff, staff, true, 5, false), comm));
+        }
+
         [Fact]
         public void SupportAndBodyTextListsRunOutsideTheStaffScope()
         {
