@@ -420,11 +420,11 @@ namespace VelroZo
 			    // Update Control Journal
 			    if (boolPaymentAsInvoice)
 			    {
-				    // For a payment treated as an invoice, the stored totals are negated and then
-				    // the negated amounts are added. Example: an existing AllocAmount of 100 and
+				    // For a payment treated as an invoice, the negated amounts are added to the
+				    // stored totals. Example: an existing AllocAmount of -100 and
 				    // an allocation plus discount of 60 become -160. Otherwise the amounts are
 				    // simply added.
-				    strSQL = "UPDATE Journal SET DiscAmount=-1*DiscAmount+@DiscAmount,AllocAmount = -1*AllocAmount + @AllocAmount ";
+				    strSQL = "UPDATE Journal SET DiscAmount=DiscAmount+@DiscAmount,AllocAmount = AllocAmount + @AllocAmount ";
 				    strSQL += "WHERE ID = @ID ";
 			    }
 			    else
@@ -484,6 +484,8 @@ namespace VelroZo
 				    dblTotDiscount = Round(DiscountAmount * dblCurrencyFactor, 2);
 				    dblTotDocAmount = Round(DiscountAmount * dblCurrencyFactor, 2)+ Round(AllocAmount * dblCurrencyFactor, 2);
 			    }
+			    double dblDocShareDiscount = dblTotDiscount;
+			    double dblDocShareTotal = dblTotDocAmount;
 			    // Second pass: updates each centre's control journal row with the same sign rule
 			    // as the invoice row.
 			    foreach (System.Data.DataRow dr in dtbl.Rows)
@@ -492,7 +494,7 @@ namespace VelroZo
 				    // Update Journal for each cost centre
 				    if (boolPaymentAsInvoice)
 				    {
-					    strSQL = "UPDATE Journal SET DiscAmount=-1*DiscAmount+@DiscAmount,AllocAmount = -1*AllocAmount + @AllocAmount ";
+					    strSQL = "UPDATE Journal SET DiscAmount=DiscAmount+@DiscAmount,AllocAmount = AllocAmount + @AllocAmount ";
 					    strSQL += "WHERE ID = @ID ";
 				    }
 				    else
@@ -504,24 +506,24 @@ namespace VelroZo
 				    sqlComm.Parameters.Clear();
 				    sqlComm.Parameters.Add(new SqlParameter("@AllocAmount", SqlDbType.Float));
 				    sqlComm.Parameters.Add(new SqlParameter("@DiscAmount", SqlDbType.Float));
-				    // Non-last rows are computed from the unconverted DiscountAmount and
-				    // AllocAmount scaled by the invoice gross. The last row receives whatever
+				    // Non-last rows are computed from the converted discount and
+				    // allocation totals scaled by the invoice gross. The last row receives whatever
 				    // remains of the running totals.
 				    if (intCounter < dtbl.Rows.Count)
 				    {
 					    if(boolPaymentAsInvoice)
-						    sqlComm.Parameters["@DiscAmount"].Value = -1 * Round(Convert.ToDouble(dr["Amount"]) * DiscountAmount / dblGrossAmount, 2);
+						    sqlComm.Parameters["@DiscAmount"].Value = -1 * Round(Convert.ToDouble(dr["Amount"]) * dblDocShareDiscount / dblGrossAmount, 2);
 					    else
-						    sqlComm.Parameters["@DiscAmount"].Value = Round(Convert.ToDouble(dr["Amount"]) * DiscountAmount / dblGrossAmount, 2);
+						    sqlComm.Parameters["@DiscAmount"].Value = Round(Convert.ToDouble(dr["Amount"]) * dblDocShareDiscount / dblGrossAmount, 2);
 
-					    dblTotDiscount -= Round(Convert.ToDouble(dr["Amount"]) * DiscountAmount / dblGrossAmount, 2);
+					    dblTotDiscount -= Round(Convert.ToDouble(dr["Amount"]) * dblDocShareDiscount / dblGrossAmount, 2);
 
 					    if(boolPaymentAsInvoice)
-						    sqlComm.Parameters["@AllocAmount"].Value = -1 * Round(Convert.ToDouble(dr["Amount"]) * (DiscountAmount + AllocAmount) / dblGrossAmount, 2);
+						    sqlComm.Parameters["@AllocAmount"].Value = -1 * Round(Convert.ToDouble(dr["Amount"]) * dblDocShareTotal / dblGrossAmount, 2);
 					    else
-						    sqlComm.Parameters["@AllocAmount"].Value = Round(Convert.ToDouble(dr["Amount"]) * (DiscountAmount + AllocAmount) / dblGrossAmount, 2);
+						    sqlComm.Parameters["@AllocAmount"].Value = Round(Convert.ToDouble(dr["Amount"]) * dblDocShareTotal / dblGrossAmount, 2);
 
-					    dblTotDocAmount -= Round(Convert.ToDouble(dr["Amount"]) * (DiscountAmount + AllocAmount) / dblGrossAmount, 2);
+					    dblTotDocAmount -= Round(Convert.ToDouble(dr["Amount"]) * dblDocShareTotal / dblGrossAmount, 2);
 				    }
 				    else
 				    {
