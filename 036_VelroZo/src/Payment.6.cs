@@ -349,6 +349,8 @@ namespace VelroZo
 
                     //Update old (Suspense) account journals
                     strSQLComm = "UPDATE Journal SET NetAmount = NetAmount - @NetAmount, ";
+                    strSQLComm += "Debit = CASE WHEN Debit <> 0 THEN Debit - @GrossAmount ELSE Debit END, ";
+                    strSQLComm += "Credit = CASE WHEN Credit <> 0 THEN Credit - @GrossAmount ELSE Credit END, ";
                     strSQLComm += "GrossAmount = GrossAmount - @GrossAmount ";
                     strSQLComm += "WHERE TranID = @TranID AND TranType = 'Payment' ";
                     strSQLComm += "AND TranSubType IN ('Control', 'Analysis') ";
