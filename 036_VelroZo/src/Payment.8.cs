@@ -89,7 +89,7 @@ namespace VelroZo
             catch (SqlException sqlErr)
             {
                 Cursor.Current = Cursors.Default;
-                string strErrMsg = sqlErr.Message;
+                strErrMsg = sqlErr.Message;
                 if (!boolInTran)
                 {
                     if (sqlReader != null && !sqlReader.IsClosed)
@@ -383,9 +383,12 @@ namespace VelroZo
                 // Reverse Allocation
                 if (!ReverseAllocation())
                 {
-                    sqlTran.Rollback();
-                    sqlComm.Dispose();
-                    sqlConn.Close();
+                    if (!boolInTran)
+                    {
+                        sqlTran.Rollback();
+                        sqlComm.Dispose();
+                        sqlConn.Close();
+                    }
                     Cursor.Current = Cursors.Default;
                     return false;
                 }
