@@ -110,8 +110,17 @@ namespace VelroZo
                     // Unlike the client and job versions, this has no empty check. A NULL
                     // LASTCHANGEDBY or LASTCHANGEDON throws FormatException, which GetStaffStatus
                     // catches and turns into "".
-                    intLastChangedByID = Convert.ToInt32(dtrPosting["LASTCHANGEDBY"].ToString());
-                    dtLastChangedOn = Convert.ToDateTime(dtrPosting["LASTCHANGEDON"].ToString());
+                    try
+                    {
+                        intLastChangedByID = Convert.ToInt32(dtrPosting["LASTCHANGEDBY"].ToString());
+                        dtLastChangedOn = Convert.ToDateTime(dtrPosting["LASTCHANGEDON"].ToString());
+                    }
+                    catch (FormatException)
+                    {
+                        dtrPosting.Close();
+                        sqlComm.Dispose();
+                        throw;
+                    }
                     strPostingStatus = strPostFlag;
                    
                 }
@@ -174,8 +183,8 @@ namespace VelroZo
 
         /// <summary>
         /// The posting query must run first, because it sets intLastChangedByID, which is then used
-        /// to look up the name. The return value is the strPostFlag field, so a lookup that finds
-        /// nothing returns the flag from an earlier call.
+        /// to look up the name. The return value is the strPostFlag field, which is cleared first,
+        /// so a lookup that finds nothing returns an empty string.
         /// </summary>
         public string GetStaffStatus(int intStaff)
         {
@@ -183,6 +192,8 @@ namespace VelroZo
             try
             {
                 string strRet;
+                strPostFlag = "";
+                intLastChangedByID = 0;
                 GetStaffPostingStatus(intStaff);
                 strLastChangedByName = GetStaffName(intLastChangedByID);
                 strRet = strPostFlag;
@@ -267,6 +278,7 @@ namespace VelroZo
             try
             {
                 string strRet;
+                strPostFlag = "";
                 GetClientPostingStatus(intClient);
                 strLastChangedByName = GetStaffName(intLastChangedByID);
                 strRet = strPostFlag;
@@ -351,6 +363,7 @@ namespace VelroZo
             try
             {
                 string strRet;
+                strPostFlag = "";
                 GetJobPostingStatus(intJob);
                 strLastChangedByName = GetStaffName(intLastChangedByID);
                 strRet = strPostFlag;
