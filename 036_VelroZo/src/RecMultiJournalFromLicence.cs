@@ -772,7 +772,7 @@ namespace VelroZo
                             intID1,0,"Bill","",dblGrossAmount,
                             dFirstEntry1,Convert.ToInt32(sqlReader["NoOfEntries"]),sqlReader["Frequency"].ToString(),
                             sqlReader["PutOnHold"].ToString(),sqlReader["Licence_Status"].ToString(),"","","",
-                            sqlReader["ProformaBill"].ToString(),"Yes",sqlReader["AmountBasis"].ToString(),
+                            sqlReader["ProformaBill"].ToString(),sqlReader["IgnoreWIP"].ToString(),sqlReader["AmountBasis"].ToString(),
                             sqlReader["Notes"].ToString(),dblNetAmount,dblVATAmount,dblGrossAmount,
                             0,0,0,dLastEntry1,Convert.ToInt32(sqlReader["EntriesPosted"]),
                             intClientID1,sqlReader["ClientCode"].ToString(),sqlReader["ClientName"].ToString(),
