@@ -689,6 +689,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -792,6 +794,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -984,16 +988,18 @@ namespace VelroZo
                         if (dblDataRow["DiscountNet"].ToString() != "")
                             dblNet = Convert.ToDouble(dblDataRow["DiscountNet"]);
 
-                        InsertBillforSplit(objSQlComm, dblGross, intVAT, dblDataRow["VATCode"].ToString(),
-                            dblVATRate, dblVATAmt, intCost, intNom, dblDataRow["Narr"].ToString(), dblNet);
+                        if (!InsertBillforSplit(objSQlComm, dblGross, intVAT, dblDataRow["VATCode"].ToString(),
+                            dblVATRate, dblVATAmt, intCost, intNom, dblDataRow["Narr"].ToString(), dblNet))
+                            throw new InvalidOperationException(ErrorMsg);
                     }
                 }
             }
 
             catch (Exception err)
             {
-                // Errors are only recorded in ErrorMsg. The caller carries on and commits.
+                // Errors are recorded in ErrorMsg and passed on to the caller, which rolls back.
                 ErrorMsg = err.Message;
+                throw;
             }
         }
 
@@ -1264,6 +1270,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -1604,7 +1612,7 @@ namespace VelroZo
 
                     // The old allocation row for this bill and receipt is deleted before a new one
                     // is inserted, so that each pair has at most one row.
-                    DeleteFromAllocation(objSQlComm, Convert.ToInt32(dblDataRow["ID"]), intNewMainID);
+                    DeleteFromAllocation(objSQlComm, Convert.ToInt32(dblDataRow["JOURNALID"]), intNewMainID);
                     InsertToAllocation(objSQlComm, Convert.ToInt32(dblDataRow["JOURNALID"]), dblDataRow["TRANTYPE"].ToString(),
                         Convert.ToDateTime(dblDataRow["TRANDATE"]), Convert.ToDouble(dblDataRow["THISALLOC"]),
                         Convert.ToDouble(dblDataRow["DISCOUNT"]), dtTranDate);
@@ -1613,7 +1621,7 @@ namespace VelroZo
                     dblAllocAmount += Convert.ToDouble(dblDataRow["THISALLOC"]);
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
         /// <summary>
@@ -1652,6 +1660,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -1691,6 +1701,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -1743,6 +1755,8 @@ namespace VelroZo
             catch (SqlException Err)
             {
                 ErrorMsg = Err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -1777,6 +1791,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -1855,6 +1871,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -2173,8 +2191,8 @@ namespace VelroZo
                     objSQlComm.Parameters["@CONVGROSSAMOUNT1"].Value = Round(Convert.ToDouble(drRecRow["GROSSAMOUNT"].ToString()) * dblCurrencyFactor, 2);
                     objSQlComm.Parameters["@HEADERTOTAL"].Value = Round(Convert.ToDouble(drRecRow["GROSSAMOUNT"].ToString()) * dblBCurrencyFactor, 2);
 
-                    // A failed insert of one line only records the message. The loop goes on to
-                    // the next row and still updates the balances for this one.
+                    // A failed insert of one line records the message and stops the post before
+                    // any balance is updated for it.
                     try
                     {
                         objSQlComm.ExecuteNonQuery();
@@ -2182,6 +2200,7 @@ namespace VelroZo
                     catch (SqlException err)
                     {
                         strErrMsg = err.Message;
+                        throw;
                     }
 
                     // Period 9999 still gets its journal lines, but it skips the nominal and
@@ -2212,6 +2231,7 @@ namespace VelroZo
             catch (SqlException err)
             {
                 strErrMsg = err.Message;
+                throw;
             }
         }
 
@@ -2267,48 +2287,51 @@ namespace VelroZo
                 // A client receipt is stored as a Master Control line, then a single Analysis line
                 // and a Control line. An office receipt is stored as a split: Master Control, VAT
                 // and Analysis lines for each split row, and one or more Control lines.
+                bool blnSaved;
                 if (intClientID != 0)
                 {
                     if (strMode == "Add")
                     {
-                        InsertMasterControlReceipt(objSQlComm);
+                        blnSaved = InsertMasterControlReceipt(objSQlComm);
                     }
                     else
                     {
-                        UpdateMasterControlReceipt(objSQlComm);
+                        blnSaved = UpdateMasterControlReceipt(objSQlComm);
                     }
 
                     // Every non-Master-Control line is deleted and written again, so an edit never
                     // leaves stale analysis, VAT or control lines.
-                    DeleteAnalysisRecords(objSQlComm);
-                    InsertAnalysisReceipt(objSQlComm);
-                    InsertControlReceipt(objSQlComm);
+                    blnSaved = blnSaved && DeleteAnalysisRecords(objSQlComm);
+                    blnSaved = blnSaved && InsertAnalysisReceipt(objSQlComm);
+                    blnSaved = blnSaved && InsertControlReceipt(objSQlComm);
                 }
                 else
                 {
                     if (strMode == "Add")
                     {
-                        InsertSplitMasterControl(objSQlComm);
+                        blnSaved = InsertSplitMasterControl(objSQlComm);
                     }
                     else
                     {
-                        UpdateMasterControlSplit(objSQlComm);
+                        blnSaved = UpdateMasterControlSplit(objSQlComm);
                     }
-                    DeleteAnalysisRecords(objSQlComm);
-                    UpdateControlAnalysisID(objSQlComm);
-                    AdjustSplitGridRecords(objSQlComm);
+                    blnSaved = blnSaved && DeleteAnalysisRecords(objSQlComm);
+                    blnSaved = blnSaved && UpdateControlAnalysisID(objSQlComm);
+                    if (blnSaved)
+                        AdjustSplitGridRecords(objSQlComm);
 
                     // With a cost-centre split, one Control line is written for each cost centre
                     // in the split grid. Otherwise a single Control line carries the whole gross.
                     if (CostCentreSplit)
-                        InsertCostCentreSplitControl(objSQlComm);
+                        blnSaved = blnSaved && InsertCostCentreSplitControl(objSQlComm);
                     else
-                        InsertSplitControl(objSQlComm);
+                        blnSaved = blnSaved && InsertSplitControl(objSQlComm);
                 }
 
-                // The helper methods return false rather than throwing, and their results are not
-                // checked here. Some of them also roll back themselves, so this commit can follow
-                // a partial failure.
+                // The helper methods return false rather than throwing, and any false result
+                // sends the save to the rollback below instead of this commit.
+                if (!blnSaved)
+                    throw new InvalidOperationException(strErrMsg);
                 objSQLTran.Commit();
                 objSQLTran.Dispose();
                 objSQlComm.Dispose();
@@ -2317,7 +2340,7 @@ namespace VelroZo
                 return true;
             }
 
-            catch (SqlException err)
+            catch (Exception err)
             {
                 strErrMsg = err.Message;
                 objSQLTran.Rollback();
@@ -2440,7 +2463,8 @@ namespace VelroZo
                 // ID of its kind. Allocation and WIP below are keyed to it.
                 intNewMainID = GetMaxMainID(objSQlComm);
 
-                UpdateLastEntry(objSQlComm, intRecTranID, dtRecTranDate, intRecNo);
+                if (!UpdateLastEntry(objSQlComm, intRecTranID, dtRecTranDate, intRecNo))
+                    throw new InvalidOperationException(ErrorMsg);
 
                 // WIP, allocation and fee balances are only touched for client receipts. Office
                 // receipts stop at the journal and the entry count.
@@ -2470,7 +2494,7 @@ namespace VelroZo
                 return true;
             }
 
-            catch (SqlException err)
+            catch (Exception err)
             {
                 strErrMsg = err.Message;
                 dtbl.Dispose();
@@ -2514,9 +2538,9 @@ namespace VelroZo
 
         public bool InsertWIP(SqlCommand objSQlComm, DateTime TrDate, int PeriodNo, int JrnlID, bool IsDraftBill)
         {
-            // The bill grid fetched here decides the opening allocation below, and
-            // AdjustAllocationGridRecords fetches it again.
-            dblAllocationDataTable = FetchAllocGridData(objSQlComm, intClientID, intJobID, 0, IsDraftBill);
+            // When auto-allocating, the bill grid fetched here decides the opening allocation
+            // below, and AdjustAllocationGridRecords fetches it again.
+            if (strAutoAllocate == "Yes") dblAllocationDataTable = FetchAllocGridData(objSQlComm, intClientID, intJobID, 0, IsDraftBill);
             objSQlComm.Parameters.Clear();
 
             try
@@ -2617,6 +2641,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -2766,6 +2792,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -2849,6 +2877,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -2899,6 +2929,8 @@ namespace VelroZo
             catch (SqlException err)
             {
                 ErrorMsg = err.ToString();
+                if (SQLTran == null)
+                    throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
