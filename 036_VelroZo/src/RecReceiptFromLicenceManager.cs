@@ -655,7 +655,7 @@ namespace VelroZo
         /// <summary>
         /// Writes the grid's allocations to the database. Each ledger update posts only the change,
         /// new minus old, so re-running with unchanged values adds nothing. Any exception is
-        /// swallowed, so the caller's transaction still commits what was done before the failure.
+        /// passed on to the caller, which rolls back its transaction.
         /// </summary>
         private void AdjustAllocationGridRecords(SqlCommand objSQlComm, DateTime dtTranDate, bool IsDraftBill)
         {
@@ -716,8 +716,8 @@ namespace VelroZo
 
                     // The old allocation row is removed first and a fresh one inserted with the
                     // current amounts. The pair (DOCID, ADJID) therefore keeps at most one row.
-                    // The delete uses the WIP ID from the grid, while the insert uses JOURNALID.
-                    DeleteFromAllocation(objSQlComm, System.Convert.ToInt32(dr["ID"]), intNewMainID);
+                    // Both the delete and the insert use JOURNALID.
+                    DeleteFromAllocation(objSQlComm, System.Convert.ToInt32(dr["JOURNALID"]), intNewMainID);
                     InsertToAllocation(objSQlComm, System.Convert.ToInt32(dr["JOURNALID"]), dr["TRANTYPE"].ToString(), System.Convert.ToDateTime(dr["TRANDATE"]),
                         System.Convert.ToDouble(dr["THISALLOC"]), System.Convert.ToDouble(dr["DISCOUNT"]), dtTranDate);     
                     dblAllocAmount += System.Convert.ToDouble(dr["THISALLOC"]);
@@ -725,7 +725,9 @@ namespace VelroZo
             }
 
             catch
-            {}
+            {
+                throw;
+            }
 
         }
 
@@ -758,8 +760,9 @@ namespace VelroZo
 			catch (SqlException exp)
 			{
                 ErrorMsg = exp.ToString();
-                // Rolls back through the SQLTran property, not the command's own transaction. The
-                // caller must have set SQLTran.
+                // Rolls back through the SQLTran property, not the command's own transaction. When
+                // SQLTran is not set, the error is passed on to the caller, which rolls back.
+                if (SQLTran == null) throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
 				return false;
@@ -785,6 +788,7 @@ namespace VelroZo
             catch (SqlException exp)
             {
                 ErrorMsg = exp.ToString();
+                if (SQLTran == null) throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -832,6 +836,7 @@ namespace VelroZo
 			catch (SqlException exp)
 			{
                 ErrorMsg = exp.ToString();
+                if (SQLTran == null) throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
 				return false;
@@ -859,6 +864,7 @@ namespace VelroZo
 			catch (SqlException exp)
 			{
                 ErrorMsg = exp.ToString();
+                if (SQLTran == null) throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
 				return false;
@@ -923,6 +929,7 @@ namespace VelroZo
             catch (SqlException exp)
             {
                 ErrorMsg = exp.ToString();
+                if (SQLTran == null) throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -1440,9 +1447,10 @@ namespace VelroZo
                         }
                         catch (SqlException exp)
                         {
-                            // An insert failure is recorded and the loop moves on, so the
-                            // remaining lines are still attempted.
+                            // An insert failure is recorded and passed on, so no further lines
+                            // are attempted.
                             strErrMsg = exp.Message;
+                            throw;
                         }
 
                     }
@@ -1472,6 +1480,7 @@ namespace VelroZo
             catch (SqlException exp)
             {
                 strErrMsg = exp.Message;
+                throw;
             }
             return ID;
         }
@@ -1689,7 +1698,7 @@ namespace VelroZo
                 intEntriesPosted++;
                 return true;
             }
-            catch (SqlException exp)
+            catch (Exception exp)
             {
                 strErrMsg = exp.Message;
                 tblLocalRecurringData.Dispose();
@@ -1731,12 +1740,12 @@ namespace VelroZo
             }
         }
         /// <summary>
-        /// Adds the receipt's WIP row. It first reloads the allocation grid, because that table
-        /// decides below whether the row starts as allocated.
+        /// Adds the receipt's WIP row. When auto-allocating, it first reloads the allocation grid,
+        /// because that table decides below whether the row starts as allocated.
         /// </summary>
         public bool InsertWIP(SqlCommand objSQlComm, DateTime TrDate, int PeriodNo, int JrnlID, bool IsDraftBill, int intRecID)
         {
-            dblAllocationDataTable = FetchAllocGridData(objSQlComm, intClientID, intJobID, 0, IsDraftBill);
+            if (strAutoAllocate == "Yes") dblAllocationDataTable = FetchAllocGridData(objSQlComm, intClientID, intJobID, 0, IsDraftBill);
             objSQlComm.Parameters.Clear();
 
             try
@@ -1845,6 +1854,7 @@ namespace VelroZo
 			catch (SqlException exp)
 			{
 				ErrorMsg = exp.ToString();
+				if (SQLTran == null) throw;
 				SQLTran.Rollback();		        
                 objSQlComm.Dispose();
 				return false;
@@ -1990,6 +2000,7 @@ namespace VelroZo
             catch (SqlException exp)
             {
                 ErrorMsg = exp.ToString();
+                if (SQLTran == null) throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -2068,6 +2079,7 @@ namespace VelroZo
             catch (SqlException exp)
             {
                 ErrorMsg = exp.ToString();
+                if (SQLTran == null) throw;
                 SQLTran.Rollback();
                 objSQlComm.Dispose();
                 return false;
@@ -2115,6 +2127,7 @@ namespace VelroZo
 			catch (SqlException exp)
 			{
 				ErrorMsg = exp.ToString();
+				if (SQLTran == null) throw;
 				SQLTran.Rollback();				
                 objSQlComm.Dispose();
 				return false;
