@@ -145,9 +145,9 @@ namespace VelroZo
                     }
 
                     // The values must follow the column order added above. The DEBIT and amount
-                    // columns are typed Double, so each string from ToString() is converted by the
-                    // DataTable when the row is added.
-                    objDataTable.Rows.Add(d8p, myReaderCL["PERIODNO"].ToString(), strPeriodDesc, myReaderCL["TRANID"].ToString(), myReaderCL["REFNO"].ToString(), myReaderCL["PayType"].ToString(), myReaderCL["CLIENTID"].ToString(), myReaderCL["JOBID"].ToString(), myReaderCL["NARRATION"].ToString(), myReaderCL["DEBIT"].ToString(), myReaderCL["NETAMOUNT"].ToString(), myReaderCL["VATAMOUNT"].ToString(), myReaderCL["GROSSAMOUNT"].ToString(), myReaderCL["CONVNETAMOUNT"].ToString(), myReaderCL["CONVVATAMOUNT"].ToString(), myReaderCL["CONVGROSSAMOUNT"].ToString(), strClientAccRefID, intClientBankID, myReaderCL["CONVERSIONRATE"].ToString(), intNominalID, myReaderCL["DOCNO"].ToString()   );
+                    // columns are typed Double, so each raw value is converted by the DataTable
+                    // when the row is added, and a null stays DBNull.
+                    objDataTable.Rows.Add(d8p, myReaderCL["PERIODNO"].ToString(), strPeriodDesc, myReaderCL["TRANID"].ToString(), myReaderCL["REFNO"].ToString(), myReaderCL["PayType"].ToString(), myReaderCL["CLIENTID"].ToString(), myReaderCL["JOBID"].ToString(), myReaderCL["NARRATION"].ToString(), myReaderCL["DEBIT"], myReaderCL["NETAMOUNT"], myReaderCL["VATAMOUNT"], myReaderCL["GROSSAMOUNT"], myReaderCL["CONVNETAMOUNT"], myReaderCL["CONVVATAMOUNT"], myReaderCL["CONVGROSSAMOUNT"], strClientAccRefID, intClientBankID, myReaderCL["CONVERSIONRATE"], intNominalID, myReaderCL["DOCNO"].ToString()   );
                 }
                 myReaderCL.Close();
                 Cursor.Current = Cursors.Default;
@@ -160,6 +160,11 @@ namespace VelroZo
                 if (myReaderCL != null) myReaderCL.Close();
                 objSqlCommandClientLink.Dispose();
                 return null;
+            }
+            finally
+            {
+                if (myReaderCL != null && !myReaderCL.IsClosed)
+                    myReaderCL.Close();
             }
         }
 
