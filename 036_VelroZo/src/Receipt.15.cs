@@ -570,6 +570,19 @@ namespace VelroZo
             SaveTran.Commit();
            SaveTran.Dispose();
         }
+        /// <summary>
+        /// Rolls back the save transaction after a step reported failure
+        /// </summary>
+        /// <returns>False</returns>
+        private bool RollbackSave()
+        {
+            SaveTran.Rollback();
+            SaveTran.Dispose();
+            SaveComm.Dispose();
+            SaveCon.Close();
+            SaveCon.Dispose();
+            return false;
+        }
         #endregion
 
         #region Receipts Public Methods
@@ -774,11 +787,11 @@ namespace VelroZo
                 // Without cost centres a cost centre id of zero is written.
                 if (strCostCentre == "Yes")
                 {
-                    InsertWIP(SaveComm, intJobID, intCostCenterID, dblAmount);
+                    if (!InsertWIP(SaveComm, intJobID, intCostCenterID, dblAmount)) return RollbackSave();
                 }
                 else
                 {
-                    InsertWIP(SaveComm, intJobID, 0, dblAmount);
+                    if (!InsertWIP(SaveComm, intJobID, 0, dblAmount)) return RollbackSave();
                 }
                 return true;
             }
@@ -803,10 +816,10 @@ namespace VelroZo
             try
             {
                 // DeleteWIP catches its own SqlException and returns false, so this catch is not
-                // reached from it, and the false result is dropped here.
+                // reached from it, and the false result is handled here.
                 if (intClientID != 0)
                 {
-                    DeleteWIP(SaveComm);
+                    if (!DeleteWIP(SaveComm)) return RollbackSave();
                 }
                 return true;
             }
@@ -829,7 +842,7 @@ namespace VelroZo
             {
                 if (intClientID != 0)
                 {
-                    DeleteAllocation(SaveComm);
+                    if (!DeleteAllocation(SaveComm)) return RollbackSave();
                 }
                 return true;
             }
@@ -852,7 +865,7 @@ namespace VelroZo
             {
                 if (intClientID != 0)
                 {
-                    DeleteAllocation(SaveComm, neg);
+                    if (!DeleteAllocation(SaveComm, neg)) return RollbackSave();
                 }
                 return true;
             }
@@ -882,7 +895,7 @@ namespace VelroZo
                 Connection.Open();
             try
             {
-                DeleteWIP(SaveComm);
+                if (!DeleteWIP(SaveComm)) return RollbackSave();
                 return true;
             }
             catch (SqlException objException)
@@ -1069,7 +1082,7 @@ namespace VelroZo
             {
                 if (intClientID != 0)
                 {
-                    InsertWIP(SaveComm, CostID);
+                    if (!InsertWIP(SaveComm, CostID)) return RollbackSave();
                 }
                 return true;
             }
