@@ -93,6 +93,11 @@ namespace VelroZo
 						{
 							break;
 						}
+						if (j >= tblReceipts.Rows.Count || SetDoubleValue(tblReceipts.Rows[j]["BALANCEAMOUNT"]) < 0)
+						{
+							i++;
+							continue;
+						}
 						// The receipt index j is not reset for each WIP line, so a receipt's
 						// leftover balance carries on to the next line.
 						while (j < tblReceipts.Rows.Count && SetDoubleValue(tblReceipts.Rows[j]["BALANCEAMOUNT"]) >= 0)
@@ -282,8 +287,10 @@ namespace VelroZo
 				//------Update the ReceiptedAmt field in the Control record-----
 				UpdateReceiptAllocatedAmtInControl(objSQLComm,intDocID);
 			}
-			catch
+			catch(Exception ex)
 			{
+				ErrorMsg = ex.ToString();
+				throw;
 			}
 		}
 
@@ -443,9 +450,15 @@ namespace VelroZo
 						// Restarting at the first receipt means receipts already reduced to 0 are
 						// matched again. Line 470 then moves i on.
 						j=0;
+						if (tblReceipts.Rows.Count == 0 || SetDoubleValue(tblReceipts.Rows[0]["BALANCEAMOUNT"]) < 0)
+						{
+							i++;
+							continue;
+						}
 						//---Loop through all the receipts----
 						while (j < tblReceipts.Rows.Count && SetDoubleValue(tblReceipts.Rows[j]["BALANCEAMOUNT"]) >= 0)
 						{
+							int intStartRow = i;
 							
 							if(i >= dblJobDataTable.Rows.Count)
 							{
@@ -508,13 +521,13 @@ namespace VelroZo
 							// loop stops after one slice and moves to the next WIP line.
 							if (tblReceipts.Rows.Count - 1 <= j)
 							{
-								i++;
+								if (i == intStartRow) i++;
 								break;
 							}
 
 							if (SetDoubleValue(tblReceipts.Rows[j]["BALANCEAMOUNT"]) == 0)
 							{
-								i++;
+								if (i == intStartRow) i++;
 								break;
 							}
 						}
@@ -626,8 +639,10 @@ namespace VelroZo
 				//------Update the ReceiptedAmt field in the Control record-----
 				UpdateReceiptAllocatedAmtInControl(objSQLComm,intDocID);
 			}
-			catch
+			catch(Exception ex)
 			{
+				ErrorMsg = ex.ToString();
+				throw;
 			}
 		}
 
