@@ -494,10 +494,9 @@ namespace VelroZo
                 {
                     strSql="";
                     oCmd.Parameters.Clear();
-                    // The adjustment is added to every allocation row with that AdjID, client and
-                    // job. If there are several such rows, the pair total moves by the gap times
-                    // the row count.
-                    strSql="Update Allocation Set ConvAmount=ConvAmount+@ConvAmount ";
+                    // The adjustment is added to a single allocation row with that AdjID, client
+                    // and job, so the pair total moves by the gap once.
+                    strSql="Update Top (1) Allocation Set ConvAmount=ConvAmount+@ConvAmount ";
                     strSql+="Where AdjTranType='Receipt' and ";
                     strSql+="AdjID=@ID and ClientID=@ClientID and JobID=@JobID";
                     oCmd.Parameters.Add(new SqlParameter("@ID",SqlDbType.Int));
