@@ -780,8 +780,16 @@ namespace VelroZo
 
                 Application.DoEvents();
 
-                // Temp_JRNAlloc is not dropped before it is created. If an earlier run failed
-                // after creating it, this CREATE fails and the whole method exits silently.
+                try
+                {
+                    // A leftover Temp_JRNAlloc from an earlier failed run is dropped, as
+                    // Temp_CAlloc is above. The error raised when it does not exist is ignored.
+                    strSQLComm = "DROP TABLE Temp_JRNAlloc ";
+                    objSQLComm.CommandText = strSQLComm;
+                    objSQLComm.ExecuteNonQuery();
+                }
+                catch { }
+
                 strSQLComm =
                     "CREATE TABLE Temp_JRNAlloc (JournalID int, Amount numeric(16,2), Discount numeric(16,2)) ";
                 objSQLComm.CommandText = strSQLComm;
@@ -820,8 +828,9 @@ namespace VelroZo
                 objSQLComm.ExecuteNonQuery();
 
             }
-            catch
+            catch (Exception er)
             {
+                ErrorMsg = er.ToString();
                 return;
             }
             return;
