@@ -349,10 +349,8 @@ namespace VelroZo
                 objSQlComm.Parameters.Add(new SqlParameter("@DocNO", SqlDbType.VarChar));
 				objSQlComm.Parameters.Add(new SqlParameter("@REFNO", SqlDbType.VarChar));
 				objSQlComm.Parameters.Add(new SqlParameter("@PayType", SqlDbType.VarChar));
-                // @DOCDATE is added only when a document date exists, although the SQL above
-                // always contains the placeholder.
-                if (dtDocDate != Convert.ToDateTime(null))
-                    objSQlComm.Parameters.Add(new SqlParameter("@DOCDATE", SqlDbType.DateTime));
+                // @DOCDATE is always added because the SQL above always contains the placeholder.
+                objSQlComm.Parameters.Add(new SqlParameter("@DOCDATE", SqlDbType.DateTime));
 				objSQlComm.Parameters.Add(new SqlParameter("@TRANDATE", SqlDbType.DateTime));
 				objSQlComm.Parameters.Add(new SqlParameter("@PERIODNO", SqlDbType.Int));
 				objSQlComm.Parameters.Add(new SqlParameter("@TRANTYPE", SqlDbType.VarChar));
@@ -381,6 +379,8 @@ namespace VelroZo
 				objSQlComm.Parameters["@PayType"].Value = strPayType;
                 if (dtDocDate != Convert.ToDateTime(null))
 				    objSQlComm.Parameters["@DOCDATE"].Value = dtDocDate;
+                else
+                    objSQlComm.Parameters["@DOCDATE"].Value = System.DBNull.Value;
 				objSQlComm.Parameters["@TRANDATE"].Value = dtTranDate;
 				objSQlComm.Parameters["@PERIODNO"].Value = intPeriodNo;
 				objSQlComm.Parameters["@TRANTYPE"].Value = "Receipt";
