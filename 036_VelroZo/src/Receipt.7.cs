@@ -127,14 +127,15 @@ namespace VelroZo
             strSql += "Order By W.TranDate,W.JournalID ";
             objSQlComm.CommandText = strSql;
             // Parameters must match the query chosen above: the cost centre only when filtered,
-            // and either the client or the parent client depending on TransactionThisClient.
+            // and either the client or the parent client depending on TransactionThisClient,
+            // except that editing a receipt always uses the parent client.
             if (intCostID != 0)
             {
                 //Add parameters to the comman collection.
                 objSQlComm.Parameters.Add(new System.Data.SqlClient.SqlParameter("@CostCentreID", System.Data.SqlDbType.Int));
                 objSQlComm.Parameters["@CostCentreID"].Value = intCostID;
             }
-            if (TransactionThisClient)
+            if (TransactionThisClient && intReceiptID == 0)
             {
                 //Add parameters to the comman collection.
                 objSQlComm.Parameters.Add(new System.Data.SqlClient.SqlParameter("@ClientID", System.Data.SqlDbType.Int));
@@ -248,7 +249,7 @@ namespace VelroZo
 
             // The rows are copied to a working table and the result is refilled with only the
             // lines that survive the filters below, keeping the same column order.
-            if (objDataTable.Rows.Count > 0)
+            if (objDataTable != null && objDataTable.Rows.Count > 0)
             {
                 //Create a temp data table
                 DataTable objTempTable = new DataTable("TEMPTABLE");
