@@ -45,7 +45,7 @@ namespace VelroZo
             {
                 // If the failure happens before the command is created, sqlComm is still null
                 // here.
-                sqlComm.Dispose();
+                if (sqlComm != null) { sqlComm.Dispose(); }
                 this.ErrorMsg = ex.ToString();
                 if (this.Connection.State == ConnectionState.Open) { this.Connection.Close(); }
                 return false;
