@@ -681,7 +681,7 @@ namespace VelroZo
       {
         strErrMsg   = er.ToString();
         strErrType  = "System";
-        objCommand.Dispose();
+        if (objCommand != null) objCommand.Dispose();
         return false;
       }
     }
@@ -765,7 +765,7 @@ namespace VelroZo
       {
         strErrMsg   = er.ToString();
         strErrType  = "System";
-        objCommand.Dispose();
+        if (objCommand != null) objCommand.Dispose();
         return false;
       }
     }
@@ -796,7 +796,7 @@ namespace VelroZo
       {
         strErrMsg   = er.ToString();
         strErrType  = "System";
-        objCommand.Dispose();
+        if (objCommand != null) objCommand.Dispose();
         return false;
       }
     }
