@@ -185,7 +185,7 @@ namespace VelroZo
                 ErrorMsg = se.ToString();
                 // A failure rolls back the whole shared transaction, not just this insert, so
                 // earlier writes in the same transaction are lost too.
-                objSQLTran.Rollback();
+                if (objSQLTran != null) objSQLTran.Rollback();
                 objSQlComm1.Dispose();
                 return false;
             }
@@ -264,7 +264,7 @@ namespace VelroZo
 				strErrType = "System"; 
 				// As in the inserts, an error rolls back the shared transaction and returns false,
 				// with the text in strErrMsg.
-				objSQLTran.Rollback();
+				if (objSQLTran != null) objSQLTran.Rollback();
                 objSQlComm.Dispose();
 				return false;
 			}
@@ -366,7 +366,7 @@ namespace VelroZo
             catch (SqlException se)
             {
                 ErrorMsg = se.ToString();
-                objSQLTran.Rollback();
+                if (objSQLTran != null) objSQLTran.Rollback();
                 objSQlComm1.Dispose();
                 return false;
             }
@@ -413,7 +413,7 @@ namespace VelroZo
 				strErrType = "System"; 
 				// Rolls back the shared transaction, so any earlier writes made in it are lost as
 				// well.
-				SQLTran.Rollback();
+				if (SQLTran != null) SQLTran.Rollback();
                 objSQlComm.Dispose();
 				return false;
 			}
@@ -487,6 +487,7 @@ namespace VelroZo
             // Reset so that, until a master row is read, VAT rows are treated as not split and
             // keep their VAT details.
             boolIsSplitted = false;
+            VATAmount = 0;
 
             String strFetchComm = "SELECT J.ID, J.TRANID, J.DOCNO, J.REFNO, J.TRANDATE,";
             strFetchComm += "J.TRANTYPE, J.TRANSUBTYPE, J.CLIENTID, J.JOBID, J.NOMINALID,";
