@@ -318,12 +318,12 @@ namespace VelroZo
                     //End;28-11-07;
 
                     string strJobName = Convert.ToString(objDR["JobName"]);
-                    // Convert.ToInt32 on a null ClientID, JobID, NominalID or AnalysisID throws
-                    // InvalidCastException. That exception is not handled by the SqlException
-                    // catch.
+                    // Convert.ToInt32 on a null ClientID or JobID throws InvalidCastException.
+                    // That exception is not handled by the SqlException catch. A null NominalID
+                    // or AnalysisID becomes 0.
                     objDT.Rows.Add(new object[] { Convert.ToInt32(objDR["ID"]),Convert.ToInt32(objDR["TRANID"]),Convert.ToString(objDR["DOCNO"]),Convert.ToString(objDR["RefNo"]),dtTranDate,strBillType,
                     strInvType,strInvSubType, Convert.ToInt32(objDR["ClientID"]),Convert.ToString(objDR["ClientName"]),Convert.ToInt32(objDR["JobID"]),
-                    strJobName,Convert.ToInt32(objDR["NominalID"]),Convert.ToInt32(objDR["AnalysisID"]),Convert.ToDouble(objDR["NetAmount"]),
+                    strJobName,SetIntegerValue(objDR["NominalID"]),SetIntegerValue(objDR["AnalysisID"]),Convert.ToDouble(objDR["NetAmount"]),
                     Convert.ToDouble(objDR["VATAmount"]),Convert.ToDouble(objDR["GrossAmount"]), Convert.ToString(objDR["Description"]),Convert.ToString(objDR["VATCode"]),
                     Convert.ToDouble(objDR["VATRate"]),Convert.ToString(objDR["Narration"]), objDR["HeaderNarration"].ToString()});
 
@@ -434,8 +434,9 @@ namespace VelroZo
                         {
                             ErrorMsg = objSQLerror.ToString();
                             // On the first failed update the whole transaction is rolled back and
-                            // the remaining rows are skipped. This needs SQLTran to be non-null.
-                            this.SQLTran.Rollback();
+                            // the remaining rows are skipped. The rollback runs only when SQLTran is set.
+                            if (this.SQLTran != null)
+                                this.SQLTran.Rollback();
                             objSQlComm.Dispose();
                             return;
                         }
@@ -445,7 +446,8 @@ namespace VelroZo
             catch (SqlException objSQLerror)
             {
                 ErrorMsg = objSQLerror.ToString();
-                this.SQLTran.Rollback();
+                if (this.SQLTran != null)
+                    this.SQLTran.Rollback();
                 objSQlComm.Dispose();
             }
         }
