@@ -741,11 +741,11 @@ namespace VelroZo
         {
             DataTable dtblRecurringBill = new DataTable();                 // Declare new data table
 
-            // The column list names no CostCentreID, yet the row loop reads it. The DataTable is
+            // The column list includes CostCentreID, which the row loop reads. The DataTable is
             // filled only as far as the loop gets before any error. An error is recorded in
             // ErrorMsg and ErrorType, and whatever has been loaded is still returned.
             strSQL = "SELECT RJ.ID, RJ.DocNO, RJ.TranDate, RJ.TranType, RJ.TranSubType, RJ.NominalID, RJ.AnalysisID, RJ.Debit, RJ.Credit, RJ.Reconciled, RJ.ReconcileDate, " +
-                "RJ.Narration, RJ.HeaderNarration, RJ.ProcessFlag, RJ.FirstEntry, RJ.NoOfEntries, RJ.Frequency, RJ.PutOnHold, RJ.LastEntry, RJ.EntriesPosted, " +
+                "RJ.Narration, RJ.HeaderNarration, RJ.ProcessFlag, RJ.FirstEntry, RJ.NoOfEntries, RJ.Frequency, RJ.PutOnHold, RJ.LastEntry, RJ.EntriesPosted, RJ.CostCentreID, " +
                 "N.Description as NominalDesc, A.Description as AnalysisDesc " +
                 "FROM RecurringJournal RJ Left Join NominalAnalysis N on RJ.NominalID = N.ID Left Join NominalAnalysis A on RJ.AnalysisID = A.ID ";
             try
@@ -842,6 +842,8 @@ namespace VelroZo
             }
             catch (Exception E)
             {
+                if (objReader != null && !objReader.IsClosed)
+                    objReader.Close();
                 strErrMsg = E.ToString();
                 strErrType = "System";
             }
@@ -1006,9 +1008,9 @@ namespace VelroZo
                 objCmd.Parameters["@PROFORMABILL"].Value = ProformaBill;
                 objCmd.Parameters["@IGNOREWIP"].Value = IgnoreWIP;     
                 objCmd.Parameters["@TEMPLATEID"].Value = TemplateID;
-                // FirstEntry is written directly, without the null-date check used for LastEntry.
-                // An unset FirstEntry is sent as 1 January 0001.
-                objCmd.Parameters["@FIRSTENTRY"].Value = dtFirstEntry;
+                // FirstEntry uses the same null-date check as LastEntry.
+                // An unset FirstEntry is sent as a database NULL.
+                objCmd.Parameters["@FIRSTENTRY"].Value = (dtFirstEntry == dtNull) ? (object)System.DBNull.Value : dtFirstEntry;
 				// Convert.ToDateTime(null) returns DateTime.MinValue, which equals dtNull (1
 				// January 0001). An unset LastEntry is therefore written as a database NULL rather
 				// than as a date the server would reject.
