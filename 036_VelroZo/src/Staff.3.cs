@@ -601,9 +601,9 @@ namespace VelroZo
                         strCostCentreCode = objReader["DefCCCode"].ToString().Trim();
                         strCostCentreName = objReader["DefCCDesc"].ToString().Trim();
                         strBudgetOn = objReader["BudgetOn"].ToString().Trim();
-                        dblBudgetCh = Convert.ToDouble(objReader["BudgetCh"].ToString());
-                        dblBudgetNonCh = Convert.ToDouble(objReader["BudgetNonCh"].ToString());
-                        dblAccUnits = Convert.ToDouble(objReader["AccUnits"].ToString());
+                        dblBudgetCh = objReader["BudgetCh"].ToString().Length > 0 ? Convert.ToDouble(objReader["BudgetCh"].ToString()) : dblBudgetCh;
+                        dblBudgetNonCh = objReader["BudgetNonCh"].ToString().Length > 0 ? Convert.ToDouble(objReader["BudgetNonCh"].ToString()) : dblBudgetNonCh;
+                        dblAccUnits = objReader["AccUnits"].ToString().Length > 0 ? Convert.ToDouble(objReader["AccUnits"].ToString()) : dblAccUnits;
                         strAddr11 = objReader["Addr11"].ToString().Trim();
                         strAddr12 = objReader["Addr12"].ToString().Trim();
                         strAddr13 = objReader["Addr13"].ToString().Trim();
