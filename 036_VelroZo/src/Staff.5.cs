@@ -395,7 +395,8 @@ namespace VelroZo
 				// database error from a missing parameter.
 				strErrMsg = exc.ToString();
 				strErrType = "System";
-				objCommand.Dispose();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 				return false;
 			}
 
@@ -441,7 +442,8 @@ namespace VelroZo
             {
                 strErrMsg = exc.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
 
