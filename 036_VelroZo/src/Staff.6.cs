@@ -56,7 +56,8 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -110,7 +111,8 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -149,7 +151,8 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -190,7 +193,8 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -225,7 +229,8 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -263,7 +268,8 @@ namespace VelroZo
             {
                 strErrMsg = objException.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
@@ -295,6 +301,8 @@ namespace VelroZo
                 // transaction rolls back, the contacts are kept.
                 if (DeleteStaff(bDelAddrID1, bDelAddrID2))
                     DeleteContacts("Staff", ID);
+                else
+                    return false;
 
                 return true;
             }
