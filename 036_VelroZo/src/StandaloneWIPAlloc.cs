@@ -318,7 +318,7 @@ namespace VelroZo
 				}
 				sqlRead.Close();
 				myCmd.Dispose();
-				sqlConn.Close();
+				myConn.Close();
 				Cursor.Current =Cursors.Default;
 				return myTable;
 			}
@@ -524,7 +524,8 @@ namespace VelroZo
 							// The insert runs without ExecuteNonQuery being reached here on its
 							// own; the command below still holds the SELECT text and runs it again
 							// as a non-query.
-							this.InsertWIP(DocNo, mRefNo, ParentClientID, this.TranSubType, mTranDate, 0, this.dblTotalAmount, mProforma, YearFlag, mSignedOff);
+							if (!this.InsertWIP(DocNo, mRefNo, ParentClientID, this.TranSubType, mTranDate, 0, this.dblTotalAmount, mProforma, YearFlag, mSignedOff))
+								return false;
 						}else
 						{
 							strSQL = "UPDATE WIP SET NETAMOUNT=NETAMOUNT + @AMOUNT WHERE TRANSUBTYPE=@TRANSUBTYPE AND JOURNALID=@JOURNALID AND CLIENTID=@CLIENTID AND JOBID=@JOBID ";
@@ -694,6 +695,12 @@ namespace VelroZo
 			catch(SqlException sqlErr)
 			{
 				this.ErrorMsg = sqlErr.ToString();
+				sqlTran.Rollback();
+				return false;
+			}
+			catch(System.Data.SqlTypes.SqlTypeException sqlTypeErr)
+			{
+				this.ErrorMsg = sqlTypeErr.ToString();
 				sqlTran.Rollback();
 				return false;
 			}
