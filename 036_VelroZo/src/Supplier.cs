@@ -1570,6 +1570,8 @@ namespace VelroZo
 
 					City1 = objReader["City1"].ToString();
 					County1 = objReader["County1"].ToString();
+					PostCode1 = objReader["PostCode1"].ToString();
+					Country1 = objReader["Country1"].ToString();
 					Phone1 = objReader["Phone1"].ToString();
 					SkypeId = objReader["SkypeId"].ToString();
 
@@ -2418,6 +2420,10 @@ namespace VelroZo
 			if(DeleteSupplier(bDelName, bDelAddr1, bDelAddr2, bDelAddr3))
 			{
 				DeleteContacts("Supplier", ID);
+			}
+			else
+			{
+				return false;
 			}
 			return true;
 		}
@@ -3505,7 +3511,7 @@ namespace VelroZo
 			iPrefixLen = strPrefix.Length;
 			iStartPos = strPrefix.Length + 1;
 
-			strSQL = "SELECT distinct MAX(CAST(SUBSTRING(Code," + iStartPos.ToString() + ",10) AS int)) as MaxSuppNo FROM Client ";
+			strSQL = "SELECT distinct MAX(CAST(SUBSTRING(Code," + iStartPos.ToString() + ",10) AS int)) as MaxSuppNo FROM Supplier ";
 			strSQL = strSQL + "WHERE LEFT(Code," + iPrefixLen.ToString() + ")= @Prefix ";
 			strSQL = strSQL + "AND ISNUMERIC(SUBSTRING(Code," + iStartPos.ToString() + ",10))<>0 ";
 			try
@@ -3567,7 +3573,7 @@ namespace VelroZo
 				// own duplicate. An ID of 0, meaning a new record, checks against every supplier.
 				if(iSuppID > 0)
 				{
-					strSQL += " AND ID ";
+					strSQL += " AND S.ID ";
 					strSQL += "!=@SuppID";
 				}
 
