@@ -165,7 +165,8 @@ namespace VelroZo
                             }
                             else
                             {
-                                dblClNoClTime = dblClTime;
+                                dblClNoClTime = ConvertToDecimalHours(dblClNoClTime) + ConvertToDecimalHours(dblHrs);
+                                dblClNoClTime = ConvertToHoursMinutes(dblClNoClTime);
 
                                 dblNC = ConvertToDecimalHours(dblNC) + ConvertToDecimalHours(dblHrs);
                                 dblNC = ConvertToHoursMinutes(dblNC);
@@ -193,9 +194,8 @@ namespace VelroZo
                             }
                             else
                             {
-                                dblClNoClTime = dblClTime;
-                                dblNC = ConvertToDecimalHours(dblNC) + ConvertToDecimalHours(dblHrs);
-                                dblNC = ConvertToHoursMinutes(dblNC);
+                                dblClNoClTime = dblClNoClTime + dblHrs;
+                                dblNC = dblNC + dblHrs;
                             }
                         }
 
