@@ -259,12 +259,11 @@ namespace VelroZo
                 if (objDr.Read())
                 {
 
-                    // These conversions throw if a joined course or staff row is missing and the
-                    // column is NULL. The outer catch then leaves the remaining fields unset.
+                    // A missing joined course or staff row gives a NULL column, which is read as 0.
                     this.ClientID = Convert.ToInt32(objDr["ClientID"]);
-                    this.CourseID = Convert.ToInt32(objDr["CourseID"]);
+                    this.CourseID = objDr["CourseID"] == DBNull.Value ? 0 : Convert.ToInt32(objDr["CourseID"]);
                   
-                    this.StaffID = Convert.ToInt32(objDr["StaffID"]);
+                    this.StaffID = objDr["StaffID"] == DBNull.Value ? 0 : Convert.ToInt32(objDr["StaffID"]);
                     this.strCourseName = Convert.ToString(objDr["CourseName"]);
 
                     // A NULL TrainingDate cannot be converted, so it is skipped here and the
