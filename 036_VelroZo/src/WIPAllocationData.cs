@@ -121,9 +121,8 @@ namespace VelroZo
                     }
                 }
             }
-            // The method ends with false even when every row was written, so callers cannot tell
-            // success from failure by the return value.
-            return false;
+            // The method ends with true when every row was written; any error returns false above.
+            return true;
         }
     }
 }
