@@ -170,6 +170,7 @@ namespace VelroZo
 		{
             string          strSQL;
             SqlDataReader   idr = null;
+            Int32           intOrigBatchID = intBatchID;
             Cursor.Current = Cursors.WaitCursor;
 			try
 			{
@@ -309,6 +310,7 @@ namespace VelroZo
 			catch (Exception ex)
 			{
 				strErrMsg = ex.ToString();
+                intBatchID = intOrigBatchID;
                 // Inside a long transaction nothing is rolled back here. The caller must call
                 // RollBackTransaction after a false return.
                 if (!boolInTran)
@@ -750,7 +752,7 @@ namespace VelroZo
 					dtblResult.Rows.Add(new object[] { 
 												Convert.ToInt32(myData["ID"]),
 												Convert.ToInt32(myData["BatchID"]),
-												Convert.ToDateTime(myData["TranDate"]).ToString(DateFormat),
+												DateTime.ParseExact(Convert.ToDateTime(myData["TranDate"]).ToString(DateFormat), DateFormat, null),
 												Convert.ToString(myData["ClientCode"]),
 												Convert.ToString(myData["ClientName"]),
 												Convert.ToString(myData["JobCode"]),
@@ -764,7 +766,7 @@ namespace VelroZo
 												Convert.ToDouble(myData["AllocAmount"]),
 												Convert.ToString(myData["Narration"]), 
 												Convert.ToString(myData["CreaterName"]),
-												Convert.ToDateTime(myData["PostDate"]),
+												myData["PostDate"] == DBNull.Value ? (object)DBNull.Value : Convert.ToDateTime(myData["PostDate"]),
 												Convert.ToString(myData["RefNo"]),
 												Convert.ToDouble(myData["CheckTotal"]),
 												Convert.ToInt32(myData["CostCentreID"]),
@@ -846,7 +848,7 @@ namespace VelroZo
 					intBatchID				= Convert.ToInt32(myData["BatchID"]);
 					strBatchNo				= Convert.ToString(myData["BatchNo"]);
 					intStaffID				= Convert.ToInt32(myData["StaffID"]);
-					dtPostDate				= Convert.ToDateTime(myData["PostDate"]);
+					dtPostDate				= myData["PostDate"] == DBNull.Value ? Convert.ToDateTime(null) : Convert.ToDateTime(myData["PostDate"]);
 					strRefNo				= Convert.ToString(myData["RefNo"]);
 					strNarration			= Convert.ToString(myData["Narration"]);
 					intClientID				= Convert.ToInt32(myData["ClientID"]);
