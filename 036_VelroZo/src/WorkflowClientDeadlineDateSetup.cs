@@ -435,7 +435,7 @@ namespace VelroZo
             catch (SqlException SQLex)
             {
                 this.Connection.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
 
                 ErrorMsg = SQLex.Message;
                 return -1;
@@ -489,7 +489,7 @@ namespace VelroZo
             catch (SqlException SQLex)
             {
                 this.Connection.Close();
-                sqlComm.Dispose();
+                if (sqlComm != null) sqlComm.Dispose();
 
                 ErrorMsg = SQLex.Message;
                 return -1;
