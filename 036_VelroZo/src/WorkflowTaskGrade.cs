@@ -97,7 +97,10 @@ namespace VelroZo
                 {
                     objWorkflow.Close();
                 }
-                sqlComm.Dispose();
+                if (sqlComm != null)
+                {
+                    sqlComm.Dispose();
+                }
                 this.Connection.Close();
                 Cursor.Current = Cursors.Default;
                 return false;
