@@ -437,6 +437,14 @@ namespace VelroZo
             catch (Exception err)
             {
                 strErrMsg = err.ToString();
+                if (!boolInTran)
+                {
+                    if (sqlTran != null && sqlTran.Connection != null)
+                        sqlTran.Rollback();
+                    if (sqlComm != null)
+                        sqlComm.Dispose();
+                    this.Connection.Close();
+                }
                 return false;
             }
         }
@@ -525,6 +533,15 @@ namespace VelroZo
             catch (Exception err)
             {
                 strErrMsg = err.ToString();
+                if (!boolInTran)
+                {
+                    if (sqlTran != null && sqlTran.Connection != null)
+                        sqlTran.Rollback();
+                    if (sqlComm != null)
+                        sqlComm.Dispose();
+                    this.Connection.Close();
+                }
+                Cursor.Current = Cursors.Default;
                 return false;
             }
         }
@@ -851,7 +868,7 @@ namespace VelroZo
                     {
                         intDBValue = Convert.ToInt32(reader["JournalID"].ToString());
                     }
-                    dtTrans.Rows.Add(Convert.ToInt32(reader["ID"]), Convert.ToInt32(reader["BatchID"]), Convert.ToDateTime(reader["TranDate"]), Convert.ToString(reader["RefNo"]), Convert.ToString(reader["Narration"]), Convert.ToInt32(reader["ClientID"]), Convert.ToString(reader["ClientCode"]), Convert.ToString(reader["ClientName"]), Convert.ToString(reader["JobCode"]), Convert.ToString(reader["JobName"]), Convert.ToDouble(reader["NetAmount"]), intDBValue, Convert.ToString(reader["CreaterName"]), Convert.ToString(reader["YearFlag"]));
+                    dtTrans.Rows.Add(Convert.ToInt32(reader["ID"]), Convert.ToInt32(reader["BatchID"]), reader["TranDate"] == System.DBNull.Value ? System.DBNull.Value : (object)Convert.ToDateTime(reader["TranDate"]), Convert.ToString(reader["RefNo"]), Convert.ToString(reader["Narration"]), Convert.ToInt32(reader["ClientID"]), Convert.ToString(reader["ClientCode"]), Convert.ToString(reader["ClientName"]), Convert.ToString(reader["JobCode"]), Convert.ToString(reader["JobName"]), Convert.ToDouble(reader["NetAmount"]), intDBValue, Convert.ToString(reader["CreaterName"]), Convert.ToString(reader["YearFlag"]));
                 }
                 reader.Close();
                 sqlComm.Dispose();
@@ -1026,7 +1043,7 @@ namespace VelroZo
                 {
                     intID = Convert.ToInt32(reader["ID"]);
                     intBatchID = Convert.ToInt32(reader["BatchID"]);
-                    TranDate = Convert.ToDateTime(reader["TranDate"]);
+                    TranDate = reader["TranDate"] == System.DBNull.Value ? Convert.ToDateTime(null) : Convert.ToDateTime(reader["TranDate"]);
                     strRefNo = Convert.ToString(reader["RefNo"]);
                     intClientID = Convert.ToInt32(reader["ClientID"]);
                     strClientCode = Convert.ToString(reader["ClientCode"]);
