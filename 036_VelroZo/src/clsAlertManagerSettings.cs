@@ -90,6 +90,13 @@ namespace VelroZo
 			strSMS = "";
 			strFrequency ="";
 			strActive ="";
+			strEMailPartner = "";
+			strSMSPartner = "";
+			strFrequencyPartner = "";
+			strEMailManager = "";
+			strSMSManager = "";
+			strFrequencyManager = "";
+			strExtraEmail = "";
 		}
 
         //Partner – can receive e-mail(Bool, a tick box),
@@ -149,8 +156,7 @@ namespace VelroZo
 
                 AddCharParameter(sqlComm, "@Section", strSection.Trim());
 				// Every member is trimmed before binding, so any of them left null throws here;
-				// the constructor does not set the Partner and Manager e-mail, SMS and frequency
-				// fields.
+				// the constructor sets them all to empty strings.
 				AddCharParameter(sqlComm, "@Partner", strPartner.Trim());
 				AddCharParameter(sqlComm, "@Manager", strManager.Trim());
 				AddCharParameter(sqlComm, "@Staff", strStaff.Trim());
@@ -354,12 +360,13 @@ namespace VelroZo
                     sqlComm = new SqlCommand();
                     sqlComm.Connection = sqlConn;
 
-                    // This is an UPDATE only. When no AlertData row exists for this section and
-                    // client, it affects no rows and nothing is stored. It uses the Section
-                    // property, not strSec.
-                    sqlComm.CommandText = " Update AlertData set  AmountDue=@AmountDue, Sent=@Sent where  Section=@Section and ClientID=@ClientID ";
+                    // Updates the AlertData row for this section and client, or inserts one when
+                    // none exists.
+                    sqlComm.CommandText = "IF EXISTS (Select * from AlertData where Section=@Section and ClientID=@ClientID) " +
+                                          " Update AlertData set  AmountDue=@AmountDue, Sent=@Sent where  Section=@Section and ClientID=@ClientID " +
+                                          " ELSE INSERT INTO AlertData (Section,ClientID,AmountDue,Sent) VALUES (@Section,@ClientID,@AmountDue,@Sent) ";
 
-                    AddCharParameter(sqlComm, "@Section", Section.Trim());
+                    AddCharParameter(sqlComm, "@Section", strSec.Trim());
                     AddIntParameter(sqlComm, "@ClientID", intClientID);
                     AddDblParameter(sqlComm, "@AmountDue", dblAmt);
                     AddCharParameter(sqlComm, "@Sent", strSent.Trim());
@@ -691,7 +698,7 @@ namespace VelroZo
                 // the others are ignored.
                 sqlComm.CommandText = "Select * from AlertData where Section=@Section and ClientID=@ClientID";
 
-                AddCharParameter(sqlComm, "@Section", Section.Trim());
+                AddCharParameter(sqlComm, "@Section", strSec.Trim());
                 AddIntParameter(sqlComm, "@ClientID", intClientID);
 
                 objReader = sqlComm.ExecuteReader();
