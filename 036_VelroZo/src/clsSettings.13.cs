@@ -37,6 +37,7 @@ namespace VelroZo
                 // The command runs on the shared Connection and is disposed on both the success
                 // path and the SqlException path.
                 SqlCommand Command1 = new SqlCommand(SQL, Connection);
+                SqlDataReader Reader = null;
 
                 try
                 {
@@ -50,7 +51,6 @@ namespace VelroZo
                         Connection.Open();
                     }
 
-                    SqlDataReader Reader = null;
                     Reader = Command1.ExecuteReader();
 
                     while (Reader.Read())
@@ -194,6 +194,13 @@ namespace VelroZo
                     ErrorMsg = SQLexc.ToString();
 
                     Command1.Dispose();
+                }
+                finally
+                {
+                    if (Reader != null && !Reader.IsClosed)
+                    {
+                        Reader.Close();
+                    }
                 }
             }
             else
