@@ -26,6 +26,7 @@ namespace VelroZo
             {
                 string szSQL = "SELECT * FROM JOBMANDATORY";
                 SqlCommand SqlCommandObj = new SqlCommand(szSQL, this.Connection);
+                SqlDataReader myReader = null;
 
                 try
                 {
@@ -37,7 +38,6 @@ namespace VelroZo
                     // afterwards for the shared connection's other users.
                     if (this.Connection.State == ConnectionState.Closed)
                         this.Connection.Open();
-                    SqlDataReader myReader = null;
 
 
                     myReader = SqlCommandObj.ExecuteReader();
@@ -233,6 +233,11 @@ namespace VelroZo
                     // ErrorMsg.
                     this.ErrorMsg = e.ToString();
                     SqlCommandObj.Dispose();
+                }
+                finally
+                {
+                    if (myReader != null && !myReader.IsClosed)
+                        myReader.Close();
                 }
 
             }
