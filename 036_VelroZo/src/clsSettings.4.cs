@@ -13,7 +13,7 @@ namespace VelroZo
         /// SqlException is handled, and it is saved in ErrorMsg rather than rethrown. Any other
         /// exception propagates to the caller, including FormatException from int.Parse,
         /// InvalidCastException from Convert on DBNull, and IndexOutOfRangeException for an absent
-        /// column. In that case the reader stays open and the wait cursor stays set.
+        /// column. In that case the wait cursor stays set.
         /// </summary>
         public void FetchData()
         {
@@ -27,6 +27,7 @@ namespace VelroZo
             SqlCommand command = new SqlCommand(strSQLCmd, this.Connection);
 
             command = new SqlCommand(strSQLCmd, this.Connection);
+            SqlDataReader reader = null;
             try
             {
                 // Only a Closed connection is opened. A connection in any other state is used as
@@ -36,9 +37,8 @@ namespace VelroZo
                     this.Connection.Open();
                 }
 
-                // The reader is not in a using block. A non-SqlException thrown while reading
-                // skips the Close call.
-                SqlDataReader reader = null;
+                // The reader is not in a using block. It is closed in the finally block below
+                // when any exception is thrown while reading.
                 //Use command's ExecuteReader to return a DataReader object.
                 reader = command.ExecuteReader();
                 //Use the DataReader Read method to retrieve a row of data.
@@ -1354,10 +1354,14 @@ namespace VelroZo
             catch (SqlException e)
             {
                 // On a SqlException, members assigned before the failure keep their new values and
-                // the rest keep their old ones. The wait cursor is not reset, and the reader is
-                // not closed.
+                // the rest keep their old ones. The wait cursor is not reset.
                 this.ErrorMsg = e.ToString();
                 command.Dispose();
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
             }
         }
     }
