@@ -757,7 +757,7 @@ namespace VelroZo
                 cmd.Parameters["@AutoConvertProforma"].Value = AutoConvertProformaOnceReceiptAllocated;
                 cmd.Parameters["@EMailStatementstoAccountsDepartment"].Value = EMailStatementstoAccountsDepartment;
                 cmd.Parameters["@AutoAddQuoteforNewJobs"].Value = AutoAddQuoteforNewJobs;
-                cmd.Parameters["@PostTimeByJobOnly"].Value = AutoAddQuoteforNewJobs;
+                cmd.Parameters["@PostTimeByJobOnly"].Value = PostTimeByJobOnly;
                 cmd.Parameters["@JOfficeSuffix"].Value = OfficeSufficOnJobCode;
                 cmd.Parameters["@UseCostCentre"].Value = UseCostCentre;
                 cmd.Parameters["@UseSkype"].Value = UseSkype;
