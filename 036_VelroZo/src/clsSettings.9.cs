@@ -162,6 +162,7 @@ namespace VelroZo
       {
         string cmdText = "SELECT * FROM STAFFMANDATORY";
         SqlCommand sqlCommand = new SqlCommand(cmdText, this.Connection);
+        SqlDataReader sqlDataReader = (SqlDataReader) null;
         try
         {
           // Numeric budgets and units are shown with two decimals; 7.5 becomes "7.50" and 12
@@ -169,7 +170,6 @@ namespace VelroZo
           string format = "0.00";
           if (this.Connection.State == ConnectionState.Closed)
             this.Connection.Open();
-          SqlDataReader sqlDataReader = (SqlDataReader) null;
           sqlDataReader = sqlCommand.ExecuteReader();
           while (sqlDataReader.Read())
           {
@@ -314,6 +314,12 @@ namespace VelroZo
           // On SqlException the slots filled before the error keep their values, and the rest keep
           // whatever the caller passed in. The error text is left in ErrorMsg.
           this.ErrorMsg = ex.ToString();
+          sqlCommand.Dispose();
+        }
+        finally
+        {
+          if (sqlDataReader != null)
+            sqlDataReader.Close();
           sqlCommand.Dispose();
         }
       }
