@@ -71,14 +71,14 @@ namespace EvteLin
         }
 
         /// <summary>
-        /// Only RAP and DRIVE count as desktop apps. SurfAccounts and any unlisted value give
-        /// false.
+        /// RAP, DRIVE and instances constructed with the desktop flag count as desktop apps.
+        /// Otherwise SurfAccounts and any unlisted value give false.
         /// </summary>
         public bool IsWinApp
         {
             get
             {
-                if (CurrentProduct == RelateProducts.RAP || CurrentProduct == RelateProducts.DRIVE)
+                if (_IsWinApp || CurrentProduct == RelateProducts.RAP || CurrentProduct == RelateProducts.DRIVE)
                     return true;
                 else if (CurrentProduct == RelateProducts.SurfAccounts)
                     return false;
@@ -100,8 +100,8 @@ namespace EvteLin
         /// <param name="serverToken">teh server token of the application calling the HMRC web service</param>
         public RelateApplication(string clientID, string ClientSecreat, string serverToken, bool isWinApp)
         {
-            Init(clientID, ClientSecreat, serverToken);
             _IsWinApp = isWinApp;
+            Init(clientID, ClientSecreat, serverToken);
         }
         /// <summary>
         /// creastes and initialises a new instance of this class
@@ -196,7 +196,7 @@ namespace EvteLin
         public void Init(string clientID, string ClientSecreat, string serverToken)
         {
             // Same desktop redirect rule as the environment overload, decided by the current
-            // product.
+            // product or the desktop flag.
             if (IsWinApp)
             {
                 _redirectUri = "urn:ietf:wg:oauth:2.0:oob";
