@@ -734,7 +734,9 @@ namespace VelroZo
             catch (Exception exc)
             {
                 //return error information
-                string strErrMsg = exc.Message;
+                strErrMsg = exc.Message;
+                if (sqlDR != null) sqlDR.Close();
+                sqlConn.Close();
                 Cursor.Current = Cursors.Default;
                 return null;
             }
