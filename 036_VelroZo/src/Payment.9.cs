@@ -500,7 +500,7 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 return true;
             }
-            catch (SqlException ex)
+            catch (Exception ex)
             {
                 ErrorMsg = ex.ToString();
                 if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
@@ -661,7 +661,7 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 return true;
             }
-            catch (SqlException ex)
+            catch (Exception ex)
             {
                 ErrorMsg = ex.ToString();
                 if (dtbAlloc != null) { dtbAlloc.Dispose(); }
