@@ -361,8 +361,8 @@ namespace VelroZo
 
 
                     // UnAllocAmount is the signed gross minus the signed allocation. In this
-                    // overload the discount is placed in the Allocation column, and Discount and
-                    // OldAllocation are set to 0.
+                    // overload the discount is placed in the Allocation column, and Discount,
+                    // OldAllocation and PrevAlloc are set to 0.
                     dtblSuppAlloc.Rows.Add(new object[] {
 												   Convert.ToInt32(objSQLReader["ID"]),
 												   Convert.ToInt32(objSQLReader["TranID"]),
@@ -375,6 +375,7 @@ namespace VelroZo
                                                    (dblGAmt - dblAllocAmt),
                                                    Round(dblDiscAmt,2),												   
 												   0,
+                                                   0,
                                                    0,
                                                    Convert.ToInt32(objSQLReader["PeriodNo"]),
                                                    Convert.ToString(objSQLReader["PeriodDesc"])
