@@ -444,7 +444,7 @@ namespace VelroZo
                             sqlComm.Parameters.Clear();
                             // This adds the summed Analysis amounts onto the suspense Analysis
                             // lines, in the same way as the VAT step. If there is no suspense
-                            // Analysis line, no row is updated, and the delete below still removes
+                            // Analysis line, no row is updated, and the delete below then keeps
                             // the source rows.
                             strSQL = "UPDATE Journal SET ";
                             strSQL = strSQL + "Debit=Debit+@Debit, ";
@@ -628,6 +628,7 @@ namespace VelroZo
                             strSQL = "DELETE FROM Journal ";
                             strSQL = strSQL + "WHERE TranID = @TranID and TranSubType IN('Control', 'VAT', 'ANALYSIS') And TranType=@TranType ";
                             strSQL = strSQL + "AND COSTCENTREID<>@CostCentreID";
+                            strSQL = strSQL + " AND EXISTS (SELECT 1 FROM Journal S WHERE S.TranID = Journal.TranID AND S.TranType = Journal.TranType AND S.TranSubType = Journal.TranSubType AND S.COSTCENTREID = @CostCentreID)";
                             sqlComm.CommandText = strSQL;
                             sqlComm.Parameters.Clear();
                             sqlComm.Parameters.Add(new SqlParameter("@TranID", SqlDbType.Int));
