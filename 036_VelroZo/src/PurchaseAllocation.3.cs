@@ -222,9 +222,9 @@ int AdjID, string AdjTranType, DateTime AdjTranDate, double AllocAmount, int Sus
                 strErrMsg = Excep.ToString();
                 if (!(boolInTran))
                 {
-                    // Rollback is skipped when no transaction was created, so a failure before
+                    // Rollback is skipped when no active transaction exists, so a failure before
                     // BeginTransaction still reaches Dispose and Close.
-                    if (sqlTran != null)
+                    if (sqlTran != null && sqlTran.Connection != null)
                         sqlTran.Rollback();
                     if (sqlComm != null) sqlComm.Dispose();
                     sqlConn.Close();
