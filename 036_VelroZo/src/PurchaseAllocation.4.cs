@@ -719,14 +719,14 @@ namespace VelroZo
                     boolFound = true;
                 }
                 DataRead.Close();
-                // A new allocation row stores only Amount. Its Discount column is written only
-                // when a later call for the same pair adds to it.
+                // A new allocation row stores Amount and Discount. A later call for the same
+                // pair adds to both.
                 if (!boolFound)
                 {
                     strSQL = "INSERT INTO Allocation (DocID, DocTranType, DocTranDate, AdjID, ";
-                    strSQL += "AdjTranType, AdjTranDate, Amount, CreatedBy, CreatedOn) ";
+                    strSQL += "AdjTranType, AdjTranDate, Amount, Discount, CreatedBy, CreatedOn) ";
                     strSQL += "VALUES (@DocID, @DocTranType, @DocTranDate, @AdjID, ";
-                    strSQL += "@AdjTranType, @AdjTranDate, @Amount, @CreatedBy, @CreatedOn) ";
+                    strSQL += "@AdjTranType, @AdjTranDate, @Amount, @Discount, @CreatedBy, @CreatedOn) ";
                     sqlComm.CommandText = strSQL;
                     sqlComm.Parameters.Clear();
                     sqlComm.Parameters.Add(new SqlParameter("@DocID", SqlDbType.Int));
@@ -736,6 +736,7 @@ namespace VelroZo
                     sqlComm.Parameters.Add(new SqlParameter("@AdjTranType", SqlDbType.VarChar));
                     sqlComm.Parameters.Add(new SqlParameter("@AdjTranDate", SqlDbType.DateTime));
                     sqlComm.Parameters.Add(new SqlParameter("@Amount", SqlDbType.Float));
+                    sqlComm.Parameters.Add(new SqlParameter("@Discount", SqlDbType.Float));
                     sqlComm.Parameters.Add(new SqlParameter("@CreatedBy", SqlDbType.VarChar));
                     sqlComm.Parameters.Add(new SqlParameter("@CreatedOn", SqlDbType.DateTime));
                     sqlComm.Parameters["@DocID"].Value = InvoiceID;
@@ -746,6 +747,7 @@ namespace VelroZo
                     sqlComm.Parameters["@AdjTranType"].Value = TranType;
                     sqlComm.Parameters["@AdjTranDate"].Value = dtAdjTranDate;
                     sqlComm.Parameters["@Amount"].Value = AllocAmount;
+                    sqlComm.Parameters["@Discount"].Value = DiscountAmount;
                     sqlComm.Parameters["@CreatedBy"].Value = intUserID;
                     sqlComm.Parameters["@CreatedOn"].Value = DateTime.Today;
                     sqlComm.ExecuteNonQuery();
