@@ -302,9 +302,9 @@ namespace VelroZo
                             // ldcTotalAmount comes from the invoice row. A zero total gives a
                             // non-finite double here, and that value is written to the ledger as
                             // it is.
-                            ldcAllocAmount = Round((Convert.ToDouble(row["Amount"]) * AllocAmount) / ldcTotalAmount, 2);
+                            ldcAllocAmount = Round((Convert.ToDouble(row["Amount"]) * (AllocAmount / converrate)) / ldcTotalAmount, 2);
                             ldcAllocBalance = ldcAllocBalance - ldcAllocAmount;
-                            ldcDiscount3 = Round((Convert.ToDouble(row["Amount"]) * DiscountAmount) / ldcTotalAmount, 2);
+                            ldcDiscount3 = Round((Convert.ToDouble(row["Amount"]) * (DiscountAmount / converrate)) / ldcTotalAmount, 2);
                             DAmount = DAmount - ldcDiscount3;
                         }
 
@@ -684,9 +684,9 @@ namespace VelroZo
                             // While the allocation is smaller than the suspense amount, each cost
                             // centre's share is moved out of suspense. Both the suspense Control
                             // line and the suspense Analysis line are reduced, so the payment
-                            // stays balanced. The comparison uses the unconverted AllocAmount
+                            // stays balanced. The comparison uses the converted AllocAmount
                             // against ldcFNAmount.
-                            if (AllocAmount < ldcFNAmount)
+                            if (Round(AllocAmount / converrate, 2) < ldcFNAmount)
                             {
                                 // This lowers the suspense Control line's credit side by the share
                                 // posted to the real cost centre.
