@@ -631,10 +631,10 @@ namespace VelroZo
                 {
                     while (dr.Read())
                     {
-                        // MAX over an empty table returns NULL, whose ToString is an empty string,
-                        // and Convert.ToInt32 of an empty string throws a FormatException, which
-                        // the handler below does not catch.
-                        intCount = Convert.ToInt32(dr["CNT"].ToString());
+                        // MAX over an empty table returns NULL, which is skipped so that intCount
+                        // stays 0 and -1 is returned.
+                        if (dr["CNT"] != DBNull.Value)
+                            intCount = Convert.ToInt32(dr["CNT"].ToString());
                     }
 
                     dr.Close();
