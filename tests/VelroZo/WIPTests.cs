@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using Xunit;
 using VelroZo;
 
@@ -26,6 +27,20 @@ namespace Tests.VelroZo
             read.Narration = "More work";
             Assert.True(read.UpdateData(), read.ErrorMsg);
             Assert.Equal("More work", db.Scalar("SELECT Narration FROM WIP WHERE ID = " + wip.ID).ToString().Trim());
+        }
+
+        [Fact]
+        public void AJournalLineSavedWithoutAPostDateIsFetchedAndListed()
+        {
+            var wip = new WIPJournal { Connection = db.Connection(), TranDate = DateTime.Today, NetAmount = 20, Narration = "Undated" };
+            Assert.True(wip.InsertData(), wip.ErrorMsg);
+            db.Scalar("UPDATE WIP SET AllocAmount = 0 WHERE ID = " + wip.ID);
+
+            var read = new WIPJournal { Connection = db.Connection(), ID = wip.ID };
+            Assert.True(read.FetchData(), read.ErrorMsg);
+            DataTable lines = new WIPJournal { Connection = db.Connection(), BatchID = wip.BatchID }.FetchGridData("dd/MM/yyyy", "");
+            Assert.NotNull(lines);
+            Assert.Equal(DBNull.Value, lines.Rows[0]["PostDate"]);
         }
 
         [Fact]
