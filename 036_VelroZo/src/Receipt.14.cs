@@ -139,7 +139,7 @@ namespace VelroZo
 							// balances. UpdateNominalBalances filters out the same rows, so
 							// posting and reversal stay symmetric.
 							if (intPeriodNo != 9999 && strYearFlag != "L")
-								Functions.UpdateNomAnalBalance(objSQlComm, intVATControlID, VATAmt, 0);
+								Functions.UpdateNomAnalBalance(objSQlComm, intVATControlID, Round(VATAmt / dblCurrencyFactor, 2), 0);
 						}
 
 						objSQlComm.Parameters.Clear();
@@ -245,8 +245,8 @@ namespace VelroZo
 					if (boolRelateUser)
 					{
 						
-							// The Analysis balance update uses the converted, rounded net, while
-							// the VAT update above passes VATAmt as given.
+							// The Analysis balance update uses the converted, rounded net, as
+							// the VAT update above does with VATAmt.
 							if (intPeriodNo != 9999 && strYearFlag != "L")
 								Functions.UpdateNomAnalBalance(objSQlComm, NomID, Round((GROSS - VATAmt) / dblCurrencyFactor, 2), 0);
 						
@@ -350,6 +350,7 @@ namespace VelroZo
 					}
 				}
 				sqlSelectDataReader.Close();
+				boolResult = true;
 				sqlSelectCommand.Dispose();
 				return boolResult;
 			}
@@ -433,6 +434,7 @@ namespace VelroZo
 					}
 				}
 				sqlSelectDataReader.Close();
+				boolResult = true;
 				sqlSelectCommand.Dispose();
 				return boolResult;
 			}
@@ -515,10 +517,11 @@ namespace VelroZo
 					intCostCentreID = GetWIPCostCentre(DeleteSQlComm, SetIntegerValue(sqlSelectDataReader["JOURNALID"]), intClientID
 							, SetIntegerValue(sqlSelectDataReader["JOBID"]), "B");
 					UpdateInvoiceControl(DeleteSQlComm, intMasterTranID, intCostCentreID, 
-						-(dblDiscAmount + dblAllocAmt), 0, -dblDiscAmount, 0, "Sales Invoice");
+						-(dblDisc + dblAllocAmt), 0, -dblDisc, 0, "Sales Invoice");
 					UpdateReceiptAllocatedAmtInControl(DeleteSQlComm, intJournalID);
 				}
 				sqlSelectDataReader.Close();
+				boolResult = true;
 				sqlSelectCommand.Dispose();
 				return boolResult;
 			}
