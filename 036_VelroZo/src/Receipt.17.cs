@@ -32,7 +32,9 @@ namespace VelroZo
                 {
                     int intJobID = int.Parse(objRdr["JOBID"].ToString());
                     double dblAmount = double.Parse(objRdr["GROSSAMOUNT"].ToString());
-                    double dblDiscAmount = double.Parse(objRdr["ALLOCDISC"].ToString());
+                    double dblDiscAmount = 0;
+                    if (objRdr["ALLOCDISC"] != DBNull.Value)
+                        dblDiscAmount = double.Parse(objRdr["ALLOCDISC"].ToString());
                     dbtblTmp.Rows.Add(new object[] { intJobID, dblAmount,dblDiscAmount});
                 }
                 objRdr.Close();
@@ -52,6 +54,7 @@ namespace VelroZo
             catch
             {
                 if (objRdr != null) objRdr.Close();
+                throw;
             }
 
         }
@@ -180,7 +183,11 @@ namespace VelroZo
                 {
                     intClientID = SetIntegerValue(objItem["CLIENTID"]);
                     UpdateBankImportStatus(SetIntegerValue(objItem["TRANID"]));
-                    DeleteData(SetIntegerValue(objItem["ID"]), SetIntegerValue(objItem["TRANID"]), SetIntegerValue(objItem["CLIENTID"]), SetIntegerValue(objItem["JOBID"]),objItem["DOCNO"].ToString());
+                    if (!DeleteData(SetIntegerValue(objItem["ID"]), SetIntegerValue(objItem["TRANID"]), SetIntegerValue(objItem["CLIENTID"]), SetIntegerValue(objItem["JOBID"]),objItem["DOCNO"].ToString()))
+                    {
+                        objResultTbl.Dispose();
+                        return false;
+                    }
                 }
                 objResultTbl.Dispose();
                 return true;
@@ -368,7 +375,7 @@ namespace VelroZo
             catch
             {
                 if (objRdr != null) objRdr.Close();
-                objSQLComm.Dispose();
+                if (objSQLComm != null) objSQLComm.Dispose();
             }
 
         }
