@@ -594,7 +594,7 @@ namespace VelroZo
             catch (SqlException SQLex)
             {
                 CN.Close();
-                comm.Dispose();
+                if (comm != null) comm.Dispose();
                 strErrMsg = SQLex.Message;
                 Cursor.Current = Cursors.Default;
                 return false;
@@ -632,7 +632,7 @@ namespace VelroZo
             catch (SqlException SQLex)
             {
                 CN.Close();
-                comm.Dispose();
+                if (comm != null) comm.Dispose();
                 strErrMsg = SQLex.Message;
                 Cursor.Current = Cursors.Default;
                 return false;
