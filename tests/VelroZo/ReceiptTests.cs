@@ -25,8 +25,6 @@ namespace Tests.VelroZo
             receipt.EndTransaction();
             int id = Convert.ToInt32(db.Scalar("SELECT ID FROM JOURNAL WHERE TRANID = 701 AND TRANTYPE = 'Receipt' AND TRANSUBTYPE = 'Master Control'"));
 
-            // The receipt leaves these amounts to the column defaults, which database/schema.sql lacks.
-            db.Scalar("UPDATE JOURNAL SET VATAMOUNT = 0, CONVNETAMOUNT = 0, CONVVATAMOUNT = 0, CONVGROSSAMOUNT = 0 WHERE ID = " + id);
             var read = new Receipt { Connection = db.Connection(), ID = id };
             DataTable table = read.FetchData();
             Assert.Equal(80.0, Convert.ToDouble(table.Rows[0]["GROSSAMOUNT"]));
@@ -38,6 +36,21 @@ namespace Tests.VelroZo
             Assert.True(receipt.UpdateClientReceiptData(), receipt.ErrorMsg);
             receipt.EndTransaction();
             Assert.Equal("CHQ2", db.Scalar("SELECT REFNO FROM JOURNAL WHERE ID = " + id).ToString().Trim());
+        }
+
+        [Fact]
+        public void AllocationGridWithNoUnallocatedReceiptFinishes()
+        {
+            var lines = new DataTable();
+            foreach (string column in new[] { "CLIENTID", "JOBID", "THISALLOC", "DISCOUNT" }) lines.Columns.Add(column);
+            lines.Rows.Add(5, 6, 40, 0);
+            var header = new DataTable();
+            foreach (string column in new[] { "CLIENTID", "JOBID", "AMOUNT", "ALLOCATED" }) header.Columns.Add(column);
+            header.Rows.Add(5, 6, 40, 0);
+            var receipt = new Receipt { Connection = db.Connection(), JobDataTable = lines, HeaderTable = header };
+            receipt.Connection.Open();
+            var run = System.Threading.Tasks.Task.Run(() => receipt.AdjustAllocationGrid(6));
+            Assert.True(run.Wait(20000), "the allocation never finished");
         }
     }
 }
