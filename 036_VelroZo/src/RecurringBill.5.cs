@@ -58,7 +58,7 @@ namespace VelroZo
                 intID = RecurringInvoiceID;
                 if (FetchData() == false) //check for all the recur work assign
                 {
-                    return false;
+                    throw new InvalidOperationException(ErrorMsg);
                 }               
                 //modified so that we can have a user defined invoice 
                 string strPrefix = "";
@@ -67,7 +67,7 @@ namespace VelroZo
                 // A result below 1 means no sequence number was issued. The method then stops
                 // before any journal line is written.
                 intGenID = GenerateInvoice();
-                if (intGenID < 1) return false;
+                if (intGenID < 1) throw new InvalidOperationException(ErrorMsg);
 
                 // For example, a prefix of "INV" with number 42 and a MaskDigit of 5 gives
                 // "INV00042". PadLeft never shortens, so a longer number is kept whole.
@@ -901,6 +901,7 @@ namespace VelroZo
                                     {
                                         ErrorMsg = SqlExcep.ToString();
                                         SQLTran.Rollback();
+                                        throw;
                                     }
                                 }
                             }
@@ -912,6 +913,7 @@ namespace VelroZo
                     {
                         ErrorMsg = SqlExcep.ToString();
                         SQLTran.Rollback();
+                        throw;
                     }
                 }
 
@@ -1520,6 +1522,7 @@ namespace VelroZo
                                         Round(SetDoubleValue(row["NetAmount"].ToString()) + SetDoubleValue(row["VATAmount"].ToString()), 2));
                 }
                 AdjustWIPAlloc(intInvoiceID);
+                if (SQLTran.Connection == null) throw new InvalidOperationException(ErrorMsg);
                 // Update RecurringJournal
                 objSQlComm.Parameters.Clear();
                 // The schedule is advanced by one entry, and its last entry date is set to the
@@ -1543,9 +1546,9 @@ namespace VelroZo
                 EndTransaction();
                 objSQlComm.Dispose();
                 Connection.Close();
-                return true;
+                return !boolInTran;
             }
-            catch (SqlException SqlExcep)
+            catch (Exception SqlExcep)
             {
                 strErrMsg = SqlExcep.ToString();
                 if (SQLTran != null && SQLTran.Connection != null) SQLTran.Rollback();
