@@ -1138,6 +1138,7 @@ namespace VelroZo
 				intID = RecurringInvoiceID;
 				if(!FetchData())
 				{
+					RollbackTransaction();
 					return false;
 				}
 				intMasterControlID = 0;
@@ -1167,11 +1168,14 @@ namespace VelroZo
 					int	intDigits = 0;                    
 					intDigits = strDocNO.Length;                                       
 					// The document number is the prefix plus the highest numeric suffix already
-					// used plus one. A return below 1 means the lookup failed, and the method
-					// returns false with the transaction still open.
+					// used plus one. A return below 1 means the lookup failed, and the method rolls
+					// back and returns false.
 					intDocNoControlID=GenerateInvoice();
                     if (intDocNoControlID < 1)
+                    {
+                        RollbackTransaction();
                         return false;
+                    }
 					if(MaskDigit > 0)
 					{
 						// Example: prefix "INV", next number 42 and MaskDigit 5 give "INV00042".
@@ -1939,7 +1943,7 @@ namespace VelroZo
 				EndTransaction();
 				objSQlComm.Dispose();
 				this.Connection.Close();
-				return true;
+				return !boolInTran;
 			}
 			catch(SqlException ex) 
 			{	
@@ -2624,6 +2628,7 @@ namespace VelroZo
 				ErrorMsg=ex.ToString();	
 				if (objReader != null) objReader.Close();
 				Cursor.Current = Cursors.Default;  
+				throw;
 			}
 		}      
 		
