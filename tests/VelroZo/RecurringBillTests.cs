@@ -1,0 +1,37 @@
+using System;
+using System.Data;
+using Xunit;
+using VelroZo;
+
+namespace Tests.VelroZo
+{
+    [Collection("VelroZo")]
+    public class RecurringBillTests
+    {
+        readonly VelroZoDatabase db;
+        public RecurringBillTests(VelroZoDatabase db) { this.db = db; }
+
+        [Fact]
+        public void TheGridListsRecurringEntriesWithTheirCostCentre()
+        {
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO RecurringJournal (DocNO, TranType, TranSubType, Debit, Credit, NoOfEntries, EntriesPosted, CostCentreID) " +
+                "VALUES ('RB1', 'Sales Invoice', 'Master Control', 120, 0, 12, 0, 7) SELECT @@IDENTITY AS ID"));
+            var bill = new RecurringBill { Connection = db.Connection() };
+            DataTable grid = bill.FetchGridData();
+            DataRow[] rows = grid.Select("ID = " + id);
+            Assert.True(rows.Length == 1, bill.ErrorMsg);
+            Assert.Equal(7, rows[0]["CostCentreID"]);
+        }
+
+        [Fact]
+        public void FetchingATemplateTwiceKeepsItsVATTotal()
+        {
+            int vat = Convert.ToInt32(db.Scalar("INSERT INTO VATRate (Code, Rate) VALUES ('S', 20) SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO RecurringJournal (TranID, TranType, TranSubType, VATID, Credit) VALUES (9401, 'Sales Invoice', 'VAT', " + vat + ", 20)");
+            var bill = new RecurringBill { Connection = db.Connection(), TranID = 9401 };
+            Assert.True(bill.FetchData(), bill.ErrorMsg);
+            Assert.True(bill.FetchData(), bill.ErrorMsg);
+            Assert.Equal(20.0, bill.VATAmount);
+        }
+    }
+}
