@@ -423,10 +423,12 @@ namespace VelroZo
 			}
 			catch (Exception e)
 			{
-				// On failure the open transaction is not rolled back here, and 0 is returned,
+				// On failure the open transaction is rolled back here, and 0 is returned,
 				// which callers cannot tell apart from a missing identity row.
 				strErrMsg = e.ToString();
-				objCommand.Dispose();
+				if (objReader != null) objReader.Close();
+				if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+				if (objCommand != null) objCommand.Dispose();
 				return 0;
 			}
 		}			
