@@ -460,7 +460,7 @@ namespace VelroZo
                 // strErrType is set to "System", and nothing is thrown to the caller.
                 strErrMsg = err.ToString();
                 strErrType = "System";
-                objCommand.Dispose();
+                if (objCommand != null) objCommand.Dispose();
                 return false;
             }
         }
