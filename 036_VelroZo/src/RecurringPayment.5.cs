@@ -60,9 +60,13 @@ namespace VelroZo {
 				LastMCTranNo = Functions.GetMaxID(sqlComm, "LastPaymentTranNo");
 
                 // FetchData loads the recurring payment's header fields from intID. If it fails,
-                // the method returns false without rolling back or closing the connection.
+                // the transaction is rolled back and the connection closed before returning false.
                 intID = RecPaymentID;
                 if (!FetchData()) {
+                    alldt.Dispose();
+                    sqlTran.Rollback();
+                    sqlComm.Dispose();
+                    sqlConn.Close();
                     return false;
                 }
 
@@ -215,10 +219,9 @@ namespace VelroZo {
 													Convert.ToString(row["Narr"]),
 													IsLinkedOutlay,
 													strHeaderNarration)) {
-								// Cleanup runs only when boolInTran is false. It is set to true
-								// before this point, so in this method a failed split returns with
-								// the transaction still open.
-								if (!boolInTran) {
+								// This method began the transaction and set boolInTran, so a failed
+								// split rolls it back and closes the connection before returning.
+								if (boolInTran) {
 									lodt.Dispose();
 									alldt.Dispose();
 									sqlTran.Rollback();
@@ -483,7 +486,7 @@ namespace VelroZo {
 							if (!GenNomAnalSplitData(LastMCID, LastMCTranNo, GenDate,
 								PeriodNo, CollAmont, 0, 0, 0, "",
 								0, PayLedgCont, SuspenseCCID, 0, Narration, "No", HeaderNarration)) {
-								if (!boolInTran) {
+								if (boolInTran) {
 									lodt.Dispose();
 									alldt.Dispose();
 									sqlTran.Rollback();
@@ -556,7 +559,7 @@ namespace VelroZo {
 									if (!GenNomAnalSplitData(LastMCID, LastMCTranNo, GenDate,
 										PeriodNo, CostAmount, 0, CostAmount, 0, "",
 										0, PayLedgCont, AllocCCID, 0, Narration, "No", HeaderNarration)) {
-										if (!boolInTran) {
+										if (boolInTran) {
 											lodt.Dispose();
 											alldt.Dispose();
 											sqlTran.Rollback();
@@ -661,7 +664,7 @@ namespace VelroZo {
 							if (!GenNomAnalSplitData(LastMCID, LastMCTranNo, GenDate,
 								PeriodNo, GrossAmount, 0, 0, 0, "",
 								0, PayLedgCont, CostCentreID, 0, Narration, "No", HeaderNarration)) {
-								if (!boolInTran) {
+								if (boolInTran) {
 									lodt.Dispose();
 									alldt.Dispose();
 									sqlTran.Rollback();
