@@ -27,6 +27,8 @@ namespace Tests.VelroZo
             Assert.False(new VATRates { Connection = new SqlConnection(missing) }.InsertData());
             Assert.False(new JobType { Connection = new SqlConnection(missing), Description = "Audit" }.InsertData());
             Assert.False(new Communication { Connection = new SqlConnection(missing), ID = 1 }.UpdateData());
+            Assert.False(new Staff { Connection = new SqlConnection(missing), ID = 1 }.UpdateData());
+            Assert.Equal(0, new StaffDoc { Connection = new SqlConnection(missing), StaffID = 1 }.InsertData());
         }
     }
 }
