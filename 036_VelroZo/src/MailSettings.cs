@@ -982,7 +982,8 @@ namespace VelroZo
             catch (System.Exception e)
             {
                 strErrMsg = e.ToString();
-                objCommand.Dispose();
+                if (objTransaction != null && objTransaction.Connection != null) objTransaction.Rollback();
+                if (objCommand != null) objCommand.Dispose();
                 return 0;
             }
         }
