@@ -560,7 +560,7 @@ namespace VelroZo
 			{
 				strErrMsg = myerror.ToString();
 				
-				objCommand.Dispose();
+				if (objCommand != null) objCommand.Dispose();
 				
 				return 0;
 			}
