@@ -407,6 +407,7 @@ namespace VelroZo
                     }
                     else
                     {
+                        sqlResult.Close();
                         objSQlComm.Dispose();
                         return false;
                     }
