@@ -253,11 +253,10 @@ namespace VelroZo
                 {
                     if(objSQLDR.Read()) 
                     {
-                        // Unlike FetchData, these conversions have no NULL guard. A NULL address
-                        // column throws a FormatException, which is not caught.
-                        AddrID1 = System.Convert.ToInt32(objSQLDR["AddrID1"].ToString());
-                        AddrID2 = System.Convert.ToInt32(objSQLDR["AddrID2"].ToString());
-                        AddrID3 = System.Convert.ToInt32(objSQLDR["AddrID3"].ToString());
+                        // As in FetchData, an address ID is set only when its column is not NULL.
+                        if(objSQLDR["AddrID1"].ToString().Length > 0) AddrID1 = System.Convert.ToInt32(objSQLDR["AddrID1"].ToString());
+                        if(objSQLDR["AddrID2"].ToString().Length > 0) AddrID2 = System.Convert.ToInt32(objSQLDR["AddrID2"].ToString());
+                        if(objSQLDR["AddrID3"].ToString().Length > 0) AddrID3 = System.Convert.ToInt32(objSQLDR["AddrID3"].ToString());
                         // Only the first address ID is returned. The other two are stored on the
                         // object as a side effect, and 0 means no row matched NameID.
                         intAddrID = AddrID1;
