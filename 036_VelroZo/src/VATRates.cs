@@ -518,9 +518,9 @@ namespace VelroZo
                 ErrorMsg = se.Message;
 
                 sqlCmd.Dispose();
-                // A query failure returns false, which IsTransactionExist reads as no reference,
-                // so DeleteData may go ahead; ErrorMsg holds the cause.
-                return false;
+                // A query failure returns true, which IsTransactionExist reads as a reference,
+                // so DeleteData is not reached; ErrorMsg holds the cause.
+                return true;
             }
             finally
             {
@@ -531,8 +531,7 @@ namespace VelroZo
 
         /// <summary>
         /// Returns the highest VATRate ID, or -1 when the table is empty or the query fails; MAX
-        /// over no rows gives NULL, and the resulting empty string makes Convert.ToInt32 throw
-        /// FormatException, which is not caught.
+        /// over no rows gives NULL, which is read as an empty table.
         /// </summary>
         public int GetMaxID()
         {
@@ -556,7 +555,8 @@ namespace VelroZo
                 {
                     while (sqlReader.Read())
                     {
-                        tot = Convert.ToInt32(sqlReader["CNT"].ToString());
+                        if (sqlReader["CNT"] != DBNull.Value)
+                            tot = Convert.ToInt32(sqlReader["CNT"].ToString());
                     }
                     sqlReader.Close();
                     sqlCmd.Dispose();
