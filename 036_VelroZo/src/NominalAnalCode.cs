@@ -1314,8 +1314,8 @@ namespace VelroZo
         /// </summary>
         public void UpdateLevel()
         {
-            // Seeds the running level. RecursiveUpdateLevelID changes this field rather than a
-            // local, so the value carries from one call to the next.
+            // Seeds the running level. RecursiveUpdateLevelID raises this field for a call's
+            // children and lowers it again before it returns.
             iLevelID = LevelID;
 
             int intRecords;
@@ -1430,6 +1430,8 @@ namespace VelroZo
                     RecursiveUpdateLevelID(SelectedRecords, intRowId);
                }
             }
+            if (!boolFirst)
+                iLevelID--;
         }
 
         #endregion
