@@ -231,9 +231,9 @@ namespace VelroZo
             {
                 this.strErrMsg = duplicateException.ToString();
                 this.sqlTran.Rollback();
-                if (objReader.IsClosed == false)
+                if (objReader != null && objReader.IsClosed == false)
                 {
-                    if (objReader != null) objReader.Close();
+                    objReader.Close();
                 }
                 sqlComm.Dispose();
                 this.Connection.Close();
@@ -465,7 +465,7 @@ namespace VelroZo
             catch (Exception duplicateException)
             {
                 this.strErrMsg = duplicateException.ToString();
-                this.sqlTran.Rollback();
+                if (this.sqlTran != null && this.sqlTran.Connection != null) this.sqlTran.Rollback();
                 sqlComm.Dispose();
                 this.Connection.Close();
                 Cursor.Current = Cursors.Default;
