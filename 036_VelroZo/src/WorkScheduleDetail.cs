@@ -218,7 +218,7 @@ namespace VelroZo
 				ErrorMsg=err.ToString();
 				if (sqlReader != null) sqlReader.Close();
 				sqlComm.Dispose();
-				dtbl.Dispose();
+				if (dtbl != null) dtbl.Dispose();
 				this.Connection.Close();
 				Cursor.Current = Cursors.Default;
 				return null;
@@ -280,12 +280,11 @@ namespace VelroZo
 					ActivityID=Convert.ToInt32(sqlReader["ActivityID"]);
 					ActivityCode=Convert.ToString(sqlReader["ActivityCode"]);
 					ActivityDesc=Convert.ToString(sqlReader["ActivityDesc"]);
-					// A NULL date leaves the property as it was, so only a freshly created object
-					// reads missing dates as MinValue.
-					if(sqlReader["PlanStartDate"]!=System.DBNull.Value) PlanStartDate=Convert.ToDateTime(sqlReader["PlanStartDate"]);
-					if(sqlReader["PlanFinishDate"]!=System.DBNull.Value) PlanFinishDate=Convert.ToDateTime(sqlReader["PlanFinishDate"]);
-					if(sqlReader["ActStartDate"]!=System.DBNull.Value) ActualStartDate=Convert.ToDateTime(sqlReader["ActStartDate"]);
-					if(sqlReader["ActFinishDate"]!=System.DBNull.Value) ActualFinishDate=Convert.ToDateTime(sqlReader["ActFinishDate"]);
+					// A NULL date is read as DateTime.MinValue, the "no date" marker.
+					PlanStartDate=SetDateTimeValue(sqlReader["PlanStartDate"]);
+					PlanFinishDate=SetDateTimeValue(sqlReader["PlanFinishDate"]);
+					ActualStartDate=SetDateTimeValue(sqlReader["ActStartDate"]);
+					ActualFinishDate=SetDateTimeValue(sqlReader["ActFinishDate"]);
 					PlanUnit=Convert.ToDouble(sqlReader["PlanTotUnits"]);
 					ActualUnit=Convert.ToDouble(sqlReader["ActTotUnits"]);
 					ActualWIPValue=SetDoubleValue(sqlReader["ActWIPValue"]);
@@ -1215,6 +1214,14 @@ namespace VelroZo
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
+			finally
+			{
+				if(sqlReader!=null && !sqlReader.IsClosed)
+				{
+					sqlReader.Close();
+				}
+				if(boolLocalTran) boolInTran = false;
+			}
 		}
 
 		public void CreateScheduleForClient(string PlanType, double IncInWIPPercent, double IncInFeesPercent, int ClientID, int JobID, DateTime StartDate, int DepartmentID, int PartnerID, int ManagerID, int PrevYearJobID)
@@ -1362,7 +1369,14 @@ namespace VelroZo
 					// because every line and the delete steps key on it.
 					WorkScheduleID=intWorkScheduleID;
 
-					CreatePlanFromLastYearData(PlanType,IncInWIPPercent,IncInFeesPercent,intClientID,intPrevJobID,StartDate,intDepartmentID,intPartnerID,intManagerID);
+					if(!CreatePlanFromLastYearData(PlanType,IncInWIPPercent,IncInFeesPercent,intClientID,intPrevJobID,StartDate,intDepartmentID,intPartnerID,intManagerID))
+					{
+						sqlTran.Rollback();
+						sqlTran.Dispose();
+						sqlConn.Close();
+						sqlComm.Dispose();
+						return;
+					}
 				}
 				
 				sqlTran.Commit();
@@ -1370,12 +1384,17 @@ namespace VelroZo
 				sqlConn.Close();
 				sqlComm.Dispose();
 			}			
-			catch
+			catch(Exception err)
 			{
+				ErrorMsg=err.ToString();
 				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
 				if(sqlTran != null) sqlTran.Dispose();
 				sqlConn.Close();
 				sqlComm.Dispose();
+			}
+			finally
+			{
+				boolInTran = false;
 			}
 		}
 
@@ -1479,7 +1498,7 @@ namespace VelroZo
 					sqlComm.Parameters["@JobID"].Value = intGenJobID;
 				}
 
-				sqlReader = sqlComm.ExecuteReader();
+				sqlReader = sqlComm.ExecuteReader(CommandBehavior.CloseConnection);
 
 				Cursor.Current = Cursors.Default;
 				return sqlReader;
@@ -1682,7 +1701,7 @@ namespace VelroZo
 												Convert.ToString(sqlReader["UseDate"]),
 												Convert.ToInt32(sqlReader["AnalID"]),
 												Convert.ToInt32(sqlReader["ActivityID"]),
-												Convert.ToDateTime(sqlReader["PlanStartDate"])
+												SetDateTimeValue(sqlReader["PlanStartDate"])
 											});
 				}
 				sqlReader.Close();			
@@ -1725,7 +1744,14 @@ namespace VelroZo
 					sqlComm.Parameters.Add(new SqlParameter("@WorkScheduleID", SqlDbType.Int));
 					sqlComm.Parameters["@WorkScheduleID"].Value = WorkScheduleID;
 					sqlComm.Parameters.Add(new SqlParameter("@PlanStartDate", SqlDbType.DateTime));
-					sqlComm.Parameters["@PlanStartDate"].Value = dtPlanStartDate;
+					if(dtPlanStartDate == Convert.ToDateTime(null))
+					{
+						sqlComm.Parameters["@PlanStartDate"].Value = System.Data.SqlTypes.SqlDateTime.MinValue.Value;
+					}
+					else
+					{
+						sqlComm.Parameters["@PlanStartDate"].Value = dtPlanStartDate;
+					}
 					if(StaffID>0)
 					{
 						sqlComm.Parameters.Add(new SqlParameter("@StaffID", SqlDbType.Int));
@@ -1918,7 +1944,7 @@ namespace VelroZo
 							// ActTotUnits and EstmToComplete. With those values it comes to 0
 							// percent, e.g. (40 - (25 + 15)) / 40 * 100 = 0. It only differs from
 							// 0 when EstmToComplete is changed later through UpdateData.
-							strSQL = "UPDATE WorkScheduleDtl Set Variance = ((PlanTotUnits - (ActTotUnits + EstmToComplete))/PlanTotUnits)*100  ";
+							strSQL = "UPDATE WorkScheduleDtl Set Variance = CASE WHEN PlanTotUnits = 0 THEN 0 ELSE ((PlanTotUnits - (ActTotUnits + EstmToComplete))/PlanTotUnits)*100 END  ";
 							strSQL = strSQL + "WHERE ID = @ID ";
 							sqlComm.Parameters.Clear();
 							sqlComm.CommandText=strSQL;
@@ -1961,17 +1987,17 @@ namespace VelroZo
 			catch(Exception err)
 			{	
 				ErrorMsg=err.Message;
-				sqlComm.Transaction.Rollback();
-				if(!sqlReader.IsClosed)
+				if(sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
+				if(sqlReader != null && !sqlReader.IsClosed)
 				{
-					if(sqlReader != null) sqlReader.Close();
+					sqlReader.Close();
 				}
 				if(sqlConn.State == ConnectionState.Open)
 				{
 					sqlConn.Close();
 				}
-				sqlComm.Dispose();
-				dtbl.Dispose();
+				if(sqlComm != null) sqlComm.Dispose();
+				if(dtbl != null) dtbl.Dispose();
 				Cursor.Current = Cursors.Default;
 				return false;
 			}
@@ -2224,6 +2250,7 @@ namespace VelroZo
 					boolFlag=true;
 				}
 
+				sqlReader.Close();
 				return boolFlag;
 			}
 			catch(Exception err)
