@@ -80,7 +80,7 @@ namespace VelroZo
                 sqlCmd.Dispose();
                 this.Connection.Close();
             }
-            catch (Exception ex) { ErrorMsg = ex.ToString(); sqlREd.Close(); sqlCmd.Dispose(); this.Connection.Close(); }
+            catch (Exception ex) { ErrorMsg = ex.ToString(); if (sqlREd != null) sqlREd.Close(); sqlCmd.Dispose(); this.Connection.Close(); }
         }
 
         public string GetMachineName()
@@ -510,7 +510,8 @@ namespace VelroZo
 
             try
             {
-                if (this.Connection.State == ConnectionState.Open) { this.Connection.Close(); this.Connection.Open(); }
+                if (this.Connection.State == ConnectionState.Open) { this.Connection.Close(); }
+                this.Connection.Open();
 
                 sqlCmd = new SqlCommand(strQuery, sqlConn);
                 sqlCmd.Parameters.Add(new SqlParameter("@MachineName", SqlDbType.VarChar));
@@ -527,7 +528,7 @@ namespace VelroZo
             }
             catch (SqlException)
             {
-                sqlCmd.Dispose();
+                if (sqlCmd != null) sqlCmd.Dispose();
                 if (sqlREd != null) sqlREd.Close();
                 return false;
             }
@@ -579,7 +580,7 @@ namespace VelroZo
                 return blnRetValue;
             }
 
-            catch { if (!sqlREd.IsClosed) { sqlREd.Close(); } sqlCmd.Dispose(); return blnRetValue; }
+            catch { if (sqlREd != null && !sqlREd.IsClosed) { sqlREd.Close(); } sqlCmd.Dispose(); return blnRetValue; }
 
         }
 
