@@ -1223,7 +1223,7 @@ namespace VelroZo
                 {
                     while (objSqlReader.Read())
                     {
-                        count = System.Convert.ToInt32(objSqlReader["CNT"].ToString());
+                        if (objSqlReader["CNT"].ToString().Trim() != "") { count = System.Convert.ToInt32(objSqlReader["CNT"].ToString()); }
                     }
                     objSqlReader.Close();
                     objCommand.Dispose();
