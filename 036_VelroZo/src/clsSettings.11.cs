@@ -29,6 +29,7 @@ namespace VelroZo
 			    string C = "SELECT * FROM CLIENTMANDATORY";
 
 			    var N = new SqlCommand(C, Connection);
+			    SqlDataReader reader = null;
 
 			    try
 			    {
@@ -40,8 +41,6 @@ namespace VelroZo
 				    {
 					    Connection.Open();
 				    }
-
-				    SqlDataReader reader = null;
 
 				    reader = N.ExecuteReader();
 
@@ -437,6 +436,13 @@ namespace VelroZo
 				    ErrorMsg = E1.ToString();
 
 				    N.Dispose();
+			    }
+			    finally
+			    {
+				    if (reader != null && !reader.IsClosed)
+				    {
+					    reader.Close();
+				    }
 			    }
 		    }
 		    else
