@@ -491,11 +491,9 @@ namespace VelroZo
                     DeleteContacts("Client", ID);
 
                     //Delete Client, Name and Addresses if they are unrelated
-                    DeleteClient(blnNameDel, blnAddr1Del, blnAddr2Del, blnAddr3Del, blnAddr4Del, blnAddr5Del, blnAddr6Del);
-
-                    // True is returned once the steps have been called; the individual delete
-                    // methods do not return a result here.
-                    return true;
+                    // The result is the client row's delete; the jobs and contacts removed above
+                    // are not put back when it fails.
+                    return DeleteClient(blnNameDel, blnAddr1Del, blnAddr2Del, blnAddr3Del, blnAddr4Del, blnAddr5Del, blnAddr6Del);
                 }
             }
         }
