@@ -3586,8 +3586,7 @@ namespace VelroZo
                     //Delete Contacts
                     DeleteContacts("Job", ID);
                     //DeleteData the Job
-                    DeleteJob(blnDelAddrID1,blnDelAddrID2,blnDelAddrID3);
-                    return true;  // Deletion Succesfull
+                    return DeleteJob(blnDelAddrID1,blnDelAddrID2,blnDelAddrID3);
                 }
 
             }
