@@ -12,8 +12,8 @@ namespace VelroZo
 		/// base amounts by dividing by dblCurrencyFactor, then evens out rounding drift. mTranID
 		/// selects the journal lines and intSalesInvID selects the WIP rows through their
 		/// JournalID. The caller owns objCommand, its connection and any transaction. Only
-		/// SqlException is caught, and it is recorded in ErrorMsg rather than rethrown, so callers
-		/// must check ErrorMsg to learn that the steps stopped partway.
+		/// SqlException is caught, recorded in ErrorMsg and rethrown, so the caller's transaction
+		/// is rolled back rather than committed with the steps stopped partway.
 		/// </summary>
 		public void RecalculateConvertedAmount(SqlCommand objCommand,int mTranID,int intSalesInvID)
 		{
@@ -546,6 +546,7 @@ namespace VelroZo
 				if(objRead!=null)
 					objRead.Close();
 						Cursor.Current=Cursors.Default;
+				throw;
 			}
 		}
 	}
