@@ -14,7 +14,12 @@ namespace Tests.VelroZo
         public void PurchaseInvoiceIsInsertedFetchedAndUpdatedAndRaisesTheSupplierBalance()
         {
             int name = Convert.ToInt32(db.Scalar("INSERT INTO Name (Name) VALUES ('Paper Co') SELECT @@IDENTITY AS ID"));
-            int supplier = Convert.ToInt32(db.Scalar("INSERT INTO Supplier (Code, NameID, Balance) VALUES ('SUP1', " + name + ", 0) SELECT @@IDENTITY AS ID"));
+            var saved = new Supplier { Connection = db.Connection() };
+            saved.InitDatabaseFields();
+            saved.Code = "SUP1";
+            saved.NameID = name;
+            Assert.True(saved.InsertData(), saved.ErrorMsg);
+            int supplier = saved.ID;
             var invoice = new PurchaseInvoice
             {
                 Connection = db.Connection(), TranID = 601, TranDate = new DateTime(2024, 6, 3), InvoiceNo = "PI1", SupplierID = supplier,

@@ -27,6 +27,10 @@ namespace Tests.VelroZo
             read.Narration = "More work";
             Assert.True(read.UpdateData(), read.ErrorMsg);
             Assert.Equal("More work", db.Scalar("SELECT Narration FROM WIP WHERE ID = " + wip.ID).ToString().Trim());
+
+            Assert.True(read.DeleteBatchData(), read.ErrorMsg);
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM WIP WHERE BatchID = " + wip.BatchID)));
+            Assert.Equal(0.0, Convert.ToDouble(db.Scalar("SELECT WIPBalance FROM Client WHERE ID = " + client)));
         }
 
         [Fact]
@@ -34,7 +38,6 @@ namespace Tests.VelroZo
         {
             var wip = new WIPJournal { Connection = db.Connection(), TranDate = DateTime.Today, NetAmount = 20, Narration = "Undated" };
             Assert.True(wip.InsertData(), wip.ErrorMsg);
-            db.Scalar("UPDATE WIP SET AllocAmount = 0 WHERE ID = " + wip.ID);
 
             var read = new WIPJournal { Connection = db.Connection(), ID = wip.ID };
             Assert.True(read.FetchData(), read.ErrorMsg);
