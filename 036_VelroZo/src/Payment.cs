@@ -191,6 +191,18 @@ namespace VelroZo
                 strPayee = value;
             }
         }
+        public Double SuppCurrencyFactor
+        {
+            get { return dblSuppCurrencyFactor; }
+            // A factor of zero or less is stored as 1, so any multiplication or division by it
+            // stays defined.
+            set { if (value > 0) dblSuppCurrencyFactor = value; else dblSuppCurrencyFactor = 1; }
+        }
+        public Double CurrencyFactor
+        {
+            get { return dblCurrencyFactor; }
+            set { if (value > 0) dblCurrencyFactor = value; else dblCurrencyFactor = 1; }
+        }
 
         public Payment()
         {
