@@ -16,7 +16,7 @@ namespace RelateTAPI
             string encryptedString = string.Empty;
             try
             {
-                byte[] key256 = System.Text.Encoding.ASCII.GetBytes(s);
+                byte[] key256 = System.Text.Encoding.UTF8.GetBytes(s);
                 TripleDESCryptoServiceProvider objTrip = new TripleDESCryptoServiceProvider();
                 MD5CryptoServiceProvider objMD5 = new MD5CryptoServiceProvider();
 
@@ -44,7 +44,7 @@ namespace RelateTAPI
 
                 objTrip.Key = objMD5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(cryptoKey));
                 objTrip.IV = IV;
-                descryptedString = System.Text.Encoding.ASCII.GetString(objTrip.CreateDecryptor().TransformFinalBlock(key, 0, key.Length));
+                descryptedString = System.Text.Encoding.UTF8.GetString(objTrip.CreateDecryptor().TransformFinalBlock(key, 0, key.Length));
             }
             catch
             {
