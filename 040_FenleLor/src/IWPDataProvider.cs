@@ -233,9 +233,13 @@ namespace FenleLor
             // recent one, so this must run before GetData.
             myStream = new System.IO.MemoryStream();
 
-            // The image is encoded in its own RawFormat. For a format that has no encoder, Save
-            // throws, and this method does not catch it.
-            myImage.Save(myStream,myImage.RawFormat);
+            // The image is encoded in its own RawFormat. An in-memory bitmap has no encoder of its
+            // own and is encoded as Bmp. For any other format that has no encoder, Save throws,
+            // and this method does not catch it.
+            if (myImage.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.MemoryBmp))
+                myImage.Save(myStream, System.Drawing.Imaging.ImageFormat.Bmp);
+            else
+                myImage.Save(myStream,myImage.RawFormat);
 
             return (int)myStream.Length;
         }
