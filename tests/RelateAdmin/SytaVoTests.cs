@@ -40,18 +40,22 @@ namespace Tests.RelateAdmin
         [Fact]
         public void ConnectionSettingsAreWrittenAndReadBackThroughTheRegistry()
         {
-            string strServer = TorviVia.GetServerName(), strDatabase = TorviVia.GetDatabaseName();
+            string strServer = TorviVia.GetServerName(), strDatabase = TorviVia.GetDatabaseName(), strPassword = TorviVia.GetDatabasePassword();
             try
             {
                 TorviVia.SetServerName("  127.0.0.1,1 ");
                 TorviVia.SetDatabaseName("DRIVE_TEST");
+                TorviVia.SetDatabasePassword(EncryptionHelper.Encrypt("Pässwort"));
                 Assert.Equal("127.0.0.1,1", TorviVia.GetServerName());
                 Assert.Equal("DRIVE_TEST", TorviVia.GetDatabaseName());
+                // A password outside ASCII comes back as it was typed.
+                Assert.Equal("Pässwort", EncryptionHelper.Decrypt(TorviVia.GetDatabasePassword()));
             }
             finally
             {
                 TorviVia.SetServerName(strServer);
                 TorviVia.SetDatabaseName(strDatabase);
+                TorviVia.SetDatabasePassword(strPassword);
             }
         }
     }

@@ -30,7 +30,7 @@ namespace RelateAdmin
             string encrypted = string.Empty;
             try
             {
-                var utf8encoder = Encoding.ASCII;
+                var utf8encoder = Encoding.UTF8;
                 var inputInBytes = utf8encoder.GetBytes(s);
                 var des = new TripleDESCryptoServiceProvider();
 
@@ -69,7 +69,7 @@ namespace RelateAdmin
                 var md5Hasher = new MD5CryptoServiceProvider();
                 des.Key = md5Hasher.ComputeHash(Encoding.ASCII.GetBytes(cryptoKey));
                 des.IV = IV;
-                decrypted = Encoding.ASCII.GetString(des.CreateDecryptor().TransformFinalBlock(inputInBytes, 0, inputInBytes.Length));
+                decrypted = Encoding.UTF8.GetString(des.CreateDecryptor().TransformFinalBlock(inputInBytes, 0, inputInBytes.Length));
             }
             catch
             {
