@@ -428,7 +428,7 @@ namespace RelateTAPI
 		/// that the client and its addresses and name can be deleted is done before anything is
 		/// removed. After that, the jobs, recurring jobs, contacts and the client are deleted in
 		/// separate steps, each in its own transaction. A failure partway through leaves the
-		/// earlier steps committed, and the method still returns true.
+		/// earlier steps committed; if deleting the jobs fails, the method stops and returns false.
 		/// </summary>
 		public bool DeleteData()
 		{
@@ -452,7 +452,11 @@ namespace RelateTAPI
 				bool Addr3Del = IsAddressDeletable("Client", AddrID3);
 				bool NameDel =  IsNameDeletable("Client", NameID);
 		
-				DeleteJobs();
+				if (!DeleteJobs())
+				{
+					ErrorMsg = strErrMsg;
+					return false;
+				}
 				DeleteRecJobs();
 
 				DeleteContacts("Client", ID);
