@@ -442,7 +442,7 @@ namespace VelroZo
         /// <summary>
         /// Deletes the client in ID together with its jobs, recurring jobs and contacts, and
         /// removes its name and addresses only when nothing else uses them. Returns false with
-        /// ErrorMsg set when ID is 0, and false when IsClientDeletable refuses.
+        /// ErrorMsg set when ID is 0, and false when IsClientDeletable refuses or its jobs cannot be deleted.
         /// </summary>
         public bool DeleteData()
         {
@@ -484,7 +484,8 @@ namespace VelroZo
 
                     // Jobs and recurring jobs are removed before the client row so that no job is
                     // left pointing at a client that has gone.
-                    DeleteJobs();
+                    if (!DeleteJobs())
+                        return false;
                     DeleteRecJobs();
 
                     //Delete Contacts
