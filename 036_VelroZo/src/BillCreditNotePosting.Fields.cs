@@ -6,7 +6,7 @@ namespace VelroZo
 {
 	/// <summary>
 	/// The fields and properties of one credit note posting beside those in
-	/// BillCreditNotePosting.11.cs, and the journal-line rewrites for editing it.
+	/// BillCreditNotePosting.EditChecks.cs, and the journal-line rewrites for editing it.
 	/// </summary>
 	public partial class BillCreditNotePosting
 	{
