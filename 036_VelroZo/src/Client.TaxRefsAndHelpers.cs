@@ -6,7 +6,7 @@ using System.Globalization;
 namespace VelroZo
 {
 	/// <summary>
-	/// The tax reference properties of the client (the names that Client.7.cs uses for ref1, ref2 and ref3) and the helpers that the other pieces call.
+	/// The tax reference properties of the client (the names that Client.InsertAndDelete.cs uses for ref1, ref2 and ref3) and the helpers that the other pieces call.
 	/// </summary>
 	public partial class Client
 	{
