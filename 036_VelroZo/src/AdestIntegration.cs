@@ -209,9 +209,9 @@ namespace VelroZo
 													   System.Convert.ToInt32(oRead["LocationID"].ToString()),
 													   strDate,
 													   System.Convert.ToInt32(oRead["Reference"].ToString()),
-													   System.Convert.ToString(oRead["DocType"].ToString()),
-													   System.Convert.ToString(oRead["FileType"].ToString()),
-													   System.Convert.ToString(oRead["Status"].ToString()),
+													   oRead["DocType"].ToString(),
+													   oRead["FileType"].ToString(),
+													   oRead["Status"].ToString(),
 													   ""
 
 												   });

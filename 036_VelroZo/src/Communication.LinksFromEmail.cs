@@ -43,10 +43,10 @@ namespace VelroZo
                     // IndexOf returns 0 when the piece starts with "@", and the check below treats
                     // that the same as no "@", so strDomain stays empty and every web-domain
                     // lookup is skipped.
-                    intPosition = strEmail.ToString().IndexOf("@");
+                    intPosition = strEmail.IndexOf("@");
                     if (intPosition > 0)
                     {
-                        strDomain = strEmail.ToString().Substring(intPosition + 1);
+                        strDomain = strEmail.Substring(intPosition + 1);
                         strDomain = "www." + strDomain;
                     }
                     try
@@ -56,7 +56,7 @@ namespace VelroZo
                         // The connection is closed and reopened for each address, so a reader left
                         // open by a failed earlier pass does not block the next command.
                         objConnection.Open();
-                        strEmail = GetEmailAddressOnly(strEmail.ToString().Trim());
+                        strEmail = GetEmailAddressOnly(strEmail.Trim());
                         // If the cleaned address is empty, this address is skipped and the
                         // next one in the list is examined.
                         if (strEmail.Length == 0) continue;
@@ -470,10 +470,10 @@ namespace VelroZo
                 if (item.ToString().Trim().Length > 0 && (!(objCommData.JobID != 0 && objCommData.ClientID != 0) || objCommData.SupplierID == 0))
                 {
                     strEmail = RemoveBracket(item.ToString());
-                    intPosition = strEmail.ToString().IndexOf("@");
+                    intPosition = strEmail.IndexOf("@");
                     if (intPosition > 0)
                     {
-                        strDomain = strEmail.ToString().Substring(intPosition + 1);
+                        strDomain = strEmail.Substring(intPosition + 1);
                         strDomain = "www." + strDomain;
                     }
                     try
@@ -481,7 +481,7 @@ namespace VelroZo
                         //------------------------Check for IDs from from EMail addresses
                         if (objConnection.State == System.Data.ConnectionState.Open) objConnection.Close();
                         objConnection.Open();
-                        strEmail = GetEmailAddressOnly(strEmail.ToString().Trim());
+                        strEmail = GetEmailAddressOnly(strEmail.Trim());
                         // An empty cleaned address skips only this address.
                         if (strEmail.Length == 0) continue;
                         // 1. Check Existing Job IDs from EMail Address in Communication record

@@ -36,10 +36,10 @@ namespace VelroZo
 				intAt=0;
 				strWEB="";
 				strEMailAddress=RemoveBracket(obj.ToString());
-				intAt=strEMailAddress.ToString().IndexOf("@");
+				intAt=strEMailAddress.IndexOf("@");
 				if(intAt>0)
 				{
-					strWEB=strEMailAddress.ToString().Substring(intAt+1);
+					strWEB=strEMailAddress.Substring(intAt+1);
 					strWEB="www."+strWEB;
 				}
 
@@ -58,7 +58,7 @@ namespace VelroZo
 							objConnection.Open();
 
 							// The plain address is used from here on for every query in this pass.
-							strEMailAddress = GetEmailAddressOnly(strEMailAddress.ToString().Trim());
+							strEMailAddress = GetEmailAddressOnly(strEMailAddress.Trim());
 							
 							// An address that reduces to nothing is skipped, and the next address in
 							// the list is tried.
@@ -174,7 +174,7 @@ namespace VelroZo
 							if (objConnection.State == ConnectionState.Open) objConnection.Close();
 							objConnection.Open();
 
-							strEMailAddress = GetEmailAddressOnly(strEMailAddress.ToString().Trim());
+							strEMailAddress = GetEmailAddressOnly(strEMailAddress.Trim());
 							
 							if (strEMailAddress.Length == 0) 
 								continue;
@@ -303,7 +303,7 @@ namespace VelroZo
 							if (objConnection.State == ConnectionState.Open) objConnection.Close();
 							objConnection.Open();
 
-							strEMailAddress = GetEmailAddressOnly(strEMailAddress.ToString().Trim());
+							strEMailAddress = GetEmailAddressOnly(strEMailAddress.Trim());
 							
 							if (strEMailAddress.Length == 0) 
 								continue;

@@ -44,10 +44,10 @@ namespace VelroZo
 						strLmtdWebAddr = RemoveBracket(x.ToString());
 
 						// derive web domain
-						jcrd = strLmtdWebAddr.ToString().IndexOf("@");
+						jcrd = strLmtdWebAddr.IndexOf("@");
 						if (jcrd > 0)
 						{
-							strWebAddr = strLmtdWebAddr.ToString().Substring(jcrd + 1);
+							strWebAddr = strLmtdWebAddr.Substring(jcrd + 1);
 							strWebAddr = "www." + strWebAddr;
 						}
 
@@ -59,7 +59,7 @@ namespace VelroZo
 							if ( objConnection.State  == ConnectionState.Open ) objConnection.Close( );
 							objConnection.Open( );
 							
-							strLmtdWebAddr = GetEmailAddressOnly( strLmtdWebAddr.ToString().Trim() );
+							strLmtdWebAddr = GetEmailAddressOnly( strLmtdWebAddr.Trim() );
 							// An address with no usable address part is skipped, and the next one
 							// is looked at.
 							if ( strLmtdWebAddr.Length == 0 ) continue;

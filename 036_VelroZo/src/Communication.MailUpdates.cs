@@ -321,7 +321,7 @@ namespace VelroZo
 
              objReader = objCommand.ExecuteReader();
              if (objReader.Read())
-                 strValue = Convert.ToString(objReader[0].ToString());
+                 strValue = objReader[0].ToString();
 
             objReader.Close();
             objCommand.Parameters.Clear();

@@ -809,7 +809,7 @@ namespace VelroZo
                 // stays 0 and PadLeft adds no zeros, so 43 stays "43".
                 try
                 {
-                    intLen = Convert.ToInt32(strPrefixDigit.ToString());
+                    intLen = Convert.ToInt32(strPrefixDigit);
                 }
                 catch
                 { }
