@@ -254,13 +254,13 @@ namespace VelroZo
                 conn.Open();
             }
 
-            SqlCommand notypecmd = new SqlCommand(strSQL, conn);
+            SqlCommand cmdCount = new SqlCommand(strSQL, conn);
             try
             {
                 SqlDataReader rdr = null;
-                notypecmd.Parameters.Add(new SqlParameter("@JOURNALID", SqlDbType.Int));
-                notypecmd.Parameters["@JOURNALID"].Value = this.ID;
-                rdr = notypecmd.ExecuteReader();
+                cmdCount.Parameters.Add(new SqlParameter("@JOURNALID", SqlDbType.Int));
+                cmdCount.Parameters["@JOURNALID"].Value = this.ID;
+                rdr = cmdCount.ExecuteReader();
                 while (rdr.Read())
                 {
                     // A DBNull count is treated as 0. The loop keeps the value from the last row
@@ -269,8 +269,8 @@ namespace VelroZo
                     else iCnt = int.Parse(rdr["TCNT"].ToString());
                 }
                 rdr.Close();
-                notypecmd.Dispose();
-                notypecmd = null;
+                cmdCount.Dispose();
+                cmdCount = null;
 
                 if (iCnt > 0) return true;
 
@@ -279,8 +279,8 @@ namespace VelroZo
             catch (SqlException ex)
             {
                 this.ErrorMsg = ex.ToString();
-                notypecmd.Dispose();
-                notypecmd = null;
+                cmdCount.Dispose();
+                cmdCount = null;
                 return false;
 
             }

@@ -585,8 +585,8 @@ namespace VelroZo
         public DataTable FetchDataForOutlook()
         {
             //fetch ID of every client
-            DataTable liftDetailsDT = new DataTable();
-            SqlDataReader drLift = null;
+            DataTable dtClientIDs = new DataTable();
+            SqlDataReader drClientID = null;
             // Cursor.Current only affects the UI thread's cursor, so this is meant to run on the
             // UI thread. The cursor is reset only after the reader completes normally.
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
@@ -601,17 +601,17 @@ namespace VelroZo
                 this.Connection.Close();
             }
             this.Connection.Open();
-            drLift = SqlCmd.ExecuteReader();
-            liftDetailsDT.Columns.Add("ID", Type.GetType("System.Int32"));
-            while (drLift.Read())
+            drClientID = SqlCmd.ExecuteReader();
+            dtClientIDs.Columns.Add("ID", Type.GetType("System.Int32"));
+            while (drClientID.Read())
             {
                 // Each ID is turned into text and parsed back. This relies on the column never
                 // being NULL, since int.Parse("") throws.
-                liftDetailsDT.Rows.Add(int.Parse(drLift["ID"].ToString()));
+                dtClientIDs.Rows.Add(int.Parse(drClientID["ID"].ToString()));
             }
-            drLift.Close();
+            drClientID.Close();
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
-            return liftDetailsDT;
+            return dtClientIDs;
         }
 
         /// <summary>

@@ -1017,19 +1017,19 @@ namespace VelroZo
             // Same trailing-comma removal. The list always ends with "c.Notes, ", so exactly one
             // comma is cut.
             strSQLSnippet3 = strSQLSnippet3.Substring(0, strSQLSnippet3.Length - 1);
-            string dumpsql = "";
+            string strDuplicateJoin = "";
             // Duplicate hiding applies only to the client view. For each group of rows with the
             // same Subject, ClientID, StartDate, Direction and SupplierID, only the row with the
             // lowest ID is kept, limited to the selected client.
             if (strIDType == "Client" && boolHideDuplicates)
             {
-                dumpsql = " inner join (Select Distinct Subject,Clientid,Startdate,Direction,Supplierid, min(id) as ID from communication ";
-                dumpsql = dumpsql + " group by Subject,ClientID,Startdate,Direction,SupplierID) as b on c.Subject = b.Subject and c.ID = b.ID and c.Clientid=@SelectionID ";
+                strDuplicateJoin = " inner join (Select Distinct Subject,Clientid,Startdate,Direction,Supplierid, min(id) as ID from communication ";
+                strDuplicateJoin = strDuplicateJoin + " group by Subject,ClientID,Startdate,Direction,SupplierID) as b on c.Subject = b.Subject and c.ID = b.ID and c.Clientid=@SelectionID ";
             }
             // The order of joins matters. The duplicate filter and the CDtl join come before the
             // column joins, and the Department join depends on the Staff join S that is added just
             // before it.
-            strSQLSnippet3 = strSQLSnippet3 + " " + strSQLSnippet9 + " From Communication C " + dumpsql.Trim() + strSQLSnippet8 + strSQLSnippet7;
+            strSQLSnippet3 = strSQLSnippet3 + " " + strSQLSnippet9 + " From Communication C " + strDuplicateJoin.Trim() + strSQLSnippet8 + strSQLSnippet7;
             // strSQLSnippet6 is placed between the joins and Where. By this point it has been
             // either moved into the WHERE clause or cleared, so it holds at most whitespace.
             strSQL = strSQLSnippet3 + strSQLSnippet6 + " Where " + strSQLSnippet1;

@@ -23,8 +23,8 @@ namespace VelroZo
 				string[] email = null;                
 				email = strEMailAddresses.Split( ',' );
 				
-				int jcrd;
-				string strWebAddr, strLmtdWebAddr;
+				int intPosition;
+				string strWebAddr, strEmail;
 				int intClientID = 0;
 				int intJobID = 0;
 				int intSuppID = 0;
@@ -33,7 +33,7 @@ namespace VelroZo
 				
 				foreach ( object x in email ) {
 					
-					jcrd = 0;
+					intPosition = 0;
 					strWebAddr = "";
 					
 					// Blank entries are skipped. Once all three IDs are set, every remaining
@@ -41,13 +41,13 @@ namespace VelroZo
 					// left.
 					if ((x.ToString().Trim().Length == 0) || (objCommData.JobID != 0 && objCommData.ClientID !=0 && objCommData.SupplierID !=0 )) {}
 					else {
-						strLmtdWebAddr = RemoveBracket(x.ToString());
+						strEmail = RemoveBracket(x.ToString());
 
 						// derive web domain
-						jcrd = strLmtdWebAddr.IndexOf("@");
-						if (jcrd > 0)
+						intPosition = strEmail.IndexOf("@");
+						if (intPosition > 0)
 						{
-							strWebAddr = strLmtdWebAddr.Substring(jcrd + 1);
+							strWebAddr = strEmail.Substring(intPosition + 1);
 							strWebAddr = "www." + strWebAddr;
 						}
 
@@ -59,10 +59,10 @@ namespace VelroZo
 							if ( objConnection.State  == ConnectionState.Open ) objConnection.Close( );
 							objConnection.Open( );
 							
-							strLmtdWebAddr = GetEmailAddressOnly( strLmtdWebAddr.Trim() );
+							strEmail = GetEmailAddressOnly( strEmail.Trim() );
 							// An address with no usable address part is skipped, and the next one
 							// is looked at.
-							if ( strLmtdWebAddr.Length == 0 ) continue;
+							if ( strEmail.Length == 0 ) continue;
 							// *** GET EMAIL FOR -- JOB'S EMAIL
 							if ( objCommData.JobID == 0 ) {
 								#region -- GET JOB
@@ -70,8 +70,8 @@ namespace VelroZo
 
 								objCommand = new SqlCommand( strSQL, objConnection);
 								
-								AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-								AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+								AddCharParameter(objCommand, "@EMail1", strEmail );
+								AddCharParameter(objCommand, "@EMail2", strEmail );
 								objReader = objCommand.ExecuteReader( );
 								
 								// intContactID is reset before each query but never read, so it
@@ -111,8 +111,8 @@ namespace VelroZo
 									strSQL = "SELECT Name.Name as Name,Contact.CPosition as Position,DisplayText=Name.Name, Contact.REFID from Contact Inner Join Name On Contact.NameID = Name.ID Where Type = 'Client' and (EMail1 = @EMail1 or EMail2 = @EMail2) And Contact.RefID=@RefID";
 
 									objCommand = new SqlCommand( strSQL, objConnection);
-									AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-									AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+									AddCharParameter(objCommand, "@EMail1", strEmail );
+									AddCharParameter(objCommand, "@EMail2", strEmail );
 									AddIntParameter(objCommand, "@RefID", objCommData.ClientID);
 									objReader = objCommand.ExecuteReader( );
 									
@@ -139,8 +139,8 @@ namespace VelroZo
 									strSQL = "SELECT J.ClientID, C.REFID,Name.Name as Name,C.CPosition as Position,DisplayText=Name.Name from Contact C Inner Join Name on Name.ID=C.NameID Left Join Job J on C.REFID = J.ID Where C.Type = 'Job' and (C.EMail1 = @EMail1 or C.EMail2 = @EMail2)";
 
 									objCommand = new SqlCommand( strSQL, objConnection);
-									AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-									AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+									AddCharParameter(objCommand, "@EMail1", strEmail );
+									AddCharParameter(objCommand, "@EMail2", strEmail );
 									objReader = objCommand.ExecuteReader( );
 									
 									intContactID = 0;
@@ -212,8 +212,8 @@ namespace VelroZo
 									if ( objCommData.JobID > 0 ) {
 										strSQL = "SELECT Name.Name as Name,Contact.CPosition as Position,DisplayText=Name.Name, Contact.REFID from Contact Inner Join Name On Contact.NameID = Name.ID Where Type = 'Client' and (EMail1 = @EMail1 or EMail2 = @EMail2) And Contact.RefID=@RefID";
 										objCommand = new SqlCommand( strSQL, objConnection);
-										AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-										AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+										AddCharParameter(objCommand, "@EMail1", strEmail );
+										AddCharParameter(objCommand, "@EMail2", strEmail );
 										AddIntParameter(objCommand, "@RefID", objCommData.ClientID);
 										objReader = objCommand.ExecuteReader( );
 										intContactID = 0;
@@ -237,8 +237,8 @@ namespace VelroZo
 								strSQL = "SELECT Name.Name as Name,Contact.CPosition as Position,DisplayText=Name.Name, Contact.REFID from Contact Inner Join Name On Contact.NameID = Name.ID Where Type = 'Client' and (EMail1 = @EMail1 or EMail2 = @EMail2)";
 
 								objCommand = new SqlCommand( strSQL, objConnection);
-								AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-								AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+								AddCharParameter(objCommand, "@EMail1", strEmail );
+								AddCharParameter(objCommand, "@EMail2", strEmail );
 								objReader = objCommand.ExecuteReader( );
 								intContactID = 0;
 								while ( objReader.Read( ) ) {
@@ -266,8 +266,8 @@ namespace VelroZo
 
 									objCommand = new SqlCommand( strSQL, objConnection);
 									
-									AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-									AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+									AddCharParameter(objCommand, "@EMail1", strEmail );
+									AddCharParameter(objCommand, "@EMail2", strEmail );
 									objReader = objCommand.ExecuteReader( );
 									
 									intContactID = 0;
@@ -315,8 +315,8 @@ namespace VelroZo
 								if ( objCommData.ClientID > 0 ) {
 									strSQL = "SELECT Name.Name as Name,Contact.CPosition as Position,DisplayText=Name.Name, Contact.REFID from Contact Inner Join Name On Contact.NameID = Name.ID Where Type = 'Client' and (EMail1 = @EMail1 or EMail2 = @EMail2) And Contact.RefID=@RefID";
 									objCommand = new SqlCommand( strSQL, objConnection);
-									AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-									AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+									AddCharParameter(objCommand, "@EMail1", strEmail );
+									AddCharParameter(objCommand, "@EMail2", strEmail );
 									AddIntParameter(objCommand, "@RefID", objCommData.ClientID);
 									objReader = objCommand.ExecuteReader( );
 									intContactID = 0;
@@ -341,8 +341,8 @@ namespace VelroZo
                                 strSQL = "SELECT Name.Name as Name,Contact.CPosition as Position,DisplayText=Name.Name,Contact.REFID from Contact Inner Join Name On Contact.NameID = Name.ID Where Type = 'Supplier' and (EMail1 = @EMail1 or EMail2 = @EMail2)";
 
 								objCommand = new SqlCommand( strSQL, objConnection);
-								AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-								AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+								AddCharParameter(objCommand, "@EMail1", strEmail );
+								AddCharParameter(objCommand, "@EMail2", strEmail );
 								objReader = objCommand.ExecuteReader( );
 								intContactID = 0;
 								while ( objReader.Read( ) ) {
@@ -363,8 +363,8 @@ namespace VelroZo
 
 									objCommand = new SqlCommand( strSQL, objConnection);
 									
-									AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-									AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+									AddCharParameter(objCommand, "@EMail1", strEmail );
+									AddCharParameter(objCommand, "@EMail2", strEmail );
 									objReader = objCommand.ExecuteReader( );
 									
 									intContactID = 0;
@@ -408,8 +408,8 @@ namespace VelroZo
 									if ( objCommData.SupplierID > 0 ) {
 										strSQL = "SELECT Name.Name as Name,Contact.CPosition as Position,DisplayText=Name.Name, Contact.REFID from Contact Inner Join Name On Contact.NameID = Name.ID Where Type = 'Supplier' and (EMail1 = @EMail1 or EMail2 = @EMail2) And Contact.RefID=@RefID";
 										objCommand = new SqlCommand( strSQL, objConnection);
-										AddCharParameter(objCommand, "@EMail1", strLmtdWebAddr );
-										AddCharParameter(objCommand, "@EMail2", strLmtdWebAddr );
+										AddCharParameter(objCommand, "@EMail1", strEmail );
+										AddCharParameter(objCommand, "@EMail2", strEmail );
 										AddIntParameter(objCommand, "@RefID", objCommData.SupplierID);
 										objReader = objCommand.ExecuteReader( );
 										intContactID = 0;
