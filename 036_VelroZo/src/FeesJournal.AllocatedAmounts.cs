@@ -191,7 +191,7 @@ namespace VelroZo
         {
             int intHeaderCostCentre = 0;
 
-            foreach (DataRow dRow in dblHeaderTable.Rows)
+            foreach (DataRow dRow in dtblHeaderTable.Rows)
             {
                 if (Convert.ToInt32(dRow["CLIENTID"]) == intClient && Convert.ToInt32(dRow["JOBID"]) == intJob) // For that Client and Job
                 {
@@ -212,7 +212,7 @@ namespace VelroZo
         {
             double dblHeaderAllocation = 0;
 
-            foreach (DataRow dRow in dblHeaderTable.Rows)
+            foreach (DataRow dRow in dtblHeaderTable.Rows)
             {
                 if (Convert.ToInt32(dRow["CLIENTID"]) == intClient && Convert.ToInt32(dRow["JOBID"]) == intJob) // For that Client and Job
                 {
@@ -232,7 +232,7 @@ namespace VelroZo
         {
             double dblHeaderAmount = 0;
 
-            foreach (DataRow dRow in dblHeaderTable.Rows)
+            foreach (DataRow dRow in dtblHeaderTable.Rows)
             {
                 if (Convert.ToInt32(dRow["CLIENTID"]) == intClient && Convert.ToInt32(dRow["JOBID"]) == intJob) // For that Client and Job
                 {

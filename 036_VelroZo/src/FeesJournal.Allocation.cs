@@ -145,15 +145,15 @@ namespace VelroZo
                 DataTable dbOldAllocationDataTable = new DataTable();
                 dbOldAllocationDataTable = GetResultTable();
 
-				if(dblAllocationDataTable == null)
+				if(dtblAllocationDataTable == null)
 					return;
 
-				if(dblAllocationDataTable.Rows.Count == 0) 
+				if(dtblAllocationDataTable.Rows.Count == 0) 
 					return;
 
 				// Within each row, the delete must come before the insert, so that each document
 				// keeps at most one allocation row for this journal.
-				foreach(DataRow dr in dblAllocationDataTable.Rows)
+				foreach(DataRow dr in dtblAllocationDataTable.Rows)
 				{
 					//UPDATE WIP
 					UpdateWIPAllocAmount(Convert.ToDouble(dr["THISALLOC"]), Convert.ToDouble(dr["OLDTHISALLOC"]), Convert.ToInt32(dr["ID"]));

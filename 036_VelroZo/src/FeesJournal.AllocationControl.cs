@@ -677,7 +677,7 @@ namespace VelroZo
 			var dblTotalBalance = 0.0;
 			var intCheckJobID = -1;
 			
-			foreach (DataRow DRow in dblJobDataTable.Rows)
+			foreach (DataRow DRow in dtblJobDataTable.Rows)
 			{
 				double dblDiscount = 0;
 				double dblAlloc = 0;
@@ -693,7 +693,7 @@ namespace VelroZo
 
 				intCostCentreID = GetHeaderCostCentre(intClientID, intJobID);
 				// The header amount is added only on the first row of each job, so a job's gross
-				// is not counted twice. This relies on dblJobDataTable rows for the same job being
+				// is not counted twice. This relies on dtblJobDataTable rows for the same job being
 				// next to each other.
 				if (intCheckJobID != intJobID)
 					dblTotalBalance = GetHeaderAmount(intClientID, intJobID);

@@ -75,12 +75,12 @@ namespace VelroZo
         /// </summary>
         private bool boolCostCentreSplit; // TO INDICATE IF COST CENTRE SPLIT OR NOT
 
-        private DataTable dblAllocationDataTable;
-        private DataTable dblSplitDataTable;
-        private DataTable dblJobDataTable;
-        private DataTable dblCostCentreJobDataTable;
-        private DataTable dblCostCentreAllocationDataTable;
-        private DataTable dblHeaderTable;
+        private DataTable dtblAllocationDataTable;
+        private DataTable dtblSplitDataTable;
+        private DataTable dtblJobDataTable;
+        private DataTable dtblCostCentreJobDataTable;
+        private DataTable dtblCostCentreAllocationDataTable;
+        private DataTable dtblHeaderTable;
         public DataTable tblCostCentreControl;
         private DataTable JournalAllocDataTable;
 
@@ -698,11 +698,11 @@ namespace VelroZo
         {
             get
             {
-                return this.dblAllocationDataTable;
+                return this.dtblAllocationDataTable;
             }
             set
             {
-                this.dblAllocationDataTable = value;
+                this.dtblAllocationDataTable = value;
             }
         }
         public double PrevAllocAmount
@@ -731,44 +731,44 @@ namespace VelroZo
         {
             get
             {
-                return this.dblSplitDataTable;
+                return this.dtblSplitDataTable;
             }
             set
             {
-                this.dblSplitDataTable = value;
+                this.dtblSplitDataTable = value;
             }
         }
         public DataTable JobDataTable
         {
             get
             {
-                return this.dblJobDataTable;
+                return this.dtblJobDataTable;
             }
             set
             {
-                this.dblJobDataTable = value;
+                this.dtblJobDataTable = value;
             }
         }
         public DataTable CostCentreJobDataTable
         {
             get
             {
-                return this.dblCostCentreJobDataTable;
+                return this.dtblCostCentreJobDataTable;
             }
             set
             {
-                this.dblCostCentreJobDataTable = value;
+                this.dtblCostCentreJobDataTable = value;
             }
         }
         public DataTable CostCentreAllocationDataTable
         {
             get
             {
-                return this.dblCostCentreAllocationDataTable;
+                return this.dtblCostCentreAllocationDataTable;
             }
             set
             {
-                this.dblCostCentreAllocationDataTable = value;
+                this.dtblCostCentreAllocationDataTable = value;
             }
         }
         public double CurrencyFactor
@@ -787,11 +787,11 @@ namespace VelroZo
         {
             get
             {
-                return this.dblHeaderTable;
+                return this.dtblHeaderTable;
             }
             set
             {
-                this.dblHeaderTable = value;
+                this.dtblHeaderTable = value;
             }
         }
         public string YearFlag
