@@ -6,7 +6,8 @@ namespace VelroZo
 {
 	/// <summary>
 	/// The newer Staff columns (leave entitlements, default folders, footer, inbox, alerts, mail
-	/// options) beside the field piece in Staff.9.cs and Staff.10.cs.
+	/// options) beside the field piece in Staff.FieldsAndProperties.cs and
+	/// Staff.ContactAndMandatoryProperties.cs.
 	/// </summary>
 	public partial class Staff
 	{
