@@ -9,7 +9,6 @@ namespace VelroZo
     {
         /// <summary>
         /// Procedure (void)
-        /// Card #3332
         /// </summary>
         /// <param name="_AdJID">int</param>
         public void RecalculateConvertedAmount(int _AdJID)
