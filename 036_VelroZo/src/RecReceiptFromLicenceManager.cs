@@ -1009,7 +1009,7 @@ namespace VelroZo
                                 objRdr["CLIENTID"].ToString(),
                                 objRdr["JOBID"].ToString(),
                                 objRdr["NARRATION"].ToString(),
-                                objRdr["DEBIT"].ToString().ToString(),
+                                objRdr["DEBIT"].ToString(),
                                 objRdr["NETAMOUNT"].ToString(),
                                 objRdr["VATAMOUNT"].ToString(),
                                 objRdr["GROSSAMOUNT"].ToString(),

@@ -100,20 +100,20 @@ namespace VelroZo
                     // such as 1.5 instead, each credit gives 0.50 (0.4995 rounded), the credits
                     // total 1.50, and the debit gives 1.50 (1.4985 rounded), which can drift by a
                     // cent.
-                    oCmd.Parameters["@ConvDebit"].Value=Round((double)dblTempDebit*dblCurrencyFactor,2);
-                    oCmd.Parameters["@ConvCredit"].Value=Round((double)dblTempCredit*dblCurrencyFactor,2);
-                    oCmd.Parameters["@ConvNetAmount"].Value=Round((double)dblTempNet*dblCurrencyFactor,2);
-                    oCmd.Parameters["@ConvVATAmount"].Value=Round((double)dblTempVat*dblCurrencyFactor,2);
-                    oCmd.Parameters["@ConvDiscAmount"].Value=Round((double)dblTempDisc*dblCurrencyFactor,2);
+                    oCmd.Parameters["@ConvDebit"].Value=Round(dblTempDebit*dblCurrencyFactor,2);
+                    oCmd.Parameters["@ConvCredit"].Value=Round(dblTempCredit*dblCurrencyFactor,2);
+                    oCmd.Parameters["@ConvNetAmount"].Value=Round(dblTempNet*dblCurrencyFactor,2);
+                    oCmd.Parameters["@ConvVATAmount"].Value=Round(dblTempVat*dblCurrencyFactor,2);
+                    oCmd.Parameters["@ConvDiscAmount"].Value=Round(dblTempDisc*dblCurrencyFactor,2);
                     Double dblTempGross=0;
                     // Gross is net plus VAT in the original currency, rounded before conversion.
                     // For example, net 10.004 and VAT 2.004 give a gross of 12.01.
                     dblTempGross=Round(dblTempNet+dblTempVat,2);
-                    oCmd.Parameters["@ConvGrossAmount"].Value=Round((double)dblTempGross*dblCurrencyFactor,2);
+                    oCmd.Parameters["@ConvGrossAmount"].Value=Round(dblTempGross*dblCurrencyFactor,2);
                     // ConvGrossAmount1 uses dblClientCurrencyFactor rather than the receipt
                     // factor, so it is the only journal column here expressed in the client's
                     // currency.
-                    oCmd.Parameters["@ConvGrossAmount1"].Value=Round((double)dblTempGross*dblClientCurrencyFactor,2);
+                    oCmd.Parameters["@ConvGrossAmount1"].Value=Round(dblTempGross*dblClientCurrencyFactor,2);
                     oCmd.CommandText=strSql;
                     oCmd.ExecuteNonQuery();
 
@@ -144,7 +144,7 @@ namespace VelroZo
                 // correction of both.
                 if(dblTotalDebit!=dblTotalCredit || dblTotalDr!=dblTotalCr)
                 {
-                    dblDiff=(double)dblTotalDebit-(double)dblTotalCredit;
+                    dblDiff=dblTotalDebit-dblTotalCredit;
                     dblDiff=Round(dblDiff,2);
                     strSql="";
                     // This query keeps the @TranID parameter from the totals query above, because
@@ -264,14 +264,14 @@ namespace VelroZo
                 // Each delta is Master minus Control, so adding it to a Control line brings the
                 // Control total up or down to the Master figure. For example, a Master ConvDebit
                 // of 500.00 and a Control ConvDebit of 499.98 give a delta of 0.02.
-                if(dblMTotalDr!=dblTotalDr) dblODebit =(double)dblMTotalDr -(double)dblTotalDr;
-                if(dblMTotalCr!=dblTotalCr) dblOCredit =(double)dblMTotalCr-(double)dblTotalCr;
-                if(dblMTotalDebit!=dblTotalDebit) dblDebit1=(double)dblMTotalDebit-(double)dblTotalDebit;
-                if(dblMTotalCredit!=dblTotalCredit) dblCredit1=(double)dblMTotalCredit-(double)dblTotalCredit;
-                if(dblMTotalNet!=dblTotalNet) dblNet1=(double)dblMTotalNet-(double)dblTotalNet;
-                if(dblMTotalVat!=dblTotalVat) dblVat1=(double)dblMTotalVat-(double)dblTotalVat;
-                if(dblMOrgNet!=dblOrgNet)dblONet =(double)dblMOrgNet-(double)dblOrgNet;
-                if(dblMOrgVat!=dblOrgVat)dblOVat =(double)dblMOrgVat-(double)dblOrgVat;
+                if(dblMTotalDr!=dblTotalDr) dblODebit =dblMTotalDr -dblTotalDr;
+                if(dblMTotalCr!=dblTotalCr) dblOCredit =dblMTotalCr-dblTotalCr;
+                if(dblMTotalDebit!=dblTotalDebit) dblDebit1=dblMTotalDebit-dblTotalDebit;
+                if(dblMTotalCredit!=dblTotalCredit) dblCredit1=dblMTotalCredit-dblTotalCredit;
+                if(dblMTotalNet!=dblTotalNet) dblNet1=dblMTotalNet-dblTotalNet;
+                if(dblMTotalVat!=dblTotalVat) dblVat1=dblMTotalVat-dblTotalVat;
+                if(dblMOrgNet!=dblOrgNet)dblONet =dblMOrgNet-dblOrgNet;
+                if(dblMOrgVat!=dblOrgVat)dblOVat =dblMOrgVat-dblOrgVat;
                 // The original Debit and Credit deltas alone do not trigger the update. They are
                 // written only when one of the other six deltas is non-zero.
                 if(dblDebit1!=0 || dblCredit1!=0 || dblNet1!=0 || dblVat1!=0 || dblONet!=0 || dblOVat !=0 )

@@ -1220,13 +1220,13 @@ namespace VelroZo
             strMonth = System.Convert.ToString(DtPracYearStart.Month);
             strDate = System.Convert.ToString(DtPracYearStart.Day); //This is for date between 1- 9. To make it 01-09.
             // Single-digit days get a leading zero, so 7 becomes "07".
-            if (strDate.Length < 2) strDate = System.Convert.ToString(0.ToString() + strDate);
+            if (strDate.Length < 2) strDate = 0.ToString() + strDate;
             strMonth = System.Convert.ToString(DtPracYearStart.Month);
             if (strMonth.Length < 2)
-                strMonth = System.Convert.ToString(0.ToString() + strMonth);
+                strMonth = 0.ToString() + strMonth;
             // Day comes before month, in the same order as the fixed dates in the seed records,
             // such as "31/01".
-            strPracYearStart = System.Convert.ToString(strDate + "/" + strMonth);
+            strPracYearStart = strDate + "/" + strMonth;
          }
 
         //Setting the DeadlineDates.
