@@ -778,15 +778,13 @@ namespace VelroZo
 		{
 		try
 		{
-			bool boolRetValue;
 			UserLock objLock = new UserLock();
 
 			objLock.Connection = this.Connection;
 			objLock.UserID = this.LastChangedBy;
 			objLock.LockCode = "ME";
 			objLock.LockUNO = this.TranID;
-			boolRetValue = objLock.Releaselock();
-			return boolRetValue;
+			return objLock.Releaselock();
 	
 				}
 		catch (Exception e)

@@ -467,12 +467,10 @@ namespace VelroZo
         {
             try
             {
-                bool ret;
                 UserLock usrlock;
                 usrlock = new UserLock();
                 usrlock.Connection = sqlConn;
-                ret = usrlock.Releaselock();
-                return ret;
+                return usrlock.Releaselock();
             }
             catch
             {

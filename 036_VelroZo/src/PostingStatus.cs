@@ -191,13 +191,11 @@ namespace VelroZo
             
             try
             {
-                string strRet;
                 strPostFlag = "";
                 intLastChangedByID = 0;
                 GetStaffPostingStatus(intStaff);
                 strLastChangedByName = GetStaffName(intLastChangedByID);
-                strRet = strPostFlag;
-                return strRet;
+                return strPostFlag;
                 
             }
             catch
@@ -277,12 +275,10 @@ namespace VelroZo
 
             try
             {
-                string strRet;
                 strPostFlag = "";
                 GetClientPostingStatus(intClient);
                 strLastChangedByName = GetStaffName(intLastChangedByID);
-                strRet = strPostFlag;
-                return strRet;
+                return strPostFlag;
 
             }
             catch
@@ -362,12 +358,10 @@ namespace VelroZo
 
             try
             {
-                string strRet;
                 strPostFlag = "";
                 GetJobPostingStatus(intJob);
                 strLastChangedByName = GetStaffName(intLastChangedByID);
-                strRet = strPostFlag;
-                return strRet;
+                return strPostFlag;
 
             }
             catch

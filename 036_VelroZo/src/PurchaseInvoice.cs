@@ -2625,14 +2625,12 @@ namespace VelroZo
 		{
 			try
 			{
-				bool ret;
 				UserLock objLock = new UserLock();
 				objLock.Connection = this.Connection;
 				objLock.UserID = UserID;
 				objLock.LockCode = "PI";
 				objLock.LockUNO = ID;
-				ret = objLock.Releaselock();
-				return ret;
+				return objLock.Releaselock();
 			}
 			catch (Exception e)
 			{

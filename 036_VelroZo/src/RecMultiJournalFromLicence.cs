@@ -541,14 +541,12 @@ namespace VelroZo
         {
             try
             {
-                bool retValue;
 
                 UserLock objUserLock = new UserLock();
                 objUserLock.Connection = this.Connection;
                 objUserLock.UserID = LastChangedBy;
                 objUserLock.LockUNO = TranID;
-                retValue = objUserLock.Releaselock();
-                return retValue;
+                return objUserLock.Releaselock();
             }
             catch (Exception e)
             {

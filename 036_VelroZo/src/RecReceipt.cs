@@ -2969,14 +2969,12 @@ namespace VelroZo
         {
             try
             {
-                bool bRetVal;
                 UserLock Lck = new UserLock();
                 Lck.Connection = this.Connection;
                 Lck.UserID = intUserID;
                 Lck.LockCode = "RE";
                 Lck.LockUNO = intID;
-                bRetVal = Lck.Releaselock();
-                return bRetVal;
+                return Lck.Releaselock();
             }
             catch (Exception err)
             {

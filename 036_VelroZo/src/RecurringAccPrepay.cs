@@ -842,15 +842,13 @@ namespace VelroZo
     {
       try
       {
-        bool bResult;
         UserLock clsLock = new UserLock();
         clsLock.Connection = objConnection;
         clsLock.UserID = LastChangedBy;
         clsLock.LockCode = "RJ"; 
         clsLock.LockUNO = ID;
 
-        bResult = clsLock.Releaselock();
-        return bResult;
+        return clsLock.Releaselock();
       }
       catch(Exception er)
       {

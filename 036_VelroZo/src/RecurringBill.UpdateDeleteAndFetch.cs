@@ -460,14 +460,12 @@ namespace VelroZo
         {
             try
             {
-                bool bolResult;
                 UserLock objLock = new UserLock();
                 objLock.Connection = this.Connection;
                 objLock.UserID = LastChangedBy;
                 objLock.LockCode = "RJ";
                 objLock.LockUNO = this.ID;
-                bolResult = objLock.Releaselock();
-                return bolResult;
+                return objLock.Releaselock();
             }
             catch (Exception err)
             {

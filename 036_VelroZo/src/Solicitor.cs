@@ -627,12 +627,10 @@ namespace VelroZo
         {
             try
             {
-                bool bolRet;
                 UserLock objLock = new UserLock();
 
                 objLock.Connection = sqlConn;
-                bolRet = objLock.Releaselock();
-                return bolRet;
+                return objLock.Releaselock();
             }
             catch
             {

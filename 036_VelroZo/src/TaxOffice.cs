@@ -609,13 +609,11 @@ namespace VelroZo
         {
             try
             {
-                bool blnLock;
                 VelroZo.UserLock objUserLock = new VelroZo.UserLock();
 
                 objUserLock.Connection = sqlConn;
 
-                blnLock = objUserLock.Releaselock();
-                return blnLock;
+                return objUserLock.Releaselock();
             }
             catch
             {

@@ -1115,9 +1115,7 @@ namespace VelroZo
                 userlock.LockCode   = "WJ";
                 userlock.LockUNO    = intBatchID;
 
-                bool        blnError;
-                blnError = userlock.Releaselock();
-                return blnError;
+                return userlock.Releaselock();
             }
             catch (Exception ex)
             {

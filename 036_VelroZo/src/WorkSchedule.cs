@@ -1264,14 +1264,12 @@ namespace VelroZo
         {
             try
             {
-                bool blnRet;
                 UserLock objUserLock = new UserLock();
                 objUserLock.Connection = this.Connection;
                 objUserLock.UserID = this.UserID;
                 objUserLock.LockCode = "WS";
                 objUserLock.LockUNO = this.WorkScheduleID;
-                blnRet = objUserLock.Releaselock();
-                return blnRet;
+                return objUserLock.Releaselock();
             }
             catch (Exception err)
             {
