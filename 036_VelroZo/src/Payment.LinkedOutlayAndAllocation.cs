@@ -22,15 +22,15 @@ namespace VelroZo
 
             // Markup percent is stored relative to cost, e.g. Amount 200 and MarkupAmount 30 give
             // 15. A zero or negative Amount gives 0, so the division never runs on zero.
-            double intBatchID = 0, dblMarkupPercent = 0;
+            double dblCostPlusMarkup = 0, dblMarkupPercent = 0;
             if(Amount > 0)
                 dblMarkupPercent = (MarkupAmount / Amount) * 100;
 		    else
 			    dblMarkupPercent = 0;
 
-		    // Despite its name, intBatchID holds cost plus markup (200 + 30 = 230 above). It is
+		    // dblCostPlusMarkup holds cost plus markup (200 + 30 = 230 above). It is
 		    // written as NetAmount and drives every balance update below.
-		    intBatchID = Amount + MarkupAmount;
+		    dblCostPlusMarkup = Amount + MarkupAmount;
 		    // A batch ID already set on the object is reused, so several outlays posted in one
 		    // session share one batch. Otherwise the next ID is taken through sqlComm, which must
 		    // already be usable at this point.
@@ -136,7 +136,7 @@ namespace VelroZo
 			    sqlComm.Parameters["@Rate"].Value = 0;
 			    // Net carries cost plus markup, while gross and the Cost* columns carry the bare
 			    // cost. VAT is fixed at zero for linked outlays.
-			    sqlComm.Parameters["@NetAmount"].Value = intBatchID;
+			    sqlComm.Parameters["@NetAmount"].Value = dblCostPlusMarkup;
 			    sqlComm.Parameters["@GrossAmount"].Value = Amount;
 				sqlComm.Parameters["@VatCode"].Value = "";
 				sqlComm.Parameters["@VATRate"].Value = 0;
@@ -172,10 +172,10 @@ namespace VelroZo
 			    // equal and opposite.
 			    if (boolRelateUser == true)
 			    {
-                    Functions.UpdateClientWIPBalance(sqlComm, ClientID, intBatchID);
-                    Functions.UpdateJobWIPBalance(sqlComm, JobID, intBatchID);
-                    Functions.UpdateWIPAnalBalance(sqlComm, WIPDebitAnalID, 0, intBatchID);
-                    Functions.UpdateWIPAnalBalance(sqlComm, WIPOutlayControlID, intBatchID, 0);
+                    Functions.UpdateClientWIPBalance(sqlComm, ClientID, dblCostPlusMarkup);
+                    Functions.UpdateJobWIPBalance(sqlComm, JobID, dblCostPlusMarkup);
+                    Functions.UpdateWIPAnalBalance(sqlComm, WIPDebitAnalID, 0, dblCostPlusMarkup);
+                    Functions.UpdateWIPAnalBalance(sqlComm, WIPOutlayControlID, dblCostPlusMarkup, 0);
 			    }
     		
 			    if (boolInTran == false)

@@ -2725,11 +2725,11 @@ namespace VelroZo
                 objSQlComm.Parameters["@LASTCHANGEDBY"].Value = intUserID;
                 objSQlComm.Parameters["@LASTCHANGEDON"].Value = DateTime.Now;
 
-                DataTable dblressdatatable = new DataTable();
+                DataTable dblCostCentreTotalsDataTable = new DataTable();
 
-                dblressdatatable.Columns.Add("COSTID", System.Type.GetType("System.Int32"));
-                dblressdatatable.Columns.Add("GROSS", System.Type.GetType("System.Double"));
-                dblressdatatable.Columns.Add("VAT", System.Type.GetType("System.Double"));
+                dblCostCentreTotalsDataTable.Columns.Add("COSTID", System.Type.GetType("System.Int32"));
+                dblCostCentreTotalsDataTable.Columns.Add("GROSS", System.Type.GetType("System.Double"));
+                dblCostCentreTotalsDataTable.Columns.Add("VAT", System.Type.GetType("System.Double"));
 
                 int intIndex = 0;
 
@@ -2752,19 +2752,19 @@ namespace VelroZo
                     if (dblGross == 0)
                         continue;
 
-                    intIndex = GetDataIndex(dblressdatatable, intCost);
+                    intIndex = GetDataIndex(dblCostCentreTotalsDataTable, intCost);
                     if (intIndex < 0)
                     {
-                        dblressdatatable.Rows.Add(new object[] { intCost, dblGross, dblVat });
+                        dblCostCentreTotalsDataTable.Rows.Add(new object[] { intCost, dblGross, dblVat });
                     }
                     else
                     {
-                        dblressdatatable.Rows[intIndex]["GROSS"] = Convert.ToDouble(dblressdatatable.Rows[intIndex]["GROSS"].ToString()) + dblGross;
-                        dblressdatatable.Rows[intIndex]["VAT"] = Convert.ToDouble(dblressdatatable.Rows[intIndex]["VAT"].ToString()) + dblVat;
+                        dblCostCentreTotalsDataTable.Rows[intIndex]["GROSS"] = Convert.ToDouble(dblCostCentreTotalsDataTable.Rows[intIndex]["GROSS"].ToString()) + dblGross;
+                        dblCostCentreTotalsDataTable.Rows[intIndex]["VAT"] = Convert.ToDouble(dblCostCentreTotalsDataTable.Rows[intIndex]["VAT"].ToString()) + dblVat;
                     }
                 }
 
-                foreach (DataRow dblDataRow in dblressdatatable.Rows)
+                foreach (DataRow dblDataRow in dblCostCentreTotalsDataTable.Rows)
                 {
                     // Cost centre 0 is written under DefaultCostID. Blank cost centres also end up
                     // there, because they are read as 0.
@@ -2784,7 +2784,7 @@ namespace VelroZo
                     objSQlComm.ExecuteNonQuery();
                 }
 
-                dblressdatatable.Dispose();
+                dblCostCentreTotalsDataTable.Dispose();
 
                 return true;
             }

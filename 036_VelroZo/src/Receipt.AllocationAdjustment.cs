@@ -71,14 +71,14 @@ namespace VelroZo
 			
 				// The total of all THISALLOC values, reduced as each slice is allocated. At zero,
 				// the remaining positive lines are skipped.
-				double dblTempword = 0;
+				double dblThisAllocRemaining = 0;
 
 				//-----Loop through all the WIP records of the JOB----------
 				foreach (DataRow dr in dblJobDataTable.Rows)
 				{
 					if(dr["THISALLOC"]!=System.DBNull.Value)
 					{
-						dblTempword+=SetDoubleValue(dr["THISALLOC"].ToString());
+						dblThisAllocRemaining+=SetDoubleValue(dr["THISALLOC"].ToString());
 					}
 				}
 				
@@ -89,7 +89,7 @@ namespace VelroZo
 				{
 					if (SetDoubleValue(dblJobDataTable.Rows[i]["BALANCE"]) > 0)
 					{
-						if (dblTempword == 0)
+						if (dblThisAllocRemaining == 0)
 						{
 							break;
 						}
@@ -169,7 +169,7 @@ namespace VelroZo
 						
 							tblResult.Rows.Add(intDocID,intAdjID,dblAmountToAlocate,dblDiscount,dblOldAlloc,dblOldDisc,intDataID,strTranType,dteTranDate);
 
-							dblTempword -= dblAmountToAlocate;
+							dblThisAllocRemaining -= dblAmountToAlocate;
 
 							// Once the last receipt is used up, the outer loop moves on to the
 							// next WIP line, and the inner loop will not run again because j is

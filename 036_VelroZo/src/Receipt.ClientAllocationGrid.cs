@@ -262,8 +262,8 @@ namespace VelroZo
                 {
                     double Debit;
                     Debit = Math.Abs(SetDoubleValue(dr["GROSSAMOUNT"].ToString()));
-                    double intClientAlloc = 0;
-                    double intClientAllocThis = 0;
+                    double dblClientAlloc = 0;
+                    double dblClientAllocThis = 0;
                     double dblOtherDisc = 0;
                     double dblThisAllo = SetDoubleValue(dr["THISALLOC"].ToString());
                     double dblDiscRecord = SetDoubleValue(dr["DISCOUNT"].ToString());
@@ -273,17 +273,17 @@ namespace VelroZo
                         dblThisAllo = Math.Abs(dblThisAllo);
                     if (SetIntegerValue(dr["INVNO"].ToString()) != 0)
                     {
-                        intClientAlloc = GetTotalAllocAmount(objSQlComm, SetIntegerValue(dr["INVNO"].ToString()), boolActiveJobOnly);
+                        dblClientAlloc = GetTotalAllocAmount(objSQlComm, SetIntegerValue(dr["INVNO"].ToString()), boolActiveJobOnly);
                         // The allocation already made by other receipts is the invoice total less
                         // this receipt's own share and discount. For example, 300 allocated in
                         // total, 100 from this receipt and 5 discount gives 195.
-                        dr["ALLOCAMOUNT"] = (intClientAlloc - (dblThisAllo + dblDiscRecord));
+                        dr["ALLOCAMOUNT"] = (dblClientAlloc - (dblThisAllo + dblDiscRecord));
                         // Unallocated is measured against the absolute gross, so a receipt of -400
                         // with 150 allocated leaves 250.
-                        dr["UNALLOCATED"] = Debit - intClientAlloc;
-                        intClientAllocThis = GetTotalAllocAmountByReceipt(objSQlComm, SetIntegerValue(dr["INVNO"].ToString()),
+                        dr["UNALLOCATED"] = Debit - dblClientAlloc;
+                        dblClientAllocThis = GetTotalAllocAmountByReceipt(objSQlComm, SetIntegerValue(dr["INVNO"].ToString()),
                             intReceiptID, boolActiveJobOnly);
-                        dr["THISALLOC"] = intClientAllocThis;
+                        dr["THISALLOC"] = dblClientAllocThis;
                         // Discount is only re-read per receipt when editing one; for a new receipt
                         // the summed discount from the query is kept.
                         if (intReceiptID > 0)
@@ -297,16 +297,16 @@ namespace VelroZo
                     {
                         // With no journal number the figure from the query is used instead; its
                         // absolute value keeps receipts and bills comparable.
-                        intClientAlloc = Math.Abs(SetDoubleValue(dr["ALLOCAMOUNT"].ToString()));
-                        dr["ALLOCAMOUNT"] = intClientAlloc - (dblThisAllo + dblDiscRecord);
-                        dr["UNALLOCATED"] = Math.Abs(Debit) - Math.Abs(intClientAlloc);
+                        dblClientAlloc = Math.Abs(SetDoubleValue(dr["ALLOCAMOUNT"].ToString()));
+                        dr["ALLOCAMOUNT"] = dblClientAlloc - (dblThisAllo + dblDiscRecord);
+                        dr["UNALLOCATED"] = Math.Abs(Debit) - Math.Abs(dblClientAlloc);
                     }
                     // With no receipt chosen, the discount already taken also reduces what is
                     // left. For example, gross 1000, 600 allocated and 20 discount leaves 380.
                     if (intReceiptID == 0)
                     {
                         dr["DISCOUNT"] = dr["DISCOUNT"];
-                        dr["UNALLOCATED"] = Debit - intClientAlloc - SetDoubleValue(dr["DISCOUNT"]);
+                        dr["UNALLOCATED"] = Debit - dblClientAlloc - SetDoubleValue(dr["DISCOUNT"]);
                     }
 
                     //Exchange rate

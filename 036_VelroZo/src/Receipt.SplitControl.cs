@@ -354,7 +354,7 @@ namespace VelroZo
                 dt.Columns.Add("GROSS", System.Type.GetType("System.Double"));
                 dt.Columns.Add("VAT", System.Type.GetType("System.Double"));
 
-                int dtIndex = 0;
+                int intIndex = 0;
 
                 // Rows are read in cost-centre order so each cost centre's total is built up
                 // before any line is posted. Rows whose GROSS is blank or zero add nothing, so a
@@ -375,9 +375,9 @@ namespace VelroZo
 
                     if (dblRowNet != 0.00)
                     {
-                        dtIndex = GetDataIndex(dt, intCostID);
+                        intIndex = GetDataIndex(dt, intCostID);
                         //add to existing costcentre total or create new
-                        if (dtIndex < 0)
+                        if (intIndex < 0)
                         {
                             dt.Rows.Add(new object[] { intCostID, dblRowNet, dblRowVAT });
                         }
@@ -387,8 +387,8 @@ namespace VelroZo
                             // split rows with the same COSTCENTREID become one debit line. For
                             // example, gross 60.00 and 40.00 on cost centre 3 post as a single
                             // debit of 100.00.
-                            dt.Rows[dtIndex]["GROSS"] = (SetDoubleValue(dt.Rows[dtIndex]["GROSS"].ToString()) + dblRowNet);
-                            dt.Rows[dtIndex]["VAT"] = (SetDoubleValue(dt.Rows[dtIndex]["VAT"].ToString()) + dblRowVAT);
+                            dt.Rows[intIndex]["GROSS"] = (SetDoubleValue(dt.Rows[intIndex]["GROSS"].ToString()) + dblRowNet);
+                            dt.Rows[intIndex]["VAT"] = (SetDoubleValue(dt.Rows[intIndex]["VAT"].ToString()) + dblRowVAT);
                         }
                     }
                 }

@@ -922,7 +922,7 @@ namespace VelroZo
 
 
 
-                double dblAnalNetAmt = 0.0;
+                double dblAnalVATTotal = 0.0;
                 // Each nominal analysis row of the template becomes journal lines. An "Analysis"
                 // row with a non-zero net gives a VAT line followed by an Analysis line. Any other
                 // subtype gives one Control line. A row with a null TranSubType gives nothing.
@@ -1220,10 +1220,10 @@ namespace VelroZo
                                     objSQlComm.Parameters["@CreatedOn"].Value = DateTime.Today;
                                     objSQlComm.Parameters["@FixedBill"].Value = strFixedBill;
                                     objSQlComm.ExecuteNonQuery();
-                                    // Despite its name, dblAnalNetAmt accumulates the VAT of the
+                                    // dblAnalVATTotal accumulates the VAT of the
                                     // Analysis rows. It becomes the VAT total on the master line
                                     // and in the fees balance.
-                                    dblAnalNetAmt = dblAnalNetAmt + dblAnalVAT;
+                                    dblAnalVATTotal = dblAnalVATTotal + dblAnalVAT;
                                 }
                             }
                             else
@@ -1357,7 +1357,7 @@ namespace VelroZo
                                 objSQlComm.Parameters["@NominalID"].Value = Convert.ToInt32(de["NomID"]);
                                 objSQlComm.Parameters["@AnalysisID"].Value = intNominalID;
                                 // A Control line debits the gross amount and carries no VAT code.
-                                // Its VAT is not added to dblAnalNetAmt, so it does not appear in
+                                // Its VAT is not added to dblAnalVATTotal, so it does not appear in
                                 // the master line's VAT.
                                 objSQlComm.Parameters["@ConvDebit"].Value = dblAmt + dblAnalVAT;
                                 objSQlComm.Parameters["@ConvCredit"].Value = 0;
@@ -1478,13 +1478,13 @@ namespace VelroZo
                 objSQlComm.Parameters.Add(new SqlParameter("@ID", SqlDbType.Int));
                 objSQlComm.Parameters["@ID"].Value = intInvoiceID;
                 objSQlComm.Parameters.Add(new SqlParameter("@ConvDebit", SqlDbType.Decimal));
-                objSQlComm.Parameters["@ConvDebit"].Value = total + dblAnalNetAmt;
+                objSQlComm.Parameters["@ConvDebit"].Value = total + dblAnalVATTotal;
                 objSQlComm.Parameters.Add(new SqlParameter("@ConvNetAmount", SqlDbType.Decimal));
                 objSQlComm.Parameters["@ConvNetAmount"].Value = total;
                 objSQlComm.Parameters.Add(new SqlParameter("@ConvVATAmount", SqlDbType.Decimal));
-                objSQlComm.Parameters["@ConvVATAmount"].Value = dblAnalNetAmt;
+                objSQlComm.Parameters["@ConvVATAmount"].Value = dblAnalVATTotal;
                 objSQlComm.Parameters.Add(new SqlParameter("@ConvGrossAmount", SqlDbType.Decimal));
-                objSQlComm.Parameters["@ConvGrossAmount"].Value = total + dblAnalNetAmt;
+                objSQlComm.Parameters["@ConvGrossAmount"].Value = total + dblAnalVATTotal;
                 objSQlComm.ExecuteNonQuery();
 
 
@@ -1497,7 +1497,7 @@ namespace VelroZo
                 // End VAT Rate Recalculator
 
                 // Update Client Fees Balance
-                double dblFeesAmount = Round(total / dblCurrencyFactor, 2) + Round(dblAnalNetAmt / dblCurrencyFactor, 2);
+                double dblFeesAmount = Round(total / dblCurrencyFactor, 2) + Round(dblAnalVATTotal / dblCurrencyFactor, 2);
                 dblFeesAmount = Round(dblFeesAmount, 2);
                 // Draft bills leave the client, job and nominal fee balances untouched. Only their
                 // journal and WIP lines are written.

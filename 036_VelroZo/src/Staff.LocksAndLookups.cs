@@ -287,16 +287,16 @@ namespace VelroZo
             // string; "0" when none exist and null on a SqlException. The caller adds one to get
             // the next code.
             string strSerial = "0";
-            int strLength = 0;
+            int intLength = 0;
             int iStaffIDNo = 0;
-            strLength = strPrefix.Length;
+            intLength = strPrefix.Length;
             // SUBSTRING is 1-based, so the suffix starts one position after the prefix: for prefix
             // "AB" (length 2) the suffix starts at position 3 and at most 10 characters are read.
             iStaffIDNo = strPrefix.Length + 1;
 
             // Only the lengths are concatenated into the SQL text; the prefix itself is passed as
             // @Prefix.
-            strSQL = "SELECT distinct MAX(CAST(SUBSTRING(Code," + iStaffIDNo.ToString() + ",10) AS int)) as MaxStaffNo FROM Staff WHERE LEFT(Code," + strLength.ToString() + ")= @Prefix " +
+            strSQL = "SELECT distinct MAX(CAST(SUBSTRING(Code," + iStaffIDNo.ToString() + ",10) AS int)) as MaxStaffNo FROM Staff WHERE LEFT(Code," + intLength.ToString() + ")= @Prefix " +
                 "AND ISNUMERIC(SUBSTRING(Code," + iStaffIDNo.ToString() + ",10))<>0 ";
 
             try

@@ -79,17 +79,17 @@ namespace VelroZo
                 objCommand.Transaction = objTransaction;
                 objCommand.Connection = objConnection;
 
-                string mystring = "";
-                mystring =
+                string strUpdateSQL = "";
+                strUpdateSQL =
                     "UPDATE Staff Set MenuSettings = @MenuSettings, SBarSettings3 = @SBarSettings, SBarStyle = @SBarStyle, DefItemTag = @DefItemTag, LockGridSettings=@LockGridSettings ";
                 if (LockGridSettings == "No" || LockGridSettings == "")
                 {
-                    mystring += " ,GridSettings2 = @GridSettings ";
+                    strUpdateSQL += " ,GridSettings2 = @GridSettings ";
                 }
 
-                mystring += " Where ID = @ID";
+                strUpdateSQL += " Where ID = @ID";
 
-                objCommand.CommandText = mystring;
+                objCommand.CommandText = strUpdateSQL;
                 AddIntParameter(objCommand, "@ID", intID);
                 AddNTextParameter(objCommand, "@MenuSettings", strMenuSettings);
                 AddNTextParameter(objCommand, "@SBarSettings", strSBarSettings);
@@ -130,13 +130,13 @@ namespace VelroZo
                 objCommand.Transaction = objTransaction;
                 objCommand.Connection = objConnection;
 
-                string mystring = "";
-                mystring =
+                string strUpdateSQL = "";
+                strUpdateSQL =
                     "UPDATE Staff Set ";
-                mystring +=  "GridSettings2 = @GridSettings ";
+                strUpdateSQL +=  "GridSettings2 = @GridSettings ";
 
-                mystring += " Where ID = @ID";
-                objCommand.CommandText = mystring;
+                strUpdateSQL += " Where ID = @ID";
+                objCommand.CommandText = strUpdateSQL;
                 AddIntParameter(objCommand, "@ID", intID);
                 AddNTextParameter(objCommand, "@GridSettings", strGridSettings);
                 objCommand.ExecuteNonQuery();

@@ -345,8 +345,8 @@ namespace VelroZo
                 // This turns today's date into a short date string and back, which can only give a
                 // midnight value. The result should be the same as DateTime.Today, so a rate with
                 // RateEndDate set to today still counts as in force.
-                String dtShortDate = DateTime.Today.ToShortDateString();
-                DateTime dtDate = Convert.ToDateTime(dtShortDate);
+                String strShortDate = DateTime.Today.ToShortDateString();
+                DateTime dtDate = Convert.ToDateTime(strShortDate);
                 AddDateParameter(objCommand, "@DT", dtDate);
                 objCommand.Connection.Open();
                 objReader = objCommand.ExecuteReader();
