@@ -300,11 +300,11 @@ namespace VelroZo
                 SqlDataReader SQLDataRead = null;
 
                 SQLDataRead = objSQlComm.ExecuteReader();
-                int rt = 0;
+                int intJobCount = 0;
                 while (SQLDataRead.Read())
                 {
                     strRefNo = SQLDataRead["JOBCODE"].ToString();
-                    rt = rt + 1;
+                    intJobCount = intJobCount + 1;
                 }
                 SQLDataRead.Close();
 
@@ -314,7 +314,7 @@ namespace VelroZo
                 // A job code is returned only when the client has exactly one job; no jobs or
                 // several jobs both give an empty string, so callers cannot tell those two cases
                 // apart.
-                if (rt == 1)
+                if (intJobCount == 1)
                     return strRefNo;
                 else
                     return "";

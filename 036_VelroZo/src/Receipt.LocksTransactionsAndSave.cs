@@ -60,7 +60,7 @@ namespace VelroZo
                 // Takes the receipt lock ("RE") first and the client allocation lock ("CA")
                 // second; when the second fails, the first is released, so the caller never keeps
                 // half of the pair.
-                Boolean X;
+                Boolean boolLocked;
                 UserLock myLock = new UserLock();
                 myLock.Connection = this.Connection;
                 myLock.UserID = intUserID;
@@ -72,8 +72,8 @@ namespace VelroZo
                     {
                         myLock.LockCode = "RE";
                         myLock.LockUNO = intID;
-                        X = myLock.Insertlock();
-                        if (X == false)
+                        boolLocked = myLock.Insertlock();
+                        if (boolLocked == false)
                         {
                             // The lock's own message is joined directly to the item name, so
                             // ErrorMsg from UserLock is expected to end with the wording that
@@ -82,7 +82,7 @@ namespace VelroZo
                                 ErrorMsg = myLock.ErrorMsg + "this Receipt";
                             else
                                 ErrorMsg = myLock.ErrorMsg + "this Lodgement";
-                            return X;
+                            return boolLocked;
                         }
                     }
                     catch
@@ -102,8 +102,8 @@ namespace VelroZo
                         // ClientID here and ID below are the property forms of intClientID and
                         // intID; both are used for the same lock numbers.
                         myLock.LockUNO = ClientID;
-                        X = myLock.Insertlock();
-                        if (X == false)
+                        boolLocked = myLock.Insertlock();
+                        if (boolLocked == false)
                         {
                             // Undoes the receipt lock taken above so that a failed client lock
                             // leaves nothing locked for this user; the release result is not
@@ -149,7 +149,7 @@ namespace VelroZo
         {
             // Releases the receipt lock and then the client allocation lock; if the first release
             // fails the method returns early and the client lock stays held.
-            Boolean X;
+            Boolean boolReleased;
             UserLock myLock = new UserLock();
             myLock.Connection = this.Connection;
             try
@@ -159,8 +159,8 @@ namespace VelroZo
                 // Unlike SetLock, there is no check that intID or intClientID is above zero, so a
                 // release is tried even for an unsaved receipt or a missing client.
                 myLock.LockUNO = intID;
-                X = myLock.Releaselock();
-                if (X == false)
+                boolReleased = myLock.Releaselock();
+                if (boolReleased == false)
                 {
                     ErrorMsg = myLock.ErrorMsg + "this Receipt";
                     return false;
@@ -177,8 +177,8 @@ namespace VelroZo
             {
                 myLock.LockCode = "CA";
                 myLock.LockUNO = intClientID;
-                X = myLock.Releaselock();
-                if (X == false)
+                boolReleased = myLock.Releaselock();
+                if (boolReleased == false)
                 {
                     ErrorMsg = myLock.ErrorMsg + "this Receipt Client";
                     return false;
@@ -201,14 +201,14 @@ namespace VelroZo
             // without locking a receipt.
             try
             {
-                Boolean X;
+                Boolean boolLocked;
                 UserLock myLock = new UserLock();
                 myLock.Connection = this.Connection;
                 myLock.UserID = intUserID;
                 myLock.LockCode = "CA";
                 myLock.LockUNO = intClientID;
-                X = myLock.Insertlock();
-                if (X == false)
+                boolLocked = myLock.Insertlock();
+                if (boolLocked == false)
                 {
                     ErrorMsg = myLock.ErrorMsg + "this Client";
                     return false;
@@ -232,7 +232,7 @@ namespace VelroZo
             // lock if the client lock cannot be taken.
             try
             {
-                Boolean X;
+                Boolean boolLocked;
                 UserLock myLock = new UserLock();
                 myLock.Connection = this.Connection;
                 myLock.UserID = intUserID;
@@ -242,14 +242,14 @@ namespace VelroZo
                     {
                         myLock.LockCode = "RE";
                         myLock.LockUNO = intID;
-                        X = myLock.Insertlock();
-                        if (X == false)
+                        boolLocked = myLock.Insertlock();
+                        if (boolLocked == false)
                         {
                             if (Type == "Receipt")
                                 ErrorMsg = myLock.ErrorMsg + "this Receipt";
                             else
                                 ErrorMsg = myLock.ErrorMsg + "this Lodgement";
-                            return X;
+                            return boolLocked;
                         }
                     }
                     catch
@@ -263,8 +263,8 @@ namespace VelroZo
                     {
                         myLock.LockCode = "CA";
                         myLock.LockUNO = ClientID;
-                        X = myLock.Insertlock();
-                        if (X == false)
+                        boolLocked = myLock.Insertlock();
+                        if (boolLocked == false)
                         {
                             if (intID > 0)
                             {
@@ -304,16 +304,16 @@ namespace VelroZo
             // Despite its name this sets no lock; it only checks for an existing one.
             try
             {
-                Boolean X;
+                Boolean boolAlreadyLocked;
                 UserLock myLock = new UserLock();
                 myLock.Connection = this.Connection;
                 myLock.UserID = intUserID;
                 myLock.LockCode = "CA";
                 myLock.LockUNO = intClientID;
-                X = myLock.CheckIfItemAlreadyLockedBySameUser();
+                boolAlreadyLocked = myLock.CheckIfItemAlreadyLockedBySameUser();
                 // A true result from the check means the client is already locked by this same
                 // user, which is reported as failure.
-                if (X == true)
+                if (boolAlreadyLocked == true)
                 {
                     ErrorMsg = myLock.ErrorMsg + "this Client";
                     return false;
@@ -333,7 +333,7 @@ namespace VelroZo
         public bool ReleaseAllocationLock()
         {
             // Releases only the client allocation lock; any receipt lock is left in place.
-            Boolean X;
+            Boolean boolReleased;
             UserLock myLock = new UserLock();
             myLock.Connection = this.Connection;
             try
@@ -341,8 +341,8 @@ namespace VelroZo
                 myLock.UserID = intUserID;
                 myLock.LockCode = "CA";
                 myLock.LockUNO = intClientID;
-                X = myLock.Releaselock();
-                if (X == false)
+                boolReleased = myLock.Releaselock();
+                if (boolReleased == false)
                 {
                     ErrorMsg = myLock.ErrorMsg + "this Client Allocation";
                     return false;
