@@ -1681,11 +1681,11 @@ namespace CROCallDotNet
                     case 1005: //1005 Forms_Company_Name_Secretaries new add
                         if (intGroup == 1002)
                         {
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2142).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanyEmail).FirstOrDefault();
 
                             objCompany.RegisteredEmail = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2001).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanySize).FirstOrDefault();
 
                             // CompanySize is parsed as a 16-bit integer and is 0 when absent.
                             objCompany.CompanySize = (objAttributeValuesObj == null) ? 0 : Convert.ToInt16(objAttributeValuesObj.Value);
@@ -1695,25 +1695,25 @@ namespace CROCallDotNet
                     case 1006: // 1006 Forms_Accounts_AccountsFinancialYear new add
                         if (intGroup == 1002)
                         {
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2007).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.FinancialYearFromDate).FirstOrDefault();
 
                             // A missing financial-year date defaults to the current time, not to
                             // an empty value. The same default applies to the other dates below
                             // unless shown otherwise.
                             objCompany.FYStart = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2008).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.FinancialYearToDate).FirstOrDefault();
 
                             objCompany.FYEnd = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2002).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AnnualReturnDate).FirstOrDefault();
 
                             if (objAttributeValuesObj != null && objAttributeValuesObj.Value != null)
                             {
                                 objCompany.ReturnDate = Convert.ToDateTime(objAttributeValuesObj.Value);
                             }
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2003).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.RetainChangeARD).FirstOrDefault();
                             objCompany.RetainChangeARDValue = (objAttributeValuesObj == null) ? 0 : Convert.ToInt16(objAttributeValuesObj.Value);
                             // These two flags are set the same way whenever this attribute type
                             // appears.
@@ -1726,13 +1726,13 @@ namespace CROCallDotNet
                         if (intGroup == 1002)
                         {
                             AuditorDetails objAuditorDetails = new AuditorDetails();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2019).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AuditorName).FirstOrDefault();
                             objAuditorDetails.AuditorName = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2018).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AuditorRegistrationNumber).FirstOrDefault();
                             objAuditorDetails.AuditorRegistrationNumber = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2017).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AuditorType).FirstOrDefault();
                             objAuditorDetails.AuditorType = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2004).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AuditorExemptionType).FirstOrDefault();
                             objAuditorDetails.AuditorExemptionType = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
 
                             if (objCompany.AuditorDetails == null)
@@ -1748,10 +1748,10 @@ namespace CROCallDotNet
                         {
                             ULCCompanyTypes objULCCompanyTypes = new ULCCompanyTypes();
 
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2005).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.FinancialStatementsRequired).FirstOrDefault();
                             objULCCompanyTypes.FinancialStatementsRequired = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2009).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.ReasonsForNoUpload).FirstOrDefault();
                             objULCCompanyTypes.ReasonsForNoUpload = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
                         }
                         break;
@@ -1759,7 +1759,7 @@ namespace CROCallDotNet
                     case 1008:// 1008 Forms_Accounts_RegisteredOfficeAddress new add
                         if (intGroup == 1003)
                         {
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2010).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanyRegisteredOfficeAddress).FirstOrDefault();
 
                             objCompany.RegisteredAddress = (objAttributeValuesObj != null) ? objAttributeValuesObj.Value : string.Empty;
                         }
@@ -1770,16 +1770,16 @@ namespace CROCallDotNet
                         {
                             CompanyOtherAddress objCompanyOtherAddress = new CompanyOtherAddress();
 
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2023).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanyOtherAddressesTypes).FirstOrDefault();
                             objCompanyOtherAddress.CompanyOtherAddressesTypes = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2025).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanyOtherAddressIsWebAddress).FirstOrDefault();
                             objCompanyOtherAddress.CompanyOtherAddressIsWebAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2024).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanyOtherFullAddress).FirstOrDefault();
                             objCompanyOtherAddress.CompanyOtherFullAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2026).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanyOtherWebAddress).FirstOrDefault();
                             objCompanyOtherAddress.CompanyOtherWebAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
 
@@ -1791,35 +1791,35 @@ namespace CROCallDotNet
                         {
                             Secretary objSecretary = new Secretary();
                             // Organisation Type
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2028).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryFirstName).FirstOrDefault();
                             objSecretary.Forename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Organisation Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2029).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryLastName).FirstOrDefault();
                             objSecretary.Surname = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Secretary Previous Forenames
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2030).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryPreviousFirstName).FirstOrDefault();
                             objSecretary.PreviousForename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Secretary Previous Surnames
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2031).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryPreviousLastName).FirstOrDefault();
                             objSecretary.PreviousSurname = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Secretary Email Address
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2034).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryEmailAddress).FirstOrDefault();
                             objSecretary.Email = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Date of Birth
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2035).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryDob).FirstOrDefault();
                             objSecretary.DateOfBirth = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
                             // Full Single line Address ex Nationality
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2036).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryAddress).FirstOrDefault();
                             objSecretary.FullAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Is Joint Secretary?
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2037).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryIsJointSecretary).FirstOrDefault();
                             objSecretary.SecretaryIsJointSecretary = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
                             // Is Assistant Secretary?
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2044).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretary).FirstOrDefault();
                             objSecretary.AssistantSecretary = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
 
                             // Secretary Entity Type:
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2027).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryEntityType).FirstOrDefault();
                             int intEntityType = (objAttributeValuesObj == null || objAttributeValuesObj.Value == null) ? 0 : Convert.ToInt16(objAttributeValuesObj.Value);
                             // Entity types 1 to 6 map to a descriptive label; any other value
                             // leaves SecretaryEntityType unset.
@@ -1848,10 +1848,10 @@ namespace CROCallDotNet
                             }
 
                             // CRO Number
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2032).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryCompanyNo).FirstOrDefault();
                             objSecretary.RegisteredNumber = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Where Registration Number not available
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2033).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.SecretaryCompanyName).FirstOrDefault();
                             objSecretary.EnterpriseName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             if (objCompany.Secretaries == null)
                             {
@@ -1866,25 +1866,25 @@ namespace CROCallDotNet
                         {
                             JointSecretary objJointSegretary = new JointSecretary();
                             // Is the joint secretary a body corporate?
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2056).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryIsCompany).FirstOrDefault();
                             objJointSegretary.JointSecretaryIsCompany = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
                             // First Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2057).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryFirstName).FirstOrDefault();
                             objJointSegretary.JointSecretaryFirstName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Last Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2058).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryLastName).FirstOrDefault();
                             objJointSegretary.JointSecretaryLastName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Company Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2059).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryCompanyName).FirstOrDefault();
                             objJointSegretary.JointSecretaryCompanyName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // First Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2060).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryEmailAddress).FirstOrDefault();
                             objJointSegretary.JointSecretaryFirstName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Full Single line Address ex Nationality
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2062).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryAddress).FirstOrDefault();
                             objJointSegretary.JointSecretaryAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Date of Birth
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2061).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryDob).FirstOrDefault();
                             objJointSegretary.JointSecretaryDob = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
 
                             if (objCompany.JointSecretaries == null)
@@ -1900,29 +1900,29 @@ namespace CROCallDotNet
                         {
                             AssistantSecretary objAssistantSegretary = new AssistantSecretary();
                             // Is the assistant secretary a body corporate?
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2063).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryIsCompany).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryIsCompany = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
                             // First Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2064).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryFirstName).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryFirstName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Last Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2065).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryLastName).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryLastName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             //Date of Birth
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2068).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryDob).FirstOrDefault();
                             // Unlike the other dates, a missing assistant secretary date of birth
                             // stays null.
                             objAssistantSegretary.AssistantSecretaryDob = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : (DateTime?)null;
                             //Email
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2067).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryEmail).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryEmail = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Company Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2066).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryCompanyName).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryCompanyName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
 
                             // Full Single line Address ex Nationality
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2069).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryAddress).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
                             if (objCompany.AssistantSecretaries == null)
@@ -1940,7 +1940,7 @@ namespace CROCallDotNet
                             Director objDirector = new Director();
                             // Organisation Type
 
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2070).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorType).FirstOrDefault();
 
 
                             if (objAttributeValuesObj != null && objAttributeValuesObj.Value != null)
@@ -1970,42 +1970,42 @@ namespace CROCallDotNet
                             // that later assignment is the value kept.
                             objDirector.AlternateDirector = (objDirector.DirectorType == "Director-Alternate") ? true : false;
                             // Organisation Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2071).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorFirstName).FirstOrDefault();
                             objDirector.Forename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // First Name
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2072).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorLastName).FirstOrDefault();
                             objDirector.Surname = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Director Previous Forenames
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2073).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorPreviousFirstName).FirstOrDefault();
                             objDirector.PreviousForename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Secretary Previous Surnames
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2074).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorPreviousLastName).FirstOrDefault();
                             objDirector.PreviousSurname = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Delivering body Address?
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2075).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorEmailAddress).FirstOrDefault();
                             objDirector.Email = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Date of Birth
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2076).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorDob).FirstOrDefault();
                             objDirector.DateOfBirth = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
                             // Is In the EEA?
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2077).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorEEAResident).FirstOrDefault();
                             objDirector.EEAResident = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
                             // Nationality
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2078).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorNationality).FirstOrDefault();
                             ICountryProvider countryProvider = new CountryProvider();
                             // The value is an id looked up through the country provider, and the
                             // stored nationality is the provider's Name.
                             objDirector.Nationality = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? countryProvider.GetById(objAttributeValuesObj.Value).Name : string.Empty;
                             //Occupation
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2079).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorOccupation).FirstOrDefault();
                             IDirectorOccupationProvider directorOccupationProvider = new DirectorOccupationProvider();
                             // The occupation is stored as the provider's Name for the given id.
                             objDirector.Occupation = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? directorOccupationProvider.GetById(objAttributeValuesObj.Value).Name : string.Empty;
                             // Home Address
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2081).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.DirectorAddress).FirstOrDefault();
                             objDirector.DirectorAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Alternate Director
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2149).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AlternateDirectorFirstName).FirstOrDefault();
                             // Any non-empty value for attribute 2149 counts as an alternate
                             // director.
                             objDirector.AlternateDirector = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value.Length > 0 : false;
@@ -2021,7 +2021,7 @@ namespace CROCallDotNet
                         if (intGroup == 1006)
                         {
                             OtherDirectorshipOption objODO = new OtherDirectorshipOption();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2038).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.CompanyOtherDirectorshipOption).FirstOrDefault();
 
                             if (Convert.ToInt16(objAttributeValuesObj.Value) == 1)
                             {
@@ -2042,11 +2042,11 @@ namespace CROCallDotNet
                         if (intGroup == 1006)
                         {
                             OtherDirectorship objOthDirc = new OtherDirectorship();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2082).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.OtherDirectorName).FirstOrDefault();
                             objOthDirc.OtherDirectorName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2085).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.OtherDirectorCompanyName).FirstOrDefault();
                             objOthDirc.CompanyName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2084).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.OtherDirectorCompanyNumber).FirstOrDefault();
                             objOthDirc.CompanyNumber = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
                             if (objCompany.OtherDirectorship == null)
@@ -2062,15 +2062,15 @@ namespace CROCallDotNet
                         {
                             List<RegisteredPerson> lstRegPersons = new List<RegisteredPerson>();
                             RegisteredPerson objRegPerson = new RegisteredPerson();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2087).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.RegisteredPersonFirstName).FirstOrDefault();
                             objRegPerson.Forename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2088).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.RegisteredPersonLastName).FirstOrDefault();
                             objRegPerson.Surname = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2089).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.RegisteredPersonDob).FirstOrDefault();
                             objRegPerson.DateOfBirth = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2090).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.RegisteredPersonDateOfAppointment).FirstOrDefault();
                             objRegPerson.Appointed = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2091).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.RegisteredPersonAddress).FirstOrDefault();
                             objRegPerson.RegPersonFullAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
                             if (objCompany.RegisteredPersons == null)
@@ -2092,12 +2092,12 @@ namespace CROCallDotNet
                         if (intGroup == 1009)
                         {
                             MemberDetails objMembDetails = new MemberDetails();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2096).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.MemberDetailsFirstName).FirstOrDefault();
                             objMembDetails.Forename = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2097).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.MemberDetailsLastName).FirstOrDefault();
                             objMembDetails.Surname = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2098).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.MemberDetailsAddress).FirstOrDefault();
                             objMembDetails.MemberAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
                             if (objCompany.MemberDetailsAll == null)
@@ -2112,11 +2112,11 @@ namespace CROCallDotNet
                         if (intGroup == 1009)
                         {
                             SharesHeld objShHeld = new SharesHeld();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2099).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.ShareHeldName).FirstOrDefault();
                             objShHeld.ShareHeldName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2101).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.ShareHeldNumberOfSharesHeld).FirstOrDefault();
                             objShHeld.ShareHeldNumberOfSharesHeld = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2100).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.ShareHeldNumberOfSharesHeldClass).FirstOrDefault();
                             objShHeld.ShareHeldNumberOfSharesHeldClass = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
 
                             if (objCompany.SharesHeldAll == null)
@@ -2131,15 +2131,15 @@ namespace CROCallDotNet
                         if (intGroup == 1009)
                         {
                             ShareTransfer objShTransfer = new ShareTransfer();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2102).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.ShareTransferorName).FirstOrDefault();
                             objShTransfer.TransferorName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2105).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.ShareTransfereeName).FirstOrDefault();
                             objShTransfer.TransfereeName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2104).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.TotalShareTransferred).FirstOrDefault();
                             // The transfer quantity is read as a 64-bit integer and is 0 when
                             // missing.
                             objShTransfer.TransferQty = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? System.Convert.ToInt64(objAttributeValuesObj.Value) : 0;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2106).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.ShareTransferDate).FirstOrDefault();
                             objShTransfer.TransferDate = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : DateTime.Now;
 
                             if (objCompany.ShareTransfers == null)
@@ -2161,11 +2161,11 @@ namespace CROCallDotNet
                         if (intGroup == 1010)
                         {
                             PoliticalDonationDetails objPoDonationDetails = new PoliticalDonationDetails();
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2012).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.PoliticalDonationName).FirstOrDefault();
                             objPoDonationDetails.PoliticalDonationName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2013).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.PoliticalDonationCurrency).FirstOrDefault();
                             objPoDonationDetails.PoliticalDonationCurrency = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2014).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.PoliticalDonationAmount).FirstOrDefault();
                             // Parsing uses the invariant culture, so "1234.50" reads the same on
                             // any machine locale. A missing amount becomes 0.
                             objPoDonationDetails.PoliticalDonationAmount = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? float.Parse(objAttributeValuesObj.Value, System.Globalization.CultureInfo.InvariantCulture.NumberFormat) : float.Parse("0", System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
@@ -2181,11 +2181,11 @@ namespace CROCallDotNet
                     case 1016:// 1016 Forms_Finance_Share_Capital_New new add
                         if (intGroup == 1008)
                         {
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2093).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.TotalAuthorisedShareCapital).FirstOrDefault();
                             // The authorised capital total also parses with the invariant culture;
                             // the currency is the provider's Name for the given id.
                             objCompany.TotalAuthorisedCapital = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? float.Parse(objAttributeValuesObj.Value, System.Globalization.CultureInfo.InvariantCulture.NumberFormat) : float.Parse("0", System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2092).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.TotalAuthorisedShareCapitalCurrency).FirstOrDefault();
                             ICurrencyProvider currencyProvider = new CurrencyProvider();
                             objCompany.TotalAuthorisedShareCapitalCurrency = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? currencyProvider.GetById(objAttributeValuesObj.Value).Name : string.Empty;
 
@@ -2196,12 +2196,12 @@ namespace CROCallDotNet
                     case 1017:// 1017 Forms_Finance_Share_Capital_Paid_up new add
                         if (intGroup == 1008)
                         {
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2095).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.IssuedShareCapital).FirstOrDefault();
                             // Issued capital follows the same invariant-culture rule, with 0 when
                             // missing.
                             objCompany.IssuedCapital = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? float.Parse(objAttributeValuesObj.Value, System.Globalization.CultureInfo.InvariantCulture.NumberFormat) : float.Parse("0", System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                             ICurrencyProvider currencyProvider = new CurrencyProvider();
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2094).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.IssuedShareCapitalCurrency).FirstOrDefault();
                             objCompany.IssuedCapitalCurrency = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? currencyProvider.GetById(objAttributeValuesObj.Value).Name : string.Empty;
                         }
                         break;
@@ -2209,9 +2209,9 @@ namespace CROCallDotNet
                     case 1022: //1022 Forms_Accounts_Sign_Off new add
                         if (intGroup == 1011)
                         {
-                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2133).FirstOrDefault();
+                            AttributeValuesDto objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.IsVerificationAccountDetailsOk).FirstOrDefault();
                             objCompany.IsVerificationAccountDetailsOk = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
-                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == 2134).FirstOrDefault();
+                            objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.IsVerificationDetailsOk).FirstOrDefault();
                             objCompany.IsVerificationDetailsOk = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToBoolean(objAttributeValuesObj.Value) : false;
                         }
                         break;
