@@ -343,7 +343,7 @@ namespace DalvoTro
 
 		// Send unicode text message to phones passing message as hex-encoded unicode notation (UTF-16)
         //
-        // A plain text string of any characters (unicode UTF-16) can be converted to hex-notation utilising helper method Intelli.Common.HexEncoder.EncodeFromUnicode()
+        // A plain text string of any characters (unicode UTF-16) can be converted to hex-notation utilising helper method Lanlero.Common.HexEncoder.EncodeFromUnicode()
 		public SendStatusCollection SendUnicodeMsgHex (
 														StringCollection ToList,		// List of recipient numbers
 														string MessageHex,			// Message as hex-encoded unicode notation
