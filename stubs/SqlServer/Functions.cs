@@ -24,7 +24,7 @@ namespace SqlServerStandIn
             int p = d.IndexOf('(');
             string name = p < 0 ? d : d.Substring(0, p);
             string[] args = p < 0 ? new string[0] : d.Substring(p + 1).TrimEnd(')').Split(',');
-            int A(int k, int dflt) => k < args.Length ? (args[k] == "max" ? -1 : int.TryParse(args[k], out var v) ? v : dflt) : dflt;
+            int SizeArg(int k, int dflt) => k < args.Length ? (args[k] == "max" ? -1 : int.TryParse(args[k], out var v) ? v : dflt) : dflt;
             var t = new SqlType();
             switch (name)
             {
@@ -33,22 +33,22 @@ namespace SqlServerStandIn
                 case "smallint": t.Kind = SqlKind.SmallInt; break;
                 case "tinyint": t.Kind = SqlKind.TinyInt; break;
                 case "bit": t.Kind = SqlKind.Bit; break;
-                case "decimal": case "numeric": t.Kind = SqlKind.Decimal; t.Precision = (byte)A(0, 18); t.Scale = (byte)A(1, 0); break;
+                case "decimal": case "numeric": t.Kind = SqlKind.Decimal; t.Precision = (byte)SizeArg(0, 18); t.Scale = (byte)SizeArg(1, 0); break;
                 case "money": t.Kind = SqlKind.Money; break;
                 case "smallmoney": t.Kind = SqlKind.SmallMoney; break;
                 case "float": case "double": t.Kind = SqlKind.Float; break;
                 case "real": t.Kind = SqlKind.Real; break;
                 case "datetime": case "datetime2": case "date": t.Kind = SqlKind.DateTime; break;
                 case "smalldatetime": t.Kind = SqlKind.SmallDateTime; break;
-                case "nvarchar": case "sysname": t.Kind = SqlKind.NVarChar; t.Length = A(0, 30); break;
-                case "varchar": t.Kind = SqlKind.VarChar; t.Length = A(0, 30); break;
-                case "nchar": t.Kind = SqlKind.NChar; t.Length = A(0, 1); break;
-                case "char": t.Kind = SqlKind.Char; t.Length = A(0, 1); break;
+                case "nvarchar": case "sysname": t.Kind = SqlKind.NVarChar; t.Length = SizeArg(0, 30); break;
+                case "varchar": t.Kind = SqlKind.VarChar; t.Length = SizeArg(0, 30); break;
+                case "nchar": t.Kind = SqlKind.NChar; t.Length = SizeArg(0, 1); break;
+                case "char": t.Kind = SqlKind.Char; t.Length = SizeArg(0, 1); break;
                 case "ntext": t.Kind = SqlKind.NText; break;
                 case "text": t.Kind = SqlKind.Text; break;
                 case "image": t.Kind = SqlKind.Image; break;
-                case "varbinary": t.Kind = SqlKind.VarBinary; t.Length = A(0, 30); break;
-                case "binary": t.Kind = SqlKind.Binary; t.Length = A(0, 1); break;
+                case "varbinary": t.Kind = SqlKind.VarBinary; t.Length = SizeArg(0, 30); break;
+                case "binary": t.Kind = SqlKind.Binary; t.Length = SizeArg(0, 1); break;
                 case "uniqueidentifier": t.Kind = SqlKind.Guid; break;
                 default: return null;
             }

@@ -508,7 +508,7 @@ namespace SqlServerStandIn
         {
             string u = name.Up;
             var args = inner.Count == 0 ? new List<List<Tok>>() : SplitTop(inner, x => x.Kind == TokKind.Comma);
-            string A(int k) => Join(Rewrite(args[k]));
+            string Arg(int k) => Join(Rewrite(args[k]));
             switch (u)
             {
                 case "GETDATE": case "CURRENT_TIMESTAMP": case "GETUTCDATE": case "SYSDATETIME":
@@ -523,20 +523,20 @@ namespace SqlServerStandIn
                     return Raw("tsql_cast(" + Join(Rewrite(expr)) + ", '" + TypeName(ty) + "')");
                 }
                 case "CONVERT":
-                    return Raw("tsql_convert('" + TypeName(args[0]) + "', " + A(1) + ", " + (args.Count > 2 ? A(2) : "NULL") + ")");
+                    return Raw("tsql_convert('" + TypeName(args[0]) + "', " + Arg(1) + ", " + (args.Count > 2 ? Arg(2) : "NULL") + ")");
                 case "DATEDIFF":
-                    return Raw("tsql_datediff('" + Join(args[0]).ToLowerInvariant() + "', " + A(1) + ", " + A(2) + ")");
+                    return Raw("tsql_datediff('" + Join(args[0]).ToLowerInvariant() + "', " + Arg(1) + ", " + Arg(2) + ")");
                 case "DATEADD":
-                    return Raw("tsql_dateadd('" + Join(args[0]).ToLowerInvariant() + "', " + A(1) + ", " + A(2) + ")");
+                    return Raw("tsql_dateadd('" + Join(args[0]).ToLowerInvariant() + "', " + Arg(1) + ", " + Arg(2) + ")");
                 case "DATEPART":
-                    return Raw("tsql_datepart('" + Join(args[0]).ToLowerInvariant() + "', " + A(1) + ")");
+                    return Raw("tsql_datepart('" + Join(args[0]).ToLowerInvariant() + "', " + Arg(1) + ")");
                 case "DATENAME":
-                    return Raw("tsql_datename('" + Join(args[0]).ToLowerInvariant() + "', " + A(1) + ")");
+                    return Raw("tsql_datename('" + Join(args[0]).ToLowerInvariant() + "', " + Arg(1) + ")");
                 case "YEAR": case "MONTH": case "DAY":
-                    return Raw("tsql_datepart('" + u.ToLowerInvariant() + "', " + A(0) + ")");
+                    return Raw("tsql_datepart('" + u.ToLowerInvariant() + "', " + Arg(0) + ")");
             }
             string fn = Renamed.TryGetValue(u, out var r) ? r : (name.Text);
-            return Raw(fn + "(" + string.Join(", ", Enumerable.Range(0, args.Count).Select(A)) + ")");
+            return Raw(fn + "(" + string.Join(", ", Enumerable.Range(0, args.Count).Select(Arg)) + ")");
         }
 
         #endregion
