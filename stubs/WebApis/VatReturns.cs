@@ -80,7 +80,7 @@ static class VatReturns
         return error == null;
     }
 
-    static string D(DateTime d) => d.ToString("yyyy-MM-dd");
+    static string IsoDate(DateTime d) => d.ToString("yyyy-MM-dd");
 
     static IResult Obligations(HttpContext ctx, string vrn)
     {
@@ -94,7 +94,7 @@ static class VatReturns
             string key = start.ToString("yy") + "A" + ((start.Month - 1) / 3 + 1);
             JsonObject submitted;
             lock (Returns) Returns.TryGetValue(vrn + "/" + key, out submitted);
-            var o = new JsonObject { ["start"] = D(start), ["end"] = D(end), ["due"] = D(end.AddMonths(1).AddDays(7)),
+            var o = new JsonObject { ["start"] = IsoDate(start), ["end"] = IsoDate(end), ["due"] = IsoDate(end.AddMonths(1).AddDays(7)),
                 ["status"] = submitted == null ? "O" : "F", ["periodKey"] = key };
             if (submitted != null) o["received"] = (string)submitted["received"];
             if (string.IsNullOrEmpty(status) || status == (string)o["status"]) list.Add(o);
@@ -111,24 +111,24 @@ static class VatReturns
             return Fail(400, "PERIOD_KEY_INVALID", "Invalid period key");
         if ((bool?)r["finalised"] != true)
             return Fail(403, "NOT_FINALISED", "User has not declared VAT return as final");
-        decimal V(string f) => (decimal?)r[f] ?? 0m;
+        decimal Amount(string f) => (decimal?)r[f] ?? 0m;
         var errors = new JsonArray();
-        if (V("totalVatDue") != V("vatDueSales") + V("vatDueAcquisitions"))
+        if (Amount("totalVatDue") != Amount("vatDueSales") + Amount("vatDueAcquisitions"))
             errors.Add(new JsonObject { ["code"] = "VAT_TOTAL_VALUE", ["message"] = "totalVatDue should be equal to vatDueSales + vatDueAcquisitions" });
-        if (V("netVatDue") != Math.Abs(V("totalVatDue") - V("vatReclaimedCurrPeriod")))
+        if (Amount("netVatDue") != Math.Abs(Amount("totalVatDue") - Amount("vatReclaimedCurrPeriod")))
             errors.Add(new JsonObject { ["code"] = "VAT_NET_VALUE", ["message"] = "netVatDue should be the difference between the largest and the smallest values among totalVatDue and vatReclaimedCurrPeriod" });
         if (errors.Count > 0)
             return Results.Json(new JsonObject { ["code"] = "INVALID_REQUEST", ["message"] = "Invalid request", ["errors"] = errors }, statusCode: 400);
         var start = new DateTime(2000 + int.Parse(key.Substring(0, 2)), (key[3] - '1') * 3 + 1, 1);
-        bool owed = V("totalVatDue") > V("vatReclaimedCurrPeriod") && V("netVatDue") > 0;
+        bool owed = Amount("totalVatDue") > Amount("vatReclaimedCurrPeriod") && Amount("netVatDue") > 0;
         var receipt = new JsonObject { ["processingDate"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
             ["formBundleNumber"] = Interlocked.Increment(ref FormBundleCount).ToString(), ["paymentIndicator"] = owed ? "DD" : "BANK" };
         if (owed) receipt["chargeRefNumber"] = "XD" + FormBundleCount.ToString().Substring(0, 12);
         lock (Returns)
         {
             if (Returns.ContainsKey(vrn + "/" + key)) return Fail(403, "DUPLICATE_SUBMISSION", "The VAT return was already submitted for the given period.");
-            Returns[vrn + "/" + key] = new JsonObject { ["return"] = r.DeepClone(), ["received"] = D(DateTime.UtcNow), ["owed"] = owed ? V("netVatDue") : 0m,
-                ["from"] = D(start), ["to"] = D(start.AddMonths(3).AddDays(-1)), ["due"] = D(start.AddMonths(3).AddDays(-1).AddMonths(1).AddDays(7)) };
+            Returns[vrn + "/" + key] = new JsonObject { ["return"] = r.DeepClone(), ["received"] = IsoDate(DateTime.UtcNow), ["owed"] = owed ? Amount("netVatDue") : 0m,
+                ["from"] = IsoDate(start), ["to"] = IsoDate(start.AddMonths(3).AddDays(-1)), ["due"] = IsoDate(start.AddMonths(3).AddDays(-1).AddMonths(1).AddDays(7)) };
         }
         return Results.Json(receipt, statusCode: 201);
     }
@@ -146,9 +146,9 @@ static class VatReturns
                 var due = DateTime.Parse((string)r["due"]);
                 if (owed == 0 || DateTime.Parse((string)r["from"]) < from || DateTime.Parse((string)r["to"]) > to) continue;
                 bool paid = due <= DateTime.UtcNow.Date;
-                if (payments && paid) list.Add(new JsonObject { ["amount"] = owed, ["received"] = D(due) });
+                if (payments && paid) list.Add(new JsonObject { ["amount"] = owed, ["received"] = IsoDate(due) });
                 if (!payments) list.Add(new JsonObject { ["taxPeriod"] = new JsonObject { ["from"] = (string)r["from"], ["to"] = (string)r["to"] },
-                    ["type"] = "VAT Return Debit Charge", ["originalAmount"] = owed, ["outstandingAmount"] = paid ? 0m : owed, ["due"] = D(due) });
+                    ["type"] = "VAT Return Debit Charge", ["originalAmount"] = owed, ["outstandingAmount"] = paid ? 0m : owed, ["due"] = IsoDate(due) });
             }
         return list.Count == 0 ? NotFound() : Results.Json(new JsonObject { [payments ? "payments" : "liabilities"] = list });
     }
