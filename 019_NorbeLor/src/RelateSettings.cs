@@ -5107,7 +5107,7 @@ namespace NorbeLor
 					// "No".
 					try
 					{
-						strTSAlert = Convert.ToString(sqlDR["TSAlert"].ToString());
+						strTSAlert = sqlDR["TSAlert"].ToString();
 					}
 					catch
 					{
@@ -5116,7 +5116,7 @@ namespace NorbeLor
 
 					try
 					{
-						strAllowDrive = Convert.ToString(sqlDR["AllowDriveToClose"].ToString());
+						strAllowDrive = sqlDR["AllowDriveToClose"].ToString();
 					}
 					catch
 					{
@@ -5125,7 +5125,7 @@ namespace NorbeLor
 
 					try
 					{
-						strTSFreq = Convert.ToString(sqlDR["TSFreq"].ToString());
+						strTSFreq = sqlDR["TSFreq"].ToString();
 					}
 					catch
 					{
@@ -5134,7 +5134,7 @@ namespace NorbeLor
 
 					try
 					{
-						strTSTolerance = Convert.ToString(sqlDR["TSTolerance"].ToString());
+						strTSTolerance = sqlDR["TSTolerance"].ToString();
 					}
 					catch
 					{

@@ -835,7 +835,7 @@ namespace NorbeLor
                         gridView1.SetRowCellValue(intRow, col_Sun, singleLine.txt_UnitsSun.dblValue.ToString());
                         // The rate column holds the combo's rate ID, which is 0 when no rate was
                         // chosen.
-                        gridView1.SetRowCellValue(intRow, col_Rate, (int)singleLine.GetRateComboID(singleLine.cmb_Rate));
+                        gridView1.SetRowCellValue(intRow, col_Rate, singleLine.GetRateComboID(singleLine.cmb_Rate));
                         gridView1.SetRowCellValue(intRow, col_RateAmount, singleLine.txt_RateAmount.dblValue.ToString());
                         gridView1.SetRowCellValue(intRow, col_Amount, singleLine.txt_Amount.dblValue.ToString());
                         gridView1.SetRowCellValue(intRow, col_NetAmount, singleLine.NetAmount.ToString());

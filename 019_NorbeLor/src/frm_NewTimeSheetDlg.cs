@@ -631,9 +631,9 @@ namespace NorbeLor
 			objTSData.Connection = RelateVariables.Conn;
 			objTSData.TimeUnitType = RelateSettings.TimeUnitType;
 			objTSData.BrowseConnection = new SqlConnection(RelateVariables.ConnectionString);
-			objTSData.BatchID = (int)intBatchID;
-			objTSData.StaffID = (int)intStaffID;
-			objTSData.YrPrefix = (int)intYrPrefix;
+			objTSData.BatchID = intBatchID;
+			objTSData.StaffID = intStaffID;
+			objTSData.YrPrefix = intYrPrefix;
 			objTSData.DefaultCostCode = RelateFunctions.GetString("CostCentre","Code", RelateSettings.DefaultCostCentreID);
 			
             if (RelateVariables.RegistrationType == "Architects")

@@ -1935,7 +1935,7 @@ namespace NorbeLor
 				int intUColumns;
 				// The query columns are ID, Code, Name and AddrID. Starting at column 1 skips ID,
 				// so Code, Name and AddrID are searched.
-				intUColumns = (int)dtSet.Tables[0].Columns.Count - 1;
+				intUColumns = dtSet.Tables[0].Columns.Count - 1;
 
 				for(int i = 0; i <= rowCollection.Count-1 ; i++)
 				{

@@ -689,7 +689,7 @@ namespace NorbeLor
                     }
                     else
                     {
-                        ReturnValue = (DateTime)Convert.ToDateTime(myReader[strField]);
+                        ReturnValue = Convert.ToDateTime(myReader[strField]);
                     }
                 }
                 myReader.Close();

@@ -850,14 +850,14 @@ namespace NorbeLor
                 {
                     for (int intLoop = 0; intLoop <= objDataSet.Tables[0].Rows.Count - 1; intLoop++)
                     {
-                        tempString = ((DataRow)objDataSet.Tables[0].Rows[intLoop])[0].ToString();
+                        tempString = objDataSet.Tables[0].Rows[intLoop][0].ToString();
                         // Values are trimmed, so fixed-width char columns do not carry trailing
                         // spaces into the list.
-                        objCombo.Properties.Items.Add(((string)tempString).Trim());
+                        objCombo.Properties.Items.Add(tempString.Trim());
                         boolFilled = true;
                     }
                 }
-                if (objCombo.Properties.Items.IndexOf(((object)objCombo.Properties.Items).ToString()) < 0)
+                if (objCombo.Properties.Items.IndexOf(objCombo.Properties.Items.ToString()) < 0)
                     objCombo.Properties.Items.IndexOf("");
                 sqlConnection.Close();
                 sqlConnection.Dispose();
@@ -902,12 +902,12 @@ namespace NorbeLor
                 {
                     for (int intLoop = 0; intLoop <= objDataSet.Tables[0].Rows.Count - 1; intLoop++)
                     {
-                        tempString = ((DataRow)objDataSet.Tables[0].Rows[intLoop])[0].ToString();
-                        objCombo.Properties.Items.Add(((string)tempString).Trim());
+                        tempString = objDataSet.Tables[0].Rows[intLoop][0].ToString();
+                        objCombo.Properties.Items.Add(tempString.Trim());
                         boolFilled = true;
                     }
                 }
-                if (objCombo.Properties.Items.IndexOf(((object)objCombo.Properties.Items).ToString()) < 0)
+                if (objCombo.Properties.Items.IndexOf(objCombo.Properties.Items.ToString()) < 0)
                     objCombo.Properties.Items.IndexOf("");
                 sqlConnection.Close();
                 sqlConnection.Dispose();
@@ -951,7 +951,7 @@ namespace NorbeLor
                 {
                     for (int intLoop = 0; intLoop <= objDataSet.Tables[0].Rows.Count - 1; intLoop++)
                     {
-                        tempString = ((DataRow)objDataSet.Tables[0].Rows[intLoop])[0].ToString();
+                        tempString = objDataSet.Tables[0].Rows[intLoop][0].ToString();
                         boolFilled = true;
                     }
                 }
@@ -997,8 +997,8 @@ namespace NorbeLor
                 {
                     for (int intLoop = 0; intLoop <= objDataSet.Tables[0].Rows.Count - 1; intLoop++)
                     {
-                        tempString = ((DataRow)objDataSet.Tables[0].Rows[intLoop])[0].ToString();
-                        objCombo.Items.Add(((string)tempString).Trim());
+                        tempString = objDataSet.Tables[0].Rows[intLoop][0].ToString();
+                        objCombo.Items.Add(tempString.Trim());
                         boolFilled = true;
                     }
                 }
@@ -1127,8 +1127,8 @@ namespace NorbeLor
                 {
                     for (int intLoop = 0; intLoop <= objDataSet.Tables[0].Rows.Count - 1; intLoop++)
                     {
-                        tempString = ((DataRow)objDataSet.Tables[0].Rows[intLoop])[0].ToString();
-                        objCombo.Items.Add(((string)tempString).Trim());
+                        tempString = objDataSet.Tables[0].Rows[intLoop][0].ToString();
+                        objCombo.Items.Add(tempString.Trim());
                         boolFilled = true;
                     }
    

@@ -236,7 +236,7 @@ namespace NorbeLor
             // shifts right-hand controls by the extra width, e.g. a 965 wide panel gives 200 and
             // puts lbl_CommStatus at 708.
             int intExtraWidth = pnl_Dialog.Width - 765;
-            hd_1.Width = (int)this.Width;
+            hd_1.Width = this.Width;
             hd_2.Width = pnl_Dialog.Width;
             hd_5.Width = pnl_Dialog.Width;
             relateGroupHeader1.Width = pnl_Dialog.Width;

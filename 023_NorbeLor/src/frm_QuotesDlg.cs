@@ -311,7 +311,7 @@ namespace NorbeLor
         {
             try
             {
-                object Files = (object)e.Data.GetData(DataFormats.FileDrop);
+                object Files = e.Data.GetData(DataFormats.FileDrop);
                 string[] fileNames = Files as string[];
                 int intCount = lvw_Attachments.Items.Count;
                 string strFilePathName = "";

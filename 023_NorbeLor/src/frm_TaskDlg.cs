@@ -1432,8 +1432,8 @@ namespace NorbeLor
 				SqlDataReader reader = cmd.ExecuteReader();
 				while (reader.Read())
 				{
-					staffcode = Convert.ToString(reader["code"].ToString());
-					staffName = Convert.ToString(reader["name"].ToString());
+					staffcode = reader["code"].ToString();
+					staffName = reader["name"].ToString();
 				}
 				reader.Close();
 				cmd.Dispose();
