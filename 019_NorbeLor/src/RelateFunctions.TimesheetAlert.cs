@@ -92,9 +92,9 @@ namespace NorbeLor
                         int intAddMin = (int)mm % 60;
                         string strMin = "";
 
-                        // Minutes below SW_SHOWDEFAULT are left-padded to two digits, so that 5
+                        // Minutes below 10 are left-padded to two digits, so that 5
                         // becomes "05" and not "5".
-                        if (intAddMin < SW_SHOWDEFAULT) strMin = intAddMin.ToString().PadLeft(2, '0');
+                        if (intAddMin < 10) strMin = intAddMin.ToString().PadLeft(2, '0');
                         else strMin = intAddMin.ToString();
 
                         // Rebuilds the posted time in hours.minutes form. For example, HH 7 with
@@ -167,7 +167,7 @@ namespace NorbeLor
                         int min = tsAcSunits.Minutes;
                         double daystoprior = 0;
                         string strToLunchTime = "";
-                        if (min < SW_SHOWDEFAULT) strToLunchTime = min.ToString().PadLeft(2, '0');
+                        if (min < 10) strToLunchTime = min.ToString().PadLeft(2, '0');
                         else strToLunchTime = min.ToString().Trim();
 
                         // The unaccounted time is kept in hours.minutes form. For example, 1h 05m
@@ -339,7 +339,7 @@ namespace NorbeLor
                                         min = tsAcSunits.Minutes;
                                         double dblLunch = 0;
                                         strToLunchTime = "";
-                                        if (min < SW_SHOWDEFAULT) strToLunchTime = min.ToString().PadLeft(2, '0');
+                                        if (min < 10) strToLunchTime = min.ToString().PadLeft(2, '0');
                                         else strToLunchTime = min.ToString().Trim();
 
                                         if (hr > 0 || min > 0) dblLunch = Convert.ToDouble(hr.ToString().Trim() + "." + strToLunchTime);

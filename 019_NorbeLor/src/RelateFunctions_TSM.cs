@@ -61,7 +61,7 @@ namespace NorbeLor
                 frmTimesheet.Focus();
 
                 SetForegroundWindow(ptr);
-                ShowWindowAsync(ptr, 1);
+                ShowWindowAsync(ptr, SW_SHOWNORMAL);
             }
         }
 

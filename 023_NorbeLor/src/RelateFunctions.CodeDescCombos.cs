@@ -229,7 +229,7 @@ namespace NorbeLor
 				objLookUpCombo.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo(strCodeFieldName));
 				objLookUpCombo.Properties.Columns.Add(new DevExpress.XtraEditors.Controls.LookUpColumnInfo(strDescFieldName));
 
-				objLookUpCombo.Properties.Columns[strCodeFieldName].Width = SW_SHOWDEFAULT;
+				objLookUpCombo.Properties.Columns[strCodeFieldName].Width = 10;
 				objLookUpCombo.Properties.PopupFormMinSize = new System.Drawing.Size(250, 0);
 				objLookUpCombo.Properties.DataSource = dsComboData.Tables[0];
 				blnComboItemExist = dsComboData.Tables[0].Rows.Count > 0;
