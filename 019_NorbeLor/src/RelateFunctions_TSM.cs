@@ -73,13 +73,11 @@ namespace NorbeLor
                 DateTime dtPreviousMonday = dtStartOfTheWeekYear;
                 if (!boolStart)
                 {
-                    DateTime dtQQQ = dtPreviousMonday.AddDays(intBatchNo * 7 - 1);
-                    return dtQQQ;
+                    return dtPreviousMonday.AddDays(intBatchNo * 7 - 1);
                 }
                 else
                 {
-                    DateTime dtQQQ = dtPreviousMonday.AddDays((intBatchNo - 1) * 7);
-                    return dtQQQ;
+                    return dtPreviousMonday.AddDays((intBatchNo - 1) * 7);
                 }
             }
             else
@@ -114,13 +112,11 @@ namespace NorbeLor
                 resultDate = dtStartOfTheWeekYear;
                 if (!boolStart)
                 {
-                    DateTime dtQQQ = resultDate.AddDays(intBatchNo * 7 - 1);
-                    return dtQQQ;
+                    return resultDate.AddDays(intBatchNo * 7 - 1);
                 }
                 else
                 {
-                    DateTime dtQQQ = resultDate.AddDays((intBatchNo - 1) * 7);
-                    return dtQQQ;
+                    return resultDate.AddDays((intBatchNo - 1) * 7);
                 }
             }
             else
