@@ -396,9 +396,9 @@ namespace NorbeLor
 
                     // Amount and net amount get the same rounded value: the rate amount times the
                     // units converted by the current time unit type.
-                    double dblTIMEUNITSCALCTHREE = dblTempRateAmount2 * RelateFunctions.GetTimeUnits(RelateSettings.TimeUnitType, Convert.ToDouble(GetCellValue(intFocusedRowHandle, col_Units)));
-                    gridView1.SetRowCellValue(intFocusedRowHandle, col_Amount, RoundOffCurrency(dblTIMEUNITSCALCTHREE));
-                    gridView1.SetRowCellValue(intFocusedRowHandle, col_NetAmount, RoundOffCurrency(dblTIMEUNITSCALCTHREE));
+                    double dblAmount = dblTempRateAmount2 * RelateFunctions.GetTimeUnits(RelateSettings.TimeUnitType, Convert.ToDouble(GetCellValue(intFocusedRowHandle, col_Units)));
+                    gridView1.SetRowCellValue(intFocusedRowHandle, col_Amount, RoundOffCurrency(dblAmount));
+                    gridView1.SetRowCellValue(intFocusedRowHandle, col_NetAmount, RoundOffCurrency(dblAmount));
 
                 }
 

@@ -1035,11 +1035,11 @@ namespace NorbeLor
 
                     // Either ',' or ';' separates recipients, and blank entries are skipped. Each
                     // entry is replaced by whatever ValidateEMailAddress returns.
-                    foreach (var eN in strRecipientNames.Split(',', ';'))
+                    foreach (string strEntry in strRecipientNames.Split(',', ';'))
                     {
-                        if (eN.ToString().Trim().Length > 0)
+                        if (strEntry.Trim().Length > 0)
                         {
-                            strName = theToAddress.ValidateEMailAddress(eN.ToString().Trim());
+                            strName = theToAddress.ValidateEMailAddress(strEntry.Trim());
 
                             strRetVal = strRetVal + strName + ",";
                         }
@@ -1081,13 +1081,13 @@ namespace NorbeLor
             {
                 if (strRecipientNames.Trim() != "")
                 {
-                    foreach (var eN in strRecipientNames.Split(',', ';'))
+                    foreach (string strEntry in strRecipientNames.Split(',', ';'))
                     {
-                        strName = eN.ToString().Trim();
+                        strName = strEntry.Trim();
                         // This is a substring match on the untrimmed entry, so any recipient that
                         // contains the self address is dropped. The entries that are kept are
                         // rejoined with ','.
-                        intPos = eN.ToString().IndexOf(strSelfEMailAddresses);
+                        intPos = strEntry.IndexOf(strSelfEMailAddresses);
 
                         if (intPos < 0)
                             strRetVal = strRetVal + strName + ",";
