@@ -132,13 +132,12 @@ namespace NorbeLor
             DataSet DS = new DataSet();
             bool blnRecordFound = false;
 
-            string qryC1 = strQry;
             string strLookUp;
 
             SqlConnection DBcon = new SqlConnection(RelateVariables.ConnectionString); ;
             SqlDataAdapter DBda = new SqlDataAdapter();
 
-            DBda.SelectCommand = new SqlCommand(qryC1, DBcon);
+            DBda.SelectCommand = new SqlCommand(strQry, DBcon);
 
             try
             {
@@ -195,12 +194,11 @@ namespace NorbeLor
             DataSet DS = new DataSet();
             bool blnRecordFound = false;
 
-            string qryC1 = strQry;
 
             SqlConnection DBcon = new SqlConnection(RelateVariables.ConnectionString); ;
             SqlDataAdapter DBda = new SqlDataAdapter();
 
-            DBda.SelectCommand = new SqlCommand(qryC1, DBcon);
+            DBda.SelectCommand = new SqlCommand(strQry, DBcon);
 
             try
             {
@@ -302,12 +300,11 @@ namespace NorbeLor
             DataSet DS = new DataSet();
             bool blnRecordFound = false;
 
-            string qryC1 = strQry;
 
             SqlConnection DBcon = new SqlConnection(RelateVariables.ConnectionString); ;
             SqlDataAdapter DBda = new SqlDataAdapter();
 
-            DBda.SelectCommand = new SqlCommand(qryC1, DBcon);
+            DBda.SelectCommand = new SqlCommand(strQry, DBcon);
 
             try
             {
@@ -403,13 +400,12 @@ namespace NorbeLor
             DataSet DS = new DataSet();
             bool blnRecordFound = false;
 
-            string qryC1 = strQry;
             string strLookUp;
 
             SqlConnection DBcon = new SqlConnection(RelateVariables.ConnectionString); ;
             SqlDataAdapter DBda = new SqlDataAdapter();
 
-            DBda.SelectCommand = new SqlCommand(qryC1, DBcon);
+            DBda.SelectCommand = new SqlCommand(strQry, DBcon);
 
             try
             {
@@ -677,13 +673,12 @@ namespace NorbeLor
             DataSet DS = new DataSet();
             bool blnRecordFound = false;
 
-            string qryC1 = strQry;
             string strLookUp;
 
             SqlConnection DBcon = new SqlConnection(RelateVariables.ConnectionString); ;
             SqlDataAdapter DBda = new SqlDataAdapter();
 
-            DBda.SelectCommand = new SqlCommand(qryC1, DBcon);
+            DBda.SelectCommand = new SqlCommand(strQry, DBcon);
 
             try
             {
