@@ -40,22 +40,22 @@ namespace Tests.RelateAdmin
         [Fact]
         public void ConnectionSettingsAreWrittenAndReadBackThroughTheRegistry()
         {
-            string strServer = TorviVia.GetServerName(), strDatabase = TorviVia.GetDatabaseName(), strPassword = TorviVia.GetDatabasePassword();
+            string strServer = RelateFunctions.GetServerName(), strDatabase = RelateFunctions.GetDatabaseName(), strPassword = RelateFunctions.GetDatabasePassword();
             try
             {
-                TorviVia.SetServerName("  127.0.0.1,1 ");
-                TorviVia.SetDatabaseName("DRIVE_TEST");
-                TorviVia.SetDatabasePassword(EncryptionHelper.Encrypt("Pässwort"));
-                Assert.Equal("127.0.0.1,1", TorviVia.GetServerName());
-                Assert.Equal("DRIVE_TEST", TorviVia.GetDatabaseName());
+                RelateFunctions.SetServerName("  127.0.0.1,1 ");
+                RelateFunctions.SetDatabaseName("DRIVE_TEST");
+                RelateFunctions.SetDatabasePassword(EncryptionHelper.Encrypt("Pässwort"));
+                Assert.Equal("127.0.0.1,1", RelateFunctions.GetServerName());
+                Assert.Equal("DRIVE_TEST", RelateFunctions.GetDatabaseName());
                 // A password outside ASCII comes back as it was typed.
-                Assert.Equal("Pässwort", EncryptionHelper.Decrypt(TorviVia.GetDatabasePassword()));
+                Assert.Equal("Pässwort", EncryptionHelper.Decrypt(RelateFunctions.GetDatabasePassword()));
             }
             finally
             {
-                TorviVia.SetServerName(strServer);
-                TorviVia.SetDatabaseName(strDatabase);
-                TorviVia.SetDatabasePassword(strPassword);
+                RelateFunctions.SetServerName(strServer);
+                RelateFunctions.SetDatabaseName(strDatabase);
+                RelateFunctions.SetDatabasePassword(strPassword);
             }
         }
     }

@@ -270,8 +270,8 @@ namespace SytaVo
         {
             DlgResult = DialogResult.None;
             InitializeComponent();
-            strServer = TorviVia.GetServerName();
-            strDatabase = TorviVia.GetDatabaseName();
+            strServer = RelateFunctions.GetServerName();
+            strDatabase = RelateFunctions.GetDatabaseName();
             strUser = "sa";
             strPassword = "";
             txt_Server.Text = strServer;
@@ -283,7 +283,7 @@ namespace SytaVo
             catch (Exception exp)
             {
                 btn_OK.Enabled = false;
-                PelnoTra.MsgInformation(exp.Message);
+                RelateMessage.MsgInformation(exp.Message);
             }
         }
 
@@ -392,21 +392,21 @@ namespace SytaVo
 
       if (txt_Server.Text.Trim().Length == 0) 
       {
-          PelnoTra.MsgEnter("Server ");
-          TorviVia.SetFocus(txt_Server);
+          RelateMessage.MsgEnter("Server ");
+          RelateFunctions.SetFocus(txt_Server);
           return false;
       }
       if (cmb_Database.Text.Trim().Length == 0) 
       {
-          PelnoTra.MsgEnter("Database ");
-          TorviVia.SetFocus(cmb_Database);
+          RelateMessage.MsgEnter("Database ");
+          RelateFunctions.SetFocus(cmb_Database);
           return false;
       }
       strServer = txt_Server.Text.Trim();
       strDatabase = cmb_Database.Text.Trim();
       if (!SetConnection())
       {
-          TorviVia.SetFocus(txt_Server);
+          RelateFunctions.SetFocus(txt_Server);
           return false;
       }
       return boolReturn;
@@ -470,13 +470,13 @@ namespace SytaVo
                     if (rbtn_TruncateOnly.Checked) objShrink.TruncateOnly = "Y";
                     if (objShrink.ShrinkDBase())
                     {
-                        PelnoTra.MsgInformation("The database has been shrunk successfully");
+                        RelateMessage.MsgInformation("The database has been shrunk successfully");
                         DialogResult = DialogResult.OK;
                     }
                 }
                 catch(Exception exp)
                 {
-                    PelnoTra.MsgInformation(exp.ToString());
+                    RelateMessage.MsgInformation(exp.ToString());
                 }
             }
             Cursor.Current = Cursors.Default;

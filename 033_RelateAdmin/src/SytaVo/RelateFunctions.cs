@@ -9,7 +9,7 @@ namespace SytaVo
 	/// <summary>
 	/// Commonly used functions
 	/// </summary>
-	public class TorviVia
+	public class RelateFunctions
 	{
 
 		/// <summary>
@@ -22,7 +22,7 @@ namespace SytaVo
 		private static String strDatabaseServerName;
 		private static String strDatabaseName;
 
-		public TorviVia()
+		public RelateFunctions()
 		{
 		}
         /// <summary>
