@@ -188,10 +188,10 @@ namespace SytaVo
         public static String GetNetworkProtocol()
         {
             RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regPassword = objLM.OpenSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
-            if (regPassword != null)
+            RegistryKey regNetworkProtocol = objLM.OpenSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
+            if (regNetworkProtocol != null)
             {
-                return regPassword.GetValue("NetworkProtocol").ToString().Trim();
+                return regNetworkProtocol.GetValue("NetworkProtocol").ToString().Trim();
             }
             else
             {
@@ -205,8 +205,8 @@ namespace SytaVo
         public static void SetDatabaseName(String strDatabaseName)
         {
             RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regPassword = objLM.CreateSubKey(strRegPath + @"\Data" + @"\DatabaseName");
-            regPassword.SetValue("DatabaseName", strDatabaseName);
+            RegistryKey regDatabaseName = objLM.CreateSubKey(strRegPath + @"\Data" + @"\DatabaseName");
+            regDatabaseName.SetValue("DatabaseName", strDatabaseName);
         }
 
         /// <summary>
@@ -255,8 +255,8 @@ namespace SytaVo
         public static void SetNetworkProtocol(String strNetworkProtocol)
         {
             RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regPassword = objLM.CreateSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
-            regPassword.SetValue("NetworkProtocol", strNetworkProtocol);
+            RegistryKey regNetworkProtocol = objLM.CreateSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
+            regNetworkProtocol.SetValue("NetworkProtocol", strNetworkProtocol);
         }
 
         /// <summary>
