@@ -338,7 +338,7 @@ namespace RelateControls
                 int cnt = 0;
                 for (int i = 0; i < lstActualColumns.Items.Count; i++)
                 {
-                    string sCapt = ((object)lstActualColumns.Items[i]).ToString();
+                    string sCapt = lstActualColumns.Items[i].ToString();
                     foreach (DevExpress.XtraGrid.Columns.GridColumn col in sGridView.Columns)
                     {
                         // Columns with blank captions never appear in either list, so they are
@@ -399,11 +399,11 @@ namespace RelateControls
             // columnChanged is still set.
             if ((EndIndex >= 0) && (StartIndex >= 0))
             {
-                sItem = ((object)lstCols.Items[StartIndex]).ToString();
+                sItem = lstCols.Items[StartIndex].ToString();
                 if (sItem != "")
                 {
                     lstActualColumns.Items.RemoveAt(StartIndex);
-                    lstActualColumns.Items.Insert(EndIndex, (object)sItem);
+                    lstActualColumns.Items.Insert(EndIndex, sItem);
                     lstActualColumns.SelectedIndex = EndIndex;
                     columnChanged = true;
                 }
@@ -493,9 +493,9 @@ namespace RelateControls
         {
             if (lstActualColumns.SelectedIndex > 0)
             {
-                string strItem = ((object)lstActualColumns.Items[lstActualColumns.SelectedIndex - 1]).ToString();
+                string strItem = lstActualColumns.Items[lstActualColumns.SelectedIndex - 1].ToString();
                 lstActualColumns.Items.RemoveAt(lstActualColumns.SelectedIndex - 1);
-                lstActualColumns.Items.Insert(lstActualColumns.SelectedIndex + 1, (object)strItem);
+                lstActualColumns.Items.Insert(lstActualColumns.SelectedIndex + 1, strItem);
                 lstActualColumns.SelectedIndex = lstActualColumns.SelectedIndex;
                 columnChanged = true;
             }
@@ -511,9 +511,9 @@ namespace RelateControls
             // with.
             if ((lstActualColumns.SelectedIndex >= 0) && (lstActualColumns.SelectedIndex < (lstActualColumns.Items.Count - 1)))
             {
-                string strItem = ((object)lstActualColumns.Items[lstActualColumns.SelectedIndex + 1]).ToString();
+                string strItem = lstActualColumns.Items[lstActualColumns.SelectedIndex + 1].ToString();
                 lstActualColumns.Items.RemoveAt(lstActualColumns.SelectedIndex + 1);
-                lstActualColumns.Items.Insert(lstActualColumns.SelectedIndex, (object)strItem);
+                lstActualColumns.Items.Insert(lstActualColumns.SelectedIndex, strItem);
                 lstActualColumns.SelectedIndex = lstActualColumns.SelectedIndex;
                 columnChanged = true;
             }
