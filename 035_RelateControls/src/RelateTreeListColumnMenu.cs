@@ -17,7 +17,7 @@ namespace Relate.Controls
 		private System.Resources.ResourceManager res;
 		private RelateTreeList  grd_Control;
 		private DevExpress.XtraTreeList.Columns.TreeListColumn gColumn;
-		private RelateTreeList sGridView;
+		private RelateTreeList sTreeList;
 		private TreeListMenuItem	itemFieldChooser;
 		private TreeListMenuItem	itemBestFit;
 		private TreeListMenuItem	itemAutoWidth;
@@ -73,7 +73,7 @@ namespace Relate.Controls
 		public void InitMenu(DevExpress.XtraTreeList.Columns.TreeListColumn col, RelateTreeList tv, RelateTreeList grd)
 		{
 			gColumn = col;
-			sGridView = tv;
+			sTreeList = tv;
 			grd_Control = grd;
 		}
 		/// <summary>
@@ -89,12 +89,12 @@ namespace Relate.Controls
 			}
 			// These entries depend only on the list, not on a column, so they override the
 			// column-based state set above.
-			itemBestFit.Enabled = sGridView != null;
-			itemFieldChooser.Enabled = sGridView != null;
-			itemAutoWidth.Enabled = sGridView != null;
-			itemHorzLine.Enabled = sGridView != null;
-			itemVertLine.Enabled = sGridView != null;
-			itemResetSettings.Enabled = sGridView != null;
+			itemBestFit.Enabled = sTreeList != null;
+			itemFieldChooser.Enabled = sTreeList != null;
+			itemAutoWidth.Enabled = sTreeList != null;
+			itemHorzLine.Enabled = sTreeList != null;
+			itemVertLine.Enabled = sTreeList != null;
+			itemResetSettings.Enabled = sTreeList != null;
 			
 			// Indices 0 and 1 are the two sort entries added first in the constructor; keep that
 			// order or the check marks land on the wrong items.
@@ -105,9 +105,9 @@ namespace Relate.Controls
 				if(gColumn.SortOrder == SortOrder.Descending) cur = 1;
 			}
 			// Without a list the toggle texts fall back to their "On" form.
-			if(sGridView != null && sGridView.OptionsView.AutoWidth) itemAutoWidth.Text = "Auto-width Columns - Off"; else itemAutoWidth.Text = "Auto-width Columns - On";
-			if(sGridView != null && sGridView.OptionsView.ShowHorzLines) itemHorzLine.Text = "Horizontal Lines - Off"; else itemHorzLine.Text = "Horizontal Lines - On";
-			if(sGridView != null && sGridView.OptionsView.ShowVertLines) itemVertLine.Text = "Vertical Lines - Off"; else itemVertLine.Text = "Vertical Lines - On";
+			if(sTreeList != null && sTreeList.OptionsView.AutoWidth) itemAutoWidth.Text = "Auto-width Columns - Off"; else itemAutoWidth.Text = "Auto-width Columns - On";
+			if(sTreeList != null && sTreeList.OptionsView.ShowHorzLines) itemHorzLine.Text = "Horizontal Lines - Off"; else itemHorzLine.Text = "Horizontal Lines - On";
+			if(sTreeList != null && sTreeList.OptionsView.ShowVertLines) itemVertLine.Text = "Vertical Lines - Off"; else itemVertLine.Text = "Vertical Lines - On";
 			if(cur != -1) this.MenuItems[cur].Checked = true;
 		}
 	
@@ -125,12 +125,12 @@ namespace Relate.Controls
 		{
 			// The first visible column is never hidden.
 			if(gColumn.VisibleIndex == 0) return;
-			int colsCount = sGridView.Columns.Count; 
+			int colsCount = sTreeList.Columns.Count; 
 			// Counts visible columns; hiding proceeds only if at least two remain, so the list
 			// always keeps one.
-			for(int i = 1; i <= sGridView.Columns.Count; i++) 
+			for(int i = 1; i <= sTreeList.Columns.Count; i++) 
 			{ 
-				if(sGridView.Columns[i-1].VisibleIndex < 0) 
+				if(sTreeList.Columns[i-1].VisibleIndex < 0) 
 				{ 
 					colsCount--; 
 				} 
@@ -140,7 +140,7 @@ namespace Relate.Controls
 		
 		protected virtual void OnFieldChoose(object sender, System.EventArgs e) 
 		{
-			sGridView.ColumnsCustomization();
+			sTreeList.ColumnsCustomization();
 		}
 		
 		protected virtual void OnClickedBestFit(object sender, System.EventArgs e) 
@@ -149,7 +149,7 @@ namespace Relate.Controls
 		}
 		protected virtual void OnClickedBestFitAll(object sender, System.EventArgs e) 
 		{
-			sGridView.BestFitColumns();
+			sTreeList.BestFitColumns();
 		}
 
 		protected virtual void OnClickedFilter(object sender, System.EventArgs e) 
@@ -162,26 +162,26 @@ namespace Relate.Controls
 		
 		protected virtual void OnHorzLine(object sender, System.EventArgs e) 
 		{
-			if(sGridView.OptionsView.ShowHorzLines) sGridView.OptionsView.ShowHorzLines = false; else sGridView.OptionsView.ShowHorzLines = true;
+			if(sTreeList.OptionsView.ShowHorzLines) sTreeList.OptionsView.ShowHorzLines = false; else sTreeList.OptionsView.ShowHorzLines = true;
 			// The layout is refreshed so the line change shows at once.
-			sGridView.LayoutChanged(); 
+			sTreeList.LayoutChanged(); 
 
 		}
 
 		protected virtual void OnVertLine(object sender, System.EventArgs e) 
 		{
-			if(sGridView.OptionsView.ShowVertLines) sGridView.OptionsView.ShowVertLines = false; else sGridView.OptionsView.ShowVertLines = true;
-			sGridView.LayoutChanged(); 
+			if(sTreeList.OptionsView.ShowVertLines) sTreeList.OptionsView.ShowVertLines = false; else sTreeList.OptionsView.ShowVertLines = true;
+			sTreeList.LayoutChanged(); 
 		}
 
 		protected virtual void OnClickedAutoWidth(object sender, System.EventArgs e) 
 		{
-			if(sGridView.OptionsView.AutoWidth) sGridView.OptionsView.AutoWidth = false; else sGridView.OptionsView.AutoWidth = true;
+			if(sTreeList.OptionsView.AutoWidth) sTreeList.OptionsView.AutoWidth = false; else sTreeList.OptionsView.AutoWidth = true;
 		}
 
 		protected virtual void OnResetSettings (object sender, System.EventArgs e) 
 		{
-			sGridView.ResetGridSettings();
+			sTreeList.ResetGridSettings();
 		}
 	}	
 }

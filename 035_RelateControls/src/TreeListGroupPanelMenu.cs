@@ -14,7 +14,7 @@ namespace Relate.Controls
 		public class TreeListGroupPanelMenu : System.Windows.Forms.ContextMenu 
 	{
 		private System.Resources.ResourceManager res;
-		private DevExpress.XtraTreeList.TreeList sGridView;
+		private DevExpress.XtraTreeList.TreeList sTreeList;
 		
 		public TreeListGroupPanelMenu() 
 		{
@@ -39,10 +39,10 @@ namespace Relate.Controls
 		
 		public void InitMenu(DevExpress.XtraTreeList.TreeList sView)
 		{
-			sGridView = sView;
+			sTreeList = sView;
 			// Enabled state is set only here, not on popup, so a later change of list needs
 			// another InitMenu call.
-			foreach(MenuItem mi in this.MenuItems) mi.Enabled = sGridView != null;
+			foreach(MenuItem mi in this.MenuItems) mi.Enabled = sTreeList != null;
 		}
 		
 		protected virtual void OnClickedFullExpand(object sender, System.EventArgs e) 
