@@ -631,75 +631,71 @@ namespace WelreTor
     private void CreateExtraTabs(string strFieldName)
     {
       DataTable dtOtherInfoDef = new DataTable();
-      SqlConnection cnn = RelateVariables.Conn;
-      SqlCommand cmnd = new SqlCommand();
       String sqlOtherInfoDef = "Select * from ClientOtherInfoDef where FieldDesc=@FieldName and FieldType='Tab Page'";
-      SqlDataAdapter a1 = new SqlDataAdapter(sqlOtherInfoDef, RelateVariables.ConnectionString);
-      a1.SelectCommand.Parameters.Clear();
-      a1.SelectCommand.Parameters.Add("@FieldName", SqlDbType.VarChar);
-      a1.SelectCommand.Parameters["@FieldName"].Value = strFieldName;
-      DataTable dt2 = new DataTable();
-      a1.Fill(dt2);
-      VelroZo.OtherInfo rs = new VelroZo.OtherInfo();
+      SqlDataAdapter daOtherInfoDef = new SqlDataAdapter(sqlOtherInfoDef, RelateVariables.ConnectionString);
+      daOtherInfoDef.SelectCommand.Parameters.Clear();
+      daOtherInfoDef.SelectCommand.Parameters.Add("@FieldName", SqlDbType.VarChar);
+      daOtherInfoDef.SelectCommand.Parameters["@FieldName"].Value = strFieldName;
+      daOtherInfoDef.Fill(dtOtherInfoDef);
+      VelroZo.OtherInfo objOtherInfo = new VelroZo.OtherInfo();
       ArrayList myResults = new ArrayList();
-      string sResult = string.Empty;
       String sqlEntityType = "Select ID from Entitytype";
-      SqlDataAdapter a2 = new SqlDataAdapter(sqlEntityType, RelateVariables.ConnectionString);
-      DataTable dt = new DataTable();
-      a2.Fill(dt);
-      foreach (DataRow i in dt.Rows)
+      SqlDataAdapter daEntityType = new SqlDataAdapter(sqlEntityType, RelateVariables.ConnectionString);
+      DataTable dtEntityType = new DataTable();
+      daEntityType.Fill(dtEntityType);
+      foreach (DataRow i in dtEntityType.Rows)
       {
         // Each ID row becomes one string, and the rows are then joined with commas; IDs 1, 2 and 5
         // give "1,2,5". An empty EntityType table gives an empty list.
         myResults.Add(string.Join(";", i.ItemArray));
       }
       string EntityTypes = string.Join(",", myResults.ToArray());
-      if (dt2.Rows.Count > 0)
+      if (dtOtherInfoDef.Rows.Count > 0)
       {
-        foreach (DataRow dr in dt2.Rows)
+        foreach (DataRow dr in dtOtherInfoDef.Rows)
         {
           // The same OtherInfo object is refilled and saved for each matching row, so every field
           // must be set again on each pass.
-          rs.Connection = RelateVariables.Conn;
-          rs.OtherInfoFor = "Client";
-          rs.ID = Convert.ToInt32(dr["ID"]);
-          rs.TabPageName = string.Empty;
-          rs.FieldDesc = dr["FieldDesc"].ToString();
-          rs.FieldType = "Tab Page";
-          rs.FieldSize = 0;
-          rs.FieldDec = 0;
-          rs.FieldMandatory = "N";
-          rs.FieldDefault = string.Empty;
-          rs.FieldLookUp = string.Empty;
-          rs.FieldCheckList = string.Empty;
-          rs.EntityType = EntityTypes;
-          rs.AccessRight = "Yes";
-          rs.ApplicableFor = "Client,Contact,Prospect";
-          rs.AccessGroup = GetAccessID();
-          rs.UpdateData();
+          objOtherInfo.Connection = RelateVariables.Conn;
+          objOtherInfo.OtherInfoFor = "Client";
+          objOtherInfo.ID = Convert.ToInt32(dr["ID"]);
+          objOtherInfo.TabPageName = string.Empty;
+          objOtherInfo.FieldDesc = dr["FieldDesc"].ToString();
+          objOtherInfo.FieldType = "Tab Page";
+          objOtherInfo.FieldSize = 0;
+          objOtherInfo.FieldDec = 0;
+          objOtherInfo.FieldMandatory = "N";
+          objOtherInfo.FieldDefault = string.Empty;
+          objOtherInfo.FieldLookUp = string.Empty;
+          objOtherInfo.FieldCheckList = string.Empty;
+          objOtherInfo.EntityType = EntityTypes;
+          objOtherInfo.AccessRight = "Yes";
+          objOtherInfo.ApplicableFor = "Client,Contact,Prospect";
+          objOtherInfo.AccessGroup = GetAccessID();
+          objOtherInfo.UpdateData();
         }
       }
       else
       {
-        rs.Connection = RelateVariables.Conn;
-        rs.OtherInfoFor = "Client";
+        objOtherInfo.Connection = RelateVariables.Conn;
+        objOtherInfo.OtherInfoFor = "Client";
         // ID is not set on the insert path; the row is identified only by the values below.
-        rs.TabPageName = string.Empty;
-        rs.FieldDesc = strFieldName;
-        rs.FieldType = "Tab Page";
-        rs.FieldSize = 0;
-        rs.FieldDec = 0;
-        rs.FieldMandatory = "N";
-        rs.FieldDefault = string.Empty;
-        rs.FieldLookUp = string.Empty;
-        rs.FieldCheckList = string.Empty;
-        rs.EntityType = EntityTypes;
-        rs.AccessRight = "Yes";
-        rs.ApplicableFor = "Client,Contact,Prospect";
-        rs.AccessGroup = GetAccessID();
-        rs.InsertData();
+        objOtherInfo.TabPageName = string.Empty;
+        objOtherInfo.FieldDesc = strFieldName;
+        objOtherInfo.FieldType = "Tab Page";
+        objOtherInfo.FieldSize = 0;
+        objOtherInfo.FieldDec = 0;
+        objOtherInfo.FieldMandatory = "N";
+        objOtherInfo.FieldDefault = string.Empty;
+        objOtherInfo.FieldLookUp = string.Empty;
+        objOtherInfo.FieldCheckList = string.Empty;
+        objOtherInfo.EntityType = EntityTypes;
+        objOtherInfo.AccessRight = "Yes";
+        objOtherInfo.ApplicableFor = "Client,Contact,Prospect";
+        objOtherInfo.AccessGroup = GetAccessID();
+        objOtherInfo.InsertData();
       }
-      a1.Dispose();
+      daOtherInfoDef.Dispose();
     }
   }
 }
