@@ -379,7 +379,7 @@ namespace WelreTor
                 while (drow.Read())
                 {
                     // A NULL ID is reported as 0, the same as not found.
-                    if (drow["ID"] == (object)System.DBNull.Value)
+                    if (drow["ID"] == System.DBNull.Value)
                         result = 0;
                     else 
                         result = Convert.ToInt32(drow["ID"].ToString());
@@ -420,7 +420,7 @@ namespace WelreTor
                 drow = cmdSelect.ExecuteReader();
                 while (drow.Read())
                 {
-                    if (drow["ID"] == (object)System.DBNull.Value)
+                    if (drow["ID"] == System.DBNull.Value)
                         result = 0;
                     else
                         result = Convert.ToInt32(drow["ID"].ToString());

@@ -116,7 +116,7 @@ namespace WelreTor
                         {
                             if (dataRow["JobType"] != DBNull.Value)
                             {
-                                strJobType = Convert.ToString(dataRow["JobType"]).ToString().Trim();
+                                strJobType = Convert.ToString(dataRow["JobType"]).Trim();
                             }
                         }
                         catch
@@ -128,7 +128,7 @@ namespace WelreTor
                         {
                             if (dataRow["Job Code"] != DBNull.Value)
                             {
-                                strJobCode = Convert.ToString(dataRow["Job Code"]).ToString().Trim();
+                                strJobCode = Convert.ToString(dataRow["Job Code"]).Trim();
                             }
                         }
                         catch
@@ -140,7 +140,7 @@ namespace WelreTor
                         {
                             if (dataRow["Original Code"] != DBNull.Value)
                             {
-                                strOriginalCode = Convert.ToString(dataRow["Original Code"]).ToString().Trim();
+                                strOriginalCode = Convert.ToString(dataRow["Original Code"]).Trim();
                             }
                         }
                         catch
@@ -194,7 +194,7 @@ namespace WelreTor
                         {
                             if (dataRow["Default Billing Code"] != DBNull.Value)
                             {
-                                strDefaultBillingcode = Convert.ToString(dataRow["Default Billing Code"]).ToString().Trim();
+                                strDefaultBillingcode = Convert.ToString(dataRow["Default Billing Code"]).Trim();
                             }
                         }
                         catch
@@ -740,14 +740,14 @@ namespace WelreTor
                                 }
                             }
                             //Validating the existence of wipanalysis code - Wipjournal requires it
-                            if (strAnalysisCode.ToString() != "")
+                            if (strAnalysisCode != "")
                             {
                                 // The WIP analysis code is checked for existence here.
                                 // InsertWIPJournal needs a valid one to post the balance.
-                                int analysisID = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.ToString().Replace("'", "''") + "'");
+                                int analysisID = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.Replace("'", "''") + "'");
                                 if (analysisID <= 0)
                                 {
-                                    strError = strError + "WIP analysis code: " + strAnalysisCode.ToString() + " not exist," + '\n';
+                                    strError = strError + "WIP analysis code: " + strAnalysisCode + " not exist," + '\n';
                                 }
                             }
                             // The WIP amount is re-read from the cell only when the analysis code
@@ -757,7 +757,7 @@ namespace WelreTor
                             {
                                 try
                                 {
-                                    int NominalId = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.ToString().Replace("'", "''") + "'");
+                                    int NominalId = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.Replace("'", "''") + "'");
                                     if (NominalId > 0)
                                     {
                                         doubleAmt = Convert.ToDouble(dataRow["WipBalance"].ToString().Trim());
@@ -765,7 +765,7 @@ namespace WelreTor
                                     else
                                     {
 
-                                        strError = strError + " WIP analysis code " + strAnalysisCode.ToString() + " is not setup to post WIP balance" + '\n';
+                                        strError = strError + " WIP analysis code " + strAnalysisCode + " is not setup to post WIP balance" + '\n';
 
                                     }
 
@@ -779,15 +779,15 @@ namespace WelreTor
 
                             // validating Nominal analysis code
 
-                            if (strDefaultBillingcode.ToString() != "")
+                            if (strDefaultBillingcode != "")
                             {
                                 // This check does not filter on AccType, unlike the NominalID
                                 // lookup above. A non-Detail code passes here but still leaves
                                 // NominalID at 0 or less.
-                                int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.ToString().Replace("'", "''") + "'");
+                                int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.Replace("'", "''") + "'");
                                 if (Nominalid <= 0)
                                 {
-                                    strError = strError + "Nominal Analysis code: " + strDefaultBillingcode.ToString() + " not exist," + '\n';
+                                    strError = strError + "Nominal Analysis code: " + strDefaultBillingcode + " not exist," + '\n';
                                 }
                             }
                             // Fees follow the same rule as WIP: the amount is re-read only when
@@ -797,12 +797,12 @@ namespace WelreTor
                             {
                                 try
                                 {
-                                    int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.ToString().Replace("'", "''") + "'");
+                                    int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.Replace("'", "''") + "'");
                                     if (Nominalid > 0)
                                         feesAmt = Convert.ToDouble(dataRow["FeesBalance"].ToString().Trim());
                                     else
                                     {
-                                        strError = strError + " Nominal Analysis code " + strDefaultBillingcode.ToString() + " is not setup to post Fees balance" + '\n';
+                                        strError = strError + " Nominal Analysis code " + strDefaultBillingcode + " is not setup to post Fees balance" + '\n';
                                     }
                                 }
                                 catch (Exception Ex)
@@ -1170,26 +1170,26 @@ namespace WelreTor
                                 }
                             }
                             //Validating the existence of wipanalysis code - Wipjournal requires it
-                            if (strAnalysisCode.ToString() != "")
+                            if (strAnalysisCode != "")
                             {
-                                int analysisID = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.ToString().Replace("'", "''") + "'");
+                                int analysisID = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.Replace("'", "''") + "'");
                                 if (analysisID <= 0)
                                 {
-                                    strError = strError + "WIP analysis code: " + strAnalysisCode.ToString() + " not exist," + '\n';
+                                    strError = strError + "WIP analysis code: " + strAnalysisCode + " not exist," + '\n';
                                 }
                             }
                             if (dataRow["WipBalance"] != DBNull.Value)
                             {
                                 try
                                 {
-                                    int NominalId = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.ToString().Replace("'", "''") + "'");
+                                    int NominalId = RelateFunctions.GetIntFieldValue("wipanalysis", "ID", "where code='" + strAnalysisCode.Replace("'", "''") + "'");
                                     if (NominalId > 0)
                                     {
                                         doubleAmt = Convert.ToDouble(dataRow["WipBalance"].ToString().Trim());
                                     }
                                     else
                                     {
-                                        strError = strError + " WIP analysis code " + strAnalysisCode.ToString() + " is not setup to post WIP balance" + '\n';
+                                        strError = strError + " WIP analysis code " + strAnalysisCode + " is not setup to post WIP balance" + '\n';
                                     }
                                 }
                                 catch (Exception Ex)
@@ -1199,24 +1199,24 @@ namespace WelreTor
                             }
 
                             // validating Nominal analysis code
-                            if (strDefaultBillingcode.ToString() != "")
+                            if (strDefaultBillingcode != "")
                             {
-                                int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.ToString().Replace("'", "''") + "'");
+                                int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.Replace("'", "''") + "'");
                                 if (Nominalid <= 0)
                                 {
-                                    strError = strError + "Nominal Analysis code: " + strDefaultBillingcode.ToString() + " not exist," + '\n';
+                                    strError = strError + "Nominal Analysis code: " + strDefaultBillingcode + " not exist," + '\n';
                                 }
                             }
                             if (dataRow["FeesBalance"] != DBNull.Value)
                             {
                                 try
                                 {
-                                    int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.ToString().Replace("'", "''") + "'");
+                                    int Nominalid = RelateFunctions.GetIntFieldValue("NominalAnalysis", "ID", "where code='" + strDefaultBillingcode.Replace("'", "''") + "'");
                                     if (Nominalid > 0)
                                         feesAmt = Convert.ToDouble(dataRow["FeesBalance"].ToString().Trim());
                                     else
                                     {
-                                        strError = strError + " Nominal Analysis code " + strDefaultBillingcode.ToString() + " is not setup to post Fees balance" + '\n';
+                                        strError = strError + " Nominal Analysis code " + strDefaultBillingcode + " is not setup to post Fees balance" + '\n';
                                     }
                                 }
                                 catch (Exception Ex)

@@ -61,7 +61,7 @@ namespace WelreTor
 
                 try
                 {
-                    if (strEntityType.ToString() != string.Empty)//Entity Type
+                    if (strEntityType != string.Empty)//Entity Type
                     {
                         strEntityType = strEntityType.Trim();
                     }

@@ -12,18 +12,11 @@ namespace WelreTor
     {
         private int Checklengthbeforedecimal(String Value)
         {
-            int fun = 0;
-
-            // Every dot-separated piece is parsed as an int, so "12.5" yields 12, while "-3.7"
-            // yields 3 after Math.Abs; a blank or non-numeric piece throws FormatException.
+            // Only the piece before the first dot is parsed as an int, so "12.5" yields 12, while
+            // "-3.7" yields 3 after Math.Abs; a blank or non-numeric first piece throws FormatException.
             var getValue = Value.Split('.').Select(int.Parse);
 
-            int FirstValue = Math.Abs(getValue.ElementAt(0));
-
-            fun= (FirstValue);
-           
-
-            return fun;
+            return Math.Abs(getValue.ElementAt(0));
         }
 
         /// <summary>
@@ -34,12 +27,12 @@ namespace WelreTor
         {
             CodeGeneration StaffObjCodeGeneration = new CodeGeneration();
             StaffObjCodeGeneration.DefaultType = "Staff";
-            StaffObjCodeGeneration.ClientName = strFirstName.ToString().Trim();
-            StaffObjCodeGeneration.SurName = strLastName.ToString().Trim();
-            StaffObjCodeGeneration.DepartmentName = strDeptname.ToString().Trim();
-            StaffObjCodeGeneration.ManagerName = strManagername.ToString().Trim(); ;
-            StaffObjCodeGeneration.OfficeName = strOfficename.ToString().Trim(); ;
-            StaffObjCodeGeneration.PartnerName = strPartnername.ToString().Trim();
+            StaffObjCodeGeneration.ClientName = strFirstName.Trim();
+            StaffObjCodeGeneration.SurName = strLastName.Trim();
+            StaffObjCodeGeneration.DepartmentName = strDeptname.Trim();
+            StaffObjCodeGeneration.ManagerName = strManagername.Trim();
+            StaffObjCodeGeneration.OfficeName = strOfficename.Trim();
+            StaffObjCodeGeneration.PartnerName = strPartnername.Trim();
             string strStaffAutoGenCode;
             strStaffAutoGenCode = StaffObjCodeGeneration.Generate();
             string strStaffCode;
