@@ -721,9 +721,7 @@ namespace RelateAdmin
 				objLock.UserID = this.LastChangedBy;
 				objLock.LockCode = "ST";
 				objLock.LockUNO =this.ID;
-				bool blnSuccess = objLock.Releaselock();
-				
-				return blnSuccess;
+				return objLock.Releaselock();
 			}
 			catch(Exception err)
 			{
@@ -804,9 +802,7 @@ namespace RelateAdmin
 				objLock.UserID = this.LastChangedBy;
 				objLock.LockCode = "LS";
 				objLock.LockUNO =this.ID;
-				bool blnSuccess = objLock.Releaselock();
-				
-				return blnSuccess;
+				return objLock.Releaselock();
 			}
 			catch(Exception err)
 			{
