@@ -11363,13 +11363,13 @@ namespace Garrirel.Integration.Common.Xps.DataSets {
 
             private global::System.Data.DataColumn columnBusinessDescription;
 
-            private TradeRowChangeEventHandler bw;
+            private TradeRowChangeEventHandler tradeRowChangedHandler;
 
-            private TradeRowChangeEventHandler bx;
+            private TradeRowChangeEventHandler tradeRowChangingHandler;
 
-            private TradeRowChangeEventHandler bz;
+            private TradeRowChangeEventHandler tradeRowDeletedHandler;
 
-            private TradeRowChangeEventHandler ca;
+            private TradeRowChangeEventHandler tradeRowDeletingHandler;
 
             internal TradeDataTable() : 
                     base("Trade") {

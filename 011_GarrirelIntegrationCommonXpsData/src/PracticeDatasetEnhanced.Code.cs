@@ -34,33 +34,33 @@ namespace Garrirel.Integration.Common.Xps.DataSets
             public event TradeRowChangeEventHandler TradeRowChanged
             {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                add { this.bw += value; }
+                add { this.tradeRowChangedHandler += value; }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                remove { this.bw -= value; }
+                remove { this.tradeRowChangedHandler -= value; }
             }
 
             public event TradeRowChangeEventHandler TradeRowChanging
             {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                add { this.bx += value; }
+                add { this.tradeRowChangingHandler += value; }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                remove { this.bx -= value; }
+                remove { this.tradeRowChangingHandler -= value; }
             }
 
             public event TradeRowChangeEventHandler TradeRowDeleted
             {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                add { this.bz += value; }
+                add { this.tradeRowDeletedHandler += value; }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                remove { this.bz -= value; }
+                remove { this.tradeRowDeletedHandler -= value; }
             }
 
             public event TradeRowChangeEventHandler TradeRowDeleting
             {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                add { this.ca += value; }
+                add { this.tradeRowDeletingHandler += value; }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-                remove { this.ca -= value; }
+                remove { this.tradeRowDeletingHandler -= value; }
             }
 
             /// <summary>
@@ -229,36 +229,36 @@ namespace Garrirel.Integration.Common.Xps.DataSets
             protected override void OnRowChanged(DataRowChangeEventArgs e)
             {
                 base.OnRowChanged(e);
-                if (this.bw != null)
+                if (this.tradeRowChangedHandler != null)
                 {
-                    this.bw(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
+                    this.tradeRowChangedHandler(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
                 }
             }
 
             protected override void OnRowChanging(DataRowChangeEventArgs e)
             {
                 base.OnRowChanging(e);
-                if (this.bx != null)
+                if (this.tradeRowChangingHandler != null)
                 {
-                    this.bx(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
+                    this.tradeRowChangingHandler(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
                 }
             }
 
             protected override void OnRowDeleted(DataRowChangeEventArgs e)
             {
                 base.OnRowDeleted(e);
-                if (this.bz != null)
+                if (this.tradeRowDeletedHandler != null)
                 {
-                    this.bz(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
+                    this.tradeRowDeletedHandler(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
                 }
             }
 
             protected override void OnRowDeleting(DataRowChangeEventArgs e)
             {
                 base.OnRowDeleting(e);
-                if (this.ca != null)
+                if (this.tradeRowDeletingHandler != null)
                 {
-                    this.ca(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
+                    this.tradeRowDeletingHandler(this, new TradeRowChangeEvent((TradeRow)e.Row, e.Action));
                 }
             }
 
