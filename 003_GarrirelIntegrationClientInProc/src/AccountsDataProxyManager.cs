@@ -50,7 +50,7 @@ namespace Garrirel.Integration.Client.InProc
 			}
 			
 			// Need to do the following to comply with _configureProxy signature
-			MessageBase tmpMsg = (MessageBase)message;
+			MessageBase tmpMsg = message;
 			// Must run before _configureProxy so the message is prepared before the proxy is
 			// created or reused.
 			_setupMessage(ref tmpMsg);
@@ -97,7 +97,7 @@ namespace Garrirel.Integration.Client.InProc
 			}
 			
 			// Need to do the following to comply with _configureProxy signature
-			MessageBase tmpMsg = (MessageBase)message;
+			MessageBase tmpMsg = message;
 			_setupMessage(ref tmpMsg);
 
 			if (this._configureProxy(ref tmpMsg))

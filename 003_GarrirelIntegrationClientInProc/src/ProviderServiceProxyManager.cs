@@ -45,7 +45,7 @@ namespace Garrirel.Integration.Client.InProc
             }
 
             // Need to do the following to comply with _configureProxy signature
-            MessageBase tmpMsg = (MessageBase)message;
+            MessageBase tmpMsg = message;
             _setupMessage(ref tmpMsg);
 
             if (this._configureProxy(ref tmpMsg))

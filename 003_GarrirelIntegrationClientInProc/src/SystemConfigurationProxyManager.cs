@@ -43,7 +43,7 @@ namespace Garrirel.Integration.Client.InProc
 
             // Need to do the following to comply with _configureProxy signature
             
-            MessageBase tmpMsg = (MessageBase)message;
+            MessageBase tmpMsg = message;
 
             // The setup works on a MessageBase reference; any replacement it makes to tmpMsg is
             // not copied back into message.
@@ -84,7 +84,7 @@ namespace Garrirel.Integration.Client.InProc
 
             // Need to do the following to comply with _configureProxy signature
 
-            MessageBase tmpMsg = (MessageBase)message;
+            MessageBase tmpMsg = message;
             
             _setupMessage(ref tmpMsg);
 

@@ -51,7 +51,7 @@ namespace Garrirel.Integration.Client.InProc
 			}
 			
 			// Need to do the following to comply with _configureProxy signature
-			MessageBase tmpMsg = (MessageBase)message;
+			MessageBase tmpMsg = message;
 			// Setup must come before _configureProxy; the two share tmpMsg, which points to the
 			// same object as message.
 			_setupMessage(ref tmpMsg);
@@ -100,7 +100,7 @@ namespace Garrirel.Integration.Client.InProc
 			}
 			
 			// Need to do the following to comply with _configureProxy signature
-			MessageBase tmpMsg = (MessageBase)message;
+			MessageBase tmpMsg = message;
 			_setupMessage(ref tmpMsg);
 
 			if (this._configureProxy(ref tmpMsg))
@@ -145,7 +145,7 @@ namespace Garrirel.Integration.Client.InProc
 			}
 			
 			// Need to do the following to comply with _configureProxy signature
-			MessageBase tmpMsg = (MessageBase)message;
+			MessageBase tmpMsg = message;
 			_setupMessage(ref tmpMsg);
 
 			if (this._configureProxy(ref tmpMsg))
@@ -190,7 +190,7 @@ namespace Garrirel.Integration.Client.InProc
 			}
 			
 			// Need to do the following to comply with _configureProxy signature
-			MessageBase tmpMsg = (MessageBase)message;
+			MessageBase tmpMsg = message;
 			_setupMessage(ref tmpMsg);
 
 			if (this._configureProxy(ref tmpMsg))
@@ -234,7 +234,7 @@ namespace Garrirel.Integration.Client.InProc
 			}
 			
 			// Need to do the following to comply with _configureProxy signature
-			MessageBase tmpMsg = (MessageBase)message;
+			MessageBase tmpMsg = message;
 			_setupMessage(ref tmpMsg);
 
 			if (this._configureProxy(ref tmpMsg))

@@ -53,7 +53,7 @@ namespace Garrirel.Integration.Common.AccountingData
 			{
 				// Matches on the enum member name, so a group built with the same Group value is
 				// found, but a group named by the number, such as "3", is not.
-				if(group.Name == groupName.ToString()) return (IAccountsDataPeriodGroup)group;
+				if(group.Name == groupName.ToString()) return group;
 			}
 			return null;
 		}

@@ -964,10 +964,10 @@ namespace Garrirel.Integration.Common.Messages
 					UpdateChangeList( ref message, DomainEntityType.Person,ac.Person.EntityID, rel, ac.Person);
 
 				else if (ac.Activity != null)
-					UpdateChangeList( ref message, GetActivityType((Common.Xps.DomainModel.Activity.IActivity)ac.Activity),ac.Activity.EntityID, rel, ac.Activity);
+					UpdateChangeList( ref message, GetActivityType(ac.Activity),ac.Activity.EntityID, rel, ac.Activity);
 
 				else if (ac.Contact != null)
-					UpdateChangeList( ref message, GetContactType((Common.Xps.DomainModel.Contacts.IContact)ac.Contact), ac.Contact.EntityID, rel, ac.Contact);
+					UpdateChangeList( ref message, GetContactType(ac.Contact), ac.Contact.EntityID, rel, ac.Contact);
 			}
 		}
 		internal static void CheckCollectionItems( ref EntitySynchronizationDataMessage message, Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.IBankAccountCollection col, IMetadataRelationship rel)
@@ -991,7 +991,7 @@ namespace Garrirel.Integration.Common.Messages
 		{
 			foreach (Common.Xps.DomainModel.People.IPersonContact pc in col)
 			{
-				UpdateChangeList(ref message, GetContactType((Common.Xps.DomainModel.Contacts.IContact)pc.Contact), pc.Contact.EntityID, rel, pc.Contact);
+				UpdateChangeList(ref message, GetContactType(pc.Contact), pc.Contact.EntityID, rel, pc.Contact);
 			}
 		}
 		internal static void CheckCollectionItems( ref EntitySynchronizationDataMessage message, Common.Xps.DomainModel.Activity.IActivityActivityContactCollection col, IMetadataRelationship rel)

@@ -127,7 +127,7 @@ namespace Garrirel.Integration.Common.Metadata
 				}
 				// Null is logged but still accepted, which leaves lookups that read SubjectItem to
 				// throw NullReferenceException later.
-				m_SubjectItem = value as IMetadataItem;
+				m_SubjectItem = value;
 			}
 		}
 

@@ -35,7 +35,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
                 if (value == null)
                     EntityRow.SetTradeNull();
                 else
-                    EntityRow.Trade = ((IDataSetEntity)value).DataSetID;
+                    EntityRow.Trade = value.DataSetID;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         /// <summary>
         /// The typed data set becomes the single store behind every collection this domain exposes.
         /// </summary>
-        public PracticeDomain(PracticeDataSet domainDataSet) : base((DataSet)domainDataSet)
+        public PracticeDomain(PracticeDataSet domainDataSet) : base(domainDataSet)
         {
         }
 
@@ -282,7 +282,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IPerson CreatePerson()
         {
             Person newItem = new Person(this);
-            ((IEntityCollection)this.People).Add(newItem);
+            this.People.Add(newItem);
             return newItem;
         }
         /// <summary>
@@ -292,7 +292,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IPartnership CreatePartnership()
         {
             Partnership newItem = new Partnership(this);
-			((IEntityCollection)this.Partnerships).Add(newItem);
+			this.Partnerships.Add(newItem);
 			return newItem;
         }
 
@@ -327,7 +327,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IPostalContact CreatePostalContact()
         {
             PostalContact newItem = new PostalContact(this);
-            ((IEntityCollection)this.PostalContacts).Add(newItem);
+            this.PostalContacts.Add(newItem);
             return newItem;
         }
 
@@ -341,7 +341,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IEmailContact CreateEmailContact()
         {
             EmailContact newItem = new EmailContact(this);
-            ((IEntityCollection)this.EmailContacts).Add(newItem);
+            this.EmailContacts.Add(newItem);
             return newItem;
         }
 
@@ -353,7 +353,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IFinancialInstitution CreateFinancialInstitution()
         {
             FinancialInstitution newItem = new FinancialInstitution(this);
-            ((IEntityCollection)this.FinancialInstitutions).Add(newItem);
+            this.FinancialInstitutions.Add(newItem);
             return newItem;
         }
 
@@ -370,14 +370,14 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public ICompany CreateCompany()
         {
             Company newItem = new Company(this);
-            ((IEntityCollection)this.Companies).Add(newItem);
+            this.Companies.Add(newItem);
             return newItem;
         }
 
         public ITelephoneNumberContact CreateTelephoneContact()
         {
             TelephoneContact newItem = new TelephoneContact(this);
-            ((IEntityCollection)this.TelephoneContacts).Add(newItem);
+            this.TelephoneContacts.Add(newItem);
             return newItem;
         }
 
@@ -389,7 +389,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IURIContact CreateURIContact()
         {
             URIContact newItem = new URIContact(this);
-            ((IEntityCollection)this.URIContacts).Add(newItem);
+            this.URIContacts.Add(newItem);
             return newItem;
         }
 
@@ -415,14 +415,14 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public ISoleTrade CreateSoleTrade()
         {
             SoleTrade newItem = new SoleTrade(this);
-            ((IEntityCollection)this.SoleTrades).Add(newItem);
+            this.SoleTrades.Add(newItem);
             return newItem;
         }
 
         public ITrade CreateTrade()
         {
             Trade newItem = new Trade(this);
-            ((IEntityCollection)this.Trades).Add(newItem);
+            this.Trades.Add(newItem);
             return newItem;
         }
 
@@ -466,7 +466,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IShareClass CreateShareClass()
         {
             ShareClass newItem = new ShareClass(this);
-            ((IEntityCollection)this.ShareClasses).Add(newItem);
+            this.ShareClasses.Add(newItem);
             return newItem;
         }
 
@@ -493,7 +493,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel
         public IActivityContact CreateActivityContact()
         {
             ActivityContact newItem = new ActivityContact(this);
-            ((IEntityCollection)this.ActivityContacts).Add(newItem);
+            this.ActivityContacts.Add(newItem);
             return newItem;
         }
 

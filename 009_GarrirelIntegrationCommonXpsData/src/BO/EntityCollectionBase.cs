@@ -90,7 +90,7 @@ namespace Garrirel.Integration.Common.Xps.DataSetFramework.BO
 
 		public IEnumerator GetEnumerator()
 		{
-			return new EntityEnumerator((DataRow[])EntityCollectionTable.Select("","",DataViewRowState.CurrentRows), EntityType);
+			return new EntityEnumerator(EntityCollectionTable.Select("","",DataViewRowState.CurrentRows), EntityType);
 		}
 
 		public bool IsSynchronized

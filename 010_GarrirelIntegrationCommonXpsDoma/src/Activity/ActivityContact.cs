@@ -71,7 +71,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
                 if (value == null)
                     EntityRow.SetActivityNull();
                 else
-                    this.EntityRow.Activity = ((IDataSetEntity)value).DataSetID;
+                    this.EntityRow.Activity = value.DataSetID;
             }
         }
 
@@ -163,7 +163,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
                 if (value == null)
                     EntityRow.SetContactNull();
                 else
-                    EntityRow.Contact = ((IDataSetEntity)value).DataSetID;
+                    EntityRow.Contact = value.DataSetID;
             }
         }
 

@@ -80,7 +80,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
             set
             {
                 if (value != null)
-                    this.EntityRow.LegalEntity = ((IDataSetEntity)value).DataSetID;
+                    this.EntityRow.LegalEntity = value.DataSetID;
                 else
                     this.EntityRow.SetLegalEntityNull();
             }
@@ -98,7 +98,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
         public decimal PercentageOwned
         {
             // Null reads as 0.
-            get { return (!EntityRow.IsPercentageOwnedNull() ? EntityRow.PercentageOwned : (decimal)0); }
+            get { return (!EntityRow.IsPercentageOwnedNull() ? EntityRow.PercentageOwned : 0); }
             set { EntityRow.PercentageOwned = value; }
         }
 
@@ -132,7 +132,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
             set
             {
                 if (value != null)
-                    this.EntityRow.Activity = ((IDataSetEntity)value).DataSetID;
+                    this.EntityRow.Activity = value.DataSetID;
                 else
                     this.EntityRow.SetActivityNull();
             }

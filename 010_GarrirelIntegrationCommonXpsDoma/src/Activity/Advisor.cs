@@ -44,7 +44,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
             set
             {
                 if (value != null)
-                    this.EntityRow.ActivityContact = ((IDataSetEntity)value).DataSetID;
+                    this.EntityRow.ActivityContact = value.DataSetID;
                 else
                     this.EntityRow.SetActivityContactNull();
             }
@@ -95,7 +95,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
                 if (value == null)
                     this.EntityRow.SetActivityNull();
                 else
-                    this.EntityRow.Activity = ((IDataSetEntity)value).DataSetID;
+                    this.EntityRow.Activity = value.DataSetID;
             }
         }
         #endregion

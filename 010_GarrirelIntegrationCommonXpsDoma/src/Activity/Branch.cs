@@ -59,7 +59,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
                 if (value == null)
                     this.EntityRow.SetActivityNull();
                 else
-                    this.EntityRow.Activity = ((IDataSetEntity)value).DataSetID;
+                    this.EntityRow.Activity = value.DataSetID;
             }
         }
 
@@ -77,7 +77,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
                 if (value == null)
                     EntityRow.SetBranchAddressNull();
                 else
-                    EntityRow.BranchAddress = ((IDataSetEntity)value).DataSetID;
+                    EntityRow.BranchAddress = value.DataSetID;
             }
         }
 

@@ -60,7 +60,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
                 if (value == null)
                     this.EntityRow.SetActivityNull();
                 else
-                    this.EntityRow.Activity = ((IDataSetEntity)value).DataSetID;
+                    this.EntityRow.Activity = value.DataSetID;
             }
         }
 
@@ -78,7 +78,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity
                 if (value == null)
                     EntityRow.SetTradeAddressNull();
                 else
-                    EntityRow.TradeAddress = ((IDataSetEntity)value).DataSetID;
+                    EntityRow.TradeAddress = value.DataSetID;
             }
         }
 

@@ -271,7 +271,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.People
 			get
 			{
 				// "Person_BankAccount" must match the relation name in the data set schema.
-				return new BankAccountChildCollection( (IDomainEntity)this, "Person_BankAccount" );
+				return new BankAccountChildCollection( this, "Person_BankAccount" );
 			}
 		}
 
@@ -461,7 +461,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.People
 			{
 				return new ActivityParentUndertakingChildCollection
 					( 
-					(ILegalEntity)this, 
+					this, 
 					"Person_ParentOwner" 
 					);
 			}
@@ -472,7 +472,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.People
 			{
 				return new GeneralPartnerOwnerChildCollection
 					( 
-					(ILegalEntity)this, 
+					this, 
 					"Person_GeneralPartner" 
 					);
 			}
@@ -483,7 +483,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.People
 			{			
 				return new OfficershipOfficerChildCollection
 					( 
-					(ILegalEntity)this, 
+					this, 
 					"Person_Officership" 
 					);
 			}

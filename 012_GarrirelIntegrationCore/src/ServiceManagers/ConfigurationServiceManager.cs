@@ -155,7 +155,7 @@ namespace Garrirel.Integration.Core.ServiceManagers
 			if (GetConfigurationProvider() != null && 
 				GetConfigurationProvider().GetSystemConfiguration() != null)
 			{
-				SystemConfigurationBase systemConfiguration = GetConfigurationProvider().GetSystemConfiguration() as SystemConfigurationBase;
+				SystemConfigurationBase systemConfiguration = GetConfigurationProvider().GetSystemConfiguration();
 				// Does the system configuration specify the behaviour?
 				if (systemConfiguration.Synchronization != null && 
 					systemConfiguration.Synchronization.Behaviour != null &&

@@ -346,7 +346,7 @@ namespace Garrirel.Integration.Core.ServiceManagers
 					// The failure path queues the request's own message unchanged, so any result
 					// fields it carries at that point are what consumers see.
 					Log.Exception(this, "_synchronizationFail", EventType.Warning, "Service failed to respond", null, null);
-					EntitySynchronizationMessageBase message = (EntitySynchronizationMessageBase)((EntitySynchronizationRequest)request).Message;
+					EntitySynchronizationMessageBase message = ((EntitySynchronizationRequest)request).Message;
 					_synchronizationQueue.AddResponse(new EntitySynchronizationDataMessage((EntitySynchronizationMessage)message));
 				}
 

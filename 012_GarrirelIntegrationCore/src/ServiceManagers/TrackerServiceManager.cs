@@ -43,7 +43,7 @@ namespace Garrirel.Integration.Core.ServiceManagers
             }
 
             //  Retrieve the proxy manager for the provider service, checking if a provider service ID is set in the message.
-            MessageBase mbase = message as MessageBase;
+            MessageBase mbase = message;
             // Passed by ref so that a missing provider can record ServiceNotFound on the caller's
             // message.
             ITrackerService serviceProxy = _getProxyManager(ref mbase);
@@ -77,7 +77,7 @@ namespace Garrirel.Integration.Core.ServiceManagers
             }
 
             //  Retrieve the proxy manager for the provider service, checking if a provider service ID is set in the message.
-            MessageBase mbase = message as MessageBase;
+            MessageBase mbase = message;
             ITrackerService serviceProxy = _getProxyManager(ref mbase);
 
             //  Call the proxy manager, the Integration, that will make a call to the implementation of the proxy manager and
@@ -119,7 +119,7 @@ namespace Garrirel.Integration.Core.ServiceManagers
             }
 
             //  Retrieve the proxy manager for the provider service, checking if a provider service ID is set in the message.
-            MessageBase mbase = message as MessageBase;
+            MessageBase mbase = message;
             ITrackerService serviceProxy = _getProxyManager(ref mbase);
 
             //  Call the proxy manager, the Integration, that will make a call to the implementation of the proxy manager and
@@ -168,7 +168,7 @@ namespace Garrirel.Integration.Core.ServiceManagers
             }
 
             //  Retrieve the proxy manager for the provider service, checking if a provider service ID is set in the message.
-            MessageBase mbase = message as MessageBase;
+            MessageBase mbase = message;
             ITrackerService serviceProxy = _getProxyManager(ref mbase);
 
             //  Call the proxy manager, the Integration, that will make a call to the implementation of the proxy manager and
@@ -214,7 +214,7 @@ namespace Garrirel.Integration.Core.ServiceManagers
             }
 
             //  Retrieve the proxy manager for the provider service, checking if a provider service ID is set in the message.
-            MessageBase mbase = message as MessageBase;
+            MessageBase mbase = message;
             ITrackerService serviceProxy = _getProxyManager(ref mbase);
 
             //  Call the proxy manager, the Integration, that will make a call to the implementation of the proxy manager and

@@ -70,7 +70,7 @@ namespace Garrirel.Integration.Framework.Base
 			}
 
 			// Registered so the settings file is released when DisposableObjects.Dispose runs.
-			DisposableObjects.Add((IDisposable)_userSettingsFile);
+			DisposableObjects.Add(_userSettingsFile);
 		}
 
 		#endregion

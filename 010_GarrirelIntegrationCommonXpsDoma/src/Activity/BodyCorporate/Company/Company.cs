@@ -240,7 +240,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 {
                     // Only the address's DataSetID is stored, so the address must be an entity
                     // held in the same dataset for the getter to find its row.
-                    EntityRow.RegisteredAddress = ((IDataSetEntity)value).DataSetID;
+                    EntityRow.RegisteredAddress = value.DataSetID;
                 }
             }
         }

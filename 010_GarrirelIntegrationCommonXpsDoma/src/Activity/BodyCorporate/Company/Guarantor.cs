@@ -67,19 +67,19 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 if (EntityRow.PersonRow != null)
                 {
                     return new Garrirel.Integration.Common.Xps.DomainModel.People.Person(
-                        ((PracticeDataSet.PersonRow)(this.EntityRow.PersonRow)));
+                        this.EntityRow.PersonRow);
                 }
 
                 if (EntityRow.CompanyRowByCompany_Guarantor != null)
                 {
-                    return new Company((PracticeDataSet.CompanyRow)(this.EntityRow.CompanyRowByCompany_Guarantor));
+                    return new Company(this.EntityRow.CompanyRowByCompany_Guarantor);
                 }
 
                 if (EntityRow.FinancialInstitutionRowByFinancialInstitution_Guarantor != null)
                 {
                     return new Garrirel.Integration.Common.Xps.DomainModel.Activity.
                                                                     BodyCorporate.Company.FinancialInstitution.FinancialInstitution(
-                        ((PracticeDataSet.FinancialInstitutionRow)(this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Guarantor)));
+                        this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Guarantor);
                 }
 
                 // Reached when the key is set but matches no row in any of the three parent
@@ -131,12 +131,12 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 // resolves as a company.
                 if (EntityRow.CompanyRowByCompany_Guarantee != null)
                 {
-                    return new Company((PracticeDataSet.CompanyRow)(this.EntityRow.CompanyRowByCompany_Guarantee));
+                    return new Company(this.EntityRow.CompanyRowByCompany_Guarantee);
                 }
 
                 if (EntityRow.FinancialInstitutionRowByFinancialInstitution_Guarantee != null)
                 {
-                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(((PracticeDataSet.FinancialInstitutionRow)(this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Guarantee)));
+                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Guarantee);
                 }
 
                 // Unlike the officer link, a set but unresolved company key raises an error here

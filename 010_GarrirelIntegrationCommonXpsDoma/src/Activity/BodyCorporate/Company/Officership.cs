@@ -128,17 +128,17 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 // people; the order decides the type when more than one matches.
                 if (EntityRow.CompanyRowByCompany_Officership != null)
                 {
-                    return new Company((PracticeDataSet.CompanyRow)(this.EntityRow.CompanyRowByCompany_Officership));
+                    return new Company(this.EntityRow.CompanyRowByCompany_Officership);
                 }
 
                 if (EntityRow.FinancialInstitutionRowByFinancialInstitution_Officership != null)
                 {
-                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(((PracticeDataSet.FinancialInstitutionRow)(this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Officership)));
+                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Officership);
                 }
 
                 if (EntityRow.PersonRow != null)
                 {
-                    return new Garrirel.Integration.Common.Xps.DomainModel.People.Person(((PracticeDataSet.PersonRow)(this.EntityRow.PersonRow)));
+                    return new Garrirel.Integration.Common.Xps.DomainModel.People.Person(this.EntityRow.PersonRow);
                 }
 
                 // A key that is set but matches no parent row is an error for the officer link.
@@ -195,12 +195,12 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 // null rather than throwing.
                 if (EntityRow.CompanyRowByCompany_Officer != null)
                 {
-                    return new Company((PracticeDataSet.CompanyRow)(this.EntityRow.CompanyRowByCompany_Officer));
+                    return new Company(this.EntityRow.CompanyRowByCompany_Officer);
                 }
 
                 if (EntityRow.FinancialInstitutionRowByFinancialInstitution_Officer != null)
                 {
-                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(((PracticeDataSet.FinancialInstitutionRow)(this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Officer)));
+                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(this.EntityRow.FinancialInstitutionRowByFinancialInstitution_Officer);
                 }
 
                 return null;

@@ -140,12 +140,12 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
                 // Companies are tried before financial institutions.
                 if (EntityRow.CompanyRow != null)
                 {
-                    return new Company((PracticeDataSet.CompanyRow)(this.EntityRow.CompanyRow));
+                    return new Company(this.EntityRow.CompanyRow);
                 }
                 
                 if (EntityRow.FinancialInstitutionRow != null)
                 {
-                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(((PracticeDataSet.FinancialInstitutionRow)(this.EntityRow.FinancialInstitutionRow)));
+                    return new Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.FinancialInstitution(this.EntityRow.FinancialInstitutionRow);
                 }
 
                 // Raised when the company key is set but matches no parent row.
