@@ -38,7 +38,7 @@ namespace Tests.Integration
             trade.Activity = company;
             shop.Activity = soleTrade;
             Assert.IsType<Company>(trade.Activity);
-            Assert.Equal(((IDataSetEntity)company).DataSetID, ((IDataSetEntity)trade.Activity).DataSetID);
+            Assert.Equal(company.DataSetID, trade.Activity.DataSetID);
             Assert.IsType<SoleTrade>(shop.Activity);
             Assert.Equal(new[] { "Widgets" }, Array.ConvertAll(((ActivityTradeCollection)company.Trades).ToArray(), t => t.TradingName));
 
@@ -94,8 +94,8 @@ namespace Tests.Integration
 
             // CopyTo writes every row from the given array position on, for parented and whole-table collections.
             object[] copied = new object[2];
-            ((System.Collections.ICollection)company.Trades).CopyTo(copied, 0);
-            ((System.Collections.ICollection)domain.Trades).CopyTo(copied, 1);
+            company.Trades.CopyTo(copied, 0);
+            domain.Trades.CopyTo(copied, 1);
             Assert.Equal(new[] { "Widgets", "Widgets" }, Array.ConvertAll(copied, t => ((ITrade)t).TradingName));
 
             // A partnership can itself be a partner: it becomes the partner's non-legal owner.
@@ -107,12 +107,12 @@ namespace Tests.Integration
             GeneralPartner[] partners = partnership.Partners.ToArray();
             Assert.Equal(2, partners.Length);
             GeneralPartner generalPartner = Assert.Single(partners, p => p.Owner == null);
-            Assert.Equal(((IDataSetEntity)partner).DataSetID, ((IDataSetEntity)generalPartner.NonLegalOwner).DataSetID);
-            Assert.Equal(((IDataSetEntity)person).DataSetID, ((IDataSetEntity)Assert.Single(partners, p => p.Owner != null).Owner).DataSetID);
+            Assert.Equal(partner.DataSetID, generalPartner.NonLegalOwner.DataSetID);
+            Assert.Equal(((IDataSetEntity)person).DataSetID, Assert.Single(partners, p => p.Owner != null).Owner.DataSetID);
 
             // An officer and share capital added to the company read back from it.
             company.Officers.Add(person);
-            Assert.Equal(((IDataSetEntity)person).DataSetID, ((IDataSetEntity)Assert.Single(company.Officers.ToArray()).Officer).DataSetID);
+            Assert.Equal(((IDataSetEntity)person).DataSetID, Assert.Single(company.Officers.ToArray()).Officer.DataSetID);
             IShareCapital capital = domain.CreateShareCapital();
             capital.NumberIssued = 100;
             company.ShareCapital.Add(capital);
@@ -179,17 +179,17 @@ namespace Tests.Integration
         public void ServerChangesOfTheSubjectAreNewOnlyPastWhatWasLastKnown()
         {
             ChangeList changed = SynchronizeSubject(new DateTime(2024, 1, 1, 11, 0, 0));
-            Assert.Equal(DataChangedState.Modified, ((IChangeListItem)changed[0]).DataChange);
+            Assert.Equal(DataChangedState.Modified, changed[0].DataChange);
             Assert.True(changed.HasNewChanges);
 
             // A server copy already known before is a change still to apply, not a new one.
             ChangeList known = SynchronizeSubject(new DateTime(2024, 1, 1, 10, 0, 0));
-            Assert.Equal(DataChangedState.PreviouslyModified, ((IChangeListItem)known[0]).DataChange);
+            Assert.Equal(DataChangedState.PreviouslyModified, known[0].DataChange);
             Assert.True(known.HasChanges);
             Assert.False(known.HasNewChanges);
 
             ChangeList same = SynchronizeSubject(new DateTime(2024, 1, 1, 9, 0, 0));
-            Assert.Equal(DataChangedState.Unchanged, ((IChangeListItem)same[0]).DataChange);
+            Assert.Equal(DataChangedState.Unchanged, same[0].DataChange);
             Assert.False(same.HasChanges);
         }
 

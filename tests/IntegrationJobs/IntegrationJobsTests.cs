@@ -331,7 +331,7 @@ namespace Tests.IntegrationJobs
 				e.EntityTransferData.XpsDataSet = domain.DomainDataSet;
 			};
 			EntityIDMapItem mapped = null;
-			uplift.EntityMapped += (sender, e) => mapped = (EntityIDMapItem)e.EntityTransferData.EntityIDMap[0];
+			uplift.EntityMapped += (sender, e) => mapped = e.EntityTransferData.EntityIDMap[0];
 			IntegrationUITests.WhenShown<EntityUpliftWizard>(form =>
 			{
 				Gui.Wizard.Wizard wizard = Find<Gui.Wizard.Wizard>(form, "wizard");
