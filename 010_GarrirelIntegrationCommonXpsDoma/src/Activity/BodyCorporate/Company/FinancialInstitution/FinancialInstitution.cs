@@ -316,7 +316,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
 				{
 					// A null column reads as the enum's zero value. Use BusinessStatus_ValueStatus
 					// to tell that apart from a stored value.
-					return (BusinessStatusType) 0;
+					return BusinessStatusType.Unknown;
 				}
 			}
 			set
@@ -353,7 +353,7 @@ namespace Garrirel.Integration.Common.Xps.DomainModel.Activity.BodyCorporate.Com
 				}
 				else
 				{
-					return (BusinessSizeType) 0;
+					return BusinessSizeType.Unknown;
 				}
 			}
 			set
