@@ -272,8 +272,7 @@ namespace Garrirel.Integration.Framework
 						foundKeys.Add(key);
 					}
 				}
-				string[] ret = foundKeys.ToArray(typeof (string)) as string[];
-				return ret;
+				return foundKeys.ToArray(typeof (string)) as string[];
 			}
 		}
 

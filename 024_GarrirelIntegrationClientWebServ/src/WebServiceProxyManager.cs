@@ -110,8 +110,7 @@ namespace Garrirel.Integration.Client.WebServices
 		/// </summary>
 		protected UsernameToken _toUsernameToken( UserTokenBase token )
 		{
-			UsernameToken uToken = new UsernameToken( token.UserName, token.Password, PasswordOption.SendPlainText );
-			return uToken;
+			return new UsernameToken( token.UserName, token.Password, PasswordOption.SendPlainText );
 		}
 	}
 }

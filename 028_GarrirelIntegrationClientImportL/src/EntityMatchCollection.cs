@@ -39,8 +39,7 @@ namespace Garrirel.Integration.Client.ImportLog
 		{
 			get 
 			{ 
-				IEntityMatch val = InnerList[index] as IEntityMatch;
-				return val;
+				return InnerList[index] as IEntityMatch;
 			}
 			set{ InnerList[index] = value; }
 		}

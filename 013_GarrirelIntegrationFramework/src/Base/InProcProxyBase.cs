@@ -281,8 +281,7 @@ namespace Garrirel.Integration.Framework.Base
 			string typeName = string.Format("{0}, {1}", type.FullName, type.Assembly.FullName);
 			typeName = typeName.Replace(type.Assembly.GetName().Version.ToString(), assembly.GetName().Version.ToString());
 			// Null when that version of the type cannot be resolved.
-			Type remote = Type.GetType(typeName);
-			return remote;
+			return Type.GetType(typeName);
 		}
 
 		/// <summary>

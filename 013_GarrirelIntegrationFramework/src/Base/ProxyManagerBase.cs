@@ -279,8 +279,7 @@ namespace Garrirel.Integration.Framework.Base
 				// reset fields and the provider properties.
 				_setupMessage(ref message);
 				_configureProxy(ref message);
-                MessageBase result = ((IIntegrationService)_proxy).Ping(message);
-                return result;
+                return ((IIntegrationService)_proxy).Ping(message);
 			}
 			catch (Exception ex)
 			{
