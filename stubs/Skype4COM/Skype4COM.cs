@@ -1,5 +1,5 @@
 // Stand-in for the Skype client's COM type library (Skype4COM): the 26 interfaces that the
-// interop in 026_SKYPE4COMLib names and does not hold, with only the members its coclasses
+// interop in SKYPE4COMLib names and does not hold, with only the members its coclasses
 // implement. The Skype host is not here, so nothing ever creates these objects.
 namespace SKYPE4COMLib
 {

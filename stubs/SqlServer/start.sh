@@ -26,6 +26,6 @@ if [ -f "$ROOT/database/schema.sql" ]; then
   dotnet "$OUT/SqlServer.dll" create "$DATA" DRIVE "$ROOT/database/schema.sql"
 fi
 
-mcs -nologo -out:"$HERE/bin/Settings.exe" "$HERE/registry/Settings.cs" "$ROOT/033_RelateAdmin/src/RelateAdmin/EncryptionHelper.cs"
+mcs -nologo -out:"$HERE/bin/Settings.exe" "$HERE/registry/Settings.cs" "$ROOT/RelateAdmin/src/RelateAdmin/EncryptionHelper.cs"
 mono "$HERE/bin/Settings.exe" "127.0.0.1,$PORT" DRIVE "${SQLSERVER_USER:-sa}" "${SQLSERVER_PASSWORD:-relate}"
 echo "registry settings written for 127.0.0.1,$PORT database DRIVE"

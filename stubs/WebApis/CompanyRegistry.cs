@@ -1,4 +1,4 @@
-// Stands in for the company registry REST API (JSON:API) that 001_CROCallDotNet calls: log in for a
+// Stands in for the company registry REST API (JSON:API) that CROCallDotNet calls: log in for a
 // signed JWT, company search by number or name, company details, the B1 pre-fill, submissions that
 // change the register, and document upload/download. The register starts from companies.json and
 // lives in memory.

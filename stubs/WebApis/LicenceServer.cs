@@ -1,4 +1,4 @@
-// Stands in for the licence server that 002_DesktopLicensing asks (GET .../ValidateLicenseKey).
+// Stands in for the licence server that DesktopLicensing asks (GET .../ValidateLicenseKey).
 // It always refuses: it checks the request is well formed, then answers that neither key is valid
 // and gives no subscription.
 using System.Text.Json.Nodes;

@@ -1,5 +1,5 @@
-// Stands in for the online registration service that 038_IxbeRa posts to and the usage endpoint
-// that 002_DesktopLicensing's WriteToAzure posts to. Both need the subscription key header; the
+// Stands in for the online registration service that IxbeRa posts to and the usage endpoint
+// that DesktopLicensing's WriteToAzure posts to. Both need the subscription key header; the
 // registration answers message, errorCode and renewalDate from the fields it checks, and grants
 // nothing beyond the renewal date it was sent.
 using System.Text.Json.Nodes;

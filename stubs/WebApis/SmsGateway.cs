@@ -1,4 +1,4 @@
-// Stands in for the SMS/MMS gateway that 031_DalvoTro posts to (api/https/sendmsg.aspx and
+// Stands in for the SMS/MMS gateway that DalvoTro posts to (api/https/sendmsg.aspx and
 // getbalance.aspx under /sms). Accounts come from --SmsAccounts key:secret:credit[,...]; each
 // message part to each recipient costs one credit. Replies are the gateway's plain-text lines:
 // ID:<n>, <number>,ID:<n> / <number>,ERR:<CODE>, ERR:<CODE> and BALANCE:<n>.

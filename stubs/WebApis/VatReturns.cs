@@ -1,4 +1,4 @@
-// Stands in for the VAT returns ("Making Tax Digital") API that 037_EvteLin calls: the OAuth token
+// Stands in for the VAT returns ("Making Tax Digital") API that EvteLin calls: the OAuth token
 // endpoint (pass code or refresh token in, bearer token out) and the obligations, returns,
 // liabilities and payments of a VAT registration number. Obligations are the calendar quarters
 // asked for; a submitted return fulfils its quarter and becomes a liability, which is paid by

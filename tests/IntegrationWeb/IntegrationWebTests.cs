@@ -28,7 +28,7 @@ namespace Tests.IntegrationWeb
 	/// <summary>
 	/// The web-service transport: 024's proxy manager, made by 012 for a provider service on
 	/// Transport.WebService, sends SOAP over HTTP to 020's services in their ASMX site
-	/// (020_GarrirelIntegrationServerWebServ/host), served on 127.0.0.1 by the xsp stand-in over the
+	/// (Garrirel.Integration.Server.WebServices/host), served on 127.0.0.1 by the xsp stand-in over the
 	/// stand-in provider.
 	/// </summary>
 	[Collection("IntegrationUI")]
@@ -43,9 +43,9 @@ namespace Tests.IntegrationWeb
 			public Site()
 			{
 				DirectoryInfo directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-				while (!Directory.Exists(Path.Combine(directory.FullName, "020_GarrirelIntegrationServerWebServ")))
+				while (!Directory.Exists(Path.Combine(directory.FullName, "Garrirel.Integration.Server.WebServices")))
 					directory = directory.Parent;
-				string site = Path.Combine(directory.FullName, "020_GarrirelIntegrationServerWebServ", "host");
+				string site = Path.Combine(directory.FullName, "Garrirel.Integration.Server.WebServices", "host");
 				TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 				free.Start();
 				int port = ((IPEndPoint)free.LocalEndpoint).Port;

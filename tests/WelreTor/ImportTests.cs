@@ -82,7 +82,7 @@ namespace Tests.WelreTor
         static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         /// <summary>The headings of a template, as the Download link offers them.</summary>
-        string[] Template(string option) => File.ReadAllText(Path.Combine(db.Root, "018_WelreTor", "templates", option + ".csv")).Trim().Split(',');
+        string[] Template(string option) => File.ReadAllText(Path.Combine(db.Root, "WelreTor", "templates", option + ".csv")).Trim().Split(',');
 
         /// <summary>A row of the template with the given cells filled.</summary>
         static string[] Row(string[] headings, params string[] cells)

@@ -19,7 +19,7 @@ namespace drive.Tests
         readonly List<string> _namen = new();
 
         /// <summary>
-        /// A setting of the game; unset, it takes this machine's MariaDB as 032_drive/run.sh sets it up
+        /// A setting of the game; unset, it takes this machine's MariaDB as drive/run.sh sets it up
         /// and is set for the game started from here, so that no test calls the host the game's code names.
         /// </summary>
         static string Einstellung(string name, string standard)
