@@ -55,11 +55,11 @@ namespace Garrirel.UI
 			{
 				if (_Enabled)
 				{
-					Buffer.DrawRectangle(new Pen(SystemColors.ControlDark,(float)1), box);
+					Buffer.DrawRectangle(new Pen(SystemColors.ControlDark,1), box);
 				}
 				else
 				{
-					Buffer.DrawRectangle(new Pen(Color.Silver, (float) 1), box);
+					Buffer.DrawRectangle(new Pen(Color.Silver, 1), box);
 				}
 			
 				// Hot and focused each add the same translucent highlight, so both together look
@@ -123,7 +123,7 @@ namespace Garrirel.UI
 			}
 			else
 			{
-				Buffer.DrawRectangle(new Pen(Color.WhiteSmoke,(float)1), box);
+				Buffer.DrawRectangle(new Pen(Color.WhiteSmoke,1), box);
 			}
 			
 			// Drawing into the buffer happens before the base copies it to g.

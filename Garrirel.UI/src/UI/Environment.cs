@@ -17,9 +17,9 @@ namespace Garrirel.UI
 		{
 			get
 			{
-				float red = (float)(SystemColors.Highlight.R);
-				float green = (float)(SystemColors.Highlight.G);
-				float blue = (float)(SystemColors.Highlight.B);
+				float red = SystemColors.Highlight.R;
+				float green = SystemColors.Highlight.G;
+				float blue = SystemColors.Highlight.B;
 
 				// Moves each channel two thirds of the way to 255, e.g. 51 + 204 / 1.5 = 187. The
 				// int cast truncates.

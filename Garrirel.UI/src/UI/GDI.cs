@@ -568,7 +568,7 @@ namespace Garrirel.UI
 		{
 			// COLORREF is laid out as 0x00BBGGRR and alpha is dropped. For example, R=0x12,
 			// G=0x34, B=0x56 becomes 0x00563412.
-			return (uint)(c.R | ((uint)c.G << 8) | ((uint)c.B << 16));
+			return c.R | ((uint)c.G << 8) | ((uint)c.B << 16);
 		}
 		/// <summary>
 		/// 32 bit Rectangle structure

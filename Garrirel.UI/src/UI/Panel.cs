@@ -311,15 +311,15 @@ namespace Garrirel.UI
 			switch (m.Msg)
 			{
 				// The NC handlers call base.WndProc themselves before adjusting the result.
-				case (int)NativeMethods.WM_NCPAINT:
+				case NativeMethods.WM_NCPAINT:
 					WmNcpaint(ref m);
 					break;
-				case (int)NativeMethods.WM_NCCALCSIZE:
+				case NativeMethods.WM_NCCALCSIZE:
 					WmNccalcsize(ref m);
 					break;
 				// UpdateStyles re-reads CreateParams, so WS_CLIENTEDGE is added or removed to
 				// match the current theme.
-				case (int)NativeMethods.WM_THEMECHANGED:
+				case NativeMethods.WM_THEMECHANGED:
 					UpdateStyles();
 					break;
 				default:
@@ -367,7 +367,7 @@ namespace Garrirel.UI
 			// Get a handle to the "Edit" XP theme
 			IntPtr hTheme = NativeMethods.OpenThemeData(Handle, "EDIT");
 			// Check whether there is an XP style available for this.
-			if (NativeMethods.GetThemeBackgroundContentRect(hTheme, hdc, EP_EDITTEXT, (int)NativeMethods.EPSH_NORMAL, ref inRect, out outRect) == NativeMethods.S_OK)
+			if (NativeMethods.GetThemeBackgroundContentRect(hTheme, hdc, EP_EDITTEXT, NativeMethods.EPSH_NORMAL, ref inRect, out outRect) == NativeMethods.S_OK)
 			{
 				// Inflate the rectangle by 1 pixel inwards, to account for the border
 				outRect.Inflate(-1, -1);
@@ -414,9 +414,9 @@ namespace Garrirel.UI
 			int iPartID = EP_EDITTEXT;
 			int iStateID;
 			if (Enabled == true)
-				iStateID = (int)NativeMethods.EPSH_NORMAL;
+				iStateID = NativeMethods.EPSH_NORMAL;
 			else
-				iStateID = (int)NativeMethods.EPSH_DISABLED;
+				iStateID = NativeMethods.EPSH_DISABLED;
 
 			// Get the non-client area size, then set the top left to 0,0 so we can use it with a DC
 			NativeMethods.RECT rect;
@@ -444,7 +444,7 @@ namespace Garrirel.UI
 			IntPtr hTheme = NativeMethods.OpenThemeData(Handle, "EDIT");
 
 			// Draw parent background if required (Themes might have transparent areas where the parent has to be drawn)
-			if (NativeMethods.IsThemeBackgroundPartiallyTransparent(hTheme, EP_EDITTEXT, (int)NativeMethods.EPSH_NORMAL) != 0)
+			if (NativeMethods.IsThemeBackgroundPartiallyTransparent(hTheme, EP_EDITTEXT, NativeMethods.EPSH_NORMAL) != 0)
 				NativeMethods.DrawThemeParentBackground(Handle, hdc, ref rect);
 
 			// Have UxStyle draw the content
@@ -533,8 +533,8 @@ namespace Garrirel.UI
 				if (RenderWithVisualStyles())
 				{
 					// .. then Windows XP has no 3d border styles, so remove it
-					if ((cp.ExStyle & (int)NativeMethods.WS_CLIENTEDGE) == (int)NativeMethods.WS_CLIENTEDGE)
-						cp.ExStyle ^= (int)NativeMethods.WS_CLIENTEDGE;
+					if ((cp.ExStyle & NativeMethods.WS_CLIENTEDGE) == NativeMethods.WS_CLIENTEDGE)
+						cp.ExStyle ^= NativeMethods.WS_CLIENTEDGE;
 				}
 
 				return cp;

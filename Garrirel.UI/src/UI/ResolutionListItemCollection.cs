@@ -167,12 +167,12 @@ namespace Garrirel.UI
 
 		public bool Contains(object value)
 		{
-			return _items.Contains((object) value);
+			return _items.Contains(value);
 		}
 
 		public int IndexOf(object value)
 		{
-			return _items.IndexOf((object)value);
+			return _items.IndexOf(value);
 		}
 
 		/// <summary>
@@ -180,7 +180,7 @@ namespace Garrirel.UI
 		/// </summary>
 		int System.Collections.IList.Add(object value)
 		{
-			return _items.Add((object)value);
+			return _items.Add(value);
 		}
 
 		public ResolutionListItem this[int index]

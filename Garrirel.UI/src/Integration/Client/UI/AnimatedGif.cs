@@ -267,7 +267,7 @@ namespace Garrirel.Integration.Client.UI
             PathGradientBrush brush = new PathGradientBrush(path);
 
             brush.CenterColor = Color.FromArgb(255, Color.White);
-            brush.CenterPoint = new PointF((int)(_iconsize / 2), (int)(-(_iconsize / 2)));
+            brush.CenterPoint = new PointF(_iconsize / 2, -(_iconsize / 2));
             brush.SetSigmaBellShape(p6, p7);
             brush.SurroundColors = new Color[] { Color.FromArgb(0, Color.Black), Color.FromArgb(150, Color.Black) };
             ColorBlend blend = new ColorBlend(5);
@@ -286,14 +286,14 @@ namespace Garrirel.Integration.Client.UI
             Buffer.FillEllipse(brush, 0, 0, _iconsize, _iconsize);
             // The second pass moves the gradient centre below the icon, shading the lower half
             // after the first pass lit the top.
-            brush.CenterPoint = new PointF((int)(_iconsize / 2), (int)((_iconsize) + (_iconsize / 2)));
+            brush.CenterPoint = new PointF(_iconsize / 2, (_iconsize) + (_iconsize / 2));
             Buffer.FillEllipse(brush, 0, 0, _iconsize, _iconsize);
             path.Reset();
             Buffer.DrawEllipse(borderPen, 0, 0, _iconsize, _iconsize);
             AdjustableArrowCap ac = new AdjustableArrowCap(1f, 1f, false);
 
-            Pen arrowPen1 = new Pen(Color.FromArgb(200, Color.White), 0.5f + ((float)_iconsize / 12f));
-            Pen arrowPen2 = new Pen(Color.FromArgb(125, Color.White), 0.5f + ((float)_iconsize / 12f));
+            Pen arrowPen1 = new Pen(Color.FromArgb(200, Color.White), 0.5f + (_iconsize / 12f));
+            Pen arrowPen2 = new Pen(Color.FromArgb(125, Color.White), 0.5f + (_iconsize / 12f));
 
             arrowPen1.CustomEndCap = ac;
             arrowPen2.CustomEndCap = ac;
@@ -315,8 +315,8 @@ namespace Garrirel.Integration.Client.UI
 
             AdjustableArrowCap ac = new AdjustableArrowCap(1f, 1f, false);
 
-            Pen p4 = new Pen(Color1, 0.5f + ((float)_iconsize / 12f));
-            Pen p5 = new Pen(Color2, 0.5f + ((float)_iconsize / 12f));
+            Pen p4 = new Pen(Color1, 0.5f + (_iconsize / 12f));
+            Pen p5 = new Pen(Color2, 0.5f + (_iconsize / 12f));
 
             p4.CustomEndCap = ac;
             p5.CustomEndCap = ac;

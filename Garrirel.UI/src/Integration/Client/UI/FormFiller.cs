@@ -202,7 +202,7 @@ namespace  Garrirel.Integration.Client.UI
 
 		private static void AutoLocalizeControl (string Base, LinkLabel linklabel, ToolTip ToolTips) 
 		{
-			AutoLocalizeToolTip(Base, (Control)linklabel, ToolTips); 
+			AutoLocalizeToolTip(Base, linklabel, ToolTips); 
 
 
 			string newLocal = Language.GetLocalizedFormString(Strings.Append(Base, linklabel.Text)); 
@@ -230,7 +230,7 @@ namespace  Garrirel.Integration.Client.UI
 		}
 		private static void AutoLocalizeControl (string Base, Garrirel.UI.AeroButton button, ToolTip ToolTips) 
 		{
-			AutoLocalizeToolTip(Base, (Control)button, ToolTips); 
+			AutoLocalizeToolTip(Base, button, ToolTips); 
 
 
 			// For this button the Tag also prefixes its own texts, unlike the generic control

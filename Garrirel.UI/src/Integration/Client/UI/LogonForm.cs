@@ -253,7 +253,7 @@ namespace Garrirel.Integration.Client.UI
 
         protected virtual void DisplayLoginBitmap(string targetApplicationDomain)
         {
-            TargetApplicationImage.Image = (System.Drawing.Image)Resources.GetImage("Login Banner");     
+            TargetApplicationImage.Image = Resources.GetImage("Login Banner");     
         }
         #endregion
 
