@@ -25,9 +25,7 @@ namespace Garrirel.Integration.Client.UI
                 DisposableObjects.Add(_windowStateStore, "Window State");
             }
             
-			WindowStates.UserWindowStates states = (WindowStates.UserWindowStates)_windowStateStore.Get();
-
-			return states;
+			return (WindowStates.UserWindowStates)_windowStateStore.Get();
 		}
 
 		public static void Write(string fileName, object obj)
