@@ -992,10 +992,10 @@ namespace Garrirel.Integration.Client.UI
                 {
                     e.Row.Cells[0].Image = Resources.GetDisabledImage(e.Row.Cells[0].Image, false);
                     e.Row.Cells[0].ToolTipText = provider.TargetApplicationDomain + " is not installed";
-                    GridEXFormatStyle red = new GridEXFormatStyle(e.Row.GridEX.RootTable.RowFormatStyle);
-                    red.ForeColor = SystemColors.GrayText;
-                    e.Row.Cells["TargetApplicationDomain"].FormatStyle = red;
-                    e.Row.Cells["Service"].FormatStyle = red;
+                    GridEXFormatStyle greyTextStyle = new GridEXFormatStyle(e.Row.GridEX.RootTable.RowFormatStyle);
+                    greyTextStyle.ForeColor = SystemColors.GrayText;
+                    e.Row.Cells["TargetApplicationDomain"].FormatStyle = greyTextStyle;
+                    e.Row.Cells["Service"].FormatStyle = greyTextStyle;
                 }
                 // Localize
                 e.Row.Cells["Service"].Text = Language.GetLocalizedString("IntegrationService.", e.Row.Cells["Service"].Value.ToString());
