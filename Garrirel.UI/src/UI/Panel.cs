@@ -502,10 +502,9 @@ namespace Garrirel.UI
 			else
 			{
 				// We got .NET 2.0 info, so return that.
-				bool enabledStyles = (bool)pinfo.GetValue(null, null);
 				// The property is static and has no index, so GetValue receives null for both
 				// arguments.
-				return enabledStyles;
+				return (bool)pinfo.GetValue(null, null);
 			}
 		}
 		/// <summary>
