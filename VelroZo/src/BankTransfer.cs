@@ -488,7 +488,7 @@ else
 
 			// Values must follow the order of the 13 columns added above.
 			dtTransaction.Rows.Add(new object[]{Convert.ToInt32(dr["ID"]),
-                            Convert.ToInt32(dr["TranID"]), dr["TranDate"] == DBNull.Value ? (object)DBNull.Value : Convert.ToDateTime(dr["TranDate"]), 
+                            Convert.ToInt32(dr["TranID"]), dr["TranDate"] == DBNull.Value ? DBNull.Value : Convert.ToDateTime(dr["TranDate"]), 
                             Convert.ToString(dr["RefNo"]), Convert.ToString(dr["FromBankCode"]) + 
                             "    " + Convert.ToString(dr["FromBankDesc"]), Convert.ToString(dr["ToBankCode"]) +
                             "    " + Convert.ToString(dr["ToBankDesc"]), dblAmt, Convert.ToInt32(dr["PeriodNo"]), 

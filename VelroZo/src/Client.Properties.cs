@@ -957,7 +957,7 @@ namespace VelroZo
         private void AddDateParameter(SqlCommand objCmd,string strParameterName, DateTime dtValue)
 		{	
 			objCmd.Parameters.Add(new SqlParameter(strParameterName,System.Data.SqlDbType.DateTime));
-			objCmd.Parameters[strParameterName].Value = dtValue.Year>1? (object)dtValue : System.Convert.DBNull;
+			objCmd.Parameters[strParameterName].Value = dtValue.Year>1? dtValue : System.Convert.DBNull;
 		}
 
 		private void AddCharParameter(SqlCommand objCmd, string strParameterName, string strValue)

@@ -210,7 +210,7 @@ namespace VelroZo
             objCmd.Parameters.Add(new SqlParameter(strParameterName, System.Data.SqlDbType.DateTime));
   			// A date in year 1 counts as "not set" and is sent as DBNull. For example, new
   			// DateTime(1,1,1) is stored as NULL, while 2020-03-31 is stored as it is.
-  			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? (object)dtValue : System.Convert.DBNull ;
+  			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? dtValue : System.Convert.DBNull ;
         }
 
         private void AddCharParameter(SqlCommand objCmd, string strParameterName, string strValue)

@@ -255,7 +255,7 @@ namespace VelroZo
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));			
 			// A year of 1 marks an unset date (the value InitDatabaseFields assigns), so
 			// 0001-01-01 is stored as NULL, while 2020-03-15 is sent as given.
-			objCmd.Parameters[strParameterName].Value = (dtValue.Year>1? (object)dtValue : Convert.DBNull);
+			objCmd.Parameters[strParameterName].Value = (dtValue.Year>1? dtValue : Convert.DBNull);
 			
 		}
 		

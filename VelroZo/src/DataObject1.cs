@@ -56,7 +56,7 @@ namespace VelroZo
 		protected void AddDateParameter(SqlCommand objCmd, string strParameterName, DateTime dtValue)
 		{
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));
-			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1) ? (object)dtValue : System.Convert.DBNull;
+			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1) ? dtValue : System.Convert.DBNull;
 		}
 
 		//Method to Add a Char Parameter: null is sent as an empty string

@@ -64,7 +64,7 @@ namespace VelroZo
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));
 			// The DateTime(1,1,1) that InitDatabaseFields sets as "no date" is written as NULL, so
 			// an unset CreatedOn or TranDate becomes NULL in the database.
-			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? dtValue : (object)Convert.DBNull;
+			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? dtValue : Convert.DBNull;
 		}
 
 

@@ -414,7 +414,7 @@ namespace VelroZo
         /// </summary>
         private static object DateValue(DateTime dtValue)
         {
-            return dtValue == DateTime.MinValue ? (object)DBNull.Value : dtValue;
+            return dtValue == DateTime.MinValue ? DBNull.Value : dtValue;
         }
 
         private static void AddParameter(SqlCommand objCommand, string strName, SqlDbType enmType, object objValue)

@@ -1010,7 +1010,7 @@ namespace VelroZo
                 objCmd.Parameters["@TEMPLATEID"].Value = TemplateID;
                 // FirstEntry uses the same null-date check as LastEntry.
                 // An unset FirstEntry is sent as a database NULL.
-                objCmd.Parameters["@FIRSTENTRY"].Value = (dtFirstEntry == dtNull) ? (object)System.DBNull.Value : dtFirstEntry;
+                objCmd.Parameters["@FIRSTENTRY"].Value = (dtFirstEntry == dtNull) ? System.DBNull.Value : dtFirstEntry;
 				// Convert.ToDateTime(null) returns DateTime.MinValue, which equals dtNull (1
 				// January 0001). An unset LastEntry is therefore written as a database NULL rather
 				// than as a date the server would reject.

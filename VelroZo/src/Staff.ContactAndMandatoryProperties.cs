@@ -46,7 +46,7 @@ namespace VelroZo
 		private void AddDateParameter(SqlCommand objCmd, string strParameterName, DateTime dtValue)
 		{
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));
-			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? (object)dtValue : Convert.DBNull;
+			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? dtValue : Convert.DBNull;
 		}
 
 		/// <summary>
@@ -83,7 +83,7 @@ namespace VelroZo
 			{
 				strValue = strValue.Trim();
 				objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.NText));
-				objCmd.Parameters[strParameterName].Value = strValue.Length > 0 ? (object)strValue : Convert.DBNull;
+				objCmd.Parameters[strParameterName].Value = strValue.Length > 0 ? strValue : Convert.DBNull;
 			}
 		}
 

@@ -201,7 +201,7 @@ namespace VelroZo
 				objCmd.Parameters.Add( new SqlParameter(strParameterName, SqlDbType.VarChar ));
 				// The value is trimmed first, so a string of only spaces is stored as NULL rather
 				// than as an empty string; a null reference is stored as NULL too.
-				objCmd.Parameters[strParameterName].Value = strValue.Length > 0 ? (object)strValue :  DBNull.Value;
+				objCmd.Parameters[strParameterName].Value = strValue.Length > 0 ? strValue :  DBNull.Value;
 			}
 		}
 
@@ -214,7 +214,7 @@ namespace VelroZo
 				objCmd.Parameters.Add( new SqlParameter(strParameterName, SqlDbType.DateTime ));
 				// Year 1 marks "no date": dtNull is 1 Jan year 1, so an unset date field is stored
 				// as NULL. Any real date from year 2 onward is sent as given.
-				objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? (object)dtValue :  DBNull.Value;
+				objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? dtValue :  DBNull.Value;
 		}
 
 		private void AddIntParameter( 

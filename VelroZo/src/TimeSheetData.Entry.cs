@@ -96,7 +96,7 @@ namespace VelroZo
 
 		private static object DateOrNull(DateTime dt)
 		{
-			return dt == DateTime.MinValue ? (object)DBNull.Value : dt;
+			return dt == DateTime.MinValue ? DBNull.Value : dt;
 		}
 
 		private object[] EntryParameters()

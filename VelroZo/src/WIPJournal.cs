@@ -766,7 +766,7 @@ namespace VelroZo
 												Convert.ToDouble(myData["AllocAmount"]),
 												Convert.ToString(myData["Narration"]), 
 												Convert.ToString(myData["CreaterName"]),
-												myData["PostDate"] == DBNull.Value ? (object)DBNull.Value : Convert.ToDateTime(myData["PostDate"]),
+												myData["PostDate"] == DBNull.Value ? DBNull.Value : Convert.ToDateTime(myData["PostDate"]),
 												Convert.ToString(myData["RefNo"]),
 												Convert.ToDouble(myData["CheckTotal"]),
 												Convert.ToInt32(myData["CostCentreID"]),

@@ -868,7 +868,7 @@ namespace VelroZo
                     {
                         intDBValue = Convert.ToInt32(reader["JournalID"].ToString());
                     }
-                    dtTrans.Rows.Add(Convert.ToInt32(reader["ID"]), Convert.ToInt32(reader["BatchID"]), reader["TranDate"] == System.DBNull.Value ? System.DBNull.Value : (object)Convert.ToDateTime(reader["TranDate"]), Convert.ToString(reader["RefNo"]), Convert.ToString(reader["Narration"]), Convert.ToInt32(reader["ClientID"]), Convert.ToString(reader["ClientCode"]), Convert.ToString(reader["ClientName"]), Convert.ToString(reader["JobCode"]), Convert.ToString(reader["JobName"]), Convert.ToDouble(reader["NetAmount"]), intDBValue, Convert.ToString(reader["CreaterName"]), Convert.ToString(reader["YearFlag"]));
+                    dtTrans.Rows.Add(Convert.ToInt32(reader["ID"]), Convert.ToInt32(reader["BatchID"]), reader["TranDate"] == System.DBNull.Value ? System.DBNull.Value : Convert.ToDateTime(reader["TranDate"]), Convert.ToString(reader["RefNo"]), Convert.ToString(reader["Narration"]), Convert.ToInt32(reader["ClientID"]), Convert.ToString(reader["ClientCode"]), Convert.ToString(reader["ClientName"]), Convert.ToString(reader["JobCode"]), Convert.ToString(reader["JobName"]), Convert.ToDouble(reader["NetAmount"]), intDBValue, Convert.ToString(reader["CreaterName"]), Convert.ToString(reader["YearFlag"]));
                 }
                 reader.Close();
                 sqlComm.Dispose();

@@ -44,7 +44,7 @@ namespace VelroZo
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));
 			// A DateTime whose year is 1 (the default value) is stored as NULL, so an unset date
 			// never reaches the column as a real value.
-			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1 ? (object) dtValue : Convert.DBNull);		
+			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1 ? dtValue : Convert.DBNull);		
 		}
 
 		//***************************************

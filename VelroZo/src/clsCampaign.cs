@@ -377,8 +377,8 @@ namespace VelroZo
                     // A DateTime left at its default has year 1, which SQL Server's datetime
                     // cannot hold because it starts at 1753. Such dates are stored as NULL, so an
                     // unset date never reaches the server.
-                    objInsertCommand.Parameters["@StartDate"].Value = StartDate.Year > 1 ? (object)StartDate : System.Convert.DBNull;
-                    objInsertCommand.Parameters["@FinishDate"].Value = FinishDate.Year > 1 ? (object)FinishDate : System.Convert.DBNull;
+                    objInsertCommand.Parameters["@StartDate"].Value = StartDate.Year > 1 ? StartDate : System.Convert.DBNull;
+                    objInsertCommand.Parameters["@FinishDate"].Value = FinishDate.Year > 1 ? FinishDate : System.Convert.DBNull;
 
                     objInsertCommand.Parameters["@TargetVal"].Value = TargetVal;
                     objInsertCommand.Parameters["@TargetNo"].Value = TargetNo;
@@ -558,8 +558,8 @@ namespace VelroZo
                     objUpdateCommand.Parameters["@ManagerID"].Value = Manager;
                     // Default dates become NULL, so clearing a date in the caller clears it in the
                     // row.
-                    objUpdateCommand.Parameters["@StartDate"].Value = StartDate.Year > 1 ? (object)StartDate : System.Convert.DBNull;
-                    objUpdateCommand.Parameters["@FinishDate"].Value = FinishDate.Year > 1 ? (object)FinishDate : System.Convert.DBNull;
+                    objUpdateCommand.Parameters["@StartDate"].Value = StartDate.Year > 1 ? StartDate : System.Convert.DBNull;
+                    objUpdateCommand.Parameters["@FinishDate"].Value = FinishDate.Year > 1 ? FinishDate : System.Convert.DBNull;
                     objUpdateCommand.Parameters["@TargetVal"].Value = TargetVal;
                     objUpdateCommand.Parameters["@TargetNo"].Value = TargetNo;
                     objUpdateCommand.Parameters["@Costs"].Value = Costs;

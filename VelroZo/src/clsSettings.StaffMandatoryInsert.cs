@@ -330,11 +330,11 @@ namespace VelroZo
                 // An unset DateTime (default(DateTime), year 1) means "no default date" and is
                 // stored as NULL. SQL Server's datetime type cannot hold year 1. For example, new
                 // DateTime() becomes NULL, while 1 Apr 2020 is stored as given.
-                cmdInsert.Parameters["@TakeOnDate"].Value = (dtDOJ.Year > 1) ? dtDOJ : (object)DBNull.Value;
+                cmdInsert.Parameters["@TakeOnDate"].Value = (dtDOJ.Year > 1) ? dtDOJ : DBNull.Value;
                 cmdInsert.Parameters["@TakeOnDateMandatory"].Value = strChkDOJ;
                 // Same rule as the take-on date. A leaving date left at default(DateTime) is saved
                 // as NULL.
-                cmdInsert.Parameters["@LeavingDate"].Value = (dtDOL.Year > 1) ? dtDOL : (object)DBNull.Value;
+                cmdInsert.Parameters["@LeavingDate"].Value = (dtDOL.Year > 1) ? dtDOL : DBNull.Value;
                 cmdInsert.Parameters["@LeavingMandatory"].Value = strChkDOL;
                 cmdInsert.Parameters["@DefWIPID"].Value = intWIPID;
                 cmdInsert.Parameters["@DefWIPMandatory"].Value = strChkWIPID;
