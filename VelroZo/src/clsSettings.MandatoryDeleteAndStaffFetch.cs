@@ -74,10 +74,10 @@ namespace VelroZo
     {
       string cmdText = "DELETE FROM MandatoryFields WHERE TYPE = @TYPE1";
       SqlCommand sqlCommand = new SqlCommand(cmdText, this.Connection);
-      SqlTransaction sqlTransaction = (SqlTransaction) null;
+      SqlTransaction sqlTransaction = null;
       // The value is passed as a parameter, so OptionType is never spliced into the SQL text.
       sqlCommand.Parameters.Add(new SqlParameter("@Type1", SqlDbType.VarChar));
-      sqlCommand.Parameters["@Type1"].Value = (object) OptionType;
+      sqlCommand.Parameters["@Type1"].Value = OptionType;
       try
       {
         if (this.Connection.State == ConnectionState.Closed)
@@ -119,7 +119,7 @@ namespace VelroZo
       // doubled so the name stays one identifier; "a]b" becomes "[a]]b]".
       string cmdText = "DELETE FROM [" + (OptionType ?? "").Replace("]", "]]") + "]";
       SqlCommand sqlCommand = new SqlCommand(cmdText, this.Connection);
-      SqlTransaction sqlTransaction = (SqlTransaction) null;
+      SqlTransaction sqlTransaction = null;
       try
       {
         if (this.Connection.State == ConnectionState.Closed)
@@ -162,7 +162,7 @@ namespace VelroZo
       {
         string cmdText = "SELECT * FROM STAFFMANDATORY";
         SqlCommand sqlCommand = new SqlCommand(cmdText, this.Connection);
-        SqlDataReader sqlDataReader = (SqlDataReader) null;
+        SqlDataReader sqlDataReader = null;
         try
         {
           // Numeric budgets and units are shown with two decimals; 7.5 becomes "7.50" and 12
