@@ -1419,7 +1419,6 @@ namespace VelroZo
 		 */
 		public bool ReleaseLock()
 		{
-			bool blnRetValue;
 			try
 			{
 				// create instance of the UserLock Class to call it's method
@@ -1431,8 +1430,7 @@ namespace VelroZo
                 if (TranType == "Accrual") objUserLock.LockCode = "AC";
                 else objUserLock.LockCode = "PR";
                 objUserLock.LockUNO = this.TranID;
-                blnRetValue = objUserLock.Releaselock();
-                return blnRetValue;
+                return objUserLock.Releaselock();
 			}
 			catch (Exception ex)
 			{

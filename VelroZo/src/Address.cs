@@ -3176,11 +3176,9 @@ namespace VelroZo
         {
             try
             {
-                bool blnReturn;
                 UserLock objLock = new UserLock();
                 objLock.Connection = sqlConn;
-                blnReturn = objLock.Releaselock();
-                return blnReturn;
+                return objLock.Releaselock();
             }
             catch
             {

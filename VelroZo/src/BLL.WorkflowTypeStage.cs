@@ -430,12 +430,9 @@ namespace VelroZo
             
                 try
                 {            
-                    bool deleted;
                     UserLock lck = new UserLock();
                     lck.Connection =sqlConn;
-                    deleted = lck.Releaselock();
-                    
-                    return deleted;
+                    return lck.Releaselock();
                     
 	            }
                 catch

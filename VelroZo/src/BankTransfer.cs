@@ -749,14 +749,12 @@ public Boolean ReleaseLock()
 {
 	try
 	{
-		bool blnReturn;
 		UserLock oLock = new UserLock();
 		oLock.Connection = sqlConn;
 		oLock.UserID = UserID;
 		oLock.LockCode = "BT";
 		oLock.LockUNO = ID;
-		blnReturn = oLock.Releaselock();
-		return blnReturn;
+		return oLock.Releaselock();
 	}
 	catch (Exception e)
 	{

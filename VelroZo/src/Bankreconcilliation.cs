@@ -1335,14 +1335,12 @@ namespace VelroZo
 		{
 			try
 			{
-				bool isSuccess;
 				UserLock lock1 =new UserLock();
 				lock1.Connection = Connection;
 				lock1.UserID = UserID;
 				lock1.LockCode = "BT";
 				lock1.LockUNO = 0;
-				isSuccess= lock1.Releaselock();
-				return isSuccess;
+				return lock1.Releaselock();
 			}
 			catch(Exception ex)
 			{

@@ -493,13 +493,10 @@ namespace VelroZo
 		{
 			try
 			{
-				bool blnReleased;
 				UserLock objUserLock = new UserLock();
 
 				objUserLock.Connection = sqlConn;
-				blnReleased = objUserLock.Releaselock();
-
-				return blnReleased;
+				return objUserLock.Releaselock();
 			}
 			catch
 			{

@@ -926,14 +926,12 @@ namespace VelroZo
         {
             try
             {
-                bool		boolResult;
                 UserLock	objLock = new UserLock();
                 objLock.Connection = this.Connection;
                 objLock.UserID = UserID;
                 objLock.LockCode = "CL";
                 objLock.LockUNO = ID;
-                boolResult = objLock.Releaselock();
-                return boolResult;
+                return objLock.Releaselock();
             }
             catch (Exception ex)
             {

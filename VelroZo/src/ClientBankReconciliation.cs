@@ -1117,8 +1117,7 @@ namespace VelroZo
 				cls.LockCode	= "BT";	// BankTransfer
 				cls.LockUNO		= 0;
 				
-				bool blnLock =  cls.Releaselock();
-				return blnLock;
+				return cls.Releaselock();
 			}
 			catch(Exception exc)
 			{

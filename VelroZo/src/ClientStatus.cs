@@ -376,12 +376,10 @@ namespace VelroZo
         {
             try
             {
-                bool blnRst;
                 UserLock objLock = new UserLock();
                 objLock.Connection = sqlConn;
                 //Release lock for the current form
-                blnRst = objLock.Releaselock();
-                return blnRst;
+                return objLock.Releaselock();
             }
             catch
             {

@@ -269,14 +269,12 @@ namespace VelroZo
 		{
 			try
 			{
-				bool blnRet;
 				UserLock objLock = new UserLock();
 				objLock.Connection = this.Connection;
 				objLock.UserID = UserID;
 				objLock.LockCode = "DJ";
 				objLock.LockUNO = ID;
-				blnRet = objLock.Releaselock();
-				return blnRet;
+				return objLock.Releaselock();
 			}
 			catch(Exception err)
 			{ 

@@ -1259,8 +1259,6 @@ namespace VelroZo
         {
             try
             {
-                bool blnRet;
-
                 UserLock objLock = new UserLock();
 
                 objLock.Connection = this.Connection;
@@ -1268,9 +1266,7 @@ namespace VelroZo
                 objLock.LockCode = "JB";
                 objLock.LockUNO = ID;
 
-                blnRet = objLock.Releaselock();
-
-                return blnRet;
+                return objLock.Releaselock();
             }
             catch(Exception ex)
             {

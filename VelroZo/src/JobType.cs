@@ -429,9 +429,7 @@ namespace VelroZo
 				UserLock objLock = new UserLock();
 				objLock.Connection = sqlConn;
 				objLock.UserID = intUserID;
-				bool bRet;
-				bRet = objLock.Releaselock();
-				return bRet; 
+				return objLock.Releaselock(); 
 			}
 			catch
 			{

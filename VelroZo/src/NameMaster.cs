@@ -224,8 +224,6 @@ namespace VelroZo
 		{
 			try
 			{
-				bool booError;
-
 				UserLock objLock = new UserLock();
 
 				objLock.Connection = this.Connection;
@@ -233,9 +231,7 @@ namespace VelroZo
 				objLock.LockCode = "NM";
 				objLock.LockUNO = this.ID;
 
-				booError = objLock.Releaselock();
-
-				return booError;
+				return objLock.Releaselock();
 			}
 
 			catch (Exception myerror)

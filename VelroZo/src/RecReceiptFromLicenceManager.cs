@@ -2169,16 +2169,12 @@ namespace VelroZo
         {
             try
             {
-                bool blnRet;
-
                 UserLock objLock = new UserLock();
                 objLock.Connection = this.Connection;
                 objLock.UserID = intUserID;
                 objLock.LockCode = "RE";
                 objLock.LockUNO = intID;
-                blnRet = objLock.Releaselock();
-
-                return blnRet;
+                return objLock.Releaselock();
             }
             catch (Exception exp)
             {

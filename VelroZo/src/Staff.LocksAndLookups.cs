@@ -149,17 +149,13 @@ namespace VelroZo
             // lock is identified by user, the "ST" code and the record ID.
             try
             {
-                bool blnRetVal;
-
                 UserLock objUserLock = new UserLock();
                 objUserLock.Connection = Connection;
                 objUserLock.UserID = LastChangedBy;
                 objUserLock.LockCode = "ST";
                 objUserLock.LockUNO = ID;
 
-                blnRetVal = objUserLock.Releaselock();
-
-                return blnRetVal;
+                return objUserLock.Releaselock();
             }
             catch (System.Exception ex)
             {
@@ -250,7 +246,6 @@ namespace VelroZo
         /// <returns>bool</returns>
         public bool ReleaseLogonUserLock()
         {
-            bool blnRetVal;
             string machinename = "";
             try
             {
@@ -265,9 +260,7 @@ namespace VelroZo
                 // Stale locks for this machine are cleared before the release, which is the same
                 // step SetLogonUserLock takes before inserting.
                 objUserLock.RemoveUnNecessaryLock(machinename, ID);
-                blnRetVal = objUserLock.Releaselock();
-
-                return blnRetVal;
+                return objUserLock.Releaselock();
             }
             catch (System.Exception ex)
             {

@@ -1180,7 +1180,6 @@ namespace VelroZo
 		{
 			try
 			{
-				bool bSuccess = false;
 				VelroZo.UserLock objLock = new VelroZo.UserLock();
 				objLock.Connection = this.Connection;
 
@@ -1189,9 +1188,7 @@ namespace VelroZo
 				objLock.LockCode = "SP";
 				objLock.LockUNO = this.ID;
 				
-				bSuccess = objLock.Releaselock();
-							
-				return bSuccess;
+				return objLock.Releaselock();
 			}
 			catch (Exception ex)
 			{
