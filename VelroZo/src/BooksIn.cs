@@ -957,7 +957,6 @@ namespace VelroZo
 				SaveComm.Connection = sqlConn;
 
 				int intHighestLodgNo = 0;
-				string strTruncReturn = "";
 				string strReturn = "";
 				intHighestLodgNo = GetLastBooksInToken(SaveComm);
 
@@ -987,8 +986,7 @@ namespace VelroZo
 				else
 					strReturn = intHighestLodgNo.ToString();
 				
-				strTruncReturn = strReturn;
-				return strTruncReturn;
+				return strReturn;
 			}
 			catch(SqlException er)
 			{

@@ -643,7 +643,6 @@ namespace VelroZo
 		}
 		public string GetPartnerCodeAndName(int intStaffID)
 		{
-			string strStaffCodeAndName = "";
 			int iStaffID = 0;
 			strSQL="SELECT PartnerID from Staff WHERE ID = @ID";
 			objCommand = new SqlCommand(strSQL, sqlConn);
@@ -657,8 +656,7 @@ namespace VelroZo
 			oReader.Close();
 			objCommand.Connection.Close();
 			objCommand.Dispose();
-			strStaffCodeAndName = GetStaffCodeAndName(iStaffID);
-			return strStaffCodeAndName;
+			return GetStaffCodeAndName(iStaffID);
 		}
 		private string GetStaffCodeAndName(int iStaffID)
 		{

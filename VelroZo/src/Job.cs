@@ -4766,7 +4766,6 @@ namespace VelroZo
         //To get Partner name from Staff id
         public string GetPartner(int intStaffID)
         {
-            string strRet = "";
             int intPartner = 0;
             
             strSQL = "SELECT PartnerID from Staff WHERE ID = @ID";
@@ -4792,14 +4791,12 @@ namespace VelroZo
 
             objCommand.Connection.Close();
             objCommand.Dispose();
-            strRet = GetStaffName(intPartner);
-            return strRet;
+            return GetStaffName(intPartner);
         }
 
         //To get Partner code and Partner name from Staff id
         public string GetPartnerCodeAndName(int intStaffID)
         {
-            string strRet = "";
             int intPartner = 0;
 
             strSQL = "SELECT PartnerID from Staff WHERE ID = @ID";
@@ -4824,8 +4821,7 @@ namespace VelroZo
 
             objCommand.Connection.Close();
             objCommand.Dispose();
-            strRet = GetStaffCodeAndName(intPartner);
-            return strRet;
+            return GetStaffCodeAndName(intPartner);
         }
         //To Get job name from job id
         private string GetJobName(int iJobID)

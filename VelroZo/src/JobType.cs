@@ -290,7 +290,6 @@ namespace VelroZo
         {
 
             string strSQL;
-            SqlDataReader sl;
 
             try
             {
@@ -311,8 +310,7 @@ namespace VelroZo
                 }
                 objSQlComm.Connection.Open();
 
-                sl = objSQlComm.ExecuteReader();
-                return sl;
+                return objSQlComm.ExecuteReader();
             }
             catch (SqlException sqlex)
             {
