@@ -825,14 +825,14 @@ namespace NorbeLor
                     {
                         RelateLabel aRelLabel = thisControl as RelateLabel;
                         aRelLabel.Text = ReadXml(aRelLabel.Text);
-                        thisControl = (Control)aRelLabel;
+                        thisControl = aRelLabel;
                     }
 
                     if (TypeName == "Label")
                     {
                         Label aLbl = thisControl as Label;
                         aLbl.Text = ReadXml(aLbl.Text);
-                        thisControl = (Control)aLbl;
+                        thisControl = aLbl;
                     }
 
                     if (TypeName == "RelateEntryGridControl")
@@ -867,14 +867,14 @@ namespace NorbeLor
                     {
                         RadioButton aRadBtn = thisControl as RadioButton;
                         aRadBtn.Text = ReadXml(aRadBtn.Text);
-                        thisControl = (Control)aRadBtn;
+                        thisControl = aRadBtn;
                     }
 
                     if (TypeName == "GroupBox")
                     {
                         GroupBox aGrpBox = thisControl as GroupBox;
                         aGrpBox.Text = ReadXml(aGrpBox.Text);
-                        thisControl = (Control)aGrpBox;
+                        thisControl = aGrpBox;
                     }
 
                     if (TypeName == "TreeView")
@@ -926,14 +926,14 @@ namespace NorbeLor
                     {
                         RelateLabel aRelLabel = thisControl as RelateLabel;
                         aRelLabel.Text = GetSourceCaptionFromXml(aRelLabel.Text);
-                        thisControl = (Control)aRelLabel;
+                        thisControl = aRelLabel;
                     }
 
                     if (TypeName == "Label")
                     {
                         Label aLbl = thisControl as Label;
                         aLbl.Text = GetSourceCaptionFromXml(aLbl.Text);
-                        thisControl = (Control)aLbl;
+                        thisControl = aLbl;
                     }
 
                     if (TypeName == "RelateEntryGridControl")
@@ -953,14 +953,14 @@ namespace NorbeLor
                     {
                         RadioButton aRadBtn = thisControl as RadioButton;
                         aRadBtn.Text = GetSourceCaptionFromXml(aRadBtn.Text);
-                        thisControl = (Control)aRadBtn;
+                        thisControl = aRadBtn;
                     }
 
                     if (TypeName == "GroupBox")
                     {
                         GroupBox aGrpBox = thisControl as GroupBox;
                         aGrpBox.Text = GetSourceCaptionFromXml(aGrpBox.Text);
-                        thisControl = (Control)aGrpBox;
+                        thisControl = aGrpBox;
                     }
 
                     if (TypeName == "TreeView")

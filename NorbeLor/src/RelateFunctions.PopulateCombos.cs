@@ -963,7 +963,7 @@ namespace NorbeLor
             {
                 SqlDataReader sqlDataReader = null;
 
-                sqlDataReader = (SqlDataReader)sqlComm.ExecuteReader();
+                sqlDataReader = sqlComm.ExecuteReader();
 
                 // If more than one row has this ID, the last one read wins.
                 while (sqlDataReader.Read())

@@ -1004,8 +1004,8 @@ namespace NorbeLor
                 }
                 // The text is compared exactly against the trimmed items, so a value with trailing
                 // spaces is cleared.
-                if (objCombo.Items.IndexOf(((Control)objCombo).Text) < 0)
-                    ((Control)objCombo).Text = "";
+                if (objCombo.Items.IndexOf(objCombo.Text) < 0)
+                    objCombo.Text = "";
                 sqlConnection.Close();
                 sqlConnection.Dispose();
                 sqlDataAdapter.Dispose();
@@ -1057,7 +1057,7 @@ namespace NorbeLor
 
                 // The text is saved before the columns, bindings and DataSource are replaced,
                 // because rebinding can reset what the editor shows.
-                strControlText = ((Control)objLookUpCombo).Text;
+                strControlText = objLookUpCombo.Text;
 
                 objLookUpCombo.Properties.Columns.Clear();
                 // Existing data bindings are removed, so after this call the lookup is no longer
@@ -1076,7 +1076,7 @@ namespace NorbeLor
                 // still used for display.
                 objDataSet.Dispose();
 
-                ((Control)objLookUpCombo).Text = strControlText;
+                objLookUpCombo.Text = strControlText;
 
                 return boolFilled;
             }
@@ -1136,8 +1136,8 @@ namespace NorbeLor
 
                 // If the current text is not in the new list, it is cleared. With a blank line
                 // present, a cleared text matches that entry.
-                if (objCombo.Items.IndexOf(((Control)objCombo).Text) < 0)
-                    ((Control)objCombo).Text = "";
+                if (objCombo.Items.IndexOf(objCombo.Text) < 0)
+                    objCombo.Text = "";
                 sqlConnection.Close();
                 sqlConnection.Dispose();
                 sqlDataAdapter.Dispose();

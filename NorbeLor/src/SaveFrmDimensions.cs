@@ -62,11 +62,11 @@ namespace NorbeLor
                     // The subkey is named after the combo's Name, so two combos with the same Name
                     // on one form share and overwrite a single entry. A combo whose Name matches a
                     // value key such as "Top" or "Width" would share that subkey too.
-                    HKPSub = HKPKey.CreateSubKey(((Control)cbo).Name);
-                    HKPSub.SetValue("Width", ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.PopupWidth.ToString());
+                    HKPSub = HKPKey.CreateSubKey(cbo.Name);
+                    HKPSub.SetValue("Width", cbo.Properties.PopupWidth.ToString());
                     // "Height" holds the number of dropdown rows, not pixels, and GetParameters
                     // reads it back into DropDownRows.
-                    HKPSub.SetValue("Height", ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.DropDownRows.ToString());
+                    HKPSub.SetValue("Height", cbo.Properties.DropDownRows.ToString());
                 }
             }
 
@@ -119,9 +119,9 @@ namespace NorbeLor
                 if (ctrl.GetType().ToString() == "Relate.Controls.RelateLookUpCombo")
                 {
                     RelateLookUpCombo cbo = ctrl as RelateLookUpCombo;
-                    HKPSub = HKPKey.CreateSubKey(((Control)cbo).Name);
-                    HKPSub.SetValue("Width", ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.PopupWidth.ToString());
-                    HKPSub.SetValue("Height", ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.DropDownRows.ToString());
+                    HKPSub = HKPKey.CreateSubKey(cbo.Name);
+                    HKPSub.SetValue("Width", cbo.Properties.PopupWidth.ToString());
+                    HKPSub.SetValue("Height", cbo.Properties.DropDownRows.ToString());
                 }
             }
 
@@ -247,12 +247,12 @@ namespace NorbeLor
                     RegistryKey hkp = Microsoft.Win32.Registry.CurrentUser;
                     // The layout suffix is "" in this overload, so the path is the form name, a
                     // backslash and the combo name, as in the one-argument SaveParameters.
-                    RegistryKey HKPKey = hkp.OpenSubKey(strKey + frm_Client.Name + @"\" + ((Control)cbo).Name);
+                    RegistryKey HKPKey = hkp.OpenSubKey(strKey + frm_Client.Name + @"\" + cbo.Name);
 
                     if (HKPKey != null)
                     {
-                        ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.PopupWidth = Convert.ToInt32(HKPKey.GetValue("Width").ToString());
-                        ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.DropDownRows = Convert.ToInt32(HKPKey.GetValue("Height").ToString());
+                        cbo.Properties.PopupWidth = Convert.ToInt32(HKPKey.GetValue("Width").ToString());
+                        cbo.Properties.DropDownRows = Convert.ToInt32(HKPKey.GetValue("Height").ToString());
                     }
                 }
             }
@@ -309,12 +309,12 @@ namespace NorbeLor
                 {
                     RelateLookUpCombo cbo = ctrl as RelateLookUpCombo;
                     RegistryKey hkp = Microsoft.Win32.Registry.CurrentUser;
-                    RegistryKey HKPKey = hkp.OpenSubKey(strKey + frm_Client.Name + strLayout + @"\" + ((Control)cbo).Name);
+                    RegistryKey HKPKey = hkp.OpenSubKey(strKey + frm_Client.Name + strLayout + @"\" + cbo.Name);
 
                     if (HKPKey != null)
                     {
-                        ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.PopupWidth = Convert.ToInt32(HKPKey.GetValue("Width").ToString());
-                        ((DevExpress.XtraEditors.LookUpEdit)cbo).Properties.DropDownRows = Convert.ToInt32(HKPKey.GetValue("Height").ToString());
+                        cbo.Properties.PopupWidth = Convert.ToInt32(HKPKey.GetValue("Width").ToString());
+                        cbo.Properties.DropDownRows = Convert.ToInt32(HKPKey.GetValue("Height").ToString());
                     }
                 }
             }

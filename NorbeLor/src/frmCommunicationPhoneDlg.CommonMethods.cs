@@ -60,81 +60,81 @@ namespace NorbeLor
                     {
                         obj_RelateTextEdit = ParentControl as Relate.Controls.RelateTextEdit;
                         obj_RelateTextEdit.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateTextEdit;
+                        ParentControl = obj_RelateTextEdit;
                     }
                     if (strControlType == "RelateFloatEdit")
                     {
                         obj_RelateFloatEdit = ParentControl as Relate.Controls.RelateFloatEdit;
                         obj_RelateFloatEdit.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateFloatEdit;
+                        ParentControl = obj_RelateFloatEdit;
                     }
                     if (strControlType == "RelateIntegerEdit")
                     {
                         obj_RelateIntegerEdit = ParentControl as Relate.Controls.RelateIntegerEdit;
                         obj_RelateIntegerEdit.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateIntegerEdit;
+                        ParentControl = obj_RelateIntegerEdit;
                     }
                     if (strControlType == "RelateDateEdit")
                     {
                         obj_RelateDateEdit = ParentControl as Relate.Controls.RelateDateEdit;
                         obj_RelateDateEdit.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateDateEdit;
+                        ParentControl = obj_RelateDateEdit;
                     }
                     if (strControlType == "RelateSpinEdit")
                     {
                         obj_RelateSpinEdit = ParentControl as Relate.Controls.RelateSpinEdit;
                         obj_RelateSpinEdit.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateSpinEdit;
+                        ParentControl = obj_RelateSpinEdit;
                     }
                     if (strControlType == "AddressCollection")
                     {
                         obj_AddressCollection = ParentControl as AddressCollection;
                         obj_AddressCollection.ReadOnly = true;
-                        ParentControl = (Control)obj_AddressCollection;
+                        ParentControl = obj_AddressCollection;
                     }
                     if (strControlType == "CommunicationCollection")
                     {
                         obj_CommunicationCollection = ParentControl as CommunicationCollection;
                         obj_CommunicationCollection.ReadOnly = true;
-                        ParentControl = (Control)obj_CommunicationCollection;
+                        ParentControl = obj_CommunicationCollection;
                     }
                     if (strControlType == "RichTextBox")
                     {
                         obj_RichTextBox = ParentControl as RichTextBox;
                         obj_RichTextBox.ReadOnly = true;
                         obj_RichTextBox.BackColor = System.Drawing.SystemColors.Control;
-                        ParentControl = (Control)obj_RichTextBox;
+                        ParentControl = obj_RichTextBox;
                     }
                     if (strControlType == "CheckedListBox")
                     {
                         obj_RelateCheckList = ParentControl as System.Windows.Forms.CheckedListBox;
                         obj_RelateCheckList.SelectionMode = SelectionMode.None;
                         obj_RelateCheckList.BackColor = System.Drawing.SystemColors.Control;
-                        ParentControl = (Control)obj_RelateCheckList;
+                        ParentControl = obj_RelateCheckList;
                     }
                     if (strControlType == "RelateComboBox")
                     {
                         obj_RelateComboBox = ParentControl as Relate.Controls.RelateComboBox;
                         obj_RelateComboBox.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateComboBox;
+                        ParentControl = obj_RelateComboBox;
                     }
                     if (strControlType == "RelateLookUpCombo")
                     {
                         obj_RelateLookUpCombo = ParentControl as Relate.Controls.RelateLookUpCombo;
                         obj_RelateLookUpCombo.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateLookUpCombo;
+                        ParentControl = obj_RelateLookUpCombo;
                     }
                     if (strControlType == "RelateLabel")
                     {
                         obj_RelateLabel = ParentControl as Relate.Controls.RelateLabel;
                         obj_RelateLabel.ReadOnly = true;
-                        ParentControl = (Control)obj_RelateLabel;
+                        ParentControl = obj_RelateLabel;
                     }
                     if (strControlType == "CheckBox")
                     {
                         obj_RelateCheckEdit = ParentControl as System.Windows.Forms.CheckBox;
                         obj_RelateCheckEdit.Enabled = false;
-                        ParentControl = (Control)obj_RelateCheckEdit;
+                        ParentControl = obj_RelateCheckEdit;
                     }
                     if (strControlType == "RelatePictureBox")
                     {
@@ -161,81 +161,81 @@ namespace NorbeLor
                         {
                             obj_RelateTextEdit = obj_control as Relate.Controls.RelateTextEdit;
                             obj_RelateTextEdit.ReadOnly = true;
-                            obj_control = (Control)obj_RelateTextEdit;
+                            obj_control = obj_RelateTextEdit;
                         }
                         if (strControlType == "RelateFloatEdit")
                         {
                             obj_RelateFloatEdit = obj_control as Relate.Controls.RelateFloatEdit;
                             obj_RelateFloatEdit.ReadOnly = true;
-                            obj_control = (Control)obj_RelateFloatEdit;
+                            obj_control = obj_RelateFloatEdit;
                         }
                         if (strControlType == "RelateIntegerEdit")
                         {
                             obj_RelateIntegerEdit = obj_control as Relate.Controls.RelateIntegerEdit;
                             obj_RelateIntegerEdit.ReadOnly = true;
-                            obj_control = (Control)obj_RelateIntegerEdit;
+                            obj_control = obj_RelateIntegerEdit;
                         }
                         if (strControlType == "RelateDateEdit")
                         {
                             obj_RelateDateEdit = obj_control as Relate.Controls.RelateDateEdit;
                             obj_RelateDateEdit.ReadOnly = true;
-                            obj_control = (Control)obj_RelateDateEdit;
+                            obj_control = obj_RelateDateEdit;
                         }
                         if (strControlType == "RelateSpinEdit")
                         {
                             obj_RelateSpinEdit = obj_control as Relate.Controls.RelateSpinEdit;
                             obj_RelateSpinEdit.ReadOnly = true;
-                            obj_control = (Control)obj_RelateSpinEdit;
+                            obj_control = obj_RelateSpinEdit;
                         }
                         if (strControlType == "AddressCollection")
                         {
                             obj_AddressCollection = obj_control as AddressCollection;
                             obj_AddressCollection.ReadOnly = true;
-                            obj_control = (Control)obj_AddressCollection;
+                            obj_control = obj_AddressCollection;
                         }
                         if (strControlType == "CommunicationCollection")
                         {
                             obj_CommunicationCollection = obj_control as CommunicationCollection;
                             obj_CommunicationCollection.ReadOnly = true;
-                            obj_control = (Control)obj_CommunicationCollection;
+                            obj_control = obj_CommunicationCollection;
                         }
                         if (strControlType == "RichTextBox")
                         {
                             obj_RichTextBox = obj_control as RichTextBox;
                             obj_RichTextBox.ReadOnly = true;
                             obj_RichTextBox.BackColor = System.Drawing.SystemColors.Control;
-                            obj_control = (Control)obj_RichTextBox;
+                            obj_control = obj_RichTextBox;
                         }
                         if (strControlType == "CheckedListBox")
                         {
                             obj_RelateCheckList = obj_control as System.Windows.Forms.CheckedListBox;
                             obj_RelateCheckList.SelectionMode = SelectionMode.None;
                             obj_RelateCheckList.BackColor = System.Drawing.SystemColors.Control;
-                            obj_control = (Control)obj_RelateCheckList;
+                            obj_control = obj_RelateCheckList;
                         }
                         if (strControlType == "RelateComboBox")
                         {
                             obj_RelateComboBox = obj_control as Relate.Controls.RelateComboBox;
                             obj_RelateComboBox.ReadOnly = true;
-                            obj_control = (Control)obj_RelateComboBox;
+                            obj_control = obj_RelateComboBox;
                         }
                         if (strControlType == "RelateLookUpCombo")
                         {
                             obj_RelateLookUpCombo = obj_control as Relate.Controls.RelateLookUpCombo;
                             obj_RelateLookUpCombo.ReadOnly = true;
-                            obj_control = (Control)obj_RelateLookUpCombo;
+                            obj_control = obj_RelateLookUpCombo;
                         }
                         if (strControlType == "RelateLabel")
                         {
                             obj_RelateLabel = obj_control as Relate.Controls.RelateLabel;
                             obj_RelateLabel.ReadOnly = true;
-                            obj_control = (Control)obj_RelateLabel;
+                            obj_control = obj_RelateLabel;
                         }
                         if (strControlType == "CheckBox")
                         {
                             obj_RelateCheckEdit = obj_control as System.Windows.Forms.CheckBox;
                             obj_RelateCheckEdit.Enabled = false;
-                            obj_control = (Control)obj_RelateCheckEdit;
+                            obj_control = obj_RelateCheckEdit;
                         }
                         if (strControlType == "RelatePictureBox")
                         {

@@ -254,9 +254,9 @@ namespace NorbeLor
             // The extra width is split between the start date and time boxes, with integer
             // division, so 201 extra gives each 100 more and the time box is placed 5 pixels after
             // the date box.
-            cmb_StartDate.Width = (int)(83 + intExtraWidth / 2);
+            cmb_StartDate.Width = 83 + intExtraWidth / 2;
             cmb_StartTime.Left = cmb_StartDate.Left + cmb_StartDate.Width + 5;
-            cmb_StartTime.Width = (int)(82 + intExtraWidth / 2);
+            cmb_StartTime.Width = 82 + intExtraWidth / 2;
             cmb_Staff.Width = 170 + intExtraWidth;
             cmb_AssnToStaff.Width = 170 + intExtraWidth;
 

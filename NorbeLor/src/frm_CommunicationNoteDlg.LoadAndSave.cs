@@ -406,7 +406,7 @@ namespace NorbeLor
 				strControlType = "";
 				for (int intI=0;intI < intU; intI++)
 				{
-					Control ctrlObject = ParentControl.Controls[intI] as Control;
+					Control ctrlObject = ParentControl.Controls[intI];
 					strControlName = ctrlObject.Name;
 					
 					if(strControlName != "")

@@ -357,82 +357,82 @@ namespace NorbeLor
 					{
 						RelateTextEdit relateTextEdit = ParentControl as RelateTextEdit;
 						relateTextEdit.ReadOnly = true;
-						ParentControl = (Control) relateTextEdit;							
+						ParentControl = relateTextEdit;							
 					}		
 					if (strType == "RelateFloatEdit")
 					{
 						RelateFloatEdit relateFloatEdit = ParentControl as RelateFloatEdit;
 						relateFloatEdit.ReadOnly = true;
-						ParentControl = (Control) relateFloatEdit;							
+						ParentControl = relateFloatEdit;							
 					}	
 					if (strType == "RelateIntegerEdit")
 					{
 						RelateIntegerEdit relateIntegerEdit= ParentControl as RelateIntegerEdit;
 						relateIntegerEdit.ReadOnly = true;
-						ParentControl = (Control) relateIntegerEdit;							
+						ParentControl = relateIntegerEdit;							
 					}						
 					if (strType == "RelateDateEdit")
 					{
 						RelateDateEdit relateDateEdit = ParentControl as RelateDateEdit;
 						relateDateEdit.ReadOnly = true;
-						ParentControl = (Control) relateDateEdit;							
+						ParentControl = relateDateEdit;							
 					}	
 					if (strType == "RelateSpinEdit")
 					{
 						RelateSpinEdit relateSpinEdit = ParentControl as RelateSpinEdit;
 						relateSpinEdit.ReadOnly = true;
-						ParentControl = (Control) relateSpinEdit;							
+						ParentControl = relateSpinEdit;							
 					}	
 					if (strType == "AddressCollection")
 					{
 						Relate.Collection.AddressCollection addressCollection = ParentControl as Relate.Collection.AddressCollection;
 						addressCollection.ReadOnly = true;
-						ParentControl = (Control) addressCollection;							
+						ParentControl = addressCollection;							
 					}
 					if (strType == "CommunicationCollection")
 					{
 						Relate.Collection.CommunicationCollection communicationCollection = ParentControl as Relate.Collection.CommunicationCollection;
 						communicationCollection.ReadOnly = true;
-						ParentControl = (Control) communicationCollection;							
+						ParentControl = communicationCollection;							
 					}
 					if (strType == "RichTextBox")
 					{
 						System.Windows.Forms.RichTextBox richTextBox = ParentControl as System.Windows.Forms.RichTextBox;
 						richTextBox.ReadOnly = true;
 						richTextBox.BackColor = SystemColors.Control;
-						ParentControl = (Control) richTextBox;							
+						ParentControl = richTextBox;							
 					}
 					if (strType == "CheckedListBox")
 					{
 						System.Windows.Forms.CheckedListBox relateCheckList = ParentControl as System.Windows.Forms.CheckedListBox;
 						relateCheckList.SelectionMode = SelectionMode.None;
 						relateCheckList.BackColor = SystemColors.Control;
-						ParentControl = (Control) relateCheckList;							
+						ParentControl = relateCheckList;							
 					}					
 					if (strType == "RelateComboBox")
 					{
 						RelateComboBox relateComboBox = ParentControl as RelateComboBox;
 						relateComboBox.ReadOnly = true;
-						ParentControl = (Control) relateComboBox;							
+						ParentControl = relateComboBox;							
 					}
 					if (strType == "RelateLookUpCombo")
 					{
 						RelateLookUpCombo relateLookUpCombo = ParentControl as RelateLookUpCombo ;
 						relateLookUpCombo.ReadOnly = true;
-						ParentControl = (Control) relateLookUpCombo  ;							
+						ParentControl = relateLookUpCombo  ;							
 					}
 					if (strType == "RelateLabel")
 					{
 						RelateLabel relateLabel = ParentControl as RelateLabel ;
 						relateLabel.ReadOnly = true;
-						ParentControl = (Control) relateLabel  ;							
+						ParentControl = relateLabel  ;							
 					}
 					// Check boxes are disabled rather than made read-only.
 					if (strType == "CheckBox")
 					{
 						System.Windows.Forms.CheckBox relateCheckBox = ParentControl as System.Windows.Forms.CheckBox;
 						relateCheckBox.Enabled = false;
-						ParentControl = (Control) relateCheckBox;							
+						ParentControl = relateCheckBox;							
 					}
 					if (strType == "RelatePictureBox")
 					{
@@ -455,82 +455,82 @@ namespace NorbeLor
 						{
 							RelateTextEdit relateTextEdit = childControl as RelateTextEdit;
 							relateTextEdit.ReadOnly = true;
-							childControl = (Control) relateTextEdit;							
+							childControl = relateTextEdit;							
 						}
 						if (strType == "RelateFloatEdit")
 						{
 							RelateFloatEdit relateFloatEdit = childControl as RelateFloatEdit;
 							relateFloatEdit.ReadOnly = true;
-							childControl = (Control) relateFloatEdit;							
+							childControl = relateFloatEdit;							
 						}	
 						if (strType == "RelateIntegerEdit")
 						{
 							RelateIntegerEdit relateIntegerEdit= childControl as RelateIntegerEdit;
 							relateIntegerEdit.ReadOnly = true;
-							childControl = (Control) relateIntegerEdit;
+							childControl = relateIntegerEdit;
 						}
 							
 						if (strType == "RelateDateEdit")
 						{
 							RelateDateEdit relateDateEdit= childControl as RelateDateEdit;
 							relateDateEdit.ReadOnly = true;
-							childControl = (Control) relateDateEdit;							
+							childControl = relateDateEdit;							
 						}	
 						if (strType == "RelateSpinEdit")
 						{
 							RelateSpinEdit relateSpinEdit= childControl as RelateSpinEdit;
 							relateSpinEdit.ReadOnly = true;
-							childControl = (Control) relateSpinEdit;							
+							childControl = relateSpinEdit;							
 						}	
 						if (strType == "AddressCollection")
 						{
 							Relate.Collection.AddressCollection addressCollection = childControl as Relate.Collection.AddressCollection;
 							addressCollection.ReadOnly = true;
-							childControl = (Control) addressCollection;							
+							childControl = addressCollection;							
 						}
 						if (strType == "CommunicationCollection")
 						{
 							Relate.Collection.CommunicationCollection communicationCollection = childControl as Relate.Collection.CommunicationCollection;
 							communicationCollection.ReadOnly = true;
-							childControl = (Control) communicationCollection;							
+							childControl = communicationCollection;							
 						}
 						if (strType == "RichTextBox")
 						{
 							System.Windows.Forms.RichTextBox richTextBox = childControl as System.Windows.Forms.RichTextBox;
 							richTextBox.ReadOnly = true;
 							richTextBox.BackColor = SystemColors.Control;
-							childControl = (Control) richTextBox;							
+							childControl = richTextBox;							
 						}
 						if (strType == "CheckedListBox")
 						{
 							System.Windows.Forms.CheckedListBox relateCheckList = childControl as System.Windows.Forms.CheckedListBox;
 							relateCheckList.SelectionMode = SelectionMode.None;
 							relateCheckList.BackColor = SystemColors.Control;
-							childControl = (Control) relateCheckList;							
+							childControl = relateCheckList;							
 						}						
 						if (strType == "RelateComboBox")
 						{
 							RelateComboBox relateComboBox = childControl as RelateComboBox ;
 							relateComboBox.ReadOnly = true;
-							childControl = (Control) relateComboBox;							
+							childControl = relateComboBox;							
 						}
 						if (strType == "RelateLookUpCombo")
 						{
 							RelateLookUpCombo relateLookUpCombo = childControl as RelateLookUpCombo ;
 							relateLookUpCombo.ReadOnly = true;
-							childControl = (Control) relateLookUpCombo  ;							
+							childControl = relateLookUpCombo  ;							
 						}
 						if (strType == "RelateLabel")
 						{
 							RelateLabel relateLabel = childControl as RelateLabel ;
 							relateLabel.ReadOnly = true;
-							childControl = (Control) relateLabel  ;							
+							childControl = relateLabel  ;							
 						}
 						if (strType == "CheckBox")
 						{
 							System.Windows.Forms.CheckBox relateCheckBox = childControl as System.Windows.Forms.CheckBox;
 							relateCheckBox.Enabled = false;
-							childControl = (Control) relateCheckBox;							
+							childControl = relateCheckBox;							
 						}
 						if (strType == "RelatePictureBox")
 						{

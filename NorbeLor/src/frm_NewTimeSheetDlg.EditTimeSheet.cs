@@ -1144,7 +1144,7 @@ namespace NorbeLor
 
                         gridView1.SetRowCellValue(intRow, col_Units, dlg.txt_Units.dblValue.ToString());
 
-                        gridView1.SetRowCellValue(intRow, col_Rate, (Int32)dlg.GetRateComboID(dlg.cmb_Rate));
+                        gridView1.SetRowCellValue(intRow, col_Rate, dlg.GetRateComboID(dlg.cmb_Rate));
                         gridView1.SetRowCellValue(intRow, col_RateAmount, dlg.txt_RateAmount.dblValue.ToString());
 
                         gridView1.SetRowCellValue(intRow, col_Amount, dlg.txt_Amount.dblValue.ToString());

@@ -658,12 +658,12 @@ namespace NorbeLor
 
 					if ( e.KeyData == Keys.Return || e.KeyData == Keys.Right || e.KeyData == Keys.Tab )
 					{
-						((GridControl)grd_TimeSheet).FocusedView.ShowEditor();
+						grd_TimeSheet.FocusedView.ShowEditor();
 
 						if ( gridView1.FocusedColumn == col_Client )
 						{
 							gridView1.FocusedColumn = col_Name;
-							((GridControl)grd_TimeSheet).FocusedView.ShowEditor();
+							grd_TimeSheet.FocusedView.ShowEditor();
 						}
 		
 						if ( gridView1.FocusedColumn == col_WIPDr )
@@ -734,7 +734,7 @@ namespace NorbeLor
 										if ( gridView1.GetRowCellValue( gridView1.FocusedRowHandle, col_Rate ).ToString().Trim() != "0" )
 										{
 											gridView1.FocusedColumn = col_RateAmount;
-											((GridControl)grd_TimeSheet).FocusedView.ShowEditor();
+											grd_TimeSheet.FocusedView.ShowEditor();
 										}
 									}
 								}

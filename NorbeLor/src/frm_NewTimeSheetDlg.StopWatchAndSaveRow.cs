@@ -197,8 +197,8 @@ namespace NorbeLor
                 return;
             boolControlChanged = true;
 
-            System.DateTime tmStartTime = System.Convert.ToDateTime((string)null);
-            System.DateTime tmFinishTime = System.Convert.ToDateTime((string)null);
+            System.DateTime tmStartTime = System.Convert.ToDateTime(null);
+            System.DateTime tmFinishTime = System.Convert.ToDateTime(null);
             try
             {
                 if (StartFinishTime == "Yes")

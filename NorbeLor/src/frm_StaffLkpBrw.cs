@@ -175,7 +175,7 @@ namespace NorbeLor
 
 			// All-staff mode. Add, edit and delete are turned off, and the active-only preference
 			// in the registry is ignored.
-			intPassID = (int)0;
+			intPassID = 0;
 			boolAllStaff = true;
 			boolAdd = false;
 			boolEdit = false;
@@ -213,7 +213,7 @@ namespace NorbeLor
 		{
 			InitializeComponent();
 
-			intPassID = (int)0;
+			intPassID = 0;
 			boolAllStaff = true;
 			boolAdd = false;
 			boolEdit = false;
@@ -236,7 +236,7 @@ namespace NorbeLor
 		{
 			InitializeComponent();
 
-			intPassID = (int)0;
+			intPassID = 0;
 			boolAdd = Add;
 			boolEdit = Edit;
 			boolDelete = Delete;
@@ -1879,7 +1879,7 @@ namespace NorbeLor
 			// grid.
 			if(gridViewStaffMaster.FocusedRowHandle >= 0)
 			{
-				if(Convert.ToInt64(gridViewStaffMaster.RowCount.ToString()) > (long)0)
+				if(Convert.ToInt64(gridViewStaffMaster.RowCount.ToString()) > 0)
 				{
 					StaffId = Convert.ToInt32(gridViewStaffMaster.GetRowCellValue(gridViewStaffMaster.FocusedRowHandle, gridcol_Id).ToString());
 					StaffCode = gridViewStaffMaster.GetRowCellValue(gridViewStaffMaster.FocusedRowHandle, gridcol_Code).ToString(); // Code
