@@ -1021,7 +1021,7 @@ namespace NorbeLor
             objCmd.Parameters.Add(new SqlParameter(strParameterName, System.Data.SqlDbType.DateTime));
             // Year 1 is what DateTime.MinValue and default(DateTime) give, so an unset date is
             // written as NULL.
-            objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? (object)dtValue : System.Convert.DBNull;
+            objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? dtValue : System.Convert.DBNull;
         }
 
         private void AddIntParameter(SqlCommand objCmd, string strParameterName, int intValue)

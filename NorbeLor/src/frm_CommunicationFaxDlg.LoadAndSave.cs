@@ -423,7 +423,7 @@ namespace NorbeLor
 			{
 				strValue.Trim();
 				objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.NText));
-				objCmd.Parameters[strParameterName].Value = (strValue.Length > 0)?(object)strValue:DBNull.Value;
+				objCmd.Parameters[strParameterName].Value = (strValue.Length > 0)?strValue:DBNull.Value;
 			}
 		}
 
@@ -434,7 +434,7 @@ namespace NorbeLor
 		private void AddDateParameter(SqlCommand objCmd, string strParameterName, DateTime dtValue)
 		{
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));
-			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1)?(object)dtValue:DBNull.Value;
+			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1)?dtValue:DBNull.Value;
 		}
 
 		private void AddIntParameter(SqlCommand objCmd, string strParameterName, int intValue)

@@ -663,7 +663,7 @@ namespace NorbeLor
 			{
 				strValue.Trim();
 				objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.NText));
-				objCmd.Parameters[strParameterName].Value = (strValue.Length > 0 ? (object)strValue : DBNull.Value);
+				objCmd.Parameters[strParameterName].Value = (strValue.Length > 0 ? strValue : DBNull.Value);
 			}
 		}
 		private void AddDateParameter(SqlCommand objCmd, string strParameterName, DateTime dtValue)
@@ -671,7 +671,7 @@ namespace NorbeLor
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));
 			// A date whose year is 1, such as DateTime.MinValue, is sent as NULL. Any later date
 			// is stored as given.
-			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1 ? (object)dtValue : System.DBNull.Value); 
+			objCmd.Parameters[strParameterName].Value = (dtValue.Year > 1 ? dtValue : System.DBNull.Value); 
 		}
 		private void AddIntParameter(SqlCommand objCmd, string strParameterName, int intValue)
 		{
