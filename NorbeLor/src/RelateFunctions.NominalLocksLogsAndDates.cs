@@ -629,9 +629,7 @@ namespace NorbeLor
                 interger = 28;
             // The day count from above always suits this month and year, so the constructor cannot
             // reject the day.
-            DateTime returnDate = new DateTime(LeapYear, Month, interger);
-
-            return returnDate;
+            return new DateTime(LeapYear, Month, interger);
         }
         /// <summary>
         /// Moves 29 February back to the 28th in a non-leap year. Any other date is returned

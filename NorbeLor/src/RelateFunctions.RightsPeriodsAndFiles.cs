@@ -963,8 +963,7 @@ namespace NorbeLor
                 theLock.UserID = RelateVariables.StaffID;
                 theLock.LockCode = "DL";
                 theLock.LockUNO = RelateVariables.StaffID;
-                bool boolDataLock = theLock.Releaselock();
-                return boolDataLock;
+                return theLock.Releaselock();
             }
             catch (Exception ex)
             {

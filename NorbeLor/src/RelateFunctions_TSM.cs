@@ -134,13 +134,11 @@ namespace NorbeLor
 
             if (boolStart)
             {
-                DateTime BatchStart = resultDate.AddDays((intBatchNo - intCorrectBatchNo) * 7);
-                return BatchStart;
+                return resultDate.AddDays((intBatchNo - intCorrectBatchNo) * 7);
             }
             else
             {
-                DateTime BatchEnd = resultDate.AddDays((intBatchNo +1)* 7-1 - intCorrectBatchNo * 7);
-                return BatchEnd;
+                return resultDate.AddDays((intBatchNo +1)* 7-1 - intCorrectBatchNo * 7);
             }
         }
 

@@ -756,9 +756,7 @@ namespace NorbeLor
 
         private bool IsValidStartFinishEntry(System.Data.DataTable dtTemp, DateTime dtTempStart, DateTime dtTempFinish, int intTempID)
         {
-            bool boolReturn = true;
-
-            return boolReturn;
+            return true;
         }
 
         /// <summary>
