@@ -15,7 +15,7 @@ namespace FenleLor
 	/// the vtable in member declaration order. Reordering, inserting or removing members here
 	/// shifts every later slot and calls the wrong native method.
 	/// </summary>
-	[ComImport, Guid("3AD3823E-F98F-45C5-8C6A-63C759CEF115"), TypeLibType((short)0x1040)]
+	[ComImport, Guid("3AD3823E-F98F-45C5-8C6A-63C759CEF115"), TypeLibType(0x1040)]
 	public interface IWPCharacterAttr
 	{
 		/// <summary>

@@ -11,7 +11,7 @@ namespace FenleLor
     /// </summary>
     [ComImport]
     [Guid("FCD93E2C-09F6-429D-B77A-DD52DB5F7202")]
-    [TypeLibType((short) 4160)]
+    [TypeLibType(4160)]
     public interface IWPMapi
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace FenleLor
     /// </summary>
     [ComImport]
     [Guid("AE5DC437-13B8-4570-B51E-5782DB781372")]
-    [TypeLibType((short) 4160)]
+    [TypeLibType(4160)]
     public interface IWPMeasurePageParam
     {
         /// <summary>

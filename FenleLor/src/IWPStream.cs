@@ -8,7 +8,7 @@ namespace FenleLor
     /// COM import bound by this GUID; TypeLibType 0x1040 sets the Dual and OleAutomation flags, so
     /// method order must match the native vtable.
     /// </summary>
-    [Guid("6E876673-C4DF-46B2-A6BF-0CD2EAD934B2"), TypeLibType((short) 0x1040)]
+    [Guid("6E876673-C4DF-46B2-A6BF-0CD2EAD934B2"), TypeLibType(0x1040)]
     [ComImport]
     public interface IWPStream
     {

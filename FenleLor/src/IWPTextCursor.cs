@@ -10,7 +10,7 @@ namespace FenleLor
     /// library. Members must stay in type-library order, because the vtable slot of each call
     /// follows its position in this declaration, not its name or DispId.
     /// </summary>
-    [TypeLibType((short) 0x1040), Guid("04210CF0-6926-4FD3-A7F0-4B6E49A8E631"), ComImport]
+    [TypeLibType(0x1040), Guid("04210CF0-6926-4FD3-A7F0-4B6E49A8E631"), ComImport]
     public interface IWPTextCursor
     {
         /// <summary>

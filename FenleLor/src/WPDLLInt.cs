@@ -536,7 +536,7 @@ namespace FenleLor
 				Abort = true;
 			// Band is released here, so any handler that keeps it would be holding a dead
 			// reference after this call returns.
-			Marshal.ReleaseComObject ((object) Band);
+			Marshal.ReleaseComObject (Band);
 		}
 
     /// <summary>
@@ -1142,7 +1142,7 @@ namespace FenleLor
 				if (EngineType==null)
 					EngineType = LoadEngine();
 				if (EngineType!=null)
-					EngineEditors[Editor-1] = (IWPMemoInt)Activator.CreateInstance(EngineType, new object[] { Editor, (IWPDLLIntEvents)EventSink });
+					EngineEditors[Editor-1] = (IWPMemoInt)Activator.CreateInstance(EngineType, new object[] { Editor, EventSink });
 			}
 			return EngineEditors[Editor-1];
 		}

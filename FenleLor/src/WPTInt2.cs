@@ -95,7 +95,7 @@ public enum SpecialTextSel : int
 	/// </summary>
 	[ComImport,
 	Guid("68402602-9579-4833-ACCF-87C08445D09D"),
-	TypeLibType((short)0x1040)]
+	TypeLibType(0x1040)]
 
 	public interface IWPTextObj
 	{
@@ -545,7 +545,7 @@ public enum SpecialTextSel : int
 	/// </summary>
 	[ComImport,
 	Guid("E67714A5-920B-4D7C-ADC9-E69771B837AF"),
-	TypeLibType((short)0x1040)]
+	TypeLibType(0x1040)]
 
 	public interface IWPTextWriter
 	{

@@ -132,11 +132,11 @@ namespace FenleLor
 				public bool OwnsInt(Object o) 
 					{
 						return (o!=null  &&
-							(o==(Object)aMemo || o==(Object)aTextCursor  || 
-							o==(Object)aCurrPar || o==(Object)aCurrParAttr || o==(Object)aCurrAttr || 
-							o==(Object)aCurrSelAttr || o==(Object)aCurrStyle || o==(Object)aCurrStyleAttr || 
-							o==(Object)aPageSize || o==(Object)aCurrObj || o==(Object)aCurrSelObj || 
-							o==(Object)aSpecialTextAttr || o==(Object)aPrintParameter || o==(Object)aActiveText || o==(Object)aCurrBand || o==(Object)aCurrGroup || o==(Object)aCurrOpenObj || o==(Object)aPageSizeList || o==(Object)aDefaultAttr || o==(Object)aLabelDef )
+							(o==aMemo || o==aTextCursor  || 
+							o==aCurrPar || o==aCurrParAttr || o==aCurrAttr || 
+							o==aCurrSelAttr || o==aCurrStyle || o==aCurrStyleAttr || 
+							o==aPageSize || o==aCurrObj || o==aCurrSelObj || 
+							o==aSpecialTextAttr || o==aPrintParameter || o==aActiveText || o==aCurrBand || o==aCurrGroup || o==aCurrOpenObj || o==aPageSizeList || o==aDefaultAttr || o==aLabelDef )
 							);
 						}
 
