@@ -21,7 +21,7 @@ namespace Relate.Controls
 		{
 			this.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Office2003;
 			this.LookAndFeel.UseDefaultLookAndFeel = true;
-			this.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
 		}
 
 		protected override void OnCreateControl()

@@ -52,7 +52,7 @@ namespace Relate.Controls
 		{
 			this.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Office2003;
 			this.LookAndFeel.UseDefaultLookAndFeel = true;
-			this.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((Byte)(0)));
+			this.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
 		}
 
 		/// <summary>
@@ -271,7 +271,7 @@ namespace Relate.Controls
 		private void AddNTextParameter(SqlCommand objCmd, string strParameterName, string strValue)
 		{
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.NText));
-			objCmd.Parameters[strParameterName].Value = (strValue == null || strValue.Length == 0 ? (object) System.DBNull.Value : strValue);
+			objCmd.Parameters[strParameterName].Value = (strValue == null || strValue.Length == 0 ? System.DBNull.Value : strValue);
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Relate.Controls
 			// file-based loading and saving.
 			FileName = "GridSettings.ini";
 			//Set Control font 
-			this.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((Byte)(0)));
+			this.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
 		}
 
 
@@ -134,17 +134,17 @@ namespace Relate.Controls
 			this.Appearance.SelectedRow.Options.UseFont =true;
 
 			this.Appearance.SelectedRow.BackColor = this.Appearance.FocusedRow.BackColor;
-			this.Appearance.SelectedRow.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((Byte)(0)));
+			this.Appearance.SelectedRow.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.Appearance.SelectedRow.ForeColor = this.Appearance.FocusedRow.ForeColor;
 
 
 			this.Appearance.FocusedCell.BackColor = this.Appearance.FocusedRow.BackColor;
-			this.Appearance.FocusedCell.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((Byte)(0)));;
+			this.Appearance.FocusedCell.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);;
 			// The focused cell is drawn in white text on the focused-row back colour. The
 			// hidden-selection row uses its own fixed blue.
 			this.Appearance.FocusedCell.ForeColor = Color.FromArgb(255,255,255);
 			this.Appearance.HideSelectionRow.BackColor = Color.FromArgb(132,171,228);
-			this.Appearance.HideSelectionRow.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((Byte)(0)));;
+			this.Appearance.HideSelectionRow.Font = new Font("Tahoma", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);;
 			this.Appearance.HideSelectionRow.ForeColor = Color.FromArgb(255,255,255);  //White
 			this.Appearance.HideSelectionRow.Options.UseForeColor = true;
 			this.Appearance.HideSelectionRow.Options.UseBackColor = true;
@@ -479,7 +479,7 @@ namespace Relate.Controls
 			{
 				strValue.Trim();
 				objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.NText));
-				objCmd.Parameters[strParameterName].Value = (strValue.Length > 0 ? strValue : (object) System.DBNull.Value);
+				objCmd.Parameters[strParameterName].Value = (strValue.Length > 0 ? strValue : System.DBNull.Value);
 			}
 		}
 
