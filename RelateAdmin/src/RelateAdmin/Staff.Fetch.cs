@@ -330,7 +330,7 @@ namespace RelateAdmin
 							// image. The empty catch then leaves imgPhoto holding whatever it held
 							// before, and the fetch still succeeds.
 							System.Drawing.Bitmap objBitmap = new System.Drawing.Bitmap( strPhotoFile );
-							imgPhoto = (System.Drawing.Bitmap)objBitmap;
+							imgPhoto = objBitmap;
 						}
 						catch 
 						{
@@ -346,7 +346,7 @@ namespace RelateAdmin
 							// An empty image is created because NULL values
 							// are not allowed for the stored procedures
 							System.Drawing.Bitmap objBitmap = new System.Drawing.Bitmap( 1, 1 );
-							imgPhoto = (System.Drawing.Bitmap)objBitmap;
+							imgPhoto = objBitmap;
 						}
 						catch 
 						{

@@ -55,7 +55,7 @@ namespace RelateAdmin
 		private void AddDateParameter(SqlCommand objCmd, string strParameterName, DateTime dtValue)
 		{
 			objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.DateTime));
-			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? (object)dtValue : Convert.DBNull;
+			objCmd.Parameters[strParameterName].Value = dtValue.Year > 1 ? dtValue : Convert.DBNull;
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace RelateAdmin
 			{
 				strValue = strValue.Trim();
 				objCmd.Parameters.Add(new SqlParameter(strParameterName, SqlDbType.NText));
-				objCmd.Parameters[strParameterName].Value = strValue.Length > 0 ? (object)strValue : Convert.DBNull;
+				objCmd.Parameters[strParameterName].Value = strValue.Length > 0 ? strValue : Convert.DBNull;
 			}
 		}
 
