@@ -19,27 +19,27 @@ namespace DalvoTro
 
 		public int Add(MessagePart value)
 		{
-			return List.Add((object) value);
+			return List.Add(value);
 		}
 
 		public int IndexOf(MessagePart value)
 		{
-			return List.IndexOf((object) value);
+			return List.IndexOf(value);
 		}
 
 		public void Insert(int index, MessagePart value)
 		{
-			List.Insert (index, (object) value);
+			List.Insert (index, value);
 		}
 
 		public void Remove(MessagePart value)
 		{
-			List.Remove((object) value);
+			List.Remove(value);
 		}
 
 		public bool Contains(MessagePart value)
 		{
-			return List.Contains((object) value);
+			return List.Contains(value);
 		}
 
 		/// <summary>

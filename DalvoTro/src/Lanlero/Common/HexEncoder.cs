@@ -21,8 +21,8 @@ namespace Lanlero.Common
 			for (int n = 0; n < Bytes.Length; n++)
 			{
 				byte val = Bytes[n];
-				Chars[n*2  ] = GetAsciiHexChar(((int)val & 0xf0) >> 4);
-				Chars[n*2+1] = GetAsciiHexChar( (int)val & 0x0f);
+				Chars[n*2  ] = GetAsciiHexChar((val & 0xf0) >> 4);
+				Chars[n*2+1] = GetAsciiHexChar( val & 0x0f);
 			}
 
 			return new string(Chars);
@@ -34,7 +34,7 @@ namespace Lanlero.Common
 			string sUnicodeString = UnicodeStringIn;
 			foreach (char Char in sUnicodeString)
 			{
-				int CharAsUnicode = (int)Char;
+				int CharAsUnicode = Char;
 				// Each UTF-16 code unit becomes four digits, so 'A' becomes "0041" and a surrogate
 				// pair becomes eight digits.
 				sb.Append(CharAsUnicode.ToString("X4"));
