@@ -1912,7 +1912,7 @@ namespace CROCallDotNet
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryDob).FirstOrDefault();
                             // Unlike the other dates, a missing assistant secretary date of birth
                             // stays null.
-                            objAssistantSegretary.AssistantSecretaryDob = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : (DateTime?)null;
+                            objAssistantSegretary.AssistantSecretaryDob = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? Convert.ToDateTime(objAttributeValuesObj.Value) : null;
                             //Email
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.AssistantSecretaryEmail).FirstOrDefault();
                             objAssistantSegretary.AssistantSecretaryEmail = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;

@@ -383,7 +383,7 @@ namespace WelreTor
         /// </summary>
         private static object DateParameter(DateTime dtValue)
         {
-            return dtValue.Year < 1753 ? (object)DBNull.Value : dtValue;
+            return dtValue.Year < 1753 ? DBNull.Value : dtValue;
         }
 
         private object ExecuteScalar(string strSQL, params object[] objParameters)
