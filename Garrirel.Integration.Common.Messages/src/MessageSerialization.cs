@@ -33,9 +33,8 @@ namespace Garrirel.Integration.Common.Messages
 				{
 					try
 					{
-						// The cast to object picks the general Serialize overload, so the runtime
-						// type of the message decides what is written.
-						xml = Serialization.Serialize( (object) message);
+						// The runtime type of the message decides what is written.
+						xml = Serialization.Serialize( message);
 					}
 					catch (Exception x)
 					{
@@ -98,7 +97,7 @@ namespace Garrirel.Integration.Common.Messages
 				{
 					try
 					{
-						xml = Serialization.Serialize( (object) message);
+						xml = Serialization.Serialize( message);
 					}
 					catch (Exception x)
 					{
@@ -175,7 +174,7 @@ namespace Garrirel.Integration.Common.Messages
 				{
 					try
 					{
-						xml = Serialization.Serialize( (object) message);
+						xml = Serialization.Serialize( message);
 					}
 					catch (Exception x)
 					{
@@ -229,7 +228,7 @@ namespace Garrirel.Integration.Common.Messages
 				{
 					try
 					{
-						xml = Serialization.Serialize( (object) message);
+						xml = Serialization.Serialize( message);
 					}
 					catch (Exception x)
 					{
@@ -281,7 +280,7 @@ namespace Garrirel.Integration.Common.Messages
 				{
 					try
 					{
-						xml = Serialization.Serialize( (object) message);
+						xml = Serialization.Serialize( message);
 					}
 					catch (Exception x)
 					{
@@ -330,7 +329,7 @@ namespace Garrirel.Integration.Common.Messages
 				{
 					try
 					{
-						xml = Serialization.Serialize( (object) message);
+						xml = Serialization.Serialize( message);
 					}
 					catch (Exception x)
 					{
@@ -381,7 +380,7 @@ namespace Garrirel.Integration.Common.Messages
 				{
 					try
 					{
-						xml = Serialization.Serialize( (object) message);
+						xml = Serialization.Serialize( message);
 					}
 					catch (Exception x)
 					{

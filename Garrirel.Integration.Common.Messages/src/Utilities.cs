@@ -972,12 +972,11 @@ namespace Garrirel.Integration.Common.Messages
 		}
 		internal static void CheckCollectionItems( ref EntitySynchronizationDataMessage message, Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.IBankAccountCollection col, IMetadataRelationship rel)
 		{
-			// Accounts with no financial institution are skipped. The direct cast throws
-			// InvalidCastException if a non-null institution is not an IFinancialInstitution.
+			// Accounts with no financial institution are skipped.
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
 			foreach ( Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.IBankAccount account in col)
 			{
-				Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.IFinancialInstitution fi = (Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.IFinancialInstitution)account.FinancialInstitution;
+				Common.Xps.DomainModel.Activity.BodyCorporate.Company.FinancialInstitution.IFinancialInstitution fi = account.FinancialInstitution;
 				if (fi != null)
 					list.Add(fi);
 			}
