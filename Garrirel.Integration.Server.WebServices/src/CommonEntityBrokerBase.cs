@@ -153,9 +153,7 @@ namespace Garrirel.Integration.Server.WebServices
 					if (Authenticated(providerInstance.AuthenticationProvider))
 					{
 						CommonEntityBrokerBusinessActions actions = new CommonEntityBrokerBusinessActions((ICommonEntityBrokerFacade)providerInstance.BusinessFacade);
-						// Explicit cast: a result of any other message type throws
-						// InvalidCastException instead of producing null.
-						message = (EntitySynchronizationMessageBase)actions.GetEntities(message);
+						message = actions.GetEntities(message);
 					}
 				}
 

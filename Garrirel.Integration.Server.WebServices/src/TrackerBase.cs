@@ -35,9 +35,7 @@ namespace Garrirel.Integration.Server.WebServices
 						// The facade cast assumes the provider's business facade implements
 						// ITrackerFacade; otherwise it throws InvalidCastException.
 						TrackerBusinessActions actions = new TrackerBusinessActions((ITrackerFacade)providerInstance.BusinessFacade);
-						// The "as" cast yields null if the actions return a type that is not
-						// TrackerMessageBase, and the time stamp below would then throw.
-						message = actions.GetTasks(message) as TrackerMessageBase;
+						message = actions.GetTasks(message);
 					}
 				}
 
