@@ -148,7 +148,7 @@ namespace DevExpress.XtraBars
             box.TextChanged += (s, e) =>
             {
                 decimal d;
-                editValue = Edit is RepositoryItemSpinEdit && decimal.TryParse(box.Text, out d) ? (object)d : box.Text;
+                editValue = Edit is RepositoryItemSpinEdit && decimal.TryParse(box.Text, out d) ? d : box.Text;
                 EditValueChanged?.Invoke(this, EventArgs.Empty);
             };
             return box;

@@ -290,7 +290,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     if (c.gridColumn != null && (c.gridColumn.DataGridView != g || (c.gridColumn is DataGridViewCheckBoxColumn) != isCheck)) { if (c.gridColumn.DataGridView == g) g.Columns.Remove(c.gridColumn); c.gridColumn = null; }
                     if (c.gridColumn == null)
                     {
-                        c.gridColumn = isCheck ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                        c.gridColumn = isCheck ? new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                         g.Columns.Add(c.gridColumn);
                     }
                     DataGridViewColumn dc = c.gridColumn;

@@ -334,7 +334,7 @@ namespace DevExpress.XtraTreeList
             object[] values = nodeData as object[] ?? new[] { nodeData };
             return parentNode == null ? Nodes.Add(values) : parentNode.Nodes.Add(values);
         }
-        public TreeListNode AppendNode(object nodeData, int parentNodeId) { return AppendNode(nodeData, (TreeListNode)null); }
+        public TreeListNode AppendNode(object nodeData, int parentNodeId) { return AppendNode(nodeData, null); }
         public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, object tag) { TreeListNode n = AppendNode(nodeData, parentNode); n.Tag = tag; return n; }
         public void DeleteNode(TreeListNode node) { node?.Remove(); }
         public void ClearNodes() { Nodes.Clear(); }

@@ -297,17 +297,17 @@ namespace SqlServerStandIn
         {
             c.CreateFunction<object, object, object>("tsql_add", Add, true);
             c.CreateFunction<object, string, object>("tsql_cast", (v, t) => Cast(v, t, null), true);
-            c.CreateFunction<string, object, object, object>("tsql_convert", (t, v, s) => Cast(v, t, Null(s) ? (long?)null : Convert.ToInt64(s)), true);
+            c.CreateFunction<string, object, object, object>("tsql_convert", (t, v, s) => Cast(v, t, Null(s) ? null : Convert.ToInt64(s)), true);
             c.CreateFunction<string, object, object, object>("tsql_datediff", DateDiff, false);
             c.CreateFunction<string, object, object, object>("tsql_dateadd", DateAdd, false);
             c.CreateFunction<string, object, object>("tsql_datepart", DatePart, true);
             c.CreateFunction<string, object, object>("tsql_datename", (p, v) => Null(v) ? null : Part(p) == "month" ? Date(v).ToString("MMMM", CultureInfo.InvariantCulture) : Part(p) == "weekday" ? Date(v).DayOfWeek.ToString() : Text(DatePart(p, v)), true);
-            c.CreateFunction<object, object>("tsql_len", v => Null(v) ? null : (object)(long)Text(v).TrimEnd(' ').Length, true);
+            c.CreateFunction<object, object>("tsql_len", v => Null(v) ? null : (long)Text(v).TrimEnd(' ').Length, true);
             c.CreateFunction<object, object, object, object>("tsql_substring", (v, s, l) => Null(v) || Null(s) || Null(l) ? null : Substring(Text(v), Convert.ToInt64(s), Convert.ToInt64(l)), true);
             c.CreateFunction<object, object, object>("tsql_left", (v, n) => Null(v) || Null(n) ? null : Substring(Text(v), 1, Convert.ToInt64(n)), true);
             c.CreateFunction<object, object, object>("tsql_right", (v, n) => { if (Null(v) || Null(n)) return null; var s = Text(v); int k = (int)Math.Min(s.Length, Math.Max(0, Convert.ToInt64(n))); return s.Substring(s.Length - k); }, true);
-            c.CreateFunction<object, object, object>("tsql_charindex", (f, v) => Null(f) || Null(v) ? null : (object)(long)(Text(v).IndexOf(Text(f), StringComparison.OrdinalIgnoreCase) + 1), true);
-            c.CreateFunction<object, object, object, object>("tsql_charindex", (f, v, st) => Null(f) || Null(v) ? null : (object)(long)(Text(v).IndexOf(Text(f), (int)Math.Min(Text(v).Length, Math.Max(0, Convert.ToInt64(st) - 1)), StringComparison.OrdinalIgnoreCase) + 1), true);
+            c.CreateFunction<object, object, object>("tsql_charindex", (f, v) => Null(f) || Null(v) ? null : (long)(Text(v).IndexOf(Text(f), StringComparison.OrdinalIgnoreCase) + 1), true);
+            c.CreateFunction<object, object, object, object>("tsql_charindex", (f, v, st) => Null(f) || Null(v) ? null : (long)(Text(v).IndexOf(Text(f), (int)Math.Min(Text(v).Length, Math.Max(0, Convert.ToInt64(st) - 1)), StringComparison.OrdinalIgnoreCase) + 1), true);
             c.CreateFunction<object, object>("tsql_isnumeric", v => IsNumeric(v) ? 1L : 0L, true);
             c.CreateFunction<object, object>("tsql_isdate", v => !Null(v) && !IsNumber(v) && ToDate(v) != null ? 1L : 0L, true);
             c.CreateFunction<object, object>("tsql_ceiling", v => Null(v) ? null : v is long ? v : Math.Ceiling(Convert.ToDouble(Number(v, "float"))), true);
@@ -316,7 +316,7 @@ namespace SqlServerStandIn
             c.CreateFunction<object, object>("tsql_space", n => Null(n) ? null : new string(' ', (int)Convert.ToInt64(n)), true);
             c.CreateFunction<object, object, object>("tsql_replicate", (v, n) => Null(v) || Null(n) ? null : string.Concat(Enumerable.Repeat(Text(v), (int)Convert.ToInt64(n))), true);
             c.CreateFunction<object, object>("tsql_dt", v => v is string s && ToDate(s) is DateTime d ? FormatDate(d) : v, true);
-            c.CreateFunction<object, object>("binary_checksum", v => Null(v) ? null : (object)(long)Text(v).Aggregate(0, (h, ch) => unchecked(h * 31 + ch)), true);
+            c.CreateFunction<object, object>("binary_checksum", v => Null(v) ? null : (long)Text(v).Aggregate(0, (h, ch) => unchecked(h * 31 + ch)), true);
             c.CreateFunction("tsql_newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
         }
 

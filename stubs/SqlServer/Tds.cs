@@ -381,7 +381,7 @@ namespace SqlServerStandIn
                 if (t != 0x22) Bytes(5);
                 int len = I32(); if (len == -1) return null;
                 var data = Bytes(len);
-                return t == 0x22 ? data : t == 0x63 ? Encoding.Unicode.GetString(data) : (object)TdsText.Ansi.GetString(data);
+                return t == 0x22 ? data : t == 0x63 ? Encoding.Unicode.GetString(data) : TdsText.Ansi.GetString(data);
             }
             if (t == 0xF1)
             {
