@@ -1435,9 +1435,7 @@ namespace CROCallDotNet
                         case "System.Net.WebException":
                             {
                                 System.Net.WebException wex = ex as System.Net.WebException;
-                                string a = new System.IO.StreamReader(wex.Response.GetResponseStream(), System.Text.Encoding.Default).ReadToEnd();
-
-                                return a;
+                                return new System.IO.StreamReader(wex.Response.GetResponseStream(), System.Text.Encoding.Default).ReadToEnd();
                             }
                         default:
                             iErrorCode = 3;
@@ -1521,9 +1519,7 @@ namespace CROCallDotNet
                     if (WithMap)
                     {
                         // Map all results and set data in "Company" object.
-                        string objCRODataModel = GenerateCompanyData(result);
-
-                        return objCRODataModel;
+                        return GenerateCompanyData(result);
                     }
 
                     return result;
@@ -1624,9 +1620,7 @@ namespace CROCallDotNet
                 // Only 200 and 201 count as success, and the body is returned unchanged.
                 if (respone.StatusCode == HttpStatusCode.OK || respone.StatusCode == HttpStatusCode.Created) // HTTP Status 200 (OK) or 201 (Created)
                 {
-                    var sReturnedString = respone.Content.ReadAsStringAsync().GetAwaiter().GetResult();
-
-                    return sReturnedString;
+                    return respone.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 }
                 else
                 {
@@ -2225,8 +2219,7 @@ namespace CROCallDotNet
             };
             // Dates in the result are written as yyyy-MM-dd.
             settings.DateFormatString = "yyyy-MM-dd";
-            var sJSONResult = JsonConvert.SerializeObject(objCompany, settings);
-            return sJSONResult;
+            return JsonConvert.SerializeObject(objCompany, settings);
         }
 
         public static string DoDownload(string API_URL, string AccessToken, string DocumentID, string FilePath)
