@@ -329,8 +329,7 @@ namespace RelateAdmin
 							// Loading the photo file can fail for a missing file or an invalid
 							// image. The empty catch then leaves imgPhoto holding whatever it held
 							// before, and the fetch still succeeds.
-							System.Drawing.Bitmap objBitmap = new System.Drawing.Bitmap( strPhotoFile );
-							imgPhoto = objBitmap;
+							imgPhoto = new System.Drawing.Bitmap( strPhotoFile );
 						}
 						catch 
 						{
@@ -345,8 +344,7 @@ namespace RelateAdmin
 							// cria uma nova imagem em branco com 1 x 1 pixel
 							// An empty image is created because NULL values
 							// are not allowed for the stored procedures
-							System.Drawing.Bitmap objBitmap = new System.Drawing.Bitmap( 1, 1 );
-							imgPhoto = objBitmap;
+							imgPhoto = new System.Drawing.Bitmap( 1, 1 );
 						}
 						catch 
 						{

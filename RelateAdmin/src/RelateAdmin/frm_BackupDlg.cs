@@ -396,9 +396,7 @@ namespace RelateAdmin
 
 		private bool ConnectDatabase()
 		{
-			bool blnSql =false; 
-
-			return blnSql;
+			return false;
 		}
 
 		private bool SetConnection(string strServer,string strUser,string strPassword)

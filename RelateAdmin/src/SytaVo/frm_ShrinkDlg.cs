@@ -370,16 +370,12 @@ namespace SytaVo
 
     private bool ConnectDatabase()
     {
-        bool boolConnect=false;
-
-        return boolConnect;
+        return false;
     }
 
     private bool ConnectServer()
     {
-        bool boolConnect = false;
-
-        return boolConnect;
+        return false;
     }
 
     /// <summary>
