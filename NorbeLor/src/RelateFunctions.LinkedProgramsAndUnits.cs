@@ -64,8 +64,8 @@ namespace NorbeLor
 			{
 				// The install path is read from the current user's hive, so each Windows user
 				// needs their own registry entry.
-				RegistryKey objLocalMachine = Registry.CurrentUser;
-				RegistryKey objRelateKey = objLocalMachine.OpenSubKey(@"Software\Relate Software\RAP\Application");    
+				RegistryKey objCurrentUser = Registry.CurrentUser;
+				RegistryKey objRelateKey = objCurrentUser.OpenSubKey(@"Software\Relate Software\RAP\Application");    
 								
 				if (objRelateKey != null)
 					strDataPath = Convert.ToString(objRelateKey.GetValue("Application"));
@@ -132,8 +132,8 @@ namespace NorbeLor
 			if(intRecCount == 0) RelateMessage.MsgInformation("No Tax Year has been defined for this client");
 			else
 			{
-				RegistryKey objLocalMachine = Registry.CurrentUser;
-				RegistryKey objRelateKey = objLocalMachine.OpenSubKey(@"Software\Relate Software\Personal Tax\Application");    
+				RegistryKey objCurrentUser = Registry.CurrentUser;
+				RegistryKey objRelateKey = objCurrentUser.OpenSubKey(@"Software\Relate Software\Personal Tax\Application");    
 								
 				if (objRelateKey != null)
 					strDataPath = Convert.ToString(objRelateKey.GetValue("ApplicationPath"));
@@ -162,8 +162,8 @@ namespace NorbeLor
 			string strCommand = "";
 			string strDataPath = "";
 
-			RegistryKey objLocalMachine = Registry.CurrentUser;
-			RegistryKey objRelateKey = objLocalMachine.OpenSubKey(@"Software\Relate Software\Company Scretary");    
+			RegistryKey objCurrentUser = Registry.CurrentUser;
+			RegistryKey objRelateKey = objCurrentUser.OpenSubKey(@"Software\Relate Software\Company Scretary");    
 								
 			if (objRelateKey != null)
 			{

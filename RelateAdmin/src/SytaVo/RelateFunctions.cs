@@ -97,8 +97,8 @@ namespace SytaVo
         /// </summary>
         public static String GetDatabaseName()
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regRelateDatabase = objLM.OpenSubKey(strRegPath + @"\Data" + @"\DatabaseName");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regRelateDatabase = objCurrentUser.OpenSubKey(strRegPath + @"\Data" + @"\DatabaseName");
             if (regRelateDatabase != null)
             {
                 return regRelateDatabase.GetValue("DatabaseName").ToString().Trim();
@@ -115,8 +115,8 @@ namespace SytaVo
         /// <returns></returns>
         public static String GetServerName()
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regServerName = objLM.OpenSubKey(strRegPath + @"\Data" + @"\ServerName");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regServerName = objCurrentUser.OpenSubKey(strRegPath + @"\Data" + @"\ServerName");
             if (regServerName != null)
             {
                 return regServerName.GetValue("ServerName").ToString().Trim();
@@ -133,8 +133,8 @@ namespace SytaVo
         /// <returns></returns>
         public static String GetDatabaseAuthenticationType()
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regAuthenticationType = objLM.OpenSubKey(strRegPath + @"\Data" + @"\AuthenticationType");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regAuthenticationType = objCurrentUser.OpenSubKey(strRegPath + @"\Data" + @"\AuthenticationType");
             if (regAuthenticationType != null)
             {
                 return regAuthenticationType.GetValue("AuthenticationType").ToString().Trim();
@@ -151,8 +151,8 @@ namespace SytaVo
         /// <returns></returns>
         public static String GetDatabaseUserName()
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regUserName = objLM.OpenSubKey(strRegPath + @"\Data" + @"\UserName");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regUserName = objCurrentUser.OpenSubKey(strRegPath + @"\Data" + @"\UserName");
             if (regUserName != null)
             {
                 return regUserName.GetValue("UserName").ToString().Trim();
@@ -169,8 +169,8 @@ namespace SytaVo
         /// <returns></returns>
         public static String GetDatabasePassword()
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regPassword = objLM.OpenSubKey(strRegPath + @"\Data" + @"\Password");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regPassword = objCurrentUser.OpenSubKey(strRegPath + @"\Data" + @"\Password");
             if (regPassword != null)
             {
                 return regPassword.GetValue("Password").ToString().Trim();
@@ -187,8 +187,8 @@ namespace SytaVo
         /// <returns></returns>
         public static String GetNetworkProtocol()
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regNetworkProtocol = objLM.OpenSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regNetworkProtocol = objCurrentUser.OpenSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
             if (regNetworkProtocol != null)
             {
                 return regNetworkProtocol.GetValue("NetworkProtocol").ToString().Trim();
@@ -204,8 +204,8 @@ namespace SytaVo
         /// </summary>
         public static void SetDatabaseName(String strDatabaseName)
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regDatabaseName = objLM.CreateSubKey(strRegPath + @"\Data" + @"\DatabaseName");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regDatabaseName = objCurrentUser.CreateSubKey(strRegPath + @"\Data" + @"\DatabaseName");
             regDatabaseName.SetValue("DatabaseName", strDatabaseName);
         }
 
@@ -214,8 +214,8 @@ namespace SytaVo
         /// </summary>
         public static void SetServerName(String strServerName)
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regServerName = objLM.CreateSubKey(strRegPath + @"\Data" + @"\ServerName");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regServerName = objCurrentUser.CreateSubKey(strRegPath + @"\Data" + @"\ServerName");
             regServerName.SetValue("ServerName", strServerName);
         }
 
@@ -224,8 +224,8 @@ namespace SytaVo
         /// </summary>
         public static void SetDatabaseAuthenticationType(String strDatabaseAuthenticationType)
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regAuthenticationType = objLM.CreateSubKey(strRegPath + @"\Data" + @"\AuthenticationType");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regAuthenticationType = objCurrentUser.CreateSubKey(strRegPath + @"\Data" + @"\AuthenticationType");
             regAuthenticationType.SetValue("AuthenticationType", strDatabaseAuthenticationType);
         }
 
@@ -234,8 +234,8 @@ namespace SytaVo
         /// </summary>
         public static void SetDatabaseUserName(String strDatabaseUserName)
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regUserName = objLM.CreateSubKey(strRegPath + @"\Data" + @"\UserName");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regUserName = objCurrentUser.CreateSubKey(strRegPath + @"\Data" + @"\UserName");
             regUserName.SetValue("UserName", strDatabaseUserName);
         }
 
@@ -244,8 +244,8 @@ namespace SytaVo
         /// </summary>
         public static void SetDatabasePassword(String strDatabasePassword)
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regPassword = objLM.CreateSubKey(strRegPath + @"\Data" + @"\Password");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regPassword = objCurrentUser.CreateSubKey(strRegPath + @"\Data" + @"\Password");
             regPassword.SetValue("Password", strDatabasePassword);
         }
 
@@ -254,8 +254,8 @@ namespace SytaVo
         /// </summary>
         public static void SetNetworkProtocol(String strNetworkProtocol)
         {
-            RegistryKey objLM = Registry.CurrentUser;
-            RegistryKey regNetworkProtocol = objLM.CreateSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
+            RegistryKey objCurrentUser = Registry.CurrentUser;
+            RegistryKey regNetworkProtocol = objCurrentUser.CreateSubKey(strRegPath + @"\Data" + @"\NetworkProtocol");
             regNetworkProtocol.SetValue("NetworkProtocol", strNetworkProtocol);
         }
 

@@ -455,13 +455,13 @@ namespace SytaVo
 
 		private string GetDatabaseName()
 		{
-			RegistryKey rKeyLM = Registry.CurrentUser;
+			RegistryKey rKeyCurrentUser = Registry.CurrentUser;
 			RegistryKey rKey;
 
 			// strRegPath already ends in a backslash, so the key path built here contains a
 			// doubled separator. If the key exists but has no such value, GetValue returns null
 			// and ToString throws. The caller catches that and uses its default.
-			rKey = rKeyLM.OpenSubKey(strRegPath + @"\Data\DatabaseName");
+			rKey = rKeyCurrentUser.OpenSubKey(strRegPath + @"\Data\DatabaseName");
 
 			if (rKey != null)
 			{
@@ -475,10 +475,10 @@ namespace SytaVo
 
 		private string GetServerName()
 		{
-			RegistryKey rKeyLM = Registry.CurrentUser;
+			RegistryKey rKeyCurrentUser = Registry.CurrentUser;
 			RegistryKey rKey;
 
-			rKey = rKeyLM.OpenSubKey(strRegPath + @"\Data\ServerName");
+			rKey = rKeyCurrentUser.OpenSubKey(strRegPath + @"\Data\ServerName");
 
 			if (rKey != null)
 			{
