@@ -766,8 +766,7 @@ namespace FenleLor
 		{
 			if (ThisWPDLLInt.eOnLoadExtString!=null)
       {
-        // The cast does nothing, because ThisWPDLLInt is already declared as WPDLLInt.
-        ThisWPDLLInt.eOnLoadExtString((WPDLLInt)ThisWPDLLInt, Editor, LoadPath, URL, DataStream, ref Ok);
+        ThisWPDLLInt.eOnLoadExtString(ThisWPDLLInt, Editor, LoadPath, URL, DataStream, ref Ok);
       }
 			// DataStream is released even when no handler ran. A handler must finish reading the
 			// stream before it returns.
