@@ -293,7 +293,6 @@ namespace VelroZo
                     dblTotal = dblMon + dblTue + dblWed + dblThu + dblFri + dblSat + dblSun;
 
                     p = dblAccHours - dblTotal;
-                    p = p;
                 }
 
                
