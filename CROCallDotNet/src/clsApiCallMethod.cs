@@ -1871,9 +1871,9 @@ namespace CROCallDotNet
                             // Company Name
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryCompanyName).FirstOrDefault();
                             objJointSegretary.JointSecretaryCompanyName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
-                            // First Name
+                            // Email Address
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryEmailAddress).FirstOrDefault();
-                            objJointSegretary.JointSecretaryFirstName = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
+                            objJointSegretary.JointSecretaryEmailAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;
                             // Full Single line Address ex Nationality
                             objAttributeValuesObj = attributeTypes.AttributeValuesDtos.Where(l => l.AttributeValueType.AttributeValueTypeId == (int)Enum.enumAttributeValueTypeId.JointSecretaryAddress).FirstOrDefault();
                             objJointSegretary.JointSecretaryAddress = (objAttributeValuesObj != null && objAttributeValuesObj.Value != null) ? objAttributeValuesObj.Value : string.Empty;

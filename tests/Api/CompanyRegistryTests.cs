@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using CROCallDotNet;
 using CROCallDotNet.VelroVo;
@@ -87,6 +88,23 @@ namespace Tests.Api
             c = JObject.Parse(clsApiCallMethod.GetPrepopulateB1submission(api + "/submissions/prefill/b1/", token, "E0100234", true));
             Assert.Equal("Corrib Audit Partners", (string)c["AuditorDetails"][0]["AuditorName"]);
             Assert.Equal("Ireland", (string)c["Directors"][0]["Nationality"]);
+        }
+
+        static SubmissionAttribute JointSecretary(params (int type, string value)[] values) => new SubmissionAttribute
+        {
+            AttributeTypeDto = new AttributeTypeDto { AttributeTypeId = 1011 }, Group = new Group { AttributeGroupId = 1004 },
+            AttributeValuesDtos = values.Select(v => new AttributeValuesDto { AttributeValueType = new AttributeValueType { AttributeValueTypeId = v.type }, Value = v.value }).ToList()
+        };
+
+        [Fact]
+        public void B1JointSecretaryKeepsFirstNameAndEmailApart()
+        {
+            string form = JsonConvert.SerializeObject(new B1 { Data = new Data { Attributes = new Attributes { SubmissionAttributes = new List<SubmissionAttribute> {
+                JointSecretary((2057, "Siobhan"), (2058, "Walsh"), (2060, "siobhan.walsh@claddaghbay.example")),
+                JointSecretary((2056, "true"), (2059, "Harbour Secretarial Ltd"), (2060, "office@harboursec.example")) } } } });
+            var s = JObject.Parse(clsApiCallMethod.GenerateCompanyData(form))["JointSecretaries"];
+            Assert.Equal(new[] { "Siobhan", "siobhan.walsh@claddaghbay.example" }, new[] { (string)s[0]["JointSecretaryFirstName"], (string)s[0]["JointSecretaryEmailAddress"] });
+            Assert.Equal(new[] { "", "office@harboursec.example" }, new[] { (string)s[1]["JointSecretaryFirstName"], (string)s[1]["JointSecretaryEmailAddress"] });
         }
 
         static string Submission(string entityId, string email) => JsonConvert.SerializeObject(new B2
