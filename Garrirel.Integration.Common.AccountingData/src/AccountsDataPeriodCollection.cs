@@ -186,9 +186,9 @@ namespace Garrirel.Integration.Common.AccountingData
 		{
             lock (PADLOCK)
             {
-                // The condition tests the source length, not the target array's bounds, and
-                // nothing is copied for an empty collection.
-                if (index >= 0 && index < _list.Count)
+                // The condition tests the target array's bounds; a collection that does not fit
+                // from there throws.
+                if (index >= 0 && index < array.Length)
                 {
                     _list.CopyTo(array, index);
                 }

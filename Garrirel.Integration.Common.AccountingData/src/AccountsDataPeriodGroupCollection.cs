@@ -162,9 +162,9 @@ namespace Garrirel.Integration.Common.AccountingData
 		{
             lock (PADLOCK)
             {
-                // An index equal to or past Count copies nothing, so an empty collection never
-                // copies. The check is against the list length, not the target array.
-                if (index >= 0 && index < _list.Count)
+                // The check is against the target array; a collection that does not fit from
+                // the index throws.
+                if (index >= 0 && index < array.Length)
                 {
                     _list.CopyTo(array, index);
                 }

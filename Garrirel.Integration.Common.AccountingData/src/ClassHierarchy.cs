@@ -833,10 +833,9 @@ namespace Garrirel.Integration.Common.AccountingData
         {
             lock (PADLOCK)
 			{
-				// The index is checked against this list's Count, not the destination array. With
-				// an empty list, or an index at or past Count, nothing is copied and no error is
-				// raised. The copy itself is then bounded by the array length.
-				if( index >= 0 && index < _list.Count)
+				// The index is checked against the destination array; a list that does not fit
+				// from there throws.
+				if( index >= 0 && index < array.Length)
 				{
 					_list.CopyTo(array, index);
 				}
@@ -1347,9 +1346,9 @@ namespace Garrirel.Integration.Common.AccountingData
         {
             lock(PADLOCK)
             {
-                // The index is checked against this list's Count rather than the destination
-                // array. An empty list copies nothing, even for index 0.
-                if( index >= 0 && index < _list.Count)
+                // The index is checked against the destination array; a list that does not fit
+                // from there throws.
+                if( index >= 0 && index < array.Length)
                 {
                     _list.CopyTo(array, index);
                 }
