@@ -168,6 +168,32 @@ namespace Tests.IntegrationUI
             }
         }
 
+        [Fact]
+        public void LinkHiddenAfterItWasPaintedLeavesItsPlaceBlank()
+        {
+            ResolutionListLink link = new ResolutionListLink("local-7", "John Smith") { Bounds = new Rectangle(0, 0, 80, 16) };
+            using (Bitmap target = new Bitmap(80, 16))
+            using (Graphics g = Graphics.FromImage(target))
+            {
+                Func<int> inked = () =>
+                {
+                    int count = 0;
+                    for (int x = 0; x < target.Width; x++)
+                        for (int y = 0; y < target.Height; y++)
+                            if (target.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) count++;
+                    return count;
+                };
+                g.Clear(Color.White);
+                link.Paint(g);
+                Assert.NotEqual(0, inked());
+
+                link.Visible = false;
+                g.Clear(Color.White);
+                link.Paint(g);
+                Assert.Equal(0, inked());
+            }
+        }
+
         /// <summary>A low-relevance item does not hold back OK, so OK must take it while it is unresolved.</summary>
         [Fact]
         public void ResolveListOkTakesAnItemTickedAndUntickedAgainAsUnresolved()

@@ -101,6 +101,8 @@ namespace Garrirel.UI
 		{
 			if ((this._Bounds != Rectangle.Empty) && (this.Buffer != null))
 			{
+				// Cleared first, so a hidden element copies a blank buffer, not its last text.
+				Buffer.Clear(Color.Transparent);
 				if (this._Visible)
 				{
 					Font drawFont = this.Font;
@@ -129,7 +131,6 @@ namespace Garrirel.UI
 						ControlPaint.DrawFocusRectangle(g, this._Bounds);
 					}
 
-					Buffer.Clear(Color.Transparent);
 					Buffer.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 					Buffer.DrawString(this.Text, drawFont, new SolidBrush(drawColor), innerBounds);
 				}
