@@ -247,8 +247,9 @@ namespace Garrirel.Integration.Common.TrackerData
 		{
 			lock(PADLOCK)
 			{
-				// Nothing is copied when the list is empty.
-				if (index >= 0 && index < _list.Count) _list.CopyTo(array, index);
+				// The check is against the target array; a collection that does not fit from
+				// the index throws.
+				if (index >= 0 && index < array.Length) _list.CopyTo(array, index);
 			}
 		}
 

@@ -190,9 +190,9 @@ namespace Garrirel.Integration.Common.TrackerData
 		{
 			lock(PADLOCK)
 			{
-				// Skips the copy when the collection is empty, because no index satisfies index <
-				// 0.
-				if (index >= 0 && index < _list.Count) _list.CopyTo(array, index);
+				// The check is against the target array; a collection that does not fit from
+				// the index throws.
+				if (index >= 0 && index < array.Length) _list.CopyTo(array, index);
 			}
 		}
 

@@ -2,11 +2,12 @@ using System;
 using System.Collections;
 using System.Linq;
 using Garrirel.Integration.Common.AccountingData;
+using Garrirel.Integration.Common.TrackerData;
 using Xunit;
 
 namespace Tests.Integration
 {
-    /// <summary>The accounts data collections (005): periods, their groups, roundings and items.</summary>
+    /// <summary>The accounts data collections (005): periods, their groups, roundings and items; and the tracker data collections.</summary>
     public class AccountingDataTests
     {
         [Fact]
@@ -20,9 +21,13 @@ namespace Tests.Integration
             rounding.Items.Add(new AccountsDataPeriodItem("S1", "Sales", 10m));
             AccountsDataPeriodCollection periods = new AccountsDataPeriodCollection();
             periods.Add(period);
+            TrackerDataTaskCollection tasks = new TrackerDataTaskCollection();
+            tasks.Add(new TrackerDataTask("T1"));
+            TrackerDataTemplateCollection templates = new TrackerDataTemplateCollection();
+            templates.Add(new TrackerDataTemplate("VAT"));
 
             // A one-entry collection copies into the second place of a two-place array.
-            foreach (ICollection list in new ICollection[] { periods, period.Groups, group.Roundings, rounding.Items })
+            foreach (ICollection list in new ICollection[] { periods, period.Groups, group.Roundings, rounding.Items, tasks, templates })
             {
                 object[] copied = new object[2];
                 list.CopyTo(copied, 1);
