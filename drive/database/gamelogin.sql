@@ -5,7 +5,7 @@ USE gamelogin;
 
 CREATE TABLE IF NOT EXISTS Login (
     Kennung   VARCHAR(12) NOT NULL PRIMARY KEY,
-    Passwort  VARCHAR(30) NOT NULL,
+    Passwort  VARCHAR(100) NOT NULL,
     Highscore INT         DEFAULT 0,
     GesSpiele INT         NOT NULL DEFAULT 0,
     GesPunkte BIGINT      NOT NULL DEFAULT 0,
@@ -14,3 +14,6 @@ CREATE TABLE IF NOT EXISTS Login (
     Symbol    VARCHAR(1)  NOT NULL DEFAULT '.',
     Multi     INT         NOT NULL DEFAULT 1
 ) CHARACTER SET utf8mb4;
+
+-- Passwort holds "salt:hash" in Base64 (69 characters) since passwords are hashed; this widens a table made before.
+ALTER TABLE Login MODIFY Passwort VARCHAR(100) NOT NULL;

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using MySql.Data.MySqlClient;
 
 
@@ -88,7 +90,7 @@ namespace drive
                     string dbpasswort = reader.GetString("Passwort");
                     gefunden = true;
 
-                    if (dbpasswort != passwort) // Wenn das Passwort nicht übereinstimmt
+                    if (!PasswortPasst(passwort, dbpasswort)) // Wenn das Passwort nicht übereinstimmt
                     {
                         einloggen = false;
                     }
@@ -116,7 +118,7 @@ namespace drive
                  using (MySqlCommand command = new MySqlCommand(sql, verbindung))
                  {
                      command.Parameters.AddWithValue("@value1", username ?? "");
-                     command.Parameters.AddWithValue("@value2", passwort ?? "");
+                     command.Parameters.AddWithValue("@value2", PasswortHash(passwort ?? ""));
                  
                      int anzahlzeilen = command.ExecuteNonQuery(); // Ausführung des Commands
                  }
@@ -125,6 +127,26 @@ namespace drive
             }
             
             
+        }
+        
+        // Gespeichert wird nur ein zufälliges Salz und der PBKDF2-Hash des Passworts, als "Salz:Hash" in Base64.
+        private static string PasswortHash(string passwort)
+        {
+            byte[] salz = RandomNumberGenerator.GetBytes(16);
+            byte[] hash = Rfc2898DeriveBytes.Pbkdf2(passwort, salz, 100000, HashAlgorithmName.SHA512, 32);
+            return Convert.ToBase64String(salz) + ":" + Convert.ToBase64String(hash);
+        }
+
+        // Ein Passwort von vor dem Hashen ist höchstens 30 Zeichen lang und steht als Klartext da.
+        private static bool PasswortPasst(string passwort, string gespeichert)
+        {
+            if (gespeichert.Length <= 30)
+            {
+                return gespeichert == passwort;
+            }
+            string[] teile = gespeichert.Split(':');
+            byte[] hash = Rfc2898DeriveBytes.Pbkdf2(passwort ?? "", Convert.FromBase64String(teile[0]), 100000, HashAlgorithmName.SHA512, 32);
+            return CryptographicOperations.FixedTimeEquals(hash, Convert.FromBase64String(teile[1]));
         }
         
         // Methode, mit der der persönliche Highscore des Spielers in die Datenbank eingetragen wird.

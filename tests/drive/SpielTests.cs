@@ -45,7 +45,7 @@ namespace drive.Tests
             return name;
         }
 
-        void Sql(string sql, string name, long highscore = 0, long spiele = 0, long punkte = 0)
+        object Sql(string sql, string name, long highscore = 0, long spiele = 0, long punkte = 0)
         {
             using var verbindung = new MySqlConnection(new MySqlConnectionStringBuilder { Server = Host, UserID = User, Password = Pwd, Database = "gamelogin" }.ConnectionString);
             verbindung.Open();
@@ -54,7 +54,7 @@ namespace drive.Tests
             command.Parameters.AddWithValue("@h", highscore);
             command.Parameters.AddWithValue("@s", spiele);
             command.Parameters.AddWithValue("@p", punkte);
-            command.ExecuteNonQuery();
+            return command.ExecuteScalar();
         }
 
         public void Dispose()
@@ -132,6 +132,18 @@ namespace drive.Tests
             spiel.Tippe("x");
             spiel.Antworte("Passwort:", "geheim");
             Assert.Equal(0, spiel.Beenden());
+        }
+
+        [Fact]
+        public void PasswortStehtGesalzenUndGehashtUndAlteKontenMeldenSichAn()
+        {
+            string a = NeuerSpieler(), b = NeuerSpieler(), alt = FreierName();
+            var gespeichert = (string)Sql("SELECT Passwort FROM Login WHERE Kennung = @id", a);
+            Assert.DoesNotContain("geheim", gespeichert);
+            Assert.NotEqual(gespeichert, Sql("SELECT Passwort FROM Login WHERE Kennung = @id", b));
+            Assert.True(_db.Einloggen(a, "geheim"));
+            Sql("INSERT INTO Login (Kennung, Passwort) VALUES (@id, 'geheim')", alt);
+            Assert.True(_db.Einloggen(alt, "geheim"));
         }
 
         [Fact]
