@@ -1,5 +1,7 @@
 using System;
+using System.Data.SqlClient;
 using System.Reflection;
+using System.Runtime.Serialization;
 using RelateAdmin;
 using SytaVo;
 using Tests.VelroZo;
@@ -74,6 +76,23 @@ namespace Tests.RelateAdmin
             Staff staff = new Staff { Connection = db.Connection(), ID = id };
             Assert.True(staff.FetchData(), staff.ErrorMsg);
             Assert.Equal("No Call Type", staff.Name);
+        }
+
+        // Windows authentication fails on the stand-in, so both dialogs fall back to the login they are given.
+        [Fact]
+        public void BackupAndRestoreFallBackToTheGivenLogin()
+        {
+            string strServer = new SqlConnectionStringBuilder(db.ConnectionString).DataSource;
+            foreach (Type type in new[] { typeof(frm_BackupDlg), typeof(frm_RestoreDlg) })
+            {
+                object dlg = FormatterServices.GetUninitializedObject(type);
+                GC.SuppressFinalize(dlg);
+                FieldInfo field = type.GetField(type == typeof(frm_BackupDlg) ? "objBackUp" : "objRestore", BindingFlags.NonPublic | BindingFlags.Instance);
+                field.SetValue(dlg, Activator.CreateInstance(field.FieldType));
+                Assert.True((bool)type.GetMethod("SetConnection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { strServer, "drive_admin", "secret" }));
+                SqlConnection objConn = (SqlConnection)field.FieldType.GetProperty("Connection").GetValue(field.GetValue(dlg));
+                Assert.Contains("user id=drive_admin", objConn.ConnectionString);
+            }
         }
 
         [Fact]

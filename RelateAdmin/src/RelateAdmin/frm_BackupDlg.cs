@@ -416,7 +416,7 @@ namespace RelateAdmin
 			{
 				strConn ="data source = "+ strServer+ "; initial catalog=master";
 				strConn+=";trusted_connection=false;persist security info=False;";
-				strConn = strConn+"user id=sa";
+				strConn = strConn+"user id="+strUser+";password="+strPassword;
 				Conn = new SqlConnection(strConn);
 
 				try

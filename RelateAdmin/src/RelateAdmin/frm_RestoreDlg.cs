@@ -343,8 +343,8 @@ namespace RelateAdmin
 		
 		/// <summary>
 		/// Tests a connection to master with Windows authentication first, then falls back to a
-		/// login as sa. The parameters hide the fields of the same names. The connection is opened
-		/// and closed only as a test, and is handed to objRestore closed.
+		/// login with the given user and password. The parameters hide the fields of the same names.
+		/// The connection is opened and closed only as a test, and is handed to objRestore closed.
 		/// </summary>
 		private bool SetConnection(string strServer,string strUser,string strPassword)
 		{
@@ -362,10 +362,10 @@ namespace RelateAdmin
 			catch 
 			{
                 // The Windows authentication attempt threw, so the same SqlConnection object is
-                // reused with the sa connection string.
+                // reused with the given user and password.
                 strConn = "data source = " +  strServer  + "; initial catalog=master";
                 strConn += ";trusted_connection=false;persist security info=False;";
-                strConn += "user id=sa";
+                strConn += "user id=" + strUser + ";password=" + strPassword;
 				objConn.ConnectionString = strConn ;
 				try
 				{
