@@ -77,11 +77,11 @@ namespace NorbeLor
 
             string tempSQL = theRight.GetSelectionCriteria(RelateVariables.SuperUser);
 
-            // ShowException reports the failure, but execution continues, so the Trim below is
-            // reached with a null value.
+            // A failed lookup is reported and gives "None", so nothing is selected.
             if (tempSQL == null)
             {
                 RelateMessage.ShowException("Read Token",theRight.ErrorMsg);
+                return "None";
             }
 
             return tempSQL.Trim();
