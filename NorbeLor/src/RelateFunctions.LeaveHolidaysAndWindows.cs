@@ -429,9 +429,10 @@ namespace NorbeLor
                     dblTotHours = 0;
                 }
 
+                // TotUnits comes from GetLeaveTakenTable already in decimal hours; only the
+                // contracted units are still hours.minutes.
                 if (RelateSettings.TimeUnitType == "Hours and Minutes")
                 {
-                    dblTotHours = ConvertToDecimalHours(dblTotHours);
                     dblAccUnits = ConvertToDecimalHours(dblAccUnits);
                 }
 

@@ -6,7 +6,7 @@ namespace Tests.NorbeLor
 {
     /// <summary>
     /// RelateFunctions as the communication dialogs use it: a client's job list, with its only
-    /// job chosen for the user.
+    /// job chosen for the user; leave taken.
     /// </summary>
     [Collection("NorbeLor")]
     public class FunctionsTests
@@ -36,6 +36,37 @@ namespace Tests.NorbeLor
                     RelateFunctions.SetSingleJobToDefault(cmbJob, "Add");
                     Assert.Equal(objCase.Chosen, cmbJob.Text);
                 }
+        }
+
+        /// <summary>
+        /// Leave taken in hours and minutes: a Monday's 7.30 of holiday against 7.30 contracted
+        /// is one day.
+        /// </summary>
+        [Fact]
+        public void HolidayTakenInHoursAndMinutesCountsWholeDays()
+        {
+            string strTimeUnitType = RelateSettings.TimeUnitType, strIsPYearAsBase = RelateSettings.IsPYearAsBase;
+            int intHolidayCont = RelateSettings.HolidayCont;
+            try
+            {
+                RelateSettings.TimeUnitType = "Hours and Minutes";
+                RelateSettings.IsPYearAsBase = "No";
+                RelateSettings.HolidayCont = 9101;
+                DateTime dtMonday = new DateTime(DateTime.Today.Year, 1, 1);
+                while (dtMonday.DayOfWeek != DayOfWeek.Monday) dtMonday = dtMonday.AddDays(1);
+                db.Scalar("INSERT INTO WIP (TranType, TranDate, WIPDrID, StaffID, Units) VALUES ('Time', '" + dtMonday.ToString("yyyy-MM-dd") + "', 9101, 9001, 7.30)");
+                var dtblAccUnits = new System.Data.DataTable();
+                dtblAccUnits.Columns.Add("ID", typeof(int));
+                dtblAccUnits.Columns.Add("AccUnits1", typeof(double));
+                dtblAccUnits.Rows.Add(9001, 7.30);
+                Assert.Equal(1.0, RelateFunctions.GetHolidayStadyExamTaken(9001, "Holiday", RelateFunctions.GetLeaveTakenTable(null), dtblAccUnits));
+            }
+            finally
+            {
+                RelateSettings.TimeUnitType = strTimeUnitType;
+                RelateSettings.IsPYearAsBase = strIsPYearAsBase;
+                RelateSettings.HolidayCont = intHolidayCont;
+            }
         }
     }
 }
