@@ -746,8 +746,8 @@ namespace NorbeLor
 		}
 
 		/// <summary>
-		/// The password is read back exactly as SetDatabasePassword stored it, in plain text under
-		/// HKEY_CURRENT_USER.
+		/// The password is read back exactly as SetDatabasePassword stored it, encrypted, under
+		/// HKEY_CURRENT_USER; callers decrypt it with RelateAdmin.EncryptionHelper.
 		/// </summary>
 		public static string GetDatabasePassword()
 		{
@@ -821,7 +821,7 @@ namespace NorbeLor
 
 			rk = Microsoft.Win32.Registry.CurrentUser;
 			rsk = rk.CreateSubKey(@"Software\Relate Software\NorbeLor\\Data\Password");
-			rsk.SetValue("Password", strDatabasePassword);
+			rsk.SetValue("Password", RelateAdmin.EncryptionHelper.Encrypt(strDatabasePassword));
 		}
 
 		public static void SetNetworkProtocol(string strNetworkProtocol)

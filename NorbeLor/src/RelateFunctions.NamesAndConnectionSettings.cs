@@ -706,7 +706,7 @@ namespace NorbeLor
 
         /// <summary>
         /// The password is read back as it was stored in the per-user registry by
-        /// SetDatabasePassword.
+        /// SetDatabasePassword, encrypted; callers decrypt it with RelateAdmin.EncryptionHelper.
         /// </summary>
         public static string GetDatabasePassword()
         {
@@ -787,7 +787,7 @@ namespace NorbeLor
 
             MyReg = Microsoft.Win32.Registry.CurrentUser;
             key1 = MyReg.CreateSubKey("Software\\Relate Software\\NorbeLor\\\\Data\\Password");
-            key1.SetValue("Password", strDatabasePassword);
+            key1.SetValue("Password", RelateAdmin.EncryptionHelper.Encrypt(strDatabasePassword));
         }
 
         public static void SetNetworkProtocol(string strNetworkProtocol)

@@ -6,7 +6,7 @@ namespace Tests.NorbeLor
 {
     /// <summary>
     /// RelateFunctions as the communication dialogs use it: a client's job list, with its only
-    /// job chosen for the user; leave taken.
+    /// job chosen for the user; leave taken, and the saved connection settings.
     /// </summary>
     [Collection("NorbeLor")]
     public class FunctionsTests
@@ -66,6 +66,26 @@ namespace Tests.NorbeLor
                 RelateSettings.TimeUnitType = strTimeUnitType;
                 RelateSettings.IsPYearAsBase = strIsPYearAsBase;
                 RelateSettings.HolidayCont = intHolidayCont;
+            }
+        }
+
+        /// <summary>
+        /// A saved database password is stored encrypted, as the start decrypts it.
+        /// </summary>
+        [Fact]
+        public void DatabasePasswordIsSavedAsTheStartReadsIt()
+        {
+            string strPassword = RelateFunctions.GetDatabasePassword();
+            try
+            {
+                RelateFunctions.SetDatabasePassword("Pässwort");
+                Assert.NotEqual("Pässwort", RelateFunctions.GetDatabasePassword());
+                Assert.Equal("Pässwort", global::RelateAdmin.EncryptionHelper.Decrypt(RelateFunctions.GetDatabasePassword()));
+            }
+            finally
+            {
+                using (var objKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Relate Software\NorbeLor\Data\Password"))
+                    objKey.SetValue("Password", strPassword);
             }
         }
     }
