@@ -383,11 +383,12 @@ namespace NorbeLor
 		{
 			string strreturn = "";
 			string strName = "";
+			SqlConnection myConnection = null;
 			try
 			{
 
-				// A new connection is created for each call. The connection is never closed here.
-				SqlConnection myConnection = new SqlConnection(RelateVariables.ConnectionString);
+				// A new connection is created for each call and disposed of at the end.
+				myConnection = new SqlConnection(RelateVariables.ConnectionString);
 
 				if (myConnection.State == ConnectionState.Open)
 					myConnection.Close();
@@ -417,6 +418,10 @@ namespace NorbeLor
 			catch (System.Exception)
 			{
 
+			}
+			finally
+			{
+				if (myConnection != null) myConnection.Dispose();
 			}
 			return strreturn.Trim();
 		}

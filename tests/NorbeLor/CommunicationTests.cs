@@ -155,6 +155,31 @@ namespace Tests.NorbeLor
             }
         }
 
+        /// <summary>
+        /// The document dialog looks up a client's name and code on a connection that it gives back:
+        /// with one connection in the pool, the second lookup still finds the client.
+        /// </summary>
+        [Fact]
+        public void DocumentClientLookUpsGiveTheirConnectionBack()
+        {
+            int intClientID = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, ClientType, NameID) VALUES ('POOL1', 'Client', "
+                + db.Scalar("INSERT INTO Name (Name) VALUES ('Pool Ltd') SELECT @@IDENTITY AS ID") + ") SELECT @@IDENTITY AS ID"));
+            string strConnection = RelateVariables.ConnectionString;
+            using (var frmDlg = new frm_CommunicationDocDlg(db.StaffID, "Edit", "Staff", db.StaffID, AddCommunication("Document"), Data(), "Out"))
+            try
+            {
+                frmDlg.Show();
+                RelateVariables.ConnectionString = new SqlConnectionStringBuilder(strConnection) { MaxPoolSize = 1, ConnectTimeout = 2 }.ConnectionString;
+                var mthLookUp = typeof(frm_CommunicationDocDlg).GetMethod("GetClientNameCode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                for (int intCall = 0; intCall < 2; intCall++)
+                    Assert.Equal("Pool Ltd [POOL1]", mthLookUp.Invoke(frmDlg, new object[] { intClientID }));
+            }
+            finally
+            {
+                RelateVariables.ConnectionString = strConnection;
+            }
+        }
+
         [Fact]
         public void DocumentSavesItsNewStatus()
         {
