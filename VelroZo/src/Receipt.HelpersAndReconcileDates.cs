@@ -40,10 +40,7 @@ namespace VelroZo
                 objSQlComm.Parameters.Add(new SqlParameter("@DocNO", SqlDbType.VarChar));
                 objSQlComm.Parameters.Add(new SqlParameter("@REFNO", SqlDbType.VarChar));
                 objSQlComm.Parameters.Add(new SqlParameter("@PayType", SqlDbType.VarChar));
-                // @DOCDATE is only added when the document date is set; if it is not, the
-                // statement still names @DOCDATE and SQL Server rejects the insert, which the
-                // catch below reports.
-                if (dtDocDate != Convert.ToDateTime(null)) objSQlComm.Parameters.Add(new SqlParameter("@DOCDATE", SqlDbType.DateTime));
+                objSQlComm.Parameters.Add(new SqlParameter("@DOCDATE", SqlDbType.DateTime));
                 objSQlComm.Parameters.Add(new SqlParameter("@TRANDATE", SqlDbType.DateTime));
                 objSQlComm.Parameters.Add(new SqlParameter("@PERIODNO", SqlDbType.Int));
                 objSQlComm.Parameters.Add(new SqlParameter("@TRANTYPE", SqlDbType.VarChar));
@@ -80,6 +77,7 @@ namespace VelroZo
                 objSQlComm.Parameters["@REFNO"].Value = str_RefNo;
                 objSQlComm.Parameters["@PayType"].Value = str_PayType;
                 if (dtDocDate != Convert.ToDateTime(null)) objSQlComm.Parameters["@DOCDATE"].Value = dt_DocDate;
+                else objSQlComm.Parameters["@DOCDATE"].Value = System.DBNull.Value;
                 objSQlComm.Parameters["@TRANDATE"].Value = dt_TranDate;
                 objSQlComm.Parameters["@PERIODNO"].Value = int_PeriodNo;
                 objSQlComm.Parameters["@TRANTYPE"].Value = "Receipt";
