@@ -112,7 +112,7 @@ namespace VelroZo
             Cursor.Current = Cursors.WaitCursor;
 
             string sql = "";
-            sql = "SELECT VATCODE, VATRATE FROM VATRATE " +
+            sql = "SELECT CODE AS VATCODE, RATE AS VATRATE FROM VATRATE " +
                             "WHERE ID=@ID";
             SqlConnection dbCon = new SqlConnection(Connection.ConnectionString);
             if (dbCon.State == ConnectionState.Closed) { dbCon.Open(); }
@@ -127,10 +127,6 @@ namespace VelroZo
 
                 dr = objSQlComm.ExecuteReader();
 
-                // VATID is cleared before the rows are read and never set again, so after this
-                // call VATID is 0 even when a matching rate is found. Callers that need the ID
-                // must keep it before calling.
-                VATID = 0;
                 // With no matching row, VATCode and VATRate keep their previous values.
                 while (dr.Read())
                 {

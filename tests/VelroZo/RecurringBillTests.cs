@@ -33,5 +33,16 @@ namespace Tests.VelroZo
             Assert.True(bill.FetchData(), bill.ErrorMsg);
             Assert.Equal(20.0, bill.VATAmount);
         }
+
+        [Fact]
+        public void LookingUpTheVATCodeAndRateKeepsTheVATID()
+        {
+            int vat = Convert.ToInt32(db.Scalar("INSERT INTO VATRate (Code, Rate) VALUES ('R', 13.5) SELECT @@IDENTITY AS ID"));
+            var bill = new RecurringBill { Connection = db.Connection(), VATID = vat };
+            bill.SetVATCodeRate();
+            Assert.True(bill.VATCode == "R", bill.ErrorMsg);
+            Assert.Equal(13.5, bill.VATRate);
+            Assert.Equal(vat, bill.VATID);
+        }
     }
 }
