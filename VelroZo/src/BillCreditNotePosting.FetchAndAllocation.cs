@@ -469,12 +469,8 @@ namespace VelroZo
             try
             {
                 com.Parameters.Add(new SqlParameter("@ID", SqlDbType.Int));
-                // VATID is read into the parameter before it is reset to 0 below. After this call
-                // VATID is 0 even when the code and rate were found, so callers must not rely on
-                // it afterwards.
                 com.Parameters["@ID"].Value = VATID;
                 dr = com.ExecuteReader();
-                VATID = 0;
 
                 while (dr.Read()) // Go though each record
                 {

@@ -528,12 +528,9 @@ namespace VelroZo
             {
                 SqlDataReader dr = null;
                 objCmd.Parameters.Add(new SqlParameter("@ID", System.Data.SqlDbType.Int));
-                // The current VATID is bound as the parameter before VATID is zeroed below. So
-                // after this call VATID is always 0, and VATCode and VATRate keep their old values
-                // if no rate matches.
+                // VATCode and VATRate keep their old values if no rate matches.
                 objCmd.Parameters["@ID"].Value = VATID;
                 dr = objCmd.ExecuteReader();
-                VATID = 0;
                 while (dr.Read())
                 {
                     VATCode = dr["CODE"].ToString().Trim();

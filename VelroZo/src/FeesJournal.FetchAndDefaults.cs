@@ -319,9 +319,6 @@ namespace VelroZo
                 dcmd.Parameters.Add(new SqlParameter("@ID", System.Data.SqlDbType.Int));
                 dcmd.Parameters["@ID"].Value = this.VATID;
                 dtrd = dcmd.ExecuteReader();
-                // VATID is cleared after its value has been bound to the parameter, so the lookup
-                // still uses the old id but leaves VATID at 0 afterwards.
-                VATID = 0;
                 while (dtrd.Read())
                 {
                     VATCode = dtrd["CODE"].ToString().Trim();

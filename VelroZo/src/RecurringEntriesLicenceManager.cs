@@ -845,7 +845,7 @@ namespace VelroZo
 		{
 			Cursor.Current = Cursors.WaitCursor;
 			string strSQL="";            
-			strSQL = "SELECT VATCODE, VATRATE FROM VATRATE WHERE ID=@ID";
+			strSQL = "SELECT CODE AS VATCODE, RATE AS VATRATE FROM VATRATE WHERE ID=@ID";
 			SqlConnection objSqlConn = new SqlConnection(this.Connection.ConnectionString);
 			if (objSqlConn.State == ConnectionState.Closed) 
 			{
@@ -858,9 +858,6 @@ namespace VelroZo
 				objCmd.Parameters.Add(new SqlParameter("@ID",SqlDbType.Int));
 				objCmd.Parameters["@ID"].Value=this.VATID;
 				objReader=objCmd.ExecuteReader();
-				// VATID is reset to 0 after the lookup, so callers get the code and rate but lose
-				// the ID.
-				VATID=0;                
 				while(objReader.Read()) 
 				{	
 					VATCode=objReader["VATCODE"].ToString().Trim();
