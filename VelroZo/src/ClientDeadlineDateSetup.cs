@@ -470,9 +470,11 @@ namespace VelroZo
                     if (this.oReader.Read())
                     {
                         // The result is written to the ID property, so the object's ID is
-                        // overwritten and a lookup with no match returns whatever ID held before.
+                        // overwritten; a lookup with no match sets it to 0.
                         ID = Convert.ToInt32(this.oReader["ID"].ToString());
                     }
+                    else
+                        ID = 0;
 
 
                 this.oReader.Close();

@@ -394,9 +394,8 @@ namespace VelroZo
 
         public int GetID(string strTableName, string strFieldName, string strFieldValue)
         {
-            // Returns the ID of the first row whose field equals strFieldValue, or -1 for a
-            // rejected name or a SqlException. When nothing matches, the current ID property is
-            // returned unchanged, so a miss returns whatever ID held before the call.
+            // Returns the ID of the first row whose field equals strFieldValue, 0 when nothing
+            // matches, or -1 for a rejected name or a SqlException.
             oReader = null;
             // Table and field names cannot be sent as parameters, so they are checked before being
             // concatenated. A name must start with a letter or underscore, followed by letters,
@@ -424,6 +423,8 @@ namespace VelroZo
                         // Sets the ID property as well as the return value.
                         ID = Convert.ToInt32(oReader["ID"].ToString());
                     }
+                    else
+                        ID = 0;
 
                 oReader.Close();
                 this.Connection.Close();

@@ -36,5 +36,17 @@ namespace Tests.VelroZo
             Assert.True(vat.UpdateData(), vat.ErrorMsg);
             Assert.Equal("19/02", Deadline("Rec_First_DD_MM", "VAT3", ireland).ToString().Trim());
         }
+
+        [Fact]
+        public void DeadlineSetupGetIDOfAValueWithNoRowReturnsZeroAfterAMatch()
+        {
+            int iceland = Convert.ToInt32(db.Scalar("INSERT INTO Country (Description) VALUES ('Iceland') SELECT @@IDENTITY AS ID"));
+            var workflow = new WorkflowClientDeadlineDateSetup { Connection = db.Connection() };
+            Assert.Equal(iceland, workflow.GetID("Country", "Description", "Iceland"));
+            Assert.Equal(0, workflow.GetID("Country", "Description", "Atlantis"));
+            var client = new ClientDeadlineDateSetup { Connection = db.Connection() };
+            Assert.Equal(iceland, client.GetID("Country", "Description", "Iceland"));
+            Assert.Equal(0, client.GetID("Country", "Description", "Atlantis"));
+        }
     }
 }
