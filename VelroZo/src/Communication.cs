@@ -510,6 +510,8 @@ namespace VelroZo
 
                 strCompSQL = strCompSQL.Substring(0, strCompSQL.Length - 1);
                 strAccessRightWhereSQL = GetTaskAccessRightSQL(intLogonUserID);
+                if (strAccessRightWhereSQL != "")
+                    strAccessRightWhereSQL = "(" + strAccessRightWhereSQL + ")";
 
                 // The Where clause starts with the type test, so the per-link conditions added
                 // later begin with AND.
@@ -853,7 +855,7 @@ namespace VelroZo
                 }
 
             }
-            else if (strTaskSQL.Length > 0 && strAccessRightWhereSQL.Length > 0)
+            if ((strIDType == "All Communications" || strIDType == "Communications History") && strTaskSQL.Length > 0 && strAccessRightWhereSQL.Length > 0)
                 strTaskSQL = strTaskSQL + " AND (" + strAccessRightWhereSQL + ")";
             if ((strIDType == "All Communications" || strIDType == "Communications History") && strTaskUnionSQL.Length > 0 && strAccessRightWhereSQL.Length > 0)
                 strTaskUnionSQL = strTaskUnionSQL + " Where " + strAccessRightWhereSQL;

@@ -96,6 +96,24 @@ namespace Tests.VelroZo
             Assert.DoesNotContain(grid.Select(), row => row["Subject"].ToString() == "Task of 1");
         }
 
+        [Fact]
+        public void TaskOnlyGridKeepsTheLogonUsersTaskRights()
+        {
+            int group = Convert.ToInt32(db.Scalar("INSERT INTO AccessGroup (Description) VALUES ('My tasks') SELECT @@IDENTITY AS ID"));
+            int user = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name, AccessType, AccessGrpID) VALUES ('MT', 'My Tasks', 'Group', " + group + ") SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO AccessRight (AccessGroupID, AccessType, SectionName, OptionName, FunctionName, Ticked) VALUES (" + group
+                + ", 'Group', 'Data Selection', 'TaskData', 'Just My Events/Tasks/Meetings', 'Yes')");
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code) VALUES ('TSK1') SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO Task (TaskType, TaskDesc, StaffID, AssignToID, ClientID, StartDateTime) VALUES ('Task', 'Mine here', " + user + ", " + user + ", " + client
+                + ", '2024-06-04'), ('Task', 'Not mine', 1, 1, " + client + ", '2024-06-04'), ('Task', 'Mine elsewhere', 1, " + user + ", 0, '2024-06-04')");
+
+            var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { "Subject" }, CommType = "Task" };
+            Assert.Equal(new[] { "Mine here" }, Subjects(comm.FetchGridData("Client", client, user, false, false, false, ""), comm));
+            string[] history = Subjects(comm.FetchGridData("Communications History", 0, user, false, false, false, ""), comm);
+            Assert.Contains("Mine elsewhere", history);
+            Assert.DoesNotContain("Not mine", history);
+        }
+
         int StaffWithCallAndTask(string code, int campaign)
         {
             int staff = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('" + code + "', 'Merger') SELECT @@IDENTITY AS ID"));
