@@ -30,11 +30,12 @@ namespace VelroZo
 
 			strDBType = "SQLSERVER";
 			strServerName = "2000Server";
-			strUserID = "sa";
+			strUserID = "";
 			strPassword = "";
 
-            // The parameterless constructor builds the string from the preset values but leaves
-            // the SqlConnection without one; Open assigns it.
+            // The parameterless constructor builds the string from the preset server, with no
+            // account until UserID and Password are set, and leaves the SqlConnection without
+            // one; Open assigns it.
             CreateConnString();
             sqlConn = new SqlConnection();
 				
