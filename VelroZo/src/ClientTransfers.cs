@@ -684,9 +684,9 @@ using System; using System.Data; using System.Data.SqlClient;using System.Window
 					FClientID= Convert.ToInt32(oReader["FromClientID"].ToString());
 					FJobID= Convert.ToInt32(oReader["FromJobID"].ToString());
 					FBankID= Convert.ToInt32(oReader["FromBankID"].ToString());
-					// The type goes into TID, while InsertData and UpdateData write TranTypeID. A
-					// record loaded here and then saved needs TranTypeID copied from TID first.
+					// The type goes into TID and into TranTypeID, which InsertData and UpdateData write.
 					TID = Convert.ToInt32(oReader["TranTypeID"].ToString());
+					TranTypeID = TID;
 					Description = oReader["Description"].ToString();
 					FCode = oReader["FromClientCode"].ToString();
 					FName = oReader["FromClientName"].ToString();
