@@ -33,6 +33,17 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void JobGridWithoutAClientKeepsToTheLeadStaff()
+        {
+            int lead = System.Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name) VALUES ('JGL', 'Job Lead') SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO Job (ClientID, Code, Name, LeadStaffID) VALUES (1, 'LED1', 'Led job', " + lead + "), (1, 'LED2', 'Other job', 1)");
+
+            var job = new Job { Connection = db.Connection() };
+            foreach (System.Data.DataTable grid in new[] { job.FetchGridData("Staffwise", lead, ""), job.FetchGridData("Staffwise", lead, "", 0) })
+                Assert.Equal(new[] { "LED1" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(grid.Select(), row => row["JobCode"].ToString())));
+        }
+
+        [Fact]
         public void StaffIsInsertedFetchedAndUpdatedWithTheNewerColumns()
         {
             var staff = new Staff { Connection = db.Connection(), Code = "JS", Name = "Jane Smith", HolidayEntitlement = 21 };
