@@ -470,10 +470,9 @@ namespace VelroZo
             }
             catch
             {
-                // On any failure this returns 0 and also closes and disposes the shared
-                // objConnection, which the other methods of this class then reuse.
+                // On any failure this returns 0 and closes the shared objConnection, which the
+                // other methods of this class then reuse.
                 objConnection.Close();
-                objConnection.Dispose();
                 objCommand.Dispose();
                 intCount = 0;
                 return intCount;

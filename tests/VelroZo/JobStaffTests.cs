@@ -44,6 +44,19 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void StaffKeepsItsConnectionWhenTheActiveCountFails()
+        {
+            var staff = new Staff { Connection = db.Connection() };
+            int active = staff.ActiveStaff();
+            db.Scalar("INSERT INTO Staff (Code, Name, StatusID) VALUES ('ACT', 'Active One', 1)");
+            // The stand-in's own form of a rename: the count fails while StaffStatus is missing.
+            db.Scalar("ALTER TABLE StaffStatus RENAME TO StaffStatusGone");
+            try { Assert.Equal(0, staff.ActiveStaff()); }
+            finally { db.Scalar("ALTER TABLE StaffStatusGone RENAME TO StaffStatus"); }
+            Assert.Equal(active + 1, staff.ActiveStaff());
+        }
+
+        [Fact]
         public void StaffIsInsertedFetchedAndUpdatedWithTheNewerColumns()
         {
             var staff = new Staff { Connection = db.Connection(), Code = "JS", Name = "Jane Smith", HolidayEntitlement = 21 };
