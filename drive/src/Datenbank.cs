@@ -133,8 +133,13 @@ namespace drive
         private static string PasswortHash(string passwort)
         {
             byte[] salz = RandomNumberGenerator.GetBytes(16);
-            byte[] hash = Rfc2898DeriveBytes.Pbkdf2(passwort, salz, 100000, HashAlgorithmName.SHA512, 32);
-            return Convert.ToBase64String(salz) + ":" + Convert.ToBase64String(hash);
+            return Convert.ToBase64String(salz) + ":" + Convert.ToBase64String(PasswortHash(passwort, salz));
+        }
+
+        // Beim Registrieren und beim Einloggen derselbe PBKDF2-Hash.
+        private static byte[] PasswortHash(string passwort, byte[] salz)
+        {
+            return Rfc2898DeriveBytes.Pbkdf2(passwort, salz, 100000, HashAlgorithmName.SHA512, 32);
         }
 
         // Ein Passwort von vor dem Hashen ist höchstens 30 Zeichen lang und steht als Klartext da.
@@ -145,7 +150,7 @@ namespace drive
                 return gespeichert == passwort;
             }
             string[] teile = gespeichert.Split(':');
-            byte[] hash = Rfc2898DeriveBytes.Pbkdf2(passwort ?? "", Convert.FromBase64String(teile[0]), 100000, HashAlgorithmName.SHA512, 32);
+            byte[] hash = PasswortHash(passwort ?? "", Convert.FromBase64String(teile[0]));
             return CryptographicOperations.FixedTimeEquals(hash, Convert.FromBase64String(teile[1]));
         }
         
