@@ -687,10 +687,9 @@ namespace CROCallDotNet
                                                     lastName = property1.GetValue(objDirector, null).ToString();
                                                     break;
                                                 case "DATEOFBIRTH":
-                                                    // The same 2000-01-01 cut-off applies to dates of
-                                                    // birth, so any earlier date of birth is written as
-                                                    // empty.
-                                                    if (objDirector.DateOfBirth > new DateTime(2000, 1, 1))
+                                                    // Only an unset date of birth (DateTime.MinValue)
+                                                    // is written as empty.
+                                                    if (objDirector.DateOfBirth > DateTime.MinValue)
                                                     {
                                                         directerDOB = objDirector.DateOfBirth.ToString("yyyy-MM-dd");
                                                     }
@@ -773,14 +772,14 @@ namespace CROCallDotNet
                                             {
                                                 case "FORENAME":
 
-                                                    firstNameSec = property1.GetValue(objSec, null).ToString();
+                                                    firstNameSec = Convert.ToString(property1.GetValue(objSec, null));
 
                                                     break;
                                                 case "SURNAME":
-                                                    lastNameSec = property1.GetValue(objSec, null).ToString();
+                                                    lastNameSec = Convert.ToString(property1.GetValue(objSec, null));
                                                     break;
                                                 case "DATEOFBIRTH":
-                                                    if (objSec.DateOfBirth > new DateTime(2000, 1, 1))
+                                                    if (objSec.DateOfBirth > DateTime.MinValue)
                                                     {
                                                         directerDOB = objSec.DateOfBirth.ToString("yyyy-MM-dd");
                                                     }

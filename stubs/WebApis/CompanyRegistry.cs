@@ -101,7 +101,8 @@ static class CompanyRegistry
         {
             var o = officers[i];
             included.Add(new JsonObject { ["id"] = "P-" + i, ["type"] = "entities",
-                ["attributes"] = new JsonObject { ["isPerson"] = true, ["firstName"] = (string)o["firstName"], ["lastName"] = (string)o["lastName"] },
+                ["attributes"] = new JsonObject { ["isPerson"] = (bool?)o["isPerson"] ?? true, ["firstName"] = (string)o["firstName"], ["lastName"] = (string)o["lastName"],
+                    ["registeredName"] = (string)o["registeredName"], ["registeredNumber"] = (string)o["registeredNumber"] },
                 ["relationships"] = new JsonObject { ["registeredAddress"] = Ref("addresses", "PA-" + i) } });
             included.Add(Address("PA-" + i, o["address"]));
             included.Add(new JsonObject { ["id"] = "R-" + i, ["type"] = "relationships", ["relationships"] = new JsonObject {

@@ -71,6 +71,8 @@ namespace Tests.Api
             Assert.Equal("O'Brien", (string)c["Directors"][0]["Surname"]);
             Assert.True((bool)c["Directors"][1]["AlternateDirector"] && (string)c["Directors"][1]["Surname"] == "Fahy");
             Assert.Equal("McDonald", (string)c["Secretaries"][0]["Surname"]);
+            var corporate = JObject.Parse(clsApiCallMethod.GetCompanyDetails(api + "/companies/id", "E0100871", token, true));
+            Assert.Equal("SHANNON SECRETARIAL LIMITED", (string)corporate["Secretaries"][0]["EnterpriseName"]);
 
             var raw = JObject.Parse(clsApiCallMethod.GetCompanyDetails(api + "/companies/id", "E0100234", token));
             Assert.Equal("E0100234", (string)raw["data"]["id"]);
