@@ -66,6 +66,15 @@ namespace Tests.Api
             var r = vat.GetVATReturnOBJECT("17A1", ref msg);
             Assert.Equal(400, r.vatDueSales);
             Assert.Equal(300, r.netVatDue);
+            Assert.Equal(0, vat.GetVATReturnOBJECT("17A2", ref msg).vatDueSales);
+        }
+
+        [Fact]
+        public void RegistrationNumberIsSentWithoutItsSurroundingSpaces()
+        {
+            string msg = "";
+            Client(" 100000006 ").SubmitVATReturn(Return("17A1", 100, 20), ref msg);
+            Assert.Equal("Created", msg);
         }
 
         [Fact]

@@ -17,8 +17,8 @@ namespace EvteLin.VATMTD
     public class VATAPI
     {
         /// <summary>
-        /// Holds the registration number exactly as passed to the constructor. The checks there
-        /// look at a trimmed copy, but this field keeps the original string.
+        /// Holds the registration number passed to the constructor, trimmed of surrounding spaces
+        /// as the checks there see it.
         /// </summary>
         string _VRN;
 
@@ -53,7 +53,7 @@ namespace EvteLin.VATMTD
                 throw new Exception("The length of VAT Registration Number must be 9.");
             }
 
-            _VRN = vrn;
+            _VRN = vrn.Trim();
             this.MTDAuth = authorisation;
         }
 
@@ -405,10 +405,10 @@ namespace EvteLin.VATMTD
                  // Errors from the JSON call are reported through ExceptionMsg. Exceptions raised
                  // while deserializing are swallowed.
                  string json = GetVATReturnJSON(periodKey, ref ExceptionMsg);
-                 VATDetails = (VATReturns)Newtonsoft.Json.JsonConvert.DeserializeObject(json, typeof(VATReturns));
+                 VATDetails = (VATReturns)Newtonsoft.Json.JsonConvert.DeserializeObject(json, typeof(VATReturns)) ?? VATDetails;
             }
             catch { }
-            // If the request failed with an exception, this is the empty VATReturns created above.
+            // If the request failed, json is empty and this is the empty VATReturns created above.
             return VATDetails;
         }
 
@@ -579,9 +579,7 @@ namespace EvteLin.VATMTD
             string ResponseString = "";
 
             ExceptionMsg = MTDAuth.CheckPassCode();
-            // Unlike the other calls, only "OK" lets the request go ahead. An empty passcode
-            // result also returns an empty string.
-            if (ExceptionMsg != "OK") return "";
+            if (ExceptionMsg != "OK" && ExceptionMsg != "") return "";
 
             string URL = MTDAuth.APIBaseURL + "/organisations/vat/" + _VRN + "/payments?" + "from=" + from.ToString("yyyy-MM-dd") + "&to=" + to.ToString("yyyy-MM-dd");
 
