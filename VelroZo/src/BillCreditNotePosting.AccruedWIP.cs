@@ -252,12 +252,11 @@ namespace VelroZo
                 while (dr.Read())
                     cnt = Convert.ToInt32(dr["TCNT"].ToString());
                 dr.Close();
-                // The count and this lookup use the same filter. When the count is zero, the
-                // lookup reads no rows, so DocNo, RefNo and Proforma stay empty and ParentClientID
-                // stays 0.
+                // The new row takes DocNo, RefNo, Proforma and ParentClientID from this note's
+                // other WIP rows of the same journal, such as its "Bills Raised" row.
                 if (cnt <= 0)
                 {
-                    SQLString = "SELECT DOCNO, REFNO, PARENTCLIENTID, PROFORMABILL FROM WIP WHERE TRANTYPE='Sales Credit Note' AND TRANSUBTYPE=@TRANSUBTYPE AND JOURNALID=@JOURNALID AND CLIENTID=@CLIENTID AND JOBID=@JOBID";
+                    SQLString = "SELECT DOCNO, REFNO, PARENTCLIENTID, PROFORMABILL FROM WIP WHERE TRANTYPE='Sales Credit Note' AND JOURNALID=@JOURNALID";
                     SQLCmd.Parameters.Clear();
                     SQLCmd.CommandText = SQLString;
                     SQLCmd.Parameters.Add(new SqlParameter("@JOURNALID", SqlDbType.Int));

@@ -15,7 +15,7 @@ namespace VelroZo
 
         public int ID { get; set; }
         public int TranID { get; set; }
-        public DateTime TranDate { get; set; }
+        public DateTime TranDate { get { return dtTranDate; } set { dtTranDate = value; } }
         public string TranType { get; set; }
         public string TranSubType { get; set; }
         public int ParentClientID { get; set; }

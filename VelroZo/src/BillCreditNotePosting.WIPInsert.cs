@@ -268,8 +268,6 @@ namespace VelroZo {
                     if (dblWIPAllocAmount != 0) {
                         objSQLComm.Parameters["@TRANTYPE"].Value = "Sales Credit Note";
                         objSQLComm.Parameters["@TRANSUBTYPE"].Value = "WIP Billed";
-                        // This line uses dtTranDate and intPeriodNo, not the TranDate and PeriodNo
-                        // properties used for the first line.
                         objSQLComm.Parameters["@TRANDATE"].Value = dtTranDate;
                         objSQLComm.Parameters["@PERIODNO"].Value = intPeriodNo;
                         objSQLComm.Parameters["@WIPDRID"].Value = 0;

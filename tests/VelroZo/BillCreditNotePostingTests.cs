@@ -37,5 +37,19 @@ namespace Tests.VelroZo
             Assert.True(note.IsEditable(8813, wip, -350));
             Assert.False(note.IsEditable(8813, wip, 50));
         }
+
+        [Fact]
+        public void ANewAccruedWIPRowTakesTheDocumentDetailsOfItsCreditNote()
+        {
+            db.Scalar("INSERT INTO WIP (JournalID, TranType, TranSubType, DocNo, RefNo, ParentClientID, ClientID, JobID, ProformaBill) VALUES (8821, 'Sales Credit Note', 'Bills Raised', 'CN8821', 'R8821', 8822, 8823, 0, 'No')");
+            var note = new BillCreditNotePosting { Connection = db.Connection(), TranDate = new DateTime(2024, 6, 3), PeriodNo = 6, CurrentStatus = "" };
+            note.Connection.Open();
+            note.SQLTran = note.Connection.BeginTransaction();
+            Assert.True(note.UpdateWIP(8821, 8823, 8824, "Accrued WIP", 50, 0), note.ErrorMsg);
+            note.SQLTran.Commit();
+            note.Connection.Close();
+            Assert.Equal("CN8821", db.Scalar("SELECT DocNo FROM WIP WHERE JournalID = 8821 AND TranSubType = 'Accrued WIP'").ToString().Trim());
+            Assert.Equal(8822, Convert.ToInt32(db.Scalar("SELECT ParentClientID FROM WIP WHERE JournalID = 8821 AND TranSubType = 'Accrued WIP'")));
+        }
     }
 }
