@@ -843,20 +843,21 @@ namespace VelroZo
                             {
                                 intID = 0;
                             }
+                        }
 
-                            // A null or non-numeric client field becomes 0 and stops generation
-                            // here. That way the number is never built from a row with id 0.
-                            if (intID < 1)
-                            {
-                                if (strTableName == "CostCentre")
-                                    strErrMsg = "There is no " + strFieldName + " for this Job";
-                                else
-                                    strErrMsg = "There is no " + strFieldName + " for this Client";
+                        // A missing client row, or a null or non-numeric client field, leaves 0
+                        // and stops generation here. That way the number is never built from a
+                        // row with id 0.
+                        if (intID < 1)
+                        {
+                            if (strTableName == "CostCentre")
+                                strErrMsg = "There is no " + strFieldName + " for this Job";
+                            else
+                                strErrMsg = "There is no " + strFieldName + " for this Client";
 
-                                objReader.Close();
-                                objCommand.Dispose();
-                                return false;
-                            }
+                            objReader.Close();
+                            objCommand.Dispose();
+                            return false;
                         }
                         objReader.Close();
                         objCommand.Dispose();

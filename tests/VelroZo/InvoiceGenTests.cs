@@ -20,5 +20,13 @@ namespace Tests.VelroZo
             Assert.True(gen.GenerateDraftBillNumber(), gen.ErrorMsg);
             Assert.Equal("DRAFT/0013", gen.InvoiceNumber);
         }
+
+        [Fact]
+        public void DepartmentNumberingStopsForAClientThatIsNotThere()
+        {
+            var gen = new InvoiceGen { Connection = db.Connection(), AutoInvoice = true, InvoiceType = "Department", ClientID = 8851 };
+            Assert.False(gen.GenerateInvoiceNumber(true, true), gen.InvoiceNumber);
+            Assert.True(gen.ErrorMsg == "There is no DeptID for this Client", gen.ErrorMsg);
+        }
     }
 }
