@@ -662,7 +662,7 @@ namespace VelroZo
 		/// Loads this bill's WIP allocations per job into dtblAdjustedAllocation. DiscPercent ends
 		/// up as the value of the last row read. This runs on SQLTran's connection while that
 		/// transaction is open, and otherwise on a separate connection that is closed afterwards.
-		/// Any exception is swallowed, leaving the table unset or partly filled.
+		/// Any exception is left in ErrorMsg, with the table unset or partly filled.
 		/// </summary>
 		public void GetAdjustedAlloc()
 		{
@@ -710,8 +710,9 @@ namespace VelroZo
 				if (boolOwnCnn)
 					cnn.Dispose();
 			}
-			catch
+			catch (Exception e)
 			{
+				ErrorMsg = e.ToString();
 				if (objReader != null)
 					objReader.Close();
 				if (cmdSave != null)

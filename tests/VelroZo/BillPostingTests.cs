@@ -92,5 +92,13 @@ namespace Tests.VelroZo
             bill.Connection.Close();
             Assert.Equal(10.0, bill.DiscPercent);
         }
+
+        [Fact]
+        public void AFailedLoadOfTheAdjustedAllocationIsReported()
+        {
+            var bill = new BillPosting { Connection = new SqlConnection(db.ConnectionString + ";initial catalog=VelroZoMissing;ConnectRetryCount=0"), ID = 603 };
+            bill.GetAdjustedAlloc();
+            Assert.NotEqual("", bill.ErrorMsg);
+        }
     }
 }
