@@ -137,7 +137,7 @@ namespace VelroZo
 		/// <summary>
 		/// INSERT/DELETE TO/FROM ALLOCATION
 		/// </summary>
-		private void AdjustAllocationGridRecords()
+		private bool AdjustAllocationGridRecords()
 		{
 			try
 			{
@@ -146,31 +146,41 @@ namespace VelroZo
                 dbOldAllocationDataTable = GetResultTable();
 
 				if(dtblAllocationDataTable == null)
-					return;
+					return true;
 
 				if(dtblAllocationDataTable.Rows.Count == 0) 
-					return;
+					return true;
 
 				// Within each row, the delete must come before the insert, so that each document
 				// keeps at most one allocation row for this journal.
 				foreach(DataRow dr in dtblAllocationDataTable.Rows)
 				{
 					//UPDATE WIP
-					UpdateWIPAllocAmount(Convert.ToDouble(dr["THISALLOC"]), Convert.ToDouble(dr["OLDTHISALLOC"]), Convert.ToInt32(dr["ID"]));
+					if(!UpdateWIPAllocAmount(Convert.ToDouble(dr["THISALLOC"]), Convert.ToDouble(dr["OLDTHISALLOC"]), Convert.ToInt32(dr["ID"])))
+						return false;
 
 					//UPDATE JOURNAL
-					UpdateJournalAllocAmount(Convert.ToInt32(dr["JOURNALID"]), Convert.ToDouble(dr["DISCOUNT"]) + Convert.ToDouble(dr["THISALLOC"]),
-						Convert.ToDouble(dr["OLDDISCOUNT"]) + Convert.ToDouble(dr["OLDTHISALLOC"]), dr["TRANTYPE"].ToString().Trim()); 
+					if(!UpdateJournalAllocAmount(Convert.ToInt32(dr["JOURNALID"]), Convert.ToDouble(dr["DISCOUNT"]) + Convert.ToDouble(dr["THISALLOC"]),
+						Convert.ToDouble(dr["OLDDISCOUNT"]) + Convert.ToDouble(dr["OLDTHISALLOC"]), dr["TRANTYPE"].ToString().Trim()))
+						return false;
 			
 					//DELETE FROM ALLOCATION IF EXISTS
-					DeleteFromAllocation(Convert.ToInt32(dr["JOURNALID"]), intID);
+					if(!DeleteFromAllocation(Convert.ToInt32(dr["JOURNALID"]), intID))
+						return false;
 
 					//INSERT INTO ALLOCATION
-					InsertToAllocation(Convert.ToInt32(dr["JOURNALID"]), Convert.ToDouble(dr["THISALLOC"]), Convert.ToDouble(dr["DISCOUNT"]), dr["TRANTYPE"].ToString());
+					if(!InsertToAllocation(Convert.ToInt32(dr["JOURNALID"]), Convert.ToDouble(dr["THISALLOC"]), Convert.ToDouble(dr["DISCOUNT"]), dr["TRANTYPE"].ToString()))
+						return false;
 					
 				}	
+				return true;
 			}
-			catch{}
+			catch(Exception err)
+			{
+				ErrorMsg = err.ToString();
+				SQLTran.Rollback();
+				return false;
+			}
 		}
 
 		/// <summary>

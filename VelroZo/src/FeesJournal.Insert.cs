@@ -345,9 +345,9 @@ namespace VelroZo
                     dr.Close();
                 }
                 // Allocations are adjusted in both modes, and only after every journal line has
-                // been written. A SqlException raised there is also caught below and rolls back
-                // the lines.
-                AdjustAllocationGridRecords();
+                // been written. A failure there has already rolled back the lines.
+                if (!AdjustAllocationGridRecords())
+                    return false;
                 return true;
             }
             catch (SqlException ex)

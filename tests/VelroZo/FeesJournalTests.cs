@@ -71,5 +71,24 @@ namespace Tests.VelroZo
             Assert.Equal(120.0, Convert.ToDouble(db.Scalar("SELECT Balance FROM WIP WHERE JournalID = " + bill)));
             Assert.Equal(0.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM Journal WHERE TranID = 8841 AND TranSubType = 'Control'")));
         }
+
+        [Fact]
+        public void AnAllocationThatCannotBeSavedFailsThePostingAndLeavesTheBillAsItWas()
+        {
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code) VALUES ('FJ2') SELECT @@IDENTITY AS ID"));
+            int bill = Bill(8851, client, "0");
+            var fj = new FeesJournal { Connection = db.Connection(), EnhancedLinkedClientFunction = "No" };
+            DataTable grid = fj.FetchAllocGridData(client, 0, 0, false);
+            // The user allocates 30 and empties the discount cell.
+            grid.Rows[0]["THISALLOC"] = 30.0;
+            grid.Rows[0]["DISCOUNT"] = DBNull.Value;
+            fj.TranID = 8852; fj.ClientID = client; fj.DocNo = "FJ2"; fj.TranDate = DateTime.Today;
+            fj.FeesMode = "Debit"; fj.AddEditMode = "Add"; fj.NetAmount = 50; fj.VATAmount = 10; fj.AllocationDataTable = grid;
+            fj.BeginTransaction();
+            bool posted = fj.InsertJournal(false);
+            fj.Connection.Close();
+            Assert.False(posted);
+            Assert.Equal(40.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM WIP WHERE JournalID = " + bill)));
+        }
     }
 }
