@@ -447,6 +447,10 @@ namespace VelroZo
                 Connection.Close();
                 return 0;
             }
+            finally
+            {
+                if (dr != null) dr.Close();
+            }
         }
 
         public void SetVATCodeRate()

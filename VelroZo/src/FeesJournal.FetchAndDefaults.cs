@@ -298,6 +298,10 @@ namespace VelroZo
                 ErrorMsg = oExcep.ToString();
                 return 0;
             }
+            finally
+            {
+                if (dtrd != null) dtrd.Close();
+            }
         }
 
         //function to set the VAT Code and Rate

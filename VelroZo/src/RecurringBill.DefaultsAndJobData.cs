@@ -31,10 +31,9 @@ namespace VelroZo
             if (Connection.State == ConnectionState.Closed) { Connection.Open(); }
 
             objSQlComm = new SqlCommand(sql, Connection);
+            SqlDataReader dr = null;
             try
             {
-                SqlDataReader dr = null;
-
                 objSQlComm.Parameters.Add(new SqlParameter("@ID", SqlDbType.Int));
                 objSQlComm.Parameters["@ID"].Value = ClientID;
 
@@ -100,6 +99,11 @@ namespace VelroZo
                 ErrorMsg = ex.ToString();
                 objSQlComm.Dispose();
                 return 0;
+            }
+            finally
+            {
+                // The reader is closed on every way out, so the shared Connection stays usable.
+                if (dr != null) dr.Close();
             }
         }
 

@@ -840,6 +840,10 @@ namespace VelroZo
 				objCmd.Dispose();
 				return 0;
 			}
+			finally
+			{
+				if (objReader != null) objReader.Close();
+			}
 		}  
 		public void SetVATCodeRate()
 		{

@@ -44,5 +44,16 @@ namespace Tests.VelroZo
             Assert.Equal(13.5, bill.VATRate);
             Assert.Equal(vat, bill.VATID);
         }
+
+        [Fact]
+        public void AVATCodeWithoutARateLeavesTheConnectionFreeForTheNextLookup()
+        {
+            int vat = Convert.ToInt32(db.Scalar("INSERT INTO VATRate (Code, Rate) VALUES ('N', NULL) SELECT @@IDENTITY AS ID"));
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, VATID) VALUES ('RB2', " + vat + ") SELECT @@IDENTITY AS ID"));
+            var bill = new RecurringBill { Connection = db.Connection(), ClientID = client };
+            Record.Exception(() => bill.GetDefaultVAT("Client"));
+            db.Scalar("UPDATE VATRate SET Rate = 0 WHERE ID = " + vat);
+            Assert.Equal(vat, bill.GetDefaultVAT("Client"));
+        }
     }
 }
