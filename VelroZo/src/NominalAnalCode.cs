@@ -1228,9 +1228,9 @@ namespace VelroZo
         #region IsNominalAnalysisExists Method
 
         /// <summary>
-        /// Returns true when the count is above zero. On a SqlException it returns false and sets
-        /// ErrorMsg, so a failed check reads the same as "not used". The lookup value always comes
-        /// from this.ID.
+        /// Returns true when the count is above zero. On a SqlException it also returns true and
+        /// sets ErrorMsg, so a failed check blocks the delete as "used". The lookup value always
+        /// comes from this.ID.
         /// </summary>
         private bool IsNominalAnalysisExists(string strTableName, string strFieldName, int intID)
         {
@@ -1294,7 +1294,7 @@ namespace VelroZo
                 Cursor.Current = System.Windows.Forms.Cursors.Default;
                 ErrorMsg = error.Message;
                 sqlComm.Dispose();
-                return false;
+                return true;
             }
             finally
             {

@@ -594,9 +594,9 @@ namespace VelroZo
                 Cursor.Current = Cursors.Default;
                 ErrorMsg = SQLExc.Message;
                 cmd.Dispose();
-                // On a SQL error the method reports no reference, so a caller relying on it alone
-                // would allow the delete; ErrorMsg carries the reason.
-                return false;
+                // A SQL error is reported as a reference, so IsTransactionExist blocks the delete;
+                // ErrorMsg carries the reason.
+                return true;
             }
             finally
             {

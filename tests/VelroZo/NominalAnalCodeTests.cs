@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using Xunit;
 using VelroZo;
 
@@ -22,6 +23,14 @@ namespace Tests.VelroZo
             int b1 = Account("L121", b);
             new NominalAnalCode { Connection = db.Connection(), ID = root, LevelID = 1 }.UpdateLevel();
             Assert.Equal(3, Convert.ToInt32(db.Scalar("SELECT LevelID FROM NominalAnalysis WHERE ID = " + b1)));
+        }
+
+        [Fact]
+        public void AnAccountWhoseUsageCannotBeCheckedCountsAsUsed()
+        {
+            var account = new NominalAnalCode { Connection = new SqlConnection(db.ConnectionString + ";initial catalog=VelroZoMissing;ConnectRetryCount=0"), ID = 1 };
+            Assert.True(account.IsTransactionExist(true));
+            Assert.True(account.IsTransactionExist(false));
         }
     }
 }
