@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Integration
 {
-    /// <summary>The accounts data collections (005): periods, their groups, roundings and items; and the tracker data collections.</summary>
+    /// <summary>The accounts data collections (005): periods, their groups, roundings and items; the tracker data collections; and a resolution list's items.</summary>
     public class AccountingDataTests
     {
         [Fact]
@@ -25,9 +25,11 @@ namespace Tests.Integration
             tasks.Add(new TrackerDataTask("T1"));
             TrackerDataTemplateCollection templates = new TrackerDataTemplateCollection();
             templates.Add(new TrackerDataTemplate("VAT"));
+            Garrirel.UI.ResolutionList resolutions = new Garrirel.UI.ResolutionList();
+            resolutions.Items.Add(new Garrirel.UI.ResolutionListItem("change", "Smith", "Person"));
 
             // A one-entry collection copies into the second place of a two-place array.
-            foreach (ICollection list in new ICollection[] { periods, period.Groups, group.Roundings, rounding.Items, tasks, templates })
+            foreach (ICollection list in new ICollection[] { periods, period.Groups, group.Roundings, rounding.Items, tasks, templates, resolutions.Items })
             {
                 object[] copied = new object[2];
                 list.CopyTo(copied, 1);

@@ -142,9 +142,9 @@ namespace Garrirel.UI
 
 		public void CopyTo(Array array, int index)
 		{
-			// A start index at or past Count, including any index on an empty collection, copies
-			// nothing.
-			if(index >= 0 && index < _items.Count)
+			// The index is checked against the destination array; a list that does not fit from
+			// there throws.
+			if(index >= 0 && index < array.Length)
 				_items.CopyTo(array, index);
 		}
 
