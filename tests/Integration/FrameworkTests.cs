@@ -40,6 +40,13 @@ namespace Tests.Integration
         }
 
         [Fact]
+        public void UpliftEventWithNoHandlerHandsBackItsArguments()
+        {
+            EntityUpliftEventArguments e = new EntityUpliftEventArguments(new Garrirel.Integration.Common.Messages.EntityUpdateMessage());
+            Assert.Same(e, new Garrirel.Integration.Common.Messages.EntityUpliftMessage().Raise_EntityDataRequired(e));
+        }
+
+        [Fact]
         public void RepositoryKeysMessagesAndTracksTheirState()
         {
             using (MessageRepository repository = new MessageRepository())

@@ -85,12 +85,13 @@ namespace Garrirel.Integration.Framework.Base.Messages
 		}
 
 		/// <summary>
-		/// Throws if no handler is subscribed, because the invoker is called without a null check.
 		/// Handlers report back by changing e, which is returned.
 		/// </summary>
 		public EntityUpliftEventArguments Raise_EntityDataRequired(EntityUpliftEventArguments e)
 		{
-			_entityDataRequiredMethodInvoker(this, e);
+			EntityUpliftEvent handler = _entityDataRequiredMethodInvoker;
+			if (handler != null)
+				handler(this, e);
 
 			return e;
 		}
