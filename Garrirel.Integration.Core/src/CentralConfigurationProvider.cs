@@ -239,9 +239,9 @@ namespace Garrirel.Integration.Core
 		/// <returns>Provider services list available for central services</returns>
 		public ProviderServiceListBase GetCentralServices()
 		{
-			// Throws NullReferenceException if the central services store holds nothing.
+			// Null if the central services store holds no list.
 			ProviderServicesMessage centralServices = _centralservices.Get() as ProviderServicesMessage;
-			return centralServices.Providers;
+			return centralServices == null ? null : centralServices.Providers;
 		}
 
 		/// <summary>

@@ -37,6 +37,20 @@ namespace Tests.Integration
         }
 
         [Fact]
+        public void TheCentralServicesAreNullBeforeAListIsStored()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "CentralConfigurationTests-" + Guid.NewGuid().ToString("N"));
+            StorageLocations.UserApplicationData = Path.Combine(root, "user");
+            StorageLocations.CommonApplicationData = Path.Combine(root, "common");
+            // The central services file is there, as an installation leaves it, with no list in it yet.
+            Directory.CreateDirectory(Path.GetDirectoryName(StorageLocations.CentralServices));
+            File.WriteAllText(StorageLocations.CentralServices, Environment.NewLine);
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+                Assert.Null(central.GetCentralServices());
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
         public void TheLocalConfigurationFollowsItsFileWhenAnotherProviderStoresIt()
         {
             string root = Path.Combine(Path.GetTempPath(), "LocalConfigurationTests-" + Guid.NewGuid().ToString("N"));
