@@ -93,7 +93,7 @@ namespace Garrirel.Integration.Core
 			try
 			{
 				// Fetches provider services from the central ProviderServices entry, caches them
-				// in _providers and returns them. If no entry exists, or the call throws, the last
+				// in _providers and returns them. If no entry exists, or the call fails, the last
 				// cached copy is returned, which may be null.
 				ProviderServicesMessage centralServices = _centralservices.Get() as ProviderServicesMessage;
 
@@ -113,10 +113,14 @@ namespace Garrirel.Integration.Core
 						ProviderServicesMessage providersMessage = configurationInterface.GetProviderServices(null) as ProviderServicesMessage;
 
 						// Caching before returning lets later calls fall back to this copy when
-						// the central service is unavailable.
-						_providers.Set(providersMessage);
+						// the central service is unavailable; a failed call, which the proxies
+						// hand back in the result, falls back to it.
+						if (providersMessage.Result == MessageResult.Ok)
+						{
+							_providers.Set(providersMessage);
 
-						return providersMessage;
+							return providersMessage;
+						}
 					}
 				}
 				else
@@ -161,8 +165,11 @@ namespace Garrirel.Integration.Core
 
 						SystemConfigurationMessage systemConfiguration = configurationInterface.GetSystemConfigurationSettings(null) as SystemConfigurationMessage;
 
-						_configuration.Set(systemConfiguration);
-						return systemConfiguration;
+						if (systemConfiguration.Result == MessageResult.Ok)
+						{
+							_configuration.Set(systemConfiguration);
+							return systemConfiguration;
+						}
 					}
 				}
 				else
@@ -186,7 +193,7 @@ namespace Garrirel.Integration.Core
 			try
 			{
 				// Resolves the Configuration entry the same way as the getter, then replaces the
-				// cached copy with whatever the service call returns.
+				// cached copy with what the service stored.
 				ProviderServicesMessage centralServices = 
 					_centralservices.Get() as ProviderServicesMessage;
 
@@ -204,6 +211,11 @@ namespace Garrirel.Integration.Core
 						ISystemConfigurationService configurationInterface = proxy as ISystemConfigurationService;
 
 						SystemConfigurationMessage systemConfigurationMessage = configurationInterface.SetSystemConfigurationSettings(systemConfiguration) as SystemConfigurationMessage;
+						// The proxies hand a failed call back in the message's result.
+						if (systemConfigurationMessage.Result != MessageResult.Ok)
+						{
+							throw new ApplicationException(String.Format("The central configuration service did not store the configuration ({0}). {1}", systemConfigurationMessage.Result, systemConfigurationMessage.ResultDetails));
+						}
 
 						_configuration.Set(systemConfigurationMessage);
 						return;
@@ -216,9 +228,11 @@ namespace Garrirel.Integration.Core
 			}
 			catch (Exception ex)
 			{
-				// On failure nothing is cached and the existing cached configuration is left as it
-				// is.
+				// On failure nothing is cached, the values the caller set are dropped from memory,
+				// and the caller is told.
 				Log.Exception(this, "_getSystemConfiguration", EventType.Error, "An unexpected exception occurred whilst loading central services configuration.", ex);
+				_systemConfiguration = null;
+				throw;
 			}
 		}
 

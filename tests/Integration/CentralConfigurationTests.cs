@@ -51,6 +51,38 @@ namespace Tests.Integration
         }
 
         [Fact]
+        public void WhileTheCentralServicesFailTheLastGoodOnesStandAndASaveIsReported()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "CentralConfigurationTests-" + Guid.NewGuid().ToString("N"));
+            StorageLocations.UserApplicationData = Path.Combine(root, "user");
+            StorageLocations.CommonApplicationData = Path.Combine(root, "common");
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+                central.SetCentralServices(Store.CentralServices());
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+            {
+                SystemConfiguration configuration = (SystemConfiguration)central.GetSystemConfiguration(true);
+                configuration.Synchronization.Behaviour.LastKnownStateIdentifier = "saved";
+                central.SetSystemConfiguration(configuration);
+                central.GetProviderServices(true);
+            }
+            // Then the central services name services that no one answers at.
+            ProviderServiceList services = new ProviderServiceList();
+            foreach (Garrirel.Integration.Framework.IntegrationService service in new[] { Garrirel.Integration.Framework.IntegrationService.SystemConfiguration, Garrirel.Integration.Framework.IntegrationService.ProviderServices })
+                services.Add(new ProviderService(Store.ApplicationName, Store.InstanceIdentifier, Store.ApplicationName, service, Garrirel.Integration.Framework.Transport.WebService, "http://127.0.0.1:1/Service.asmx"));
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+                central.SetCentralServices(services);
+            using (CentralConfigurationProvider central = new CentralConfigurationProvider())
+            {
+                Assert.NotEmpty(central.GetProviderServices(true));
+                SystemConfiguration configuration = (SystemConfiguration)central.GetSystemConfiguration(true);
+                Assert.Equal("saved", configuration.Synchronization.Behaviour.LastKnownStateIdentifier);
+                configuration.Synchronization.Behaviour.LastKnownStateIdentifier = "unsaved";
+                Assert.ThrowsAny<Exception>(() => central.SetSystemConfiguration(configuration));
+            }
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
         public void TheLocalConfigurationFollowsItsFileWhenAnotherProviderStoresIt()
         {
             string root = Path.Combine(Path.GetTempPath(), "LocalConfigurationTests-" + Guid.NewGuid().ToString("N"));
