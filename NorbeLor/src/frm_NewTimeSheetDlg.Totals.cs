@@ -533,7 +533,7 @@ namespace NorbeLor
 				
 			
 			
-				if(gridView1.GetRowCellValue(i, col_Mon) != null)
+				if(GetCellValue(i, col_Mon) != "")
 				{
 					if(Convert.ToDouble(gridView1.GetRowCellValue(i, col_Mon).ToString()) != 0)
 					{
@@ -545,7 +545,7 @@ namespace NorbeLor
 					}
 					
 				}
-				if(gridView1.GetRowCellValue(i, col_Tue) != null)
+				if(GetCellValue(i, col_Tue) != "")
 				{
 					if(Convert.ToDouble(gridView1.GetRowCellValue(i, col_Tue).ToString()) != 0)
 					{
@@ -554,7 +554,7 @@ namespace NorbeLor
 					}
 					
 				}
-				if(gridView1.GetRowCellValue(i, col_Wed) != null)
+				if(GetCellValue(i, col_Wed) != "")
 				{
 					if(Convert.ToDouble(gridView1.GetRowCellValue(i, col_Wed).ToString()) != 0)
 					{
@@ -563,7 +563,7 @@ namespace NorbeLor
 					}
 					
 				}
-				if(gridView1.GetRowCellValue(i, col_Thu) != null)
+				if(GetCellValue(i, col_Thu) != "")
 				{
 					if(Convert.ToDouble(gridView1.GetRowCellValue(i, col_Thu).ToString()) != 0)
 					{
@@ -572,7 +572,7 @@ namespace NorbeLor
 					}
 					
 				}
-				if(gridView1.GetRowCellValue(i, col_Fri) != null)
+				if(GetCellValue(i, col_Fri) != "")
 				{
 					if(Convert.ToDouble(gridView1.GetRowCellValue(i, col_Fri).ToString()) != 0)
 					{
@@ -581,7 +581,7 @@ namespace NorbeLor
 					}
 					
 				}
-				if(gridView1.GetRowCellValue(i, col_Sat) != null)
+				if(GetCellValue(i, col_Sat) != "")
 				{
 					if(Convert.ToDouble(gridView1.GetRowCellValue(i, col_Sat).ToString()) != 0)
 					{
@@ -590,7 +590,7 @@ namespace NorbeLor
 					}
 					
 				}
-				if(gridView1.GetRowCellValue(i, col_Sun) != null)
+				if(GetCellValue(i, col_Sun) != "")
 				{
 					if(Convert.ToDouble(gridView1.GetRowCellValue(i, col_Sun).ToString()) != 0)
 					{
@@ -603,8 +603,8 @@ namespace NorbeLor
 			}
 			catch
 			{
-				// On a conversion error the sum so far is returned, so days after the failing cell
-				// are left out without any warning.
+				// Empty days are skipped above, as setTotalUnits skips them, so a blank day does
+				// not end the sum before the days after it.
 				return Hours;
 			}
 		}
