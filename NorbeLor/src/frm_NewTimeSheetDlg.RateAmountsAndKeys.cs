@@ -30,8 +30,8 @@ namespace NorbeLor
 				int rowIndex = 0;
 				rowIndex = gridView1.FocusedRowHandle;
 				// With this setting on, a row with no client is non-chargeable time. It is zeroed
-				// and its rate columns are locked before any other check runs, so even a blank or
-				// rejected rate value still clears it.
+				// and its rate columns are locked before any other check runs, and the typed rate
+				// is refused, so no rate lookup prices it.
 				if ( RelateSettings.SetDefNonChTimeValueToZero == "Yes" )
 				{
 					if ( gridView1.GetRowCellValue( rowIndex, col_Client ).ToString() == "" )
@@ -47,6 +47,8 @@ namespace NorbeLor
 						// cursor is not left in a cell that cannot be edited.
 						if ( gridView1.FocusedColumn == col_Rate || gridView1.FocusedColumn == col_RateAmount )
 							gridView1.FocusedColumn = col_Mon;
+						e.Cancel = true;
+						return;
 					}
 				}
 
