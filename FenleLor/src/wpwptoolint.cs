@@ -1872,20 +1872,21 @@ namespace FenleLor
 
 				/// <summary>
 				/// Called before the RTF data set changes, because the default attributes and label
-				/// definition belong to the current data set. Their wrappers are released, but the
-				/// fields are not nulled, so the next DefaultAttr or LabelDef read releases the
-				/// same wrapper again before refetching.
+				/// definition belong to the current data set. Their wrappers are released and the
+				/// fields nulled, so the next DefaultAttr or LabelDef read refetches them.
 				/// </summary>
 				private void ChangedRTFData() 
 					{
 						if (aDefaultAttr!=null) 
 							{
 								Marshal.ReleaseComObject(aDefaultAttr);
+								aDefaultAttr=null;
 							}
 						
 						if (aLabelDef!=null)
 							{
 								Marshal.ReleaseComObject(aLabelDef);
+								aLabelDef=null;
 							}
 					}
 					#endregion
