@@ -1643,7 +1643,8 @@ namespace VelroZo
             else
             {
                 // Without a client, the access filter must open the WHERE clause itself, so these
-                // branches assign the string instead of appending to it.
+                // branches assign the string instead of appending to it. Under any other access
+                // value the closed filter opens it.
                 if (intFilterID >0)
                 {
                     if (strAccess == "Staffwise")
@@ -1657,7 +1658,7 @@ namespace VelroZo
                     else if (strAccess == "Officewise")
                         strWhere = " WHERE J.OfficeID = (SELECT OFFICEID FROM STAFF WHERE ID = @FilterID) ";
                     if(strSetting=="Yes")
-                        strWhere += " AND (JBS.Description <> 'Closed' OR JBS.Description IS NULL)";
+                        strWhere += (strWhere == "" ? " WHERE" : " AND") + " (JBS.Description <> 'Closed' OR JBS.Description IS NULL)";
 
                 }
                 else
@@ -1961,7 +1962,7 @@ namespace VelroZo
                     else if (strAccess == "Officewise")
                         strWhere = " WHERE J.OfficeID = (SELECT OFFICEID FROM STAFF WHERE ID = @FilterID) ";
                     if (strSetting == "Yes")
-                        strWhere += " AND (JBS.Description <> 'Closed' OR JBS.Description IS NULL)";
+                        strWhere += (strWhere == "" ? " WHERE" : " AND") + " (JBS.Description <> 'Closed' OR JBS.Description IS NULL)";
 
                 }
                 else

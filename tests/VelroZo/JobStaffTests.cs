@@ -44,6 +44,24 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void JobGridWithoutAClientHidesClosedJobsUnderAnyAccess()
+        {
+            int office = System.Convert.ToInt32(db.Scalar("INSERT INTO Office (Description) VALUES ('Hide office') SELECT @@IDENTITY AS ID"));
+            int closed = System.Convert.ToInt32(db.Scalar("INSERT INTO JobStatus (Description) VALUES ('Closed') SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO Job (ClientID, Code, Name, OfficeID, StatusID) VALUES (1, 'HID1', 'Open job', " + office + ", 1), (1, 'HID2', 'Closed job', " + office + ", " + closed + ")");
+            object hide = db.Scalar("SELECT HideClosedJobs FROM Settings");
+            db.Scalar("UPDATE Settings SET HideClosedJobs = 'Yes'");
+            try
+            {
+                // "All" access still hands on the logon staff ID as the filter.
+                var job = new Job { Connection = db.Connection(), arrColumns = new System.Collections.ArrayList { "Office" } };
+                foreach (System.Data.DataTable grid in new[] { job.FetchGridData("All", 1), job.FetchGridDataForOffice("All", 1, "Hide office") })
+                    Assert.Equal(new[] { "HID1" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(grid.Select("JobCode LIKE 'HID%'"), row => row["JobCode"].ToString())));
+            }
+            finally { db.Scalar("UPDATE Settings SET HideClosedJobs = " + (hide is System.DBNull ? "NULL" : "'" + hide + "'")); }
+        }
+
+        [Fact]
         public void StaffKeepsItsConnectionWhenTheActiveCountFails()
         {
             var staff = new Staff { Connection = db.Connection() };
