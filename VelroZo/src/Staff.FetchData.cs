@@ -239,9 +239,9 @@ namespace VelroZo
                     this.strTSTolerance = objReader["TSTolerance"].ToString().Trim();
                     this.strSysadm = objReader["Sysadm"].ToString().Trim();
                     this.strLastTen = objReader["ShowTenClients"].ToString().Trim();
-                    // CallTypeID has no empty check. A DBNull gives an empty string, and
-                    // Convert.ToInt32 throws on it, which ends the load through the outer catch.
-                    this.intCallTypeID = Convert.ToInt32(objReader["CallTypeID"].ToString().Trim());
+                    // A NULL CallTypeID leaves the field unchanged, as a blank entitlement does.
+                    if (objReader["CallTypeID"] != DBNull.Value)
+                        this.intCallTypeID = Convert.ToInt32(objReader["CallTypeID"].ToString().Trim());
                     // Each entitlement is converted only when non-blank. A value that cannot be
                     // converted becomes 0 instead of aborting the load. A blank value leaves the
                     // field unchanged.

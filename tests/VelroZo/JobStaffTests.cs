@@ -62,6 +62,15 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void StaffWithoutACallTypeLoadsInFull()
+        {
+            int id = System.Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name, HolidayEntitlement) VALUES ('NCT', 'No Call Type', 25) SELECT @@IDENTITY AS ID"));
+            var read = new Staff { Connection = db.Connection(), ID = id };
+            Assert.True(read.FetchData(), read.ErrorMsg);
+            Assert.Equal(25, read.HolidayEntitlement);
+        }
+
+        [Fact]
         public void StaffKeepsItsConnectionWhenTheActiveCountFails()
         {
             var staff = new Staff { Connection = db.Connection() };
