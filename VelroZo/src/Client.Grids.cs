@@ -531,8 +531,8 @@ namespace VelroZo
                     "Left Join Staff SM on C.ManagerID = SM.ID  " +
                     "Left Join ClientStatus SC on C.StatusID = SC.ID ";
 
-            // This filter starts the WHERE clause itself. Here department and office access
-            // compare @FilterID directly with C.DeptID and C.OfficeID.
+            // This filter starts the WHERE clause itself. Department and office access go
+            // through the staff member's own DeptID or OfficeID, as in FetchGridData.
             if (intFilterID > 0)
             {
                 if (strAccess == "Staffwise")
@@ -540,14 +540,14 @@ namespace VelroZo
                 else if (strAccess == "Managerwise")
                     strSQL = strSQL + "Where C.ManagerID = @FilterID ";
                 else if (strAccess == "Deptwise")
-                    strSQL = strSQL + "Where C.DeptID = @FilterID ";
+                    strSQL = strSQL + "Where C.DeptID = (SELECT DEPTID FROM STAFF WHERE ID = @FilterID) ";
                 else if (strAccess == "Partnerwise")
                     strSQL = strSQL + "Where C.PartnerID = @FilterID ";
                 else if (strAccess == "Officewise")
-                    strSQL = strSQL + "Where C.OfficeID = @FilterID ";
+                    strSQL = strSQL + "Where C.OfficeID = (SELECT OFFICEID FROM STAFF WHERE ID = @FilterID) ";
                 if (strType != "")
                 {
-                    strSQL = strSQL + "And C.ClientType = @ClientType ";
+                    strSQL = strSQL + (strSQL.Contains("Where ") ? "And" : "Where") + " C.ClientType = @ClientType ";
                     boolClientType = true;
                 }
             }
@@ -561,8 +561,10 @@ namespace VelroZo
                 }
             }
 
+            // With an access value not listed above, or with no filter and no type, no WHERE has
+            // been written yet, so the type or closed test opens it.
             if (GetHideClosedClients() == "Yes")
-                strSQL = strSQL + "AND SC.Description <> 'Closed' ";
+                strSQL = strSQL + (strSQL.Contains("Where ") ? "AND" : "Where") + " SC.Description <> 'Closed' ";
 
             strSQL = strSQL + "Order By C.CODE";
 

@@ -33,6 +33,32 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void FixedClientGridAppliesTheAccessTypeAndClosedFilters()
+        {
+            int staff = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name, DeptID, OfficeID) VALUES ('DPO', 'Dept Office', 7001, 7002) SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO Client (Code, ClientType, DeptID, OfficeID, StatusID) VALUES ('DPO1', 'Client', 7001, 7002, 1)");
+            var client = new Client { Connection = db.Connection() };
+            foreach (string access in new[] { "Deptwise", "Officewise" })
+            {
+                System.Data.DataTable grid = client.FetchGridData1("", access, staff);
+                Assert.True(grid != null, client.ErrorMsg);
+                Assert.Contains(grid.Select(), row => row["Code"].ToString().Trim() == "DPO1");
+            }
+
+            int closed = Convert.ToInt32(db.Scalar("SELECT ID FROM ClientStatus WHERE Description = 'Closed'"));
+            db.Scalar("INSERT INTO Client (Code, ClientType, StatusID) VALUES ('DPO2', 'Prospect', 1), ('DPO3', 'Prospect', " + closed + ")");
+            object hide = db.Scalar("SELECT HideClosedClients FROM Settings");
+            db.Scalar("UPDATE Settings SET HideClosedClients = 'Yes'");
+            try
+            {
+                Func<System.Data.DataTable, string[]> codes = grid => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(grid.Select("Code LIKE 'DPO%'", "Code"), row => row["Code"].ToString().Trim()));
+                Assert.Equal(new[] { "DPO2" }, codes(client.FetchGridData1("Prospect", "All", staff)));
+                Assert.Equal(new[] { "DPO1", "DPO2" }, codes(client.FetchGridData1("", "All", 0)));
+            }
+            finally { db.Scalar("UPDATE Settings SET HideClosedClients = " + (hide is DBNull ? "NULL" : "'" + hide + "'")); }
+        }
+
+        [Fact]
         public void FetchedClientRecordsKeepTheirLinksAndCreatorOnUpdate()
         {
             int id = Convert.ToInt32(db.Scalar("INSERT INTO BooksIn (No, TypeID, ClientID, ReceivedByID, StaffID, JobID, StatusID) VALUES ('B1', 1, 3, 4, 5, 6, 1) SELECT @@IDENTITY AS ID"));
