@@ -33,6 +33,20 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void CriticalUpdateStoresTheChosenTitleAndSuffix()
+        {
+            var client = new Client { Connection = db.Connection() };
+            client.InitDatabaseFields();
+            client.Code = "TTL1";
+            client.ClientType = "Client";
+            Assert.True(client.InsertData(), client.ErrorMsg);
+            client.TitleID = 3;
+            client.SuffixID = 2;
+            Assert.True(client.UpdateCriticalData(), client.ErrorMsg);
+            Assert.Equal("3 2", db.Scalar("SELECT CAST(TitleID AS varchar) + ' ' + CAST(SuffixID AS varchar) FROM Client WHERE ID = " + client.ID));
+        }
+
+        [Fact]
         public void FixedClientGridAppliesTheAccessTypeAndClosedFilters()
         {
             int staff = Convert.ToInt32(db.Scalar("INSERT INTO Staff (Code, Name, DeptID, OfficeID) VALUES ('DPO', 'Dept Office', 7001, 7002) SELECT @@IDENTITY AS ID"));
