@@ -1073,6 +1073,11 @@ namespace VelroZo
             set { sqlConn = value; }
         }
 
+        public string ErrorMsg
+        {
+            get { return strErrMsg; }
+        }
+
 
 
         //Add parameters
@@ -1164,15 +1169,16 @@ namespace VelroZo
             objDataAdapter.SelectCommand = new SqlCommand(strSQL, sqlConn);
             
 
-            // When the select fails with a SqlException, the exception is swallowed and the table
-            // comes back empty or partly filled. A caller cannot tell "no applications for this
-            // project" apart from "query failed" by the result alone.
+            // When the select fails with a SqlException, its message goes to ErrorMsg and the
+            // table comes back empty or partly filled, so a caller tells "no applications for
+            // this project" apart from "query failed" by ErrorMsg.
             try
             {
                 objDataAdapter.Fill(objSchemaTable);
             }
-            catch (SqlException)
+            catch (SqlException e)
             {
+                strErrMsg = e.Message;
             }
             finally
             {

@@ -30,5 +30,14 @@ namespace Tests.VelroZo
             Assert.False(new Staff { Connection = new SqlConnection(missing), ID = 1 }.UpdateData());
             Assert.Equal(0, new StaffDoc { Connection = new SqlConnection(missing), StaffID = 1 }.InsertData());
         }
+
+        [Fact]
+        public void ApplicationsFetchReportsTheErrorWhenTheDatabaseCannotBeOpened()
+        {
+            var missing = new SqlConnectionStringBuilder(db.ConnectionString) { InitialCatalog = "NoSuchPractice" }.ConnectionString;
+            var applicants = new Applicants { Connection = new SqlConnection(missing), ProjectID = 1 };
+            Assert.Equal(0, applicants.FetchData().Rows.Count);
+            Assert.False(string.IsNullOrEmpty(applicants.ErrorMsg));
+        }
     }
 }
