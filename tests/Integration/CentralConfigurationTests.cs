@@ -79,7 +79,7 @@ namespace Tests.Integration
                 configuration.Synchronization.Behaviour.LastKnownStateIdentifier = "unsaved";
                 Assert.ThrowsAny<Exception>(() => central.SetSystemConfiguration(configuration));
             }
-            Directory.Delete(root, true);
+            // The folder stays: the integration's log, first written in this test, goes on writing there.
         }
 
         [Fact]
