@@ -2374,6 +2374,7 @@ namespace CROCallDotNet
             StringBuilder objStringBuilder = new StringBuilder();
             objStringBuilder.Append("{\"data\":{");
             objStringBuilder.Append("\"type\" : \"credentials\",");
+            objStringBuilder.Append("\"attributes\":{");
             objStringBuilder.Append("\"apiKey\" :");
             objStringBuilder.Append("\"");
             objStringBuilder.Append(CROAPIKey);

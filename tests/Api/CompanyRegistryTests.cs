@@ -38,6 +38,9 @@ namespace Tests.Api
             System.Threading.Thread.Sleep(1100);
             Assert.Equal(first, clsApiCallMethod.GetAccessTokenFromRegistry("key", "agent", "pwd", api + "/auth/login"));
             Assert.NotEqual(first, clsApiCallMethod.GetAccessTokenFromRegistry("key", "other", "pwd", api + "/auth/login"));
+
+            // GeDownLoadDocId posts the same credentials body, which the server must be able to read.
+            Assert.Equal("", clsApiCallMethod.GeDownLoadDocId("key", "agent", "pwd", api + "/auth/login", token));
         }
 
         [Fact]
