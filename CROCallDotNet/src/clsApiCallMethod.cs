@@ -2483,8 +2483,8 @@ namespace CROCallDotNet
             }
 
             // The literal placeholder "CompanyName" in the URL template is replaced by the name
-            // searched for.
-            API_URL = API_URL.Replace("CompanyName", CompanyName);
+            // searched for, URL-encoded so that an ampersand or hash stays part of the name.
+            API_URL = API_URL.Replace("CompanyName", Uri.EscapeDataString(CompanyName ?? ""));
             string sURL = API_URL;
 
             //* Api call to get Companiest details

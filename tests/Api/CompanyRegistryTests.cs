@@ -61,6 +61,8 @@ namespace Tests.Api
             var list = JArray.Parse(clsApiCallMethod.GetListOfCompanyByName(api + "/companies/search?registeredName=CompanyName", token, "harbour"));
             Assert.Equal(new[] { "654321", "712004" }, new[] { (string)list[0]["CompanyNumber"], (string)list[1]["CompanyNumber"] });
             Assert.Equal("", clsApiCallMethod.GetListOfCompanyByName(api + "/companies/search?registeredName=CompanyName", token, "nomatch"));
+            var quay = JArray.Parse(clsApiCallMethod.GetListOfCompanyByName(api + "/companies/search?registeredName=CompanyName", token, "Harbour & Quay"));
+            Assert.Equal("733150", (string)Assert.Single(quay)["CompanyNumber"]);
         }
 
         [Fact]
