@@ -1635,21 +1635,13 @@ namespace CROCallDotNet
 
                 }
             }
-            catch (WebException ex)
+            catch (HttpRequestException ex)
             {
+                // A network failure has no response body; the detail is the message of the
+                // failure beneath, as a JSON string.
+                string sErrorMessage = (ex.InnerException ?? ex).Message.Trim();
 
-                if (ex.Response.ToString().Trim().Substring(0, 1) == "{")
-                {
-                    return ex.Response.ToString().Trim();
-                }
-                string sErrorMessage = ex.Response.ToString().Trim();
-                if (sErrorMessage == "")
-                {
-                    sErrorMessage = ex.Message.Trim();
-                }
-
-
-                return "{\"errors\": [{\"title\": \"Error\",\"detail\": " + sErrorMessage + "}]}";
+                return "{\"errors\": [{\"title\": \"Error\",\"detail\": " + JsonConvert.ToString(sErrorMessage) + "}]}";
             }
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using CROCallDotNet;
 using CROCallDotNet.VelroVo;
@@ -151,6 +153,11 @@ namespace Tests.Api
 
             var uploaded = JObject.Parse(clsApiCallMethod.PostUpload(token, file, api + "/documents"));
             string docId = (string)uploaded["data"][0]["id"];
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string closed = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/documents";
+            listener.Stop();
+            Assert.Equal("Error", (string)JObject.Parse(clsApiCallMethod.PostUpload(token, file, closed))["errors"][0]["title"]);
             File.Delete(file);
 
             Assert.Equal("", clsApiCallMethod.DoDownload(api + "/documents/", token, docId, folder));
