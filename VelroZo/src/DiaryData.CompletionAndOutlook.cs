@@ -325,19 +325,20 @@ namespace VelroZo
 				{
 					Frequency=myReader["Frequency"].ToString().Trim();
 					DailyDay=myReader["Daily_Day"].ToString();
-					// The numeric columns are converted through ToString, so a NULL there becomes
-					// an empty string, which Convert.ToInt32 rejects with a FormatException; only
-					// SqlException is caught below.
-					WeekNo=Convert.ToInt32(myReader["Weekly_No"].ToString());
+					// A task that does not recur has NULL in the numeric columns, read here as 0.
+					WeekNo=Convert.IsDBNull(myReader["Weekly_No"]) ? 0 : Convert.ToInt32(myReader["Weekly_No"]);
 					WeeklyWeek=myReader["Weekly_Week"].ToString();
-					MonthDay=Convert.ToInt32(myReader["Monthly_Day"].ToString());
-					MonthlyMonth=Convert.ToInt32(myReader["Monthly_Month"].ToString());
-					YearlyMonth=Convert.ToInt32(myReader["Yearly_Month"].ToString());
-					YearlyDay=Convert.ToInt32(myReader["Yearly_Day"].ToString());
-					FromDate=Convert.ToDateTime(myReader["StartDate"]);
-					NoOfEntries=Convert.ToInt32(myReader["NoOfEntries"].ToString());
-					// ToDate is set only when EndDate is not NULL, so an open-ended recurrence
-					// keeps whatever ToDate held before.
+					MonthDay=Convert.IsDBNull(myReader["Monthly_Day"]) ? 0 : Convert.ToInt32(myReader["Monthly_Day"]);
+					MonthlyMonth=Convert.IsDBNull(myReader["Monthly_Month"]) ? 0 : Convert.ToInt32(myReader["Monthly_Month"]);
+					YearlyMonth=Convert.IsDBNull(myReader["Yearly_Month"]) ? 0 : Convert.ToInt32(myReader["Yearly_Month"]);
+					YearlyDay=Convert.IsDBNull(myReader["Yearly_Day"]) ? 0 : Convert.ToInt32(myReader["Yearly_Day"]);
+					if(!Convert.IsDBNull(myReader["StartDate"]))
+					{
+						FromDate=Convert.ToDateTime(myReader["StartDate"]);
+					}
+					NoOfEntries=Convert.IsDBNull(myReader["NoOfEntries"]) ? 0 : Convert.ToInt32(myReader["NoOfEntries"]);
+					// FromDate and ToDate are set only when StartDate and EndDate are not NULL, so
+					// a task without them keeps whatever the dates held before.
 					if(!Convert.IsDBNull(myReader["EndDate"]))
 					{
 						ToDate=Convert.ToDateTime(myReader["EndDate"]);

@@ -90,6 +90,19 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void RecurrenceOfATaskWithoutOneLoadsAsZeros()
+        {
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO TASK (TaskType, StaffID, TaskDesc, TaskStatus) VALUES ('Call', 1, 'Once only', 'Open') SELECT @@IDENTITY AS ID"));
+            var task = new DiaryData { Connection = db.Connection(), ID = id, WeekNo = 3 };
+            task.FetchRecurrenceData();
+            Assert.Equal(0, task.WeekNo);
+            Assert.Equal(0, task.NoOfEntries);
+            // The reader was closed, so the shared connection takes the next query.
+            Assert.Equal(0, task.SelectRefID());
+            Assert.Equal("", task.ErrorMsg ?? "");
+        }
+
+        [Fact]
         public void DiarySavesReturnFalseWhenTheDatabaseCannotBeOpened()
         {
             Func<System.Data.SqlClient.SqlConnection> down = () => new System.Data.SqlClient.SqlConnection("data source=127.0.0.1,1;user id=sa;password=relate;Connect Timeout=2");
