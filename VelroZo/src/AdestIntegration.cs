@@ -328,7 +328,8 @@ namespace VelroZo
 		}
 
 		/// <summary>
-		/// To add drive data into Adest Data base
+		/// To add drive data into Adest Data base; an error is passed on to the caller, as the
+		/// drives may then be partly written or deleted
 		/// </summary>
 		public void AddDriveData()
 		{
@@ -336,6 +337,9 @@ namespace VelroZo
 			OleDbConnection oConn = null;
 			OleDbCommand oComm = null;
 			int MaxCatID=0;
+			// Without DriveData the stored drives would be deleted with nothing to put back.
+			if (DriveData == null)
+				throw new InvalidOperationException("DriveData is not set");
 			// The option ID is read before the menu rows for that option are deleted, so the
 			// delete and the new rows use the same ID.
 			int OptID = GetOptionID();
@@ -384,10 +388,7 @@ namespace VelroZo
 				{
 					// Since we delete the previous data lets get MAX Global ID
 					MaxCatID = GetMaxParentID();
-					try
 					{
-						
-
 						foreach ( DataRow dr in DriveData.Rows)
 						{
 							// The counter goes up before each insert, so no new entry reuses the
@@ -416,13 +417,16 @@ namespace VelroZo
 							oComm.Parameters.Clear();
 						}
 					}
-					catch{}
 				}
 				oConn.Close();
 				oConn.Dispose();
 				oComm.Dispose();
 			}
-			catch {}
+			catch
+			{
+				if (oConn != null) oConn.Close();
+				throw;
+			}
 		}
 
 		#endregion

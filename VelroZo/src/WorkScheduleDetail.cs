@@ -883,6 +883,9 @@ namespace VelroZo
 			Cursor.Current = Cursors.WaitCursor;
 
 			this.ClientID=ClientID;
+			// JobID holds the schedule's own job; the previous year's job stands in it only
+			// while GetLastYearData builds its job filter.
+			int intScheduleJobID=JobID;
 			JobID=PrevYearJobID;
 			
 			try
@@ -920,6 +923,7 @@ namespace VelroZo
 				// open through the whole loop. Because it uses its own connection, the deletes and
 				// inserts below can run on sqlComm in the meantime.
 				sqlReader = GetLastYearData(PlanType,ClientID,PrevYearJobID);
+				JobID=intScheduleJobID;
 
 				// Tasks are deleted first because they are found through the schedule's current
 				// lines; once the lines are gone, this subquery would match nothing.
@@ -1368,6 +1372,8 @@ namespace VelroZo
 					// The new header's ID must be in WorkScheduleID before the plan is built,
 					// because every line and the delete steps key on it.
 					WorkScheduleID=intWorkScheduleID;
+					// The new lines' tasks belong to the new job.
+					this.JobID=intJobID;
 
 					if(!CreatePlanFromLastYearData(PlanType,IncInWIPPercent,IncInFeesPercent,intClientID,intPrevJobID,StartDate,intDepartmentID,intPartnerID,intManagerID))
 					{

@@ -103,6 +103,31 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void ScheduleMadeFromLastYearsJobPutsItsTasksOnTheNewJob()
+        {
+            int client = System.Convert.ToInt32(db.Scalar("INSERT INTO Client (Code) VALUES ('WSC1') SELECT @@IDENTITY AS ID"));
+            int last = System.Convert.ToInt32(db.Scalar("INSERT INTO Job (ClientID, Code, Name) VALUES (" + client + ", 'AUD23', 'Audit 2023') SELECT @@IDENTITY AS ID"));
+            int next = System.Convert.ToInt32(db.Scalar("INSERT INTO Job (ClientID, Code, Name) VALUES (" + client + ", 'AUD24', 'Audit 2024') SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO WIP (ClientID, JobID, TranType, Passed, YearFlag, Units, GrossAmount) VALUES (" + client + ", " + last + ", 'TIME', 'Yes', 'P', 10, 500)");
+
+            var plan = new WorkScheduleDetail { Connection = db.Connection() };
+            plan.CreateScheduleForClient("Summary", 0, 0, client, next, new System.DateTime(2024, 7, 1), 0, 0, 0, last);
+            Assert.Equal("", plan.ErrorMsg);
+            Assert.Equal(next, System.Convert.ToInt32(db.Scalar("SELECT T.JobID FROM TASK T JOIN WorkScheduleDtl D ON D.ID = T.PlanID JOIN WorkSchedule S ON S.ID = D.WorkScheduleID WHERE S.ClientID = " + client)));
+        }
+
+        [Fact]
+        public void AdestDriveDataFailuresAreReported()
+        {
+            var adest = new AdestIntegration { AdestDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "no-adest.mdb"), AdestTable = "AD_CLIENTFILES" };
+            // Without drives to write, the stored drives are not deleted.
+            Assert.Throws<System.InvalidOperationException>(() => adest.AddDriveData());
+            // An error on the way, here in opening the database, reaches the caller.
+            adest.DriveData = new System.Data.DataTable();
+            Assert.ThrowsAny<System.Exception>(() => adest.AddDriveData());
+        }
+
+        [Fact]
         public void JobTemplateNameCheckAndPartnerLookupReadTheirOwnRows()
         {
             int template = System.Convert.ToInt32(db.Scalar("INSERT INTO DefaultJob (Code, Description) VALUES ('YE', 'Year end template') SELECT @@IDENTITY AS ID"));
