@@ -466,22 +466,20 @@ namespace VelroZo
 
                 this.oReader = this.sqlComm.ExecuteReader();
 
+                // The found ID is only returned, so the object's own ID stays; no match gives 0.
+                int intFoundID = 0;
                 if (this.oReader != null)
                     if (this.oReader.Read())
                     {
-                        // The result is written to the ID property, so the object's ID is
-                        // overwritten; a lookup with no match sets it to 0.
-                        ID = Convert.ToInt32(this.oReader["ID"].ToString());
+                        intFoundID = Convert.ToInt32(this.oReader["ID"].ToString());
                     }
-                    else
-                        ID = 0;
 
 
                 this.oReader.Close();
                 this.Connection.Close();
                 this.sqlComm.Dispose();
 
-                return ID;
+                return intFoundID;
             }
             catch (SqlException err)
             {
