@@ -895,8 +895,8 @@ namespace VelroZo
                 UpdateBlankCountry(GetID("Country", "Description", strCountry));
                 UpdateDeadlineData();
 
-                // When more than one client address has a country, all three country lists are
-                // seeded.
+                // When the client addresses name more than one country, all three country lists
+                // are seeded.
                 if (IsMultipleCountryExist())
                 {
                     strCountry = "Both";
@@ -1720,8 +1720,7 @@ namespace VelroZo
         }
 
         /// <summary>
-        /// True when more than one client address row has a non-null country. The count is of
-        /// address rows, not of different countries.
+        /// True when the clients' main addresses name more than one different country.
         /// </summary>
         private bool IsMultipleCountryExist()
         {
@@ -1738,8 +1737,8 @@ namespace VelroZo
 
                 //Set the database connections                
                 sqlCommTemp.Connection = sqlConnTemp;
-                string strTempSQL = "Select Count(A.Country1) as RecNo ";
-                strTempSQL += "from Client C,Address A where C.AddrID=A.ID ";
+                string strTempSQL = "Select Count(Distinct A.Country1) as RecNo ";
+                strTempSQL += "from Client C,Address A where C.AddrID1=A.ID ";
                 sqlCommTemp.CommandText = strTempSQL;
 
                 //Read the rows

@@ -44,9 +44,29 @@ namespace Tests.VelroZo
             var workflow = new WorkflowClientDeadlineDateSetup { Connection = db.Connection() };
             Assert.Equal(iceland, workflow.GetID("Country", "Description", "Iceland"));
             Assert.Equal(0, workflow.GetID("Country", "Description", "Atlantis"));
-            var client = new ClientDeadlineDateSetup { Connection = db.Connection() };
+            var client = new ClientDeadlineDateSetup { Connection = db.Connection(), ID = 7 };
             Assert.Equal(iceland, client.GetID("Country", "Description", "Iceland"));
             Assert.Equal(0, client.GetID("Country", "Description", "Atlantis"));
+            Assert.Equal(7, client.ID);
+        }
+
+        [Fact]
+        public void PracticeWhoseClientsAreAllInOneCountrySeedsOnlyThatCountry()
+        {
+            using (var own = new VelroZoDatabase())
+            {
+                int uk = Convert.ToInt32(own.Scalar("INSERT INTO Country (Description) VALUES ('United Kingdom') SELECT @@IDENTITY AS ID"));
+                own.Scalar("INSERT INTO Country (Description) VALUES ('Ireland')");
+                Func<string, object> address = country => own.Scalar("INSERT INTO Address (Country1) VALUES ('" + country + "') SELECT @@IDENTITY AS ID");
+                own.Scalar("INSERT INTO Settings (AddrID1) VALUES (" + address("Ireland") + ")");
+                foreach (string country in new[] { "Ireland", "Ireland", "United Kingdom" })
+                {
+                    own.Scalar("INSERT INTO Client (Code, AddrID1) VALUES ('DL', " + address(country) + ")");
+                    new DefineDeadlineDates { Connection = own.Connection() }.InsertDeaultDeadlineDate("");
+                    // Two Irish clients seed Ireland alone; a client in the United Kingdom adds its list.
+                    Assert.Equal(country != "Ireland", Convert.ToInt32(own.Scalar("SELECT COUNT(*) FROM DefineDeadlineDates WHERE CountryID = " + uk)) > 0);
+                }
+            }
         }
     }
 }
