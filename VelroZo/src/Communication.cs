@@ -1117,11 +1117,12 @@ namespace VelroZo
             String strNewWorkComm = " From ( " + strWorkComm + " From Communication C " + strDtlLinkSQL + strWhereSQL + " ) C ";
             String strGroupBy = "";
             // Hide duplicates keeps the lowest ID in each group of Subject, ClientID, StartDate,
-            // Direction and SupplierID, limited to the selected client.
+            // Direction and SupplierID. The join is on ID alone, so rows without a subject or
+            // linked through detail rows or linked clients stay when they are not duplicates.
             if (strIDType == "Client" & boolHideDuplicates)
             {
                 strGroupBy = " inner join (Select Distinct Subject,Clientid,Startdate,Direction,Supplierid, min(id) as ID from communication ";
-                strGroupBy = strGroupBy + " group by Subject,ClientID,Startdate,Direction,SupplierID) as b on c.Subject = b.Subject and c.ID = b.ID and c.Clientid=@SelectionID ";
+                strGroupBy = strGroupBy + " group by Subject,ClientID,Startdate,Direction,SupplierID) as b on c.ID = b.ID ";
             }
 
             strCommSQL = strCommSQL + strOtherColumns + strNewWorkComm + strGroupBy.Trim() + strLinkSQL;

@@ -155,6 +155,25 @@ namespace Tests.VelroZo
         }
 
         [Fact]
+        public void ClientGridHidesOnlyTheLaterDuplicatesWhetherOrNotSubjectIsShown()
+        {
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code) VALUES ('DUP1') SELECT @@IDENTITY AS ID"));
+            Func<string, int, int> add = (subject, owner) => Convert.ToInt32(db.Scalar("INSERT INTO Communication (CommType, Direction, Subject, StaffID, ClientID, StartDate) VALUES ('Phone', 'In', "
+                + subject + ", 1, " + owner + ", '2024-06-03') SELECT @@IDENTITY AS ID"));
+            int first = add("'Same call'", client), repeat = add("'Same call'", client), untitled = add("null", client), linked = add("'Contact call'", 0);
+            db.Scalar("INSERT INTO CommunicationDtl (CommID, LinkID, LinkType) VALUES (" + linked + ", " + client + ", 'Client Contact')");
+
+            foreach (string column in new[] { "Subject", "StartDate" })
+            {
+                var comm = new Communication { Connection = db.Connection(), Columns = new ArrayList { column } };
+                var ids = new System.Collections.Generic.List<int>();
+                foreach (DataRow row in comm.FetchGridData("Client", client, 1, false, false, true, "").Rows) ids.Add(Convert.ToInt32(row["ID"]));
+                ids.Sort();
+                Assert.Equal(new[] { first, untitled, linked }, ids);
+            }
+        }
+
+        [Fact]
         public void SupportAndBodyTextListsRunOutsideTheStaffScope()
         {
             int name = Convert.ToInt32(db.Scalar("INSERT INTO Name (Name) VALUES ('Support Ltd') SELECT @@IDENTITY AS ID"));
