@@ -221,7 +221,7 @@ namespace VelroZo
                                    " and C.StaffId<>C.AssignToID and C.AssignToID<>0 and (C.AssignToHistory <> 'Yes' or C.AssignToHistory is null))) and ";
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        strCommOrder = " Order By C.StartDate Desc ";
+                        strCommOrder = " Order By SDate Desc ";
                     }
                     if (strFromTask.Length > 0)
                     {
@@ -287,9 +287,11 @@ namespace VelroZo
                             }
                         }
 
+                        // A UNION is ordered only by a name it selects: SDate, the alias of
+                        // C.StartDate and T.StartDateTime.
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strOrder += " Order By C.StartDate Desc ";
+                            strOrder += " Order By SDate Desc ";
                         }
                     }
                     else
@@ -346,7 +348,7 @@ namespace VelroZo
                         }
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strOrder += " Order By C.StartDate Desc ";
+                            strOrder += " Order By SDate Desc ";
                         }
                     }
                     else
@@ -400,7 +402,7 @@ namespace VelroZo
                         }
                         if (arrColumns.IndexOf("StartDate") >= 0)
                         {
-                            strOrder += " Order By C.StartDate Desc ";
+                            strOrder += " Order By SDate Desc ";
                         }
                     }
                     else
@@ -416,7 +418,7 @@ namespace VelroZo
                 {
                     if (arrColumns.IndexOf("StartDate") >= 0)
                     {
-                        strCommOrder = " Order By C.StartDate Desc ";
+                        strCommOrder = " Order By SDate Desc ";
                     }
                 }
 
