@@ -71,7 +71,7 @@ namespace VelroZo
             Application.DoEvents();
             // Only journals with a matching temp row are updated. A journal whose WIP rows were
             // all excluded keeps its previous totals.
-            strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, Temp_JRNAlloc ";
+            strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_JRNAlloc GROUP BY JournalID) Temp_JRNAlloc ";
             strSQL = strSQL + "WHERE Journal.ID = Temp_JRNAlloc.JournalID ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
@@ -98,20 +98,20 @@ namespace VelroZo
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
             
-            // If the same ID appears as both DocID and AdjID for this client and job, two
-            // Temp_CAlloc rows match one WIP row. The UPDATE then applies one of them, not their
-            // sum.
+            // If the same ID appears as both DocID and AdjID for this client and job, it has two
+            // Temp_CAlloc rows. The updates below read their sum through strCAlloc.
             strSQL = "INSERT INTO Temp_CAlloc SELECT AdjID, ClientID, JobID, SUM(ABS(Amount)), SUM(ABS(Discount)) FROM Allocation ";
             strSQL = strSQL + "GROUP BY AdjID, ClientID, JobID Having ClientID = " + intCID.ToString() + " ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
+            string strCAlloc = "(SELECT ID, ClientID, JobID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_CAlloc GROUP BY ID, ClientID, JobID) Temp_CAlloc";
          
             Application.DoEvents();
             // Positive bills and fees journals store the allocated total with discount included.
             // Temp_CAlloc holds absolute values, so the sign is restored from GrossAmount in this
             // and the next three updates.
             strSQL = "UPDATE WIP SET WIP.AllocAmount = (Temp_CAlloc.Amount + Temp_CAlloc.Discount), WIP.AllocDisc = Temp_CAlloc.Discount ";
-            strSQL = strSQL + "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+            strSQL = strSQL + "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
             strSQL = strSQL + "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
             strSQL = strSQL + "AND (WIP.TranType IN ('Bill','Fees Journal') AND WIP.GrossAmount >= 0) AND WIP.TranSubType = 'Bills Raised' ";
             strSQL = strSQL + "AND WIP.ParentClientID=" + intPCID.ToString() + " AND WIP.ClientID=" + intCID.ToString() + " AND WIP.JobID=" + intJID.ToString() + " ";
@@ -121,7 +121,7 @@ namespace VelroZo
             // Negative bills and credit notes take the negated totals, so AllocAmount keeps the
             // same sign as GrossAmount.
             strSQL = "UPDATE WIP SET WIP.AllocAmount = -(Temp_CAlloc.Amount + Temp_CAlloc.Discount), WIP.AllocDisc = -Temp_CAlloc.Discount ";
-            strSQL = strSQL + "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+            strSQL = strSQL + "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
             strSQL = strSQL + "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
             strSQL = strSQL + "AND (WIP.TranType IN ('Bill','Sales Credit Note') AND WIP.GrossAmount < 0) ";
             strSQL = strSQL + "AND WIP.TranSubType = 'Bills Raised' ";
@@ -131,7 +131,7 @@ namespace VelroZo
 
             // Receipts store the amount without adding the discount, unlike bills.
             strSQL = "UPDATE WIP SET WIP.AllocAmount = Temp_CAlloc.Amount, WIP.AllocDisc = Temp_CAlloc.Discount ";
-            strSQL = strSQL + "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+            strSQL = strSQL + "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
             strSQL = strSQL + "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
             strSQL = strSQL + "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount >= 0 ";
             strSQL = strSQL + "AND WIP.ParentClientID=" + intPCID.ToString() + " AND WIP.ClientID=" + intCID.ToString() + " AND WIP.JobID=" + intJID.ToString() + " ";
@@ -139,7 +139,7 @@ namespace VelroZo
             cmd.ExecuteNonQuery();
 
             strSQL = "UPDATE WIP SET WIP.AllocAmount = -Temp_CAlloc.Amount, WIP.AllocDisc = -Temp_CAlloc.Discount ";
-            strSQL = strSQL + "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+            strSQL = strSQL + "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
             strSQL = strSQL + "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
             strSQL = strSQL + "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount < 0 ";
             strSQL = strSQL + "AND WIP.ParentClientID=" + intPCID.ToString() + " AND WIP.ClientID=" + intCID.ToString() + " AND WIP.JobID=" + intJID.ToString() + " ";
@@ -171,7 +171,7 @@ namespace VelroZo
             cmd.ExecuteNonQuery();
 
             Application.DoEvents();
-            strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, Temp_JRNAlloc ";
+            strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_JRNAlloc GROUP BY JournalID) Temp_JRNAlloc ";
             strSQL = strSQL + "WHERE Journal.ID = Temp_JRNAlloc.JournalID ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
@@ -420,18 +420,21 @@ namespace VelroZo
             strSQL = strSQL + "GROUP BY AdjID,AdjTranType, ClientID, JobID ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
+            // An ID that is both a document and an adjuster has two rows here; the updates read
+            // their sum.
+            string strAlloc = "(SELECT ID, ClientID, JobID, SUM(Amount) Amount, SUM(Discount) Discount, SUM(ConvDiscount) ConvDiscount FROM " + TempTableName + " GROUP BY ID, ClientID, JobID) " + TempTableName;
 
             // Positive rows store amount plus discount. The following updates negate the values
             // for negative-gross rows and leave the discount out for receipts.
             strSQL = "UPDATE WIP SET WIP.AllocAmount = (" + TempTableName + ".Amount + " + TempTableName + ".Discount), WIP.AllocDisc = " + TempTableName + ".Discount, WIP.ConvAllocDisc = " + TempTableName + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + TempTableName + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + TempTableName + ".ClientID AND WIP.JobID = " + TempTableName + ".JobID ";
             strSQL = strSQL + "AND (WIP.TranType IN ('Bill','Fees Journal','Currency Adjustment') AND WIP.GrossAmount >= 0) AND WIP.TranSubType = 'Bills Raised' ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 
             strSQL = "UPDATE WIP SET WIP.AllocAmount = -(" + TempTableName + ".Amount + " + TempTableName + ".Discount), WIP.AllocDisc = -" + TempTableName + ".Discount, WIP.ConvAllocDisc = -" + TempTableName + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + TempTableName + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + TempTableName + ".ClientID AND WIP.JobID = " + TempTableName + ".JobID ";
             strSQL = strSQL + "AND (WIP.TranType IN ('Bill','Sales Credit Note') AND WIP.GrossAmount < 0) ";
             strSQL = strSQL + "AND WIP.TranSubType = 'Bills Raised' ";
@@ -439,14 +442,14 @@ namespace VelroZo
             cmd.ExecuteNonQuery();
 
             strSQL = "UPDATE WIP SET WIP.AllocAmount = " + TempTableName + ".Amount, WIP.AllocDisc = " + TempTableName + ".Discount, WIP.ConvAllocDisc = " + TempTableName + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + TempTableName + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + TempTableName + ".ClientID AND WIP.JobID = " + TempTableName + ".JobID ";
             strSQL = strSQL + "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount >= 0 ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 
             strSQL = "UPDATE WIP SET WIP.AllocAmount = -" + TempTableName + ".Amount, WIP.AllocDisc = -" + TempTableName + ".Discount, WIP.ConvAllocDisc = -" + TempTableName + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + TempTableName + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + TempTableName + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + TempTableName + ".ClientID AND WIP.JobID = " + TempTableName + ".JobID ";
             strSQL = strSQL + "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount < 0 ";
             cmd.CommandText = strSQL;
@@ -508,7 +511,7 @@ namespace VelroZo
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 
-            strSQL = "UPDATE Journal SET Journal.AllocAmount = " + TempTableName + ".Amount,Journal.DiscAmount = " + TempTableName + ".Discount,Journal.ConvDiscAmount = " + TempTableName + ".ConvDiscount FROM Journal, " + TempTableName + " WHERE Journal.ID = " + TempTableName + ".JournalID ";
+            strSQL = "UPDATE Journal SET Journal.AllocAmount = " + TempTableName + ".Amount,Journal.DiscAmount = " + TempTableName + ".Discount,Journal.ConvDiscAmount = " + TempTableName + ".ConvDiscount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount, SUM(ConvDiscount) ConvDiscount FROM " + TempTableName + " GROUP BY JournalID) " + TempTableName + " WHERE Journal.ID = " + TempTableName + ".JournalID ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 

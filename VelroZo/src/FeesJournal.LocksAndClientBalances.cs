@@ -50,9 +50,8 @@ namespace VelroZo
             cmdAdd.CommandText = strsql;
             cmdAdd.ExecuteNonQuery();
 
-            // Receipts go in as a second row for the same JournalID. Both rows may then match the
-            // same Journal row in the update below, and which row's values are kept is not fixed
-            // by the query.
+            // Receipts go in as a second row for the same JournalID. The update below adds the
+            // rows of one journal together, so a journal with both kinds gets both amounts.
             strsql = "INSERT INTO " + strMonTable + " SELECT JournalID, SUM(AllocAmount), SUM(AllocDisc), SUM(ConvAllocDisc) FROM WIP where TranType IN ('Receipt')" +
                 "and (AllocAmount<>0 or AllocDisc <>0) and JournalID=" + intJournalID.ToString() + " ";
             strsql += "GROUP BY JournalID ";
@@ -62,7 +61,7 @@ namespace VelroZo
             // Copies the WIP sums onto the Journal header. A journal with no matching WIP rows
             // keeps its old amounts, because nothing is joined to it.
             strsql = "UPDATE Journal SET Journal.AllocAmount = " + strMonTable + ".Amount,Journal.DiscAmount = " + strMonTable + ".Discount," +
-                "Journal.ConvDiscAmount = " + strMonTable + ".ConvDiscount FROM Journal, " + strMonTable + " WHERE Journal.ID = " + strMonTable + ".JournalID ";
+                "Journal.ConvDiscAmount = " + strMonTable + ".ConvDiscount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount, SUM(ConvDiscount) ConvDiscount FROM " + strMonTable + " GROUP BY JournalID) " + strMonTable + " WHERE Journal.ID = " + strMonTable + ".JournalID ";
             cmdAdd.CommandText = strsql;
             cmdAdd.ExecuteNonQuery();
 

@@ -722,13 +722,15 @@ namespace VelroZo
 
                 objSQLComm.CommandText = strSQLComm;
                 objSQLComm.ExecuteNonQuery();
+                // An ID that is both a document and an adjuster has two rows; the updates read their sum.
+                string strCAlloc = "(SELECT ID, ClientID, JobID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_CAlloc GROUP BY ID, ClientID, JobID) Temp_CAlloc";
 
                 Application.DoEvents();
 
                 //SQL the WIP
                 strSQLComm =
                     "UPDATE WIP SET WIP.AllocAmount = (Temp_CAlloc.Amount + Temp_CAlloc.Discount), WIP.AllocDisc = Temp_CAlloc.Discount ";
-                strSQLComm += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQLComm += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQLComm +=
                     "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQLComm += "AND (WIP.TranType IN ('Bill','Fees Journal') AND WIP.GrossAmount >= 0) AND WIP.TranSubType = 'Bills Raised' ";
@@ -738,7 +740,7 @@ namespace VelroZo
 
                 strSQLComm =
                     "UPDATE WIP SET WIP.AllocAmount = -(Temp_CAlloc.Amount + Temp_CAlloc.Discount), WIP.AllocDisc = -Temp_CAlloc.Discount ";
-                strSQLComm += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQLComm += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQLComm +=
                     "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQLComm +=
@@ -753,7 +755,7 @@ namespace VelroZo
                 // follows the sign of GrossAmount.
                 strSQLComm =
                     "UPDATE WIP SET WIP.AllocAmount = Temp_CAlloc.Amount, WIP.AllocDisc = Temp_CAlloc.Discount ";
-                strSQLComm += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQLComm += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQLComm +=
                     "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQLComm += "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount >= 0 ";
@@ -764,7 +766,7 @@ namespace VelroZo
 
                 strSQLComm =
                     "UPDATE WIP SET WIP.AllocAmount = -Temp_CAlloc.Amount, WIP.AllocDisc = -Temp_CAlloc.Discount ";
-                strSQLComm += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQLComm += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQLComm +=
                     "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQLComm += "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount < 0 ";
@@ -816,7 +818,7 @@ namespace VelroZo
                 // Journal totals are increased, not replaced. Running this twice adds the WIP sums
                 // twice unless Journal AllocAmount and DiscAmount were reset first.
                 strSQLComm =
-                    "UPDATE Journal SET Journal.AllocAmount = Journal.AllocAmount + Temp_JRNAlloc.Amount,Journal.DiscAmount = Journal.DiscAmount+Temp_JRNAlloc.Discount FROM Journal, Temp_JRNAlloc ";
+                    "UPDATE Journal SET Journal.AllocAmount = Journal.AllocAmount + Temp_JRNAlloc.Amount,Journal.DiscAmount = Journal.DiscAmount+Temp_JRNAlloc.Discount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_JRNAlloc GROUP BY JournalID) Temp_JRNAlloc ";
                 strSQLComm += "WHERE Journal.ID = Temp_JRNAlloc.JournalID ";
 
                 objSQLComm.CommandText = strSQLComm;

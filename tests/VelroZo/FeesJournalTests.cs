@@ -90,5 +90,32 @@ namespace Tests.VelroZo
             Assert.False(posted);
             Assert.Equal(40.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM WIP WHERE JournalID = " + bill)));
         }
+
+        [Fact]
+        public void AJournalWithBillAndReceiptWIPTakesBothAllocations()
+        {
+            int journal = Convert.ToInt32(db.Scalar("INSERT INTO Journal (TranID, TranType, TranSubType, ClientID, GrossAmount, AllocAmount) VALUES (8861, 'Fees Journal', 'Master Control', 8862, 100, 0) SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO WIP (JournalID, TranType, TranSubType, ClientID, ParentClientID, JobID, GrossAmount, AllocAmount, AllocDisc) VALUES (" + journal + ", 'Fees Journal', 'Bills Raised', 8862, 8862, 0, 60, 30, 0)");
+            db.Scalar("INSERT INTO WIP (JournalID, TranType, TranSubType, ClientID, ParentClientID, JobID, GrossAmount, AllocAmount, AllocDisc) VALUES (" + journal + ", 'Receipt', 'Receipt', 8862, 8862, 0, 40, 20, 0)");
+
+            new FeesJournal { Connection = db.Connection() }.UpdateLinkJournalAllocAmount(journal, 8862);
+
+            Assert.Equal(50.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM Journal WHERE ID = " + journal)));
+        }
+
+        [Fact]
+        public void ABillThatIsBothDocumentAndAdjusterGetsBothAllocations()
+        {
+            db.Scalar("INSERT INTO WIP (JournalID, TranType, TranSubType, ClientID, ParentClientID, JobID, GrossAmount, AllocAmount, AllocDisc) VALUES (8871, 'Bill', 'Bills Raised', 8872, 8872, 3, 200, 0, 0)");
+            db.Scalar("INSERT INTO Allocation (DocID, DocTranType, AdjID, AdjTranType, Amount, Discount, ClientID, JobID) VALUES (8871, 'Bill', 8873, 'Receipt', 50, 0, 8872, 3)");
+            db.Scalar("INSERT INTO Allocation (DocID, DocTranType, AdjID, AdjTranType, Amount, Discount, ClientID, JobID) VALUES (8874, 'Sales Credit Note', 8871, 'Bill', 30, 0, 8872, 3)");
+
+            var fj = new FeesJournal { Connection = db.Connection() };
+            fj.BeginTransaction();
+            fj.RecalculateJournalAllocAmount(8872, 8872, 3);
+            fj.EndTransaction();
+
+            Assert.Equal(80.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM WIP WHERE JournalID = 8871")));
+        }
     }
 }
