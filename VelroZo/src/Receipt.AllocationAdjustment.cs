@@ -984,7 +984,8 @@ namespace VelroZo
 
 		/// <summary>
 		/// Reads the deleted receipt's Master Control gross and discount and passes their sum to
-		/// the fees balance update. Failures are swallowed after the reader is closed.
+		/// the fees balance update. An empty column counts as 0; a failure closes the reader and
+		/// goes on to the caller, which rolls the delete back.
 		/// </summary>
 		public void ReverseClientFeesBalance(SqlCommand _com, int _id)
 		{
@@ -1008,9 +1009,9 @@ namespace VelroZo
 				// the update below.
 				while(_reader.Read())
 				{
-					intJournalClientID = Int32.Parse(_reader["CLIENTID"].ToString());				
-					dblGross = Double.Parse(_reader["GROSSAMOUNT"].ToString());
-					dblDisc = Double.Parse(_reader["DISCAMOUNT"].ToString());
+					intJournalClientID = SetIntegerValue(_reader["CLIENTID"]);
+					dblGross = SetDoubleValue(_reader["GROSSAMOUNT"]);
+					dblDisc = SetDoubleValue(_reader["DISCAMOUNT"]);
 				}
 				_reader.Close();
 				
@@ -1023,6 +1024,7 @@ namespace VelroZo
 			catch
 			{
 				if (_reader != null) _reader.Close();
+				throw;
 			}
 		}
 	}

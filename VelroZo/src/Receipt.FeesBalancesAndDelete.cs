@@ -266,7 +266,11 @@ namespace VelroZo
                 foreach (DataRow objItem in objResultTbl.Rows)
                 {
                     UpdateBankImportStatus(SetIntegerValue(objItem["TRANID"]));
-                    DeleteData(intRecID,SetIntegerValue(objItem["TRANID"]), SetIntegerValue(objItem["CLIENTID"]),SetIntegerValue(objItem["JOBID"]));
+                    if (!DeleteData(intRecID,SetIntegerValue(objItem["TRANID"]), SetIntegerValue(objItem["CLIENTID"]),SetIntegerValue(objItem["JOBID"])))
+                    {
+                        objResultTbl.Dispose();
+                        return false;
+                    }
                 }
                 objResultTbl.Dispose();
                 return true;
@@ -361,9 +365,9 @@ namespace VelroZo
                 int iClientId = 0;
                 while (objRdr.Read())
                 {
-                    iClientId = int.Parse(objRdr["CLIENTID"].ToString());
-                    dblAmount = double.Parse(objRdr["GROSSAMOUNT"].ToString());
-                    dblDiscAmount = double.Parse(objRdr["DISCAMOUNT"].ToString());
+                    iClientId = SetIntegerValue(objRdr["CLIENTID"]);
+                    dblAmount = SetDoubleValue(objRdr["GROSSAMOUNT"]);
+                    dblDiscAmount = SetDoubleValue(objRdr["DISCAMOUNT"]);
 
                 }
                 objRdr.Close();
@@ -376,6 +380,7 @@ namespace VelroZo
             {
                 if (objRdr != null) objRdr.Close();
                 if (objSQLComm != null) objSQLComm.Dispose();
+                throw;
             }
 
         }
@@ -435,6 +440,7 @@ namespace VelroZo
                 string Err = errinfo.Message;
                 if (objRdr != null) objRdr.Close();
                 objSQLComm.Dispose();
+                throw;
             }
 
         }

@@ -52,5 +52,17 @@ namespace Tests.VelroZo
             var run = System.Threading.Tasks.Task.Run(() => receipt.AdjustAllocationGrid(6));
             Assert.True(run.Wait(20000), "the allocation never finished");
         }
+
+        [Fact]
+        public void DeletingAReceiptWithNoDiscountStillReversesTheFeesBalance()
+        {
+            int client = Convert.ToInt32(db.Scalar("INSERT INTO Client (Code, FeesBalance) VALUES ('REC2', 0) SELECT @@IDENTITY AS ID"));
+            int id = Convert.ToInt32(db.Scalar("INSERT INTO Journal (TranID, TranType, TranSubType, ClientID, GrossAmount, DiscAmount) VALUES (702, 'Receipt', 'Master Control', " + client + ", 80, NULL) SELECT @@IDENTITY AS ID"));
+            var receipt = new Receipt { Connection = db.Connection(), DelConnection = db.Connection() };
+
+            Assert.True(receipt.DeleteData(id, 702, client, 0), receipt.ErrorMsg);
+
+            Assert.Equal(80.0, Convert.ToDouble(db.Scalar("SELECT FeesBalance FROM Client WHERE ID = " + client)));
+        }
     }
 }
