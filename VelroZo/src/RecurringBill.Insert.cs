@@ -373,11 +373,12 @@ namespace VelroZo
                     AddCharParameter(objRecurringInsertComm, "@Frequency", this.strFrequency);
                     AddCharParameter(objRecurringInsertComm, "@PutOnHold", this.strPutOnHold);
 
-                    // When UserID is not positive, creation falls back to intUserID and the
-                    // current time. Otherwise the stored creator and CreatedOn are kept.
+                    // When UserID is not positive, creation falls back to the current user,
+                    // intLastChangedBy, and the current time. Otherwise the stored creator and
+                    // CreatedOn are kept.
                     if (this.UserID <= 0)
                     {
-                        objRecurringInsertComm.Parameters["@CREATEDBY"].Value = this.intUserID;
+                        objRecurringInsertComm.Parameters["@CREATEDBY"].Value = this.intLastChangedBy;
                         objRecurringInsertComm.Parameters["@CREATEDON"].Value = DateTime.Now;
                     }
                     else

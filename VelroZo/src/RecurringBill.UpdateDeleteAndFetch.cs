@@ -107,12 +107,12 @@ namespace VelroZo
                 AddCharParameter(objSQlComm1, "@Frequency", strFrequency);
                 AddCharParameter(objSQlComm1, "@PutOnHold", strPutOnHold);
 
-                // A UserID of zero or less marks a new record: the creator is intUserID, stamped
-                // now. Otherwise the stored creator and CreatedOn are kept, so re-saving a record
-                // does not change who created it or when.
+                // A UserID of zero or less marks a new record: the creator is the current user,
+                // LastChangedBy, stamped now. Otherwise the stored creator and CreatedOn are kept,
+                // so re-saving a record does not change who created it or when.
                 if (UserID <= 0)
                 {
-                    objSQlComm1.Parameters["@CREATEDBY"].Value = intUserID;
+                    objSQlComm1.Parameters["@CREATEDBY"].Value = intLastChangedBy;
                     objSQlComm1.Parameters["@CREATEDON"].Value = DateTime.Now;
                 }
                 else
@@ -338,11 +338,11 @@ namespace VelroZo
                 objSQlComm1.Parameters["@GROSSAMOUNT"].Value = NetAmount;
                 objSQlComm1.Parameters["@PROFORMABILL"].Value = ProformaBill;
                 objSQlComm1.Parameters["@IGNOREWIP"].Value = IgnoreWIP;
-                // Both branches record UserID as creator; they differ only in the timestamp, which
-                // is now for a new record (UserID 0 or less) and the stored CreatedOn otherwise.
+                // A new record (UserID 0 or less) is created by the current user, LastChangedBy,
+                // stamped now; otherwise the stored creator and CreatedOn are kept.
                 if (UserID <= 0)
                 {
-                    objSQlComm1.Parameters["@CREATEDBY"].Value = UserID;
+                    objSQlComm1.Parameters["@CREATEDBY"].Value = intLastChangedBy;
                     objSQlComm1.Parameters["@CREATEDON"].Value = DateTime.Now;
                 }
                 else
@@ -351,7 +351,7 @@ namespace VelroZo
                     objSQlComm1.Parameters["@CREATEDON"].Value = CreatedOn;
                 }
 
-                objSQlComm1.Parameters["@LASTCHANGEDBY"].Value = UserID;
+                objSQlComm1.Parameters["@LASTCHANGEDBY"].Value = intLastChangedBy;
                 objSQlComm1.Parameters["@LASTCHANGEDON"].Value = DateTime.Now;
 
                 objSQlComm1.ExecuteNonQuery();

@@ -55,5 +55,13 @@ namespace Tests.VelroZo
             db.Scalar("UPDATE VATRate SET Rate = 0 WHERE ID = " + vat);
             Assert.Equal(vat, bill.GetDefaultVAT("Client"));
         }
+
+        [Fact]
+        public void WIPSavedForANewRecordIsCreatedByTheCurrentUser()
+        {
+            var bill = new RecurringBill { Connection = db.Connection(), ID = 9411, ClientID = 5, TranDate = DateTime.Today, LastChangedBy = 7 };
+            Assert.True(bill.InsertRecurringWIP(3, 0, 0, 150), bill.ErrorMsg);
+            Assert.Equal(7, Convert.ToInt32(db.Scalar("SELECT CreatedBy FROM RecurringWIP WHERE JournalID = 9411")));
+        }
     }
 }
