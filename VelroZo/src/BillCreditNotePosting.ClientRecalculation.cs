@@ -45,20 +45,23 @@ namespace VelroZo
             strSQL = strSQL + "GROUP BY AdjID,AdjTranType, ClientID, JobID ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
+            // An ID that is both a document and an adjuster has two rows here; the updates read
+            // their sum.
+            string strAlloc = "(SELECT ID, ClientID, JobID, SUM(Amount) Amount, SUM(Discount) Discount, SUM(ConvDiscount) ConvDiscount FROM " + strTempAlloc + " GROUP BY ID, ClientID, JobID) " + strTempAlloc;
 
             // Positive bills, fees journals and currency adjustments store the allocation as a
             // positive figure that includes the discount. The next statement covers negative bills
             // and credit notes with the same figure negated, so each WIP row gets one sign set by
             // its GrossAmount.
             strSQL = "UPDATE WIP SET WIP.AllocAmount = (" + strTempAlloc + ".Amount + " + strTempAlloc + ".Discount), WIP.AllocDisc = " + strTempAlloc + ".Discount, WIP.ConvAllocDisc = " + strTempAlloc + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + strTempAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + strTempAlloc + ".ClientID AND WIP.JobID = " + strTempAlloc + ".JobID ";
             strSQL = strSQL + "AND (WIP.TranType IN ('Bill','Fees Journal','Currency Adjustment') AND WIP.GrossAmount >= 0) AND WIP.TranSubType = 'Bills Raised' ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 
             strSQL = "UPDATE WIP SET WIP.AllocAmount = -(" + strTempAlloc + ".Amount + " + strTempAlloc + ".Discount), WIP.AllocDisc = -" + strTempAlloc + ".Discount, WIP.ConvAllocDisc = -" + strTempAlloc + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + strTempAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + strTempAlloc + ".ClientID AND WIP.JobID = " + strTempAlloc + ".JobID ";
             strSQL = strSQL + "AND (WIP.TranType IN ('Bill','Sales Credit Note') AND WIP.GrossAmount < 0) ";
             strSQL = strSQL + "AND WIP.TranSubType = 'Bills Raised' ";
@@ -69,14 +72,14 @@ namespace VelroZo
             // Receipts take the allocation without adding the discount, unlike bills. A receipt
             // with negative gross is set negative in the next statement.
             strSQL = "UPDATE WIP SET WIP.AllocAmount = " + strTempAlloc + ".Amount, WIP.AllocDisc = " + strTempAlloc + ".Discount, WIP.ConvAllocDisc = " + strTempAlloc + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + strTempAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + strTempAlloc + ".ClientID AND WIP.JobID = " + strTempAlloc + ".JobID ";
             strSQL = strSQL + "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount >= 0 ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 
             strSQL = "UPDATE WIP SET WIP.AllocAmount = -" + strTempAlloc + ".Amount, WIP.AllocDisc = -" + strTempAlloc + ".Discount, WIP.ConvAllocDisc = -" + strTempAlloc + ".ConvDiscount ";
-            strSQL = strSQL + "FROM WIP, " + strTempAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
+            strSQL = strSQL + "FROM WIP, " + strAlloc + " WHERE WIP.JournalID = " + strTempAlloc + ".ID ";
             strSQL = strSQL + "AND WIP.ClientID = " + strTempAlloc + ".ClientID AND WIP.JobID = " + strTempAlloc + ".JobID ";
             strSQL = strSQL + "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount < 0 ";
             cmd.CommandText = strSQL;
@@ -116,8 +119,7 @@ namespace VelroZo
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
             // Bills and receipts are summed in two separate inserts. A journal with both kinds of
-            // WIP row would get two rows here, and the join in the update below would match both
-            // for that journal.
+            // WIP row gets two rows here, and the update below adds them together.
             strSQL = "INSERT INTO " + strTempJRN + " SELECT JournalID, SUM(AllocAmount), SUM(AllocDisc), SUM(ConvAllocDisc) FROM WIP where TranType IN ('Bill','Sales Credit Note','Fees Journal','Currency Adjustment') ";
             strSQL = strSQL + "AND TranSubtype='Bills Raised' and (AllocAmount<>0 or AllocDisc <> 0)  ";
             strSQL = strSQL + "and ParentClientID=" + intClientID.ToString() + " GROUP BY JournalID";
@@ -131,7 +133,7 @@ namespace VelroZo
 
             // Only journals that still have a non-zero allocation or discount in WIP are in the
             // table, so the allocation figures of other journals are left unchanged here.
-            strSQL = "UPDATE Journal SET Journal.AllocAmount = " + strTempJRN + ".Amount,Journal.DiscAmount = " + strTempJRN + ".Discount,Journal.ConvDiscAmount = " + strTempJRN + ".ConvDiscount FROM Journal, " + strTempJRN + " WHERE Journal.ID = " + strTempJRN + ".JournalID ";
+            strSQL = "UPDATE Journal SET Journal.AllocAmount = " + strTempJRN + ".Amount,Journal.DiscAmount = " + strTempJRN + ".Discount,Journal.ConvDiscAmount = " + strTempJRN + ".ConvDiscount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount, SUM(ConvDiscount) ConvDiscount FROM " + strTempJRN + " GROUP BY JournalID) " + strTempJRN + " WHERE Journal.ID = " + strTempJRN + ".JournalID ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
             try
@@ -268,7 +270,7 @@ namespace VelroZo
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
 
-            strSQL = "UPDATE Journal SET Journal.AllocAmount = " + strTempJRN + ".Amount,Journal.DiscAmount = " + strTempJRN + ".Discount,Journal.ConvDiscAmount = " + strTempJRN + ".ConvDiscount FROM Journal, " + strTempJRN + " WHERE Journal.ID = " + strTempJRN + ".JournalID ";
+            strSQL = "UPDATE Journal SET Journal.AllocAmount = " + strTempJRN + ".Amount,Journal.DiscAmount = " + strTempJRN + ".Discount,Journal.ConvDiscAmount = " + strTempJRN + ".ConvDiscount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount, SUM(ConvDiscount) ConvDiscount FROM " + strTempJRN + " GROUP BY JournalID) " + strTempJRN + " WHERE Journal.ID = " + strTempJRN + ".JournalID ";
             cmd.CommandText = strSQL;
             cmd.ExecuteNonQuery();
             try

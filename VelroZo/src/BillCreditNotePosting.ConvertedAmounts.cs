@@ -453,7 +453,7 @@ namespace VelroZo
 
 
                 //Step6: Update Journal Amounts
-                strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, Temp_JRNAlloc ";
+                strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_JRNAlloc GROUP BY JournalID) Temp_JRNAlloc ";
                 strSQL += "WHERE Journal.ID = Temp_JRNAlloc.JournalID ";
 
                 objSQlComm.CommandText = strSQL;
@@ -498,13 +498,15 @@ namespace VelroZo
                 strSQL += "GROUP BY AdjID, ClientID, JobID Having ClientID = @CID ";
                 objSQlComm.CommandText = strSQL;
                 objSQlComm.ExecuteNonQuery();
+                // An ID that is both a document and an adjuster has two rows; the updates read their sum.
+                string strCAlloc = "(SELECT ID, ClientID, JobID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_CAlloc GROUP BY ID, ClientID, JobID) Temp_CAlloc";
 
                 System.Windows.Forms.Application.DoEvents();
 
 
                 //Step8: Fill WIP Bill Amounts
                 strSQL = "UPDATE WIP SET WIP.AllocAmount = (Temp_CAlloc.Amount + Temp_CAlloc.Discount), WIP.AllocDisc = Temp_CAlloc.Discount ";
-                strSQL += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQL += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQL += "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQL += "AND (WIP.TranType IN ('Bill','Fees Journal') AND WIP.GrossAmount >= 0) AND WIP.TranSubType = 'Bills Raised' ";
                 strSQL += "AND WIP.ParentClientID=@PCID AND WIP.ClientID=@CID AND WIP.JobID=@JID ";
@@ -515,7 +517,7 @@ namespace VelroZo
                 // Negative-gross bill and credit note lines take the same totals negated, so 80.00
                 // plus 20.00 becomes AllocAmount -100.00 and AllocDisc -20.00.
                 strSQL = "UPDATE WIP SET WIP.AllocAmount = -(Temp_CAlloc.Amount + Temp_CAlloc.Discount), WIP.AllocDisc = -Temp_CAlloc.Discount ";
-                strSQL += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQL += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQL += "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQL += "AND (WIP.TranType IN ('Bill','Sales Credit Note') AND WIP.GrossAmount < 0) ";
                 strSQL += "AND WIP.TranSubType = 'Bills Raised' ";
@@ -526,7 +528,7 @@ namespace VelroZo
 
                 //Step9 : Fill WIP Receipt Amounts
                 strSQL = "UPDATE WIP SET WIP.AllocAmount = Temp_CAlloc.Amount, WIP.AllocDisc = Temp_CAlloc.Discount ";
-                strSQL += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQL += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQL += "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQL += "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount >= 0 ";
                 strSQL += "AND WIP.ParentClientID=@PCID AND WIP.ClientID=@CID AND WIP.JobID=@JID ";
@@ -539,7 +541,7 @@ namespace VelroZo
                 // Receipts with negative gross get the totals negated, matching the sign of the
                 // receipt.
                 strSQL = "UPDATE WIP SET WIP.AllocAmount = -Temp_CAlloc.Amount, WIP.AllocDisc = -Temp_CAlloc.Discount ";
-                strSQL += "FROM WIP, Temp_CAlloc WHERE WIP.JournalID = Temp_CAlloc.ID ";
+                strSQL += "FROM WIP, " + strCAlloc + " WHERE WIP.JournalID = Temp_CAlloc.ID ";
                 strSQL += "AND WIP.ClientID = Temp_CAlloc.ClientID AND WIP.JobID = Temp_CAlloc.JobID ";
                 strSQL += "AND WIP.TranType = 'Receipt' AND WIP.GrossAmount < 0 ";
                 strSQL += "AND WIP.ParentClientID=@PCID AND WIP.ClientID=@CID AND WIP.JobID=@JID ";
@@ -583,7 +585,7 @@ namespace VelroZo
 
 
                 //Step 7: Update Journal Amounts
-                strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, Temp_JRNAlloc ";
+                strSQL = "UPDATE Journal SET Journal.AllocAmount = Temp_JRNAlloc.Amount,Journal.DiscAmount = Temp_JRNAlloc.Discount FROM Journal, (SELECT JournalID, SUM(Amount) Amount, SUM(Discount) Discount FROM Temp_JRNAlloc GROUP BY JournalID) Temp_JRNAlloc ";
                 strSQL += "WHERE Journal.ID = Temp_JRNAlloc.JournalID ";
 
                 objSQlComm.CommandText = strSQL;

@@ -51,5 +51,29 @@ namespace Tests.VelroZo
             Assert.Equal("CN8821", db.Scalar("SELECT DocNo FROM WIP WHERE JournalID = 8821 AND TranSubType = 'Accrued WIP'").ToString().Trim());
             Assert.Equal(8822, Convert.ToInt32(db.Scalar("SELECT ParentClientID FROM WIP WHERE JournalID = 8821 AND TranSubType = 'Accrued WIP'")));
         }
+
+        [Fact]
+        public void AClientRecalculationGivesAJournalWithBillAndReceiptWIPBothAllocations()
+        {
+            int journal = Convert.ToInt32(db.Scalar("INSERT INTO Journal (TranID, TranType, TranSubType, ClientID, GrossAmount, AllocAmount) VALUES (8891, 'Fees Journal', 'Master Control', 8892, 100, 0) SELECT @@IDENTITY AS ID"));
+            db.Scalar("INSERT INTO WIP (JournalID, TranType, TranSubType, ClientID, ParentClientID, JobID, GrossAmount, AllocAmount, AllocDisc, ConvAllocDisc) VALUES (" + journal + ", 'Fees Journal', 'Bills Raised', 8892, 8892, 0, 60, 30, 0, 0)");
+            db.Scalar("INSERT INTO WIP (JournalID, TranType, TranSubType, ClientID, ParentClientID, JobID, GrossAmount, AllocAmount, AllocDisc, ConvAllocDisc) VALUES (" + journal + ", 'Receipt', 'Receipt', 8892, 8892, 0, 40, 20, 0, 0)");
+
+            new BillCreditNotePosting { Connection = db.Connection() }.UpdateJournalAllocAmount(8892);
+
+            Assert.Equal(50.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM Journal WHERE ID = " + journal)));
+        }
+
+        [Fact]
+        public void AClientRecalculationGivesABillThatIsBothDocumentAndAdjusterBothAllocations()
+        {
+            db.Scalar("INSERT INTO WIP (JournalID, TranType, TranSubType, ClientID, ParentClientID, JobID, GrossAmount, AllocAmount, AllocDisc) VALUES (8895, 'Bill', 'Bills Raised', 8896, 8896, 3, 200, 0, 0)");
+            db.Scalar("INSERT INTO Allocation (DocID, DocTranType, AdjID, AdjTranType, Amount, Discount, ConvDiscount, ClientID, JobID) VALUES (8895, 'Bill', 8897, 'Receipt', 50, 0, 0, 8896, 3)");
+            db.Scalar("INSERT INTO Allocation (DocID, DocTranType, AdjID, AdjTranType, Amount, Discount, ConvDiscount, ClientID, JobID) VALUES (8898, 'Sales Credit Note', 8895, 'Bill', 30, 0, 0, 8896, 3)");
+
+            new BillCreditNotePosting { Connection = db.Connection() }.UpdateWIPAllocAmount(8896);
+
+            Assert.Equal(80.0, Convert.ToDouble(db.Scalar("SELECT AllocAmount FROM WIP WHERE JournalID = 8895")));
+        }
     }
 }
